@@ -1,0 +1,631 @@
+using System;
+using System.IO;
+using System.Net;
+using System.Data;
+using Oracle.ManagedDataAccess.Client;
+using Renci.SshNet;
+using System.Reflection;
+
+namespace ftpservertransfer
+{
+    public class WebRequestput
+    {
+        public static void Serverfileupload(string tcOutputlocation, string tcSourcefile, string tcFilename, Velmera.ldclasslibrary loVelmera)
+        {
+            try
+            {
+                string lcServer = string.Empty;
+                DataTable loEachrow = new DataTable();
+                string lcSqlcommand = string.Empty;
+
+                lcSqlcommand = "Select";
+                lcSqlcommand = lcSqlcommand + " tcFtpaddress ";
+                lcSqlcommand = lcSqlcommand + ",tcFtpusername ";
+                lcSqlcommand = lcSqlcommand + ",tcFtppassword ";
+                lcSqlcommand = lcSqlcommand + ",tnPort ";
+                lcSqlcommand = lcSqlcommand + " from carrier ";
+                lcSqlcommand = lcSqlcommand + " where cfirmno = :cfirmno";
+                loVelmera.moDataadapter = new OracleDataAdapter(lcSqlcommand, loVelmera.gcConn);
+                loVelmera.moDataadapter.SelectCommand.Parameters.Add(new OracleParameter("cfirmno", loVelmera.gcFirmnumber));
+                loVelmera.moDataadapter.Fill(loEachrow);
+                if ((loVelmera.gcFirmnumber.Substring(0, 3) == "031") || (loVelmera.gcFirmnumber.Substring(0, 3) == "025") || (loVelmera.gcFirmnumber.Substring(0, 3) == "029"))
+                {
+                    if (!((string.IsNullOrEmpty(Convert.ToString(loEachrow.Rows[0]["tcFtpusername"])))) && !((string.IsNullOrEmpty(Convert.ToString(loEachrow.Rows[0]["tcFtppassword"])))) && !(0.0.Equals(Convert.ToDouble(loEachrow.Rows[0]["tnPort"]))))
+                    {
+
+                    }
+                    else
+                    {
+                        loVelmera.gcErrormessage = "No server , based on this firmnumber";
+                        loEachrow.Dispose();
+                        loEachrow = null;
+                        return;
+                    }
+                }
+                else if (string.IsNullOrEmpty(Convert.ToString(loEachrow.Rows[0]["tcFtpaddress"])) || (string.IsNullOrEmpty(Convert.ToString(loEachrow.Rows[0]["tcFtpusername"]))) || (string.IsNullOrEmpty(Convert.ToString(loEachrow.Rows[0]["tcFtppassword"]))) || (0.0.Equals(Convert.ToDouble(loEachrow.Rows[0]["tnPort"]))))
+                {
+                    loVelmera.gcErrormessage = "No server , based on this firmnumber";
+                    loEachrow.Dispose();
+                    loEachrow = null;
+                    return;
+                }
+                lcServer = Convert.ToString(loEachrow.Rows[0]["tcFtpaddress"]);
+                string lcUsername = Convert.ToString(loEachrow.Rows[0]["tcFtpusername"]).Trim();
+                string lcPassword = Convert.ToString(loEachrow.Rows[0]["tcFtppassword"]).Trim();
+                int lnPortnumber = Convert.ToInt32(loEachrow.Rows[0]["tnPort"]);
+
+                if (loVelmera.gcFirmnumber.Substring(0, 3) == "031" || loVelmera.gcFirmnumber.Substring(0, 3) == "025" || loVelmera.gcFirmnumber.Substring(0, 3) == "029")
+                {
+                    loEachrow.Clear();
+                    lcSqlcommand = "select * from saldconstants ";
+                    loVelmera.moDataadapter = new OracleDataAdapter(lcSqlcommand, loVelmera.gcConn);
+                    loVelmera.moDataadapter.Fill(loEachrow);
+                    if (loEachrow.Rows.Count != 0)
+                    {
+                        if ((Convert.ToString(loEachrow.Rows[0]["tcFtpaddress"])).Trim() != "0")
+                        {
+                            lcServer = Convert.ToString(loEachrow.Rows[0]["tcFtpaddress"]);
+                        }
+                    }
+
+                }
+                if ((lnPortnumber == 22) || (lnPortnumber == 999))
+                {
+                    WebRequestput.CopyFileusingSFTPClient(tcSourcefile, tcSourcefile, tcFilename, lnPortnumber, lcServer, lcUsername, lcPassword, loVelmera);
+                    if (loVelmera.gcErrormessage.Substring(0, 2).ToString() != "OK")
+                    {
+                        loVelmera.gcErrormessage = "Not Retrived Properly";
+                        loEachrow.Dispose();
+                        loEachrow = null;
+                        return;
+                    }
+                }
+                else if ((lnPortnumber == 23) || (lnPortnumber == 998))
+                {
+                    WebRequestput.CopyFileusingSFTPClient(tcSourcefile, tcSourcefile, tcFilename, lnPortnumber, lcServer, lcUsername, lcPassword, loVelmera);
+                    if (loVelmera.gcErrormessage.Substring(0, 2).ToString() != "OK")
+                    {
+                        loVelmera.gcErrormessage = "Not Retrived Properly";
+                        loEachrow.Dispose();
+                        loEachrow = null;
+                        return;
+                    }
+
+                }
+                else
+                {
+                    FtpWebRequest request = (FtpWebRequest)WebRequest.Create("ftp://" + lcServer.Trim() + ":" + (lnPortnumber).ToString() + tcOutputlocation.Trim() + "/" + tcFilename);
+                    request.Method = WebRequestMethods.Ftp.UploadFile;
+                    request.Timeout = 600000;
+                    request.Credentials = new NetworkCredential(lcUsername, lcPassword);
+                    using (BinaryReader sourceStream = new BinaryReader(new FileStream(@tcSourcefile, FileMode.Open, FileAccess.Read)))
+                    {
+                        byte[] buffer = new byte[1024000];
+                        int bytesRead;
+                        System.IO.Stream requestStream = null;
+                        request.ContentLength = new FileInfo(@tcSourcefile).Length;
+                        requestStream = request.GetRequestStream();
+                        while ((bytesRead = sourceStream.Read(buffer, 0, buffer.Length)) != 0)
+                        {
+                            requestStream.Write(buffer, 0, bytesRead);
+                        }
+
+                        requestStream.Close();
+                        using (FtpWebResponse response = (FtpWebResponse)request.GetResponse())
+                        {
+                            response.Close();
+                        }
+                        requestStream.Dispose();
+                    }
+                    loVelmera.gcErrormessage = "OK";
+                }
+
+                if ((!(string.IsNullOrEmpty(Convert.ToString(loEachrow.Rows[0]["cfrdnoftptcp"])))) && (!(string.IsNullOrEmpty(Convert.ToString(loEachrow.Rows[0]["cfrdnoftppwd"])))))
+                {
+                    lcServer = Convert.ToString(loEachrow.Rows[0]["cfrdnoftpaddress"]);
+                    lcUsername = Convert.ToString(loEachrow.Rows[0]["cfrdnoftptcp"]).Trim();
+                    lcPassword = Convert.ToString(loEachrow.Rows[0]["cfrdnoftppwd"]).Trim();
+                    lnPortnumber = Convert.ToInt32(loEachrow.Rows[0]["nfrdnoftpporttp"]);
+                    if (loVelmera.gcFirmnumber.Substring(0, 3) == "031" || loVelmera.gcFirmnumber.Substring(0, 3) == "025" || loVelmera.gcFirmnumber.Substring(0, 3) == "029")
+                    {
+                        loEachrow.Clear();
+                        lcSqlcommand = "select * from saldconstants ";
+                        loVelmera.moDataadapter = new OracleDataAdapter(lcSqlcommand, loVelmera.gcConn);
+                        loVelmera.moDataadapter.Fill(loEachrow);
+                        if (loEachrow.Rows.Count != 0)
+                        {
+                            if ((Convert.ToString(loEachrow.Rows[0]["tcFtpaddress"])).Trim() != "0")
+                            {
+                                lcServer = Convert.ToString(loEachrow.Rows[0]["cfrdnoftpaddress"]);
+                            }
+                        }
+
+                    }
+                    if ((lnPortnumber == 22) || (lnPortnumber == 999))
+                    {
+                        WebRequestput.CopyFileusingSFTPClient(tcSourcefile, tcSourcefile, tcFilename, lnPortnumber, lcServer, lcUsername, lcPassword, loVelmera);
+                        if (loVelmera.gcErrormessage.Substring(0, 2).ToString() != "OK")
+                        {
+                            loVelmera.gcErrormessage = "Not Retrived Properly";
+                            loEachrow.Dispose();
+                            loEachrow = null;
+                            return;
+                        }
+                    }
+                    else if ((lnPortnumber == 23) || (lnPortnumber == 998))
+                    {
+                        WebRequestput.CopyFileusingSFTPClient(tcSourcefile, tcSourcefile, tcFilename, lnPortnumber, lcServer, lcUsername, lcPassword, loVelmera);
+                        if (loVelmera.gcErrormessage.Substring(0, 2).ToString() != "OK")
+                        {
+                            loVelmera.gcErrormessage = "Not Retrived Properly";
+                            loEachrow.Dispose();
+                            loEachrow = null;
+                            return;
+                        }
+
+                    }
+                    else
+                    {
+                        FtpWebRequest request = (FtpWebRequest)WebRequest.Create("ftp://" + lcServer.Trim() + ":" + (lnPortnumber).ToString() + tcOutputlocation.Trim() + "/" + tcFilename);
+                        request.Method = WebRequestMethods.Ftp.UploadFile;
+                        request.Timeout = 600000;
+                        request.Credentials = new NetworkCredential(lcUsername, lcPassword);
+                        using (BinaryReader sourceStream = new BinaryReader(new FileStream(@tcSourcefile, FileMode.Open, FileAccess.Read)))
+                        {
+                            byte[] buffer = new byte[1024000];
+                            int bytesRead;
+                            System.IO.Stream requestStream = null;
+                            request.ContentLength = new FileInfo(@tcSourcefile).Length;
+                            requestStream = request.GetRequestStream();
+                            while ((bytesRead = sourceStream.Read(buffer, 0, buffer.Length)) != 0)
+                            {
+                                requestStream.Write(buffer, 0, bytesRead);
+                            }
+
+                            requestStream.Close();
+                            using (FtpWebResponse response = (FtpWebResponse)request.GetResponse())
+                            {
+                                response.Close();
+                            }
+                            requestStream.Dispose();
+                        }
+
+                        loVelmera.gcErrormessage = "OK";
+                    }
+                    loEachrow.Dispose();
+                    loEachrow = null;
+                }
+            }
+            catch (Exception ex)
+            {
+                int lnLinenumber = 0;
+                if (System.Text.RegularExpressions.Regex.IsMatch(ex.StackTrace, @":line (\d+)$"))
+                {
+                    if (Microsoft.VisualBasic.Conversion.Val(System.Text.RegularExpressions.Regex.Match(ex.StackTrace, @":line (\d+)$").Index) > 0)
+                        lnLinenumber = Convert.ToInt32(ex.StackTrace.Substring(ex.StackTrace.IndexOf(@":line", 0) + 6));
+                }
+                loVelmera.gcErrormessage = "Catch Error :" + ex.Message + System.Environment.NewLine + "Error In :" + MethodBase.GetCurrentMethod().Name + "Line Number :" + lnLinenumber.ToString();
+                if (loVelmera.gcConn.State == ConnectionState.Open)
+                {
+                    loVelmera.gcConn.Close();
+                }
+                loVelmera.WriteToErrorLog("Newly Added", ex.StackTrace, loVelmera.gcErrormessage, loVelmera.gcFirmnumber, loVelmera.gcUserid + loVelmera.gcLoginipaddress, "");
+            }
+        }
+
+        private static void Copyusingsftpclientdownload(string lcRemotefilename, string writefilename, string tcFtpaddress, int lcFtpPort, string lcUsername, string lcPassword, Velmera.ldclasslibrary loVelmera)
+        {
+            Chilkat.SFtp cssftp = new Chilkat.SFtp();
+            try
+            {
+
+                bool success;
+
+                success = cssftp.UnlockComponent("");
+                if (success != true)
+                {
+                    loVelmera.gcErrormessage = "Error on connecting to FTP: " + cssftp.LastErrorText;
+                }
+
+                //  Set some timeouts, in milliseconds:
+                cssftp.ConnectTimeoutMs = 500000;
+                cssftp.IdleTimeoutMs = 1000000;
+
+                if (string.IsNullOrEmpty(tcFtpaddress))
+                {
+                    loVelmera.gcErrormessage = "Improper Address for SFTP";
+                }
+
+                success = cssftp.Connect(tcFtpaddress, lcFtpPort);
+                if (success != true)
+                {
+                    loVelmera.gcErrormessage = "Error on connecting to FTP: " + cssftp.LastErrorText;
+                }
+
+                //  Authenticate with the SSH server.
+                success = cssftp.AuthenticatePw(lcUsername, lcPassword);
+
+                if (success != true)
+                {
+                    loVelmera.gcErrormessage = "Error on connecting to FTP: " + cssftp.LastErrorText;
+                }
+
+                //  After authenticating, the SFTP subsystem must be initialized:
+                success = cssftp.InitializeSftp();
+
+                if (success != true)
+                {
+                    loVelmera.gcErrormessage = "Error on connecting to FTP: " + cssftp.LastErrorText;
+                }
+                success = cssftp.DownloadFileByName(lcRemotefilename, writefilename);
+                if (success != true)
+                {
+                    loVelmera.gcErrormessage = "Error on connecting to FTP: " + cssftp.LastErrorText;
+                }
+                loVelmera.gcErrormessage = "OK";
+                cssftp.Dispose();
+                cssftp = null;
+            }
+            catch (Exception ex)
+            {
+                int lnLinenumber = 0;
+                if (System.Text.RegularExpressions.Regex.IsMatch(ex.StackTrace, @":line (\d+)$"))
+                {
+                    if (Microsoft.VisualBasic.Conversion.Val(System.Text.RegularExpressions.Regex.Match(ex.StackTrace, @":line (\d+)$").Index) > 0)
+                        lnLinenumber = Convert.ToInt32(ex.StackTrace.Substring(ex.StackTrace.IndexOf(@":line", 0) + 6));
+                }
+                loVelmera.gcErrormessage = "Catch Error :" + ex.Message + System.Environment.NewLine + "Error In :" + MethodBase.GetCurrentMethod().Name + "Line Number :" + lnLinenumber.ToString();
+                if (loVelmera.gcConn.State == ConnectionState.Open)
+                {
+                    loVelmera.gcConn.Close();
+                }
+                loVelmera.WriteToErrorLog("Newly Added", ex.StackTrace, loVelmera.gcErrormessage, loVelmera.gcFirmnumber, loVelmera.gcUserid + loVelmera.gcLoginipaddress, "");
+            }
+        }
+
+
+        public static void Serverfiledownload(string tcSourcefile, string tcFilename, string tcFilepath, string tcWritefilename, Velmera.ldclasslibrary loVelmera)
+        {
+            try
+            {
+                string lcServer = string.Empty;
+                DataTable loEachrow = new DataTable();
+                string lcSqlcommand = string.Empty;
+
+                lcSqlcommand = "Select";
+                lcSqlcommand = lcSqlcommand + " tcFtpaddress ";
+                lcSqlcommand = lcSqlcommand + ",tcFtpusername ";
+                lcSqlcommand = lcSqlcommand + ",tcFtppassword ";
+                lcSqlcommand = lcSqlcommand + ",tnPort ";
+                lcSqlcommand = lcSqlcommand + " from carrier ";
+                lcSqlcommand = lcSqlcommand + " where cfirmno = :cfirmno";
+                loVelmera.moDataadapter = new OracleDataAdapter(lcSqlcommand, loVelmera.gcConn);
+                loVelmera.moDataadapter.SelectCommand.Parameters.Add(new OracleParameter("cfirmno", loVelmera.gcFirmnumber));
+                loVelmera.moDataadapter.Fill(loEachrow);
+                if ((string.IsNullOrEmpty(Convert.ToString(loEachrow.Rows[0]["tcFtpaddress"]))) || (string.IsNullOrEmpty(Convert.ToString(loEachrow.Rows[0]["tcFtpusername"]))) || (string.IsNullOrEmpty(Convert.ToString(loEachrow.Rows[0]["tcFtppassword"]))) || (0.0.Equals(Convert.ToDouble(loEachrow.Rows[0]["tnPort"]))))
+                {
+                    loVelmera.gcErrormessage = "No server , based on this firmnumber";
+                    loEachrow.Dispose();
+                    loEachrow = null;
+                    return;
+                }
+
+                lcServer = Convert.ToString(loEachrow.Rows[0]["tcFtpaddress"]);
+                string lcUsername = Convert.ToString(loEachrow.Rows[0]["tcFtpusername"]).Trim();
+                string lcPassword = Convert.ToString(loEachrow.Rows[0]["tcFtppassword"]).Trim();
+                int lnPortnumber = Convert.ToInt32(loEachrow.Rows[0]["tnPort"]);
+
+                if (string.IsNullOrWhiteSpace(lcServer) || (loVelmera.gcFirmnumber.Substring(0, 3) == "031" || loVelmera.gcFirmnumber.Substring(0, 3) == "025" || loVelmera.gcFirmnumber.Substring(0, 3) == "029" || lnPortnumber == 22 || lnPortnumber == 999))
+                {
+                    loEachrow.Clear();
+                    lcSqlcommand = "select * from saldconstants ";
+                    loVelmera.moDataadapter = new OracleDataAdapter(lcSqlcommand, loVelmera.gcConn);
+                    loVelmera.moDataadapter.Fill(loEachrow);
+                    if (loEachrow.Rows.Count != 0)
+                    {
+                        if ((Convert.ToString(loEachrow.Rows[0]["tcFtpaddress"])).Trim() != "0")
+                        {
+                            lcServer = Convert.ToString(loEachrow.Rows[0]["tcFtpaddress"]);
+                        }
+                    }
+                    Copyusingsftpclientdownload(tcFilename, tcWritefilename, lcServer, lnPortnumber, lcUsername, lcPassword, loVelmera);
+                }
+                else
+                {
+                    if ((lnPortnumber == 22) || (lnPortnumber == 999))
+                    {
+                        WebRequestput.CopyFileusingSFTPClientDownload(tcFilename, tcWritefilename, lcServer, lnPortnumber, lcUsername, lcPassword, loVelmera);
+                        if (loVelmera.gcErrormessage.Substring(0, 2).ToString() != "OK")
+                        {
+                            loVelmera.gcErrormessage = "Not Retrived Properly";
+                            loEachrow.Dispose();
+                            loEachrow = null;
+                            return;
+                        }
+                    }
+                    else if ((lnPortnumber == 23) || (lnPortnumber == 998))
+                    {
+                        WebRequestput.CopyFileusingSFTPClientDownload(tcFilename, tcWritefilename, lcServer, lnPortnumber, lcUsername, lcPassword, loVelmera);
+                        if (loVelmera.gcErrormessage.Substring(0, 2).ToString() != "OK")
+                        {
+                            loVelmera.gcErrormessage = "Not Retrived Properly";
+                            loEachrow.Dispose();
+                            loEachrow = null;
+                            return;
+                        }
+
+                    }
+                    else
+                    {
+                        FtpWebRequest request = (FtpWebRequest)WebRequest.Create("ftp://" + lcServer.Trim() + ":" + (lnPortnumber).ToString() + "/" + tcFilename);
+                        request.Method = WebRequestMethods.Ftp.DownloadFile;
+                        System.IO.StreamWriter reader = null;
+                        request.Credentials = new NetworkCredential(lcUsername, lcPassword);
+                        request.UseBinary = true;
+                        using (FtpWebResponse response = (FtpWebResponse)request.GetResponse())
+                        {
+                            System.IO.Stream responseStream = response.GetResponseStream();
+                            if (!string.IsNullOrWhiteSpace(tcWritefilename))
+                            {
+                                reader = new StreamWriter(tcWritefilename);
+                            }
+                            else
+                            {
+                                reader = new StreamWriter(tcWritefilename + tcFilename);
+                            }
+                            reader.Write(new StreamReader(response.GetResponseStream()).ReadToEnd().ToString());
+                            reader.Close();
+                            loVelmera.gcErrormessage = "OK";
+                            response.Close();
+                            reader.Dispose();
+                            reader = null;
+                            if (!(responseStream == null))
+                                responseStream.Dispose();
+                        }
+                    }
+                }
+                loEachrow.Dispose();
+                loEachrow = null;
+
+            }
+            catch (Exception ex)
+            {
+                int lnLinenumber = 0;
+                if (System.Text.RegularExpressions.Regex.IsMatch(ex.StackTrace, @":line (\d+)$"))
+                {
+                    if (Microsoft.VisualBasic.Conversion.Val(System.Text.RegularExpressions.Regex.Match(ex.StackTrace, @":line (\d+)$").Index) > 0)
+                        lnLinenumber = Convert.ToInt32(ex.StackTrace.Substring(ex.StackTrace.IndexOf(@":line", 0) + 6));
+                }
+                loVelmera.gcErrormessage = "Catch Error :" + ex.Message + System.Environment.NewLine + "Error In :" + MethodBase.GetCurrentMethod().Name + "Line Number :" + lnLinenumber.ToString();
+                if (loVelmera.gcConn.State == ConnectionState.Open)
+                {
+                    loVelmera.gcConn.Close();
+                }
+                loVelmera.WriteToErrorLog("Newly Added", ex.StackTrace, loVelmera.gcErrormessage, loVelmera.gcFirmnumber, loVelmera.gcUserid + loVelmera.gcLoginipaddress, "");
+            }
+        }
+
+        public static void CopyFileusingSFTP(string tcOutputlocation, string tcSourceFile, string tcTargetFile, int tnPortnumber, string tcServeripaddress, string tcUsername, string tcPassword, Velmera.ldclasslibrary loVelmera)
+        {
+            Chilkat.SFtp csftp = new Chilkat.SFtp();
+            try
+            {
+
+                bool success;
+
+                success = csftp.UnlockComponent("");
+                if (success != true)
+                {
+                    loVelmera.WriteToErrorLog("0", csftp.LastErrorText, csftp.LastErrorText, loVelmera.gcFirmnumber, loVelmera.gcUserid + loVelmera.gcLoginipaddress, "");
+                    loVelmera.gcErrormessage = "could connect to SFTP";
+                    csftp.Dispose();
+                    csftp = null;
+                    return;
+                }
+
+                //  Set some timeouts, in milliseconds:
+                csftp.ConnectTimeoutMs = 500000;
+                csftp.IdleTimeoutMs = 1000000;
+
+                if (string.IsNullOrEmpty(tcServeripaddress))
+                {
+                    loVelmera.gcErrormessage = "No Address";
+                    csftp.Dispose();
+                    csftp = null;
+                    return;
+                }
+
+                //  Connect to the SSH server.
+                success = csftp.Connect(tcServeripaddress, tnPortnumber);
+                if (success != true)
+                {
+                    loVelmera.WriteToErrorLog("0", csftp.LastErrorText, csftp.LastErrorText, loVelmera.gcFirmnumber, loVelmera.gcUserid + loVelmera.gcLoginipaddress, "");
+                    loVelmera.gcErrormessage = "could connect to SFTP";
+                    csftp.Dispose();
+                    csftp = null;
+                    return;
+                }
+
+                //  Authenticate with the SSH server.
+                success = csftp.AuthenticatePw(tcUsername, tcPassword);
+
+                if (success != true)
+                {
+                    loVelmera.WriteToErrorLog("0", csftp.LastErrorText, csftp.LastErrorText, loVelmera.gcFirmnumber, loVelmera.gcUserid + loVelmera.gcLoginipaddress, "");
+                    loVelmera.gcErrormessage = "could connect to SFTP";
+                    csftp.Dispose();
+                    csftp = null;
+                    return;
+                }
+
+                //  After authenticating, the SFTP subsystem must be initialized:
+                success = csftp.InitializeSftp();
+
+                if (success != true)
+                {
+                    loVelmera.WriteToErrorLog("0", csftp.LastErrorText, csftp.LastErrorText, loVelmera.gcFirmnumber, loVelmera.gcUserid + loVelmera.gcLoginipaddress, "");
+                    loVelmera.gcErrormessage = "could connect to SFTP";
+                    csftp.Dispose();
+                    csftp = null;
+                    return;
+                }
+
+                //  Open a file on the server for writing.
+                string handle = csftp.OpenFile(tcTargetFile, "writeOnly", "createTruncate");
+                if (handle == null)
+                {
+                    loVelmera.WriteToErrorLog("0", csftp.LastErrorText, csftp.LastErrorText, loVelmera.gcFirmnumber, loVelmera.gcUserid + loVelmera.gcLoginipaddress, "");
+                    loVelmera.gcErrormessage = "Could not Open File";
+                    csftp.Dispose();
+                    csftp = null;
+                    return;
+                }
+
+                //  Upload from the local file to the SSH server.
+                success = csftp.UploadFile(handle, tcSourceFile);
+                if (success != true)
+                {
+                    loVelmera.WriteToErrorLog("0", csftp.LastErrorText, csftp.LastErrorText, loVelmera.gcFirmnumber, loVelmera.gcUserid + loVelmera.gcLoginipaddress, "");
+                    loVelmera.gcErrormessage = "Could not put file";
+                    csftp.Dispose();
+                    csftp = null;
+                    return;
+                }
+
+                success = csftp.CloseHandle(handle);
+
+                if (success != true)
+                {
+                    loVelmera.WriteToErrorLog("0", csftp.LastErrorText, csftp.LastErrorText, loVelmera.gcFirmnumber, loVelmera.gcUserid + loVelmera.gcLoginipaddress, "");
+                    loVelmera.gcErrormessage = "Could not close file";
+                    csftp.Dispose();
+                    csftp = null;
+                    return;
+                }
+                csftp.Dispose();
+                csftp = null;
+                loVelmera.gcErrormessage = "OK";
+            }
+            catch (Exception ex)
+            {
+                int lnLinenumber = 0;
+                if (System.Text.RegularExpressions.Regex.IsMatch(ex.StackTrace, @":line (\d+)$"))
+                {
+                    if (Microsoft.VisualBasic.Conversion.Val(System.Text.RegularExpressions.Regex.Match(ex.StackTrace, @":line (\d+)$").Index) > 0)
+                        lnLinenumber = Convert.ToInt32(ex.StackTrace.Substring(ex.StackTrace.IndexOf(@":line", 0) + 6));
+                }
+                loVelmera.gcErrormessage = "Catch Error :" + ex.Message + System.Environment.NewLine + "Error In :" + MethodBase.GetCurrentMethod().Name + "Line Number :" + lnLinenumber.ToString();
+                if (loVelmera.gcConn.State == ConnectionState.Open)
+                {
+                    loVelmera.gcConn.Close();
+                }
+                loVelmera.WriteToErrorLog("Newly Added", ex.StackTrace, loVelmera.gcErrormessage, loVelmera.gcFirmnumber, loVelmera.gcUserid + loVelmera.gcLoginipaddress, "");
+            }
+        }
+        public static void CopyFileusingSFTPClient(string tcOutputlocation, string lcSourceFile, string lcTargetFile, int tnPortnumber, string tcServeripaddress, string tcUsername, string tcPassword, Velmera.ldclasslibrary loVelmera)
+        {
+            string tcPath = "sftp://" + tcServeripaddress.Trim() + ":" + (tnPortnumber).ToString() + tcOutputlocation.Trim() + "/";
+            try
+            {
+                if (string.IsNullOrEmpty(tcServeripaddress))
+                {
+                    loVelmera.gcErrormessage = "No Address";
+                    return;
+                }
+                using (Renci.SshNet.SftpClient objSFTP = new Renci.SshNet.SftpClient(tcServeripaddress.Trim(), tnPortnumber, tcUsername, tcPassword))
+                {
+                    objSFTP.Connect();
+                    objSFTP.ErrorOccurred += (sender, e) =>
+                    {
+                        loVelmera.gcErrormessage = "Exception: " + e.Exception.Message;
+                        loVelmera.WriteToErrorLog("Newly Added", "", loVelmera.gcErrormessage, loVelmera.gcFirmnumber, loVelmera.gcUserid + loVelmera.gcLoginipaddress, "");
+                    };
+                    System.TimeSpan newSet = new System.TimeSpan(500000);
+                    objSFTP.KeepAliveInterval = newSet;
+                    if (objSFTP.IsConnected)
+                    {
+                        using (var fileStream = new FileStream(lcSourceFile, FileMode.Open))
+                        {
+                            objSFTP.BufferSize = 1024;
+                            objSFTP.UploadFile(fileStream, System.IO.Path.GetFileName(lcTargetFile));
+                        }
+                    }
+                    else
+                    {
+                        loVelmera.gcErrormessage = "Could not connect to SFTP";
+                        return;
+                    }
+                }
+                loVelmera.gcErrormessage = "OK";
+            }
+            catch (Exception ex)
+            {
+                int lnLinenumber = 0;
+                if (System.Text.RegularExpressions.Regex.IsMatch(ex.StackTrace, @":line (\d+)$"))
+                {
+                    if (Microsoft.VisualBasic.Conversion.Val(System.Text.RegularExpressions.Regex.Match(ex.StackTrace, @":line (\d+)$").Index) > 0)
+                        lnLinenumber = Convert.ToInt32(ex.StackTrace.Substring(ex.StackTrace.IndexOf(@":line", 0) + 6));
+                }
+                loVelmera.gcErrormessage = "Catch Error :" + ex.Message + System.Environment.NewLine + "Error In :" + MethodBase.GetCurrentMethod().Name + "Line Number :" + lnLinenumber.ToString();
+                if (loVelmera.gcConn.State == ConnectionState.Open)
+                {
+                    loVelmera.gcConn.Close();
+                }
+                loVelmera.WriteToErrorLog("Newly Added", ex.StackTrace, loVelmera.gcErrormessage, loVelmera.gcFirmnumber, loVelmera.gcUserid + loVelmera.gcLoginipaddress, "");
+            }
+        }
+
+
+
+        public static void CopyFileusingSFTPClientDownload(string tcRemoteFilePath, string tcLocalFilePath, string tcIpAddress, int tnPortNumber, string tcUserName, string tcPassWord, Velmera.ldclasslibrary loVelmera)
+        {
+            try
+            {
+                if (string.IsNullOrEmpty(tcIpAddress))
+                {
+                    loVelmera.gcErrormessage = "No Address";
+                    return;
+                }
+                using (Renci.SshNet.SftpClient objSFTP = new Renci.SshNet.SftpClient(tcIpAddress.Trim(), tnPortNumber, tcUserName, tcPassWord))
+                {
+                    objSFTP.Connect();
+                    objSFTP.ErrorOccurred += (sender, e) =>
+                    {
+                        loVelmera.gcErrormessage = "Exception: " + e.Exception.Message;
+                        loVelmera.WriteToErrorLog("Newly Added", "", loVelmera.gcErrormessage, loVelmera.gcFirmnumber, loVelmera.gcUserid + loVelmera.gcLoginipaddress, "");
+                    };
+                    System.TimeSpan newSet = new System.TimeSpan(500000);
+                    objSFTP.KeepAliveInterval = newSet;
+                    if (objSFTP.IsConnected)
+                    {
+                        using (var fileStream = System.IO.File.Create(tcLocalFilePath))
+                        {
+                            objSFTP.DownloadFile(tcRemoteFilePath, fileStream);
+                        }
+                    }
+                    else
+                    {
+                        loVelmera.gcErrormessage = "Could not connect to SFTP";
+                        return;
+                    }
+                }
+                loVelmera.gcErrormessage = "OK";
+            }
+            catch (Exception ex)
+            {
+                int lnLinenumber = 0;
+                if (System.Text.RegularExpressions.Regex.IsMatch(ex.StackTrace, @":line (\d+)$"))
+                {
+                    if (Microsoft.VisualBasic.Conversion.Val(System.Text.RegularExpressions.Regex.Match(ex.StackTrace, @":line (\d+)$").Index) > 0)
+                        lnLinenumber = Convert.ToInt32(ex.StackTrace.Substring(ex.StackTrace.IndexOf(@":line", 0) + 6));
+                }
+                loVelmera.gcErrormessage = "Catch Error :" + ex.Message + System.Environment.NewLine + "Error In :" + MethodBase.GetCurrentMethod().Name + "Line Number :" + lnLinenumber.ToString();
+                if (loVelmera.gcConn.State == ConnectionState.Open)
+                {
+                    loVelmera.gcConn.Close();
+                }
+                loVelmera.WriteToErrorLog("Newly Added", ex.StackTrace, loVelmera.gcErrormessage, loVelmera.gcFirmnumber, loVelmera.gcUserid + loVelmera.gcLoginipaddress, "");
+            }
+        }
+    }
+}
