@@ -7,7 +7,7 @@ using System.Reflection;
 using System.Diagnostics;
 namespace AldeRia
 {
-    public  class ldclasslibrary : BLL.BllDisposable
+    public  partial class ldclasslibrary : BLL.BllDisposable
     {
 		public DataTable getServicetaxPayable(DateTime tdFromdate, DateTime tdTodate, string tcScripcharges,string tcTrxcharge,string tcSebiFees, string tcMultiFirm, string tcFinancialyear, Velmera.ldclasslibrary loVelmera)
         {

@@ -13,7 +13,7 @@ using Velmera;
 namespace AldeRia
 {
     // This is the base addon class for the library
-    public class ldclasslibrary : BLL.BllDisposable
+    public partial class ldclasslibrary : BLL.BllDisposable
     {
         #region Constructors
 

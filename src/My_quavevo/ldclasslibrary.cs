@@ -4,19 +4,15 @@ using System.Data.OleDb;
 using System.Text.RegularExpressions;
 using System.Reflection;
 using System.Diagnostics;
-using System.Windows.Forms;
 using System.Security.Cryptography;
 
 
-using Velmera.classes;
 
 using System.Net.Mail;
 
-using bizcommon.classes;
 
 using Chilkat;
 
-using OfflineSyncClasses;
 
 using Oracle.ManagedDataAccess.Client;
 

@@ -7,7 +7,7 @@ using System.Runtime;
 
 namespace Velmera
 {
-    public class ldclasslibrary
+    public partial class ldclasslibrary
     {
         #region Variable Declaration
 

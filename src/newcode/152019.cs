@@ -5,7 +5,6 @@ using System.Linq;
 using System.Text;
 using System.Text.RegularExpressions;
 using BLL;
-using DAL;
 using Oracle.ManagedDataAccess.Client;
 using EmbeddedAssemblies;
 using Velmera;

@@ -8,13 +8,8 @@ using System.Xml.Serialization;
 
 namespace AldeRia
 {
-	public class ldclasslibrary : BLL.BllDisposable
+	public partial class ldclasslibrary : BLL.BllDisposable
 	   {
-		private static string EscapeSqlLiteral(string tcValue)
-		{
-			return tcValue == null ? tcValue : tcValue.Replace("'", "''");
-		}
-
 		public DataTable  getBillsummaryInformation ( int  tnEntireexchange, string  tcExchangecode, int  tnEntirebooktype, string  tcBooktypecode, int  tnStartvallan, int  tnEndvallan, int  tnAngleselection, int  tnDatasessionid, string  tcBackend, string  tcDbfalias, string  tcMainstring, Velmera.ldclasslibrary loVelmera, DateTime tdStartdate, DateTime tdEnddate )
 		{
 			string lcSql = string.Empty;

@@ -4,7 +4,7 @@ using System.Diagnostics;
 
 namespace AldeRia
 {
-	public class ldclasslibrary : BLL.BllDisposable
+	public partial class ldclasslibrary : BLL.BllDisposable
 	{
 		private static string EscapeSqlLiteral(string tcValue)
 		{

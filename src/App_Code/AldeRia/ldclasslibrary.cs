@@ -7,7 +7,7 @@ using System.Reflection;
 
 namespace AldeRia
 {
-    public class ldclasslibrary : BLL.BllDisposable
+    public partial class ldclasslibrary : BLL.BllDisposable
     {
 
         public DataTable demattransaction(int tnEntireexchange, string tcExchangecode,
@@ -315,11 +315,6 @@ namespace AldeRia
                 loVelmera.gcConn.Dispose();
                 loVelmera.gcConn = null;
             }
-        }
-
-        private static string EscapeSqlLiteral(string tcValue)
-        {
-            return tcValue == null ? null : tcValue.Replace("'", "''");
         }
     }
 }

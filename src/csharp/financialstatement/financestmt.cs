@@ -7,7 +7,7 @@ using System.Reflection;
 
 namespace financialstatement
 {
-    public class financestmt : BLL.BllDisposable
+    public partial class financestmt : BLL.BllDisposable
     {
 
 

@@ -11,7 +11,7 @@ using Velmera;
 #region Beneficiary
 namespace AldeRia
 {
-	public class ldclasslibrary : BllDisposable
+	public partial class ldclasslibrary : BllDisposable
     {
 		public DataTable beneficiaryholding(int tnDatasessionid,int tnAngleselection, string tcDbfalias, string tcBackend,
 			  DateTime tdUptodate, string tcOperation, string tcDpcode, string tcDpid,int tnEntireexchange,string tcExchangecode,string tcMainstring,int tnHaircut,

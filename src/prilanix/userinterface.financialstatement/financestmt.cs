@@ -7,7 +7,7 @@ using System.Text.RegularExpressions;
 
 namespace financialstatement
 {
-    public class financestmt : BLL.BllDisposable
+    public partial class financestmt : BLL.BllDisposable
     {
         public DataTable getClientprintinformation(Velmera.ldclasslibrary loVelmera, string tcClientFilter, Int32 tnSortorder,
        DateTime tdStartdate, DateTime tdEnddate, Int32 tnOnlyclients, Int32 tnAngleselection, string tcMainstring,

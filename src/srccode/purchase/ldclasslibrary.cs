@@ -11,7 +11,7 @@ using System.Runtime.Versioning;
 using System.Security.Cryptography;
 namespace AldeRia
 {
-	public class ldclasslibrary : BLL.BllDisposable
+	public partial class ldclasslibrary : BLL.BllDisposable
 	{
 		public System.Data.DataTable getClientbankdetails(int tnAngleselection, int tnDatasessionid, string tcDbfalias, string tcMainstring, string tcSubstring, Velmera.ldclasslibrary loVelmera)
 		{

@@ -10,7 +10,7 @@ using System.IO;
 
 namespace financialstatement
 {
-    public class financestmt : BllDisposable
+    public partial class financestmt : BllDisposable
     {
         public DataTable Financedigitalclifilter(Velmera.ldclasslibrary loVelmera,
             string tcClientFilter,

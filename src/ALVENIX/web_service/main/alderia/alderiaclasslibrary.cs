@@ -5,14 +5,13 @@ using System.Diagnostics;
 using System.Reflection;
 using Oracle.ManagedDataAccess;
 using Oracle.ManagedDataAccess.Client;
-using LibVelmeRa;
 using Microsoft.VisualBasic;
 using System.Text.RegularExpressions;
 
 
 namespace AldeRia
 {
-    public class ldclasslibrary:BLL.BllDisposable
+    public partial class ldclasslibrary:BLL.BllDisposable
     {
         public DataTable getcompanylisttable(int tnAngleselection, int tnDatasessionid, string tcDbfalias, string tcOrdercriteria, string tcMainstring, string tcSubstring,Velmera.ldclasslibrary loVelmera)
         {

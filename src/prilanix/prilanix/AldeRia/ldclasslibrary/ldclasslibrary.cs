@@ -15,7 +15,7 @@ namespace AldeRia
     public partial class ldclasslibrary : BllDisposable
     {
         public DataTable getExchangeparameterchkmkr(int tnAngleselection,int tnDatasessionid, string tcMainstring, string tcSubstring, string tcBackend,
-                                       string tcDbfalias, string tcExchangecode, string tcOperation, AldeRia.Velmera.ldclasslibrary loVelmera)
+                                       string tcDbfalias, string tcExchangecode, string tcOperation, Velmera.ldclasslibrary loVelmera)
         {
             string lcSqlstring = string.Empty;
             DataTable lodata;

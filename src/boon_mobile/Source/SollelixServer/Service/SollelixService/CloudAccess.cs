@@ -1,6 +1,7 @@
 using System;
 using System.Data;
 using System.Diagnostics;
+using System.Linq;
 using System.Text.RegularExpressions;
 using Oracle.ManagedDataAccess.Client;
 
@@ -392,7 +393,7 @@ namespace Velmera
                                 lcSql2 = lcSql2 + "FROM CCSD_SSM.ld_branchsetup B, CCSD_SSM.sy_branch A ";
                                 lcSql2 = lcSql2 + "WHERE B.active = 1 AND A.branchcode = B.branchcode and A.firmnumber= '" + gcFirmnumber + "'";
                                 lcSql2 = lcSql2 + " AND B.operationmode = 0 ";
-                                lcSql2 = lcSql2 + "AND A.familylocation  = ( select    familylocation ";
+                                lcSql2 = lcSql2 + "AND A.familylocation  IN ( select    familylocation ";
                                 lcSql2 = lcSql2 + "         from    CCSD_SSM.sy_branch where firmnumber= '" + gcFirmnumber + "' ";
                                 lcSql2 = lcSql2 + "         and branchcode in ( select A.branchcode from CCSD_SSM.sy_branch A where 1 = 1 ";
                                 lcSql2 = lcSql2 + "AND A.familylocation = ( select    district ";
@@ -533,7 +534,7 @@ namespace Velmera
                                 lcSql2 = lcSql2 + "FROM CCSD_SSM.ld_branchsetup B, CCSD_SSM.sy_branch A ";
                                 lcSql2 = lcSql2 + "WHERE B.active = 1 AND A.branchcode = B.branchcode and A.firmnumber= '" + gcFirmnumber + "'";
                                 lcSql2 = lcSql2 + " AND B.operationmode = 0 ";
-                                lcSql2 = lcSql2 + "AND A.familylocation  = ( select    familylocation ";
+                                lcSql2 = lcSql2 + "AND A.familylocation  IN ( select    familylocation ";
                                 lcSql2 = lcSql2 + "         from    CCSD_SSM.sy_branch where firmnumber= '" + gcFirmnumber + "' ";
                                 lcSql2 = lcSql2 + "         and branchcode in ( select A.branchcode from CCSD_SSM.sy_branch A where 1 = 1 ";
                                 lcSql2 = lcSql2 + "AND A.familylocation = ( select    district ";
@@ -672,7 +673,7 @@ namespace Velmera
                                 lcSql2 = lcSql2 + "FROM CCSD_SSM.ld_branchsetup B, CCSD_SSM.sy_branch A ";
                                 lcSql2 = lcSql2 + "WHERE B.active = 1 AND A.branchcode = B.branchcode and A.firmnumber= '" + gcFirmnumber + "'";
                                 lcSql2 = lcSql2 + " AND B.operationmode = 0 ";
-                                lcSql2 = lcSql2 + "AND A.familylocation  = ( select    familylocation ";
+                                lcSql2 = lcSql2 + "AND A.familylocation  IN ( select    familylocation ";
                                 lcSql2 = lcSql2 + "         from    CCSD_SSM.sy_branch where firmnumber= '" + gcFirmnumber + "' ";
                                 lcSql2 = lcSql2 + "         and branchcode in ( select A.branchcode from CCSD_SSM.sy_branch A where 1 = 1 ";
                                 lcSql2 = lcSql2 + "AND A.familylocation = ( select    district ";
@@ -809,7 +810,7 @@ namespace Velmera
                                 lcSql2 = lcSql2 + "FROM CCSD_SSM.ld_branchsetup B, CCSD_SSM.sy_branch A ";
                                 lcSql2 = lcSql2 + "WHERE B.active = 1 AND A.branchcode = B.branchcode and A.firmnumber= '" + gcFirmnumber + "'";
                                 lcSql2 = lcSql2 + " AND B.operationmode = 0 ";
-                                lcSql2 = lcSql2 + "AND A.familylocation  = ( select    familylocation ";
+                                lcSql2 = lcSql2 + "AND A.familylocation  IN ( select    familylocation ";
                                 lcSql2 = lcSql2 + "         from    CCSD_SSM.sy_branch where firmnumber= '" + gcFirmnumber + "' ";
                                 lcSql2 = lcSql2 + "         and branchcode in ( select A.branchcode from CCSD_SSM.sy_branch A where 1 = 1 ";
                                 lcSql2 = lcSql2 + "AND A.familylocation = ( select    district ";
@@ -1187,7 +1188,7 @@ namespace Velmera
                                 lcSql2 = lcSql2 + "AND    u.active = 1 ";
                                 lcSql2 = lcSql2 + "AND    u.userid = '" + tcSqluser + "'";
                                 lcSql2 = lcSql2 + " AND   b.operationmode = 1 ";
-                                lcSql2 = lcSql2 + "AND    u.curdealer1 = 1 ";
+                                lcSql2 = lcSql2 + "AND    u.crossdealer1 = 1 ";
                                 lcSql2 = lcSql2 + "AND    u.firmnumber = '" + gcFirmnumber + "'";
                                 lcSql2 = lcSql2 + " UNION ";
                                 lcSql2 = lcSql2 + "SELECT b.branchcode ";
@@ -1197,7 +1198,7 @@ namespace Velmera
                                 lcSql2 = lcSql2 + "AND    u.active = 1 ";
                                 lcSql2 = lcSql2 + "AND    u.userid = '" + tcSqluser + "'";
                                 lcSql2 = lcSql2 + " AND   b.operationmode = 1 ";
-                                lcSql2 = lcSql2 + "AND    u.dealer1 = 1 ";
+                                lcSql2 = lcSql2 + "AND    u.crossdealer1 = 1 ";
                                 lcSql2 = lcSql2 + "AND    u.firmnumber = '" + gcFirmnumber + "'";
                                 moDataadapter = new OracleDataAdapter(lcSql2, gcConn);
                                 _ = moDataadapter.Fill(dt2);
@@ -1239,7 +1240,7 @@ namespace Velmera
                                 lcSql2 = lcSql2 + "AND    u.active = 1 ";
                                 lcSql2 = lcSql2 + "AND    u.userid = '" + tcSqluser + "'";
                                 lcSql2 = lcSql2 + " AND   b.operationmode = 0 ";
-                                lcSql2 = lcSql2 + "AND    u.curdealer1 = 1 ";
+                                lcSql2 = lcSql2 + "AND    u.crossdealer1 = 1 ";
                                 lcSql2 = lcSql2 + "AND    u.firmnumber = '" + gcFirmnumber + "'";
                                 lcSql2 = lcSql2 + " UNION ";
                                 lcSql2 = lcSql2 + "SELECT b.branchcode ";
@@ -1249,7 +1250,7 @@ namespace Velmera
                                 lcSql2 = lcSql2 + "AND    u.active = 1 ";
                                 lcSql2 = lcSql2 + "AND    u.userid = '" + tcSqluser + "'";
                                 lcSql2 = lcSql2 + " AND   b.operationmode = 0 ";
-                                lcSql2 = lcSql2 + "AND    u.dealer1 = 1 ";
+                                lcSql2 = lcSql2 + "AND    u.crossdealer1 = 1 ";
                                 lcSql2 = lcSql2 + "AND    u.firmnumber = '" + gcFirmnumber + "'";
 
                                 moDataadapter = new OracleDataAdapter(lcSql2, gcConn);
@@ -1293,7 +1294,7 @@ namespace Velmera
                                 lcSql2 = lcSql2 + "AND    u.active = 1 ";
                                 lcSql2 = lcSql2 + "AND    u.userid = '" + tcSqluser + "'";
                                 lcSql2 = lcSql2 + " AND   b.operationmode = 1 ";
-                                lcSql2 = lcSql2 + "AND    u.curdealer1 = 1 ";
+                                lcSql2 = lcSql2 + "AND    u.crossdealer1 = 1 ";
                                 lcSql2 = lcSql2 + "AND    u.firmnumber = '" + gcFirmnumber + "'";
                                 lcSql2 = lcSql2 + " UNION ";
                                 lcSql2 = lcSql2 + "SELECT b.branchcode ";
@@ -1304,7 +1305,7 @@ namespace Velmera
                                 lcSql2 = lcSql2 + "AND    u.active = 1 ";
                                 lcSql2 = lcSql2 + "AND    u.userid = '" + tcSqluser + "'";
                                 lcSql2 = lcSql2 + " AND   b.operationmode = 1 ";
-                                lcSql2 = lcSql2 + "AND    u.dealer1 = 1 ";
+                                lcSql2 = lcSql2 + "AND    u.crossdealer1 = 1 ";
                                 lcSql2 = lcSql2 + "AND    u.firmnumber = '" + gcFirmnumber + "'";
                                 lcSql2 = lcSql2 + " UNION ";
                                 lcSql2 = lcSql2 + "SELECT B.branchcode ";
@@ -1339,7 +1340,7 @@ namespace Velmera
                                 lcSql2 = lcSql2 + "AND    u.active = 1 ";
                                 lcSql2 = lcSql2 + "AND    u.userid = '" + tcSqluser + "'";
                                 lcSql2 = lcSql2 + " AND   b.operationmode = 1 ";
-                                lcSql2 = lcSql2 + "AND    u.curdealer1 = 1 ";
+                                lcSql2 = lcSql2 + "AND    u.crossdealer1 = 1 ";
                                 lcSql2 = lcSql2 + "AND    u.firmnumber = '" + gcFirmnumber + "'";
                                 lcSql2 = lcSql2 + " UNION ";
                                 lcSql2 = lcSql2 + "SELECT B.branchcode ";
@@ -1357,7 +1358,7 @@ namespace Velmera
                                 lcSql2 = lcSql2 + "AND    u.active = 1 ";
                                 lcSql2 = lcSql2 + "AND    u.userid = '" + tcSqluser + "'";
                                 lcSql2 = lcSql2 + " AND   b.operationmode = 1 ";
-                                lcSql2 = lcSql2 + "AND    u.dealer1 = 1 ";
+                                lcSql2 = lcSql2 + "AND    u.crossdealer1 = 1 ";
                                 lcSql2 = lcSql2 + "AND    u.firmnumber = '" + gcFirmnumber + "'";
                                 lcSql2 = lcSql2 + " UNION ";
                                 lcSql2 = lcSql2 + "SELECT B.branchcode ";
@@ -1506,7 +1507,7 @@ namespace Velmera
                                 lcSql2 = lcSql2 + "FROM CCSD_SSM.ld_branchsetup B, CCSD_SSM.sy_branch A ";
                                 lcSql2 = lcSql2 + "WHERE B.active = 1 AND A.branchcode = B.branchcode and A.firmnumber= '" + gcFirmnumber + "'";
                                 lcSql2 = lcSql2 + " AND B.operationmode = 0 ";
-                                lcSql2 = lcSql2 + "AND A.familylocation  = ( select    familylocation ";
+                                lcSql2 = lcSql2 + "AND A.familylocation  IN ( select    familylocation ";
                                 lcSql2 = lcSql2 + "         from    CCSD_SSM.sy_branch where firmnumber= '" + gcFirmnumber + "' ";
                                 lcSql2 = lcSql2 + "         and branchcode in ( select A.branchcode from CCSD_SSM.sy_branch A where 1 = 1 ";
                                 lcSql2 = lcSql2 + "AND A.familylocation = ( select    district ";
@@ -1598,7 +1599,7 @@ namespace Velmera
                                 lcSql2 = lcSql2 + "FROM CCSD_SSM.ld_branchsetup B, CCSD_SSM.sy_branch A ";
                                 lcSql2 = lcSql2 + "WHERE B.active = 1 AND A.branchcode = B.branchcode AND A.firmnumber = '" + gcFirmnumber + "'";
                                 lcSql2 = lcSql2 + " AND B.operationmode = 0 ";
-                                lcSql2 = lcSql2 + "AND A.familylocation  = ( select    familylocation ";
+                                lcSql2 = lcSql2 + "AND A.familylocation  IN ( select    familylocation ";
                                 lcSql2 = lcSql2 + "         from    CCSD_SSM.sy_branch ";
                                 lcSql2 = lcSql2 + "         where firmnumber = '" + gcFirmnumber + "' ";
                                 lcSql2 = lcSql2 + "         and district IN ( ";
@@ -1623,6 +1624,13 @@ namespace Velmera
                                 }
                                 gaZonalfilter[codeIndex] = "X0000";
                             }
+
+                            // the methods that build SQL from a list close its "(" at a blank element: each list ends with one
+                            gaSubbranchcode = gaSubbranchcode?.Append(string.Empty).ToArray();
+                            gaSubbranchho = gaSubbranchho?.Append(string.Empty).ToArray();
+                            gaSubbranchclient = gaSubbranchclient?.Append(string.Empty).ToArray();
+                            gaRegionfilter = gaRegionfilter?.Append(string.Empty).ToArray();
+                            gaZonalfilter = gaZonalfilter?.Append(string.Empty).ToArray();
                         }
                         else
                         {

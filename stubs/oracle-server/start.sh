@@ -1,0 +1,63 @@
+#!/usr/bin/env bash
+# Stand-in for the product's Oracle server: PostgreSQL 15 with orafce on this machine.
+# Installs them when missing, starts the cluster, (re)creates the login role and the database,
+# creates what an Oracle server itself provides and the code reads, then loads db/schema.sql.
+# Settings (environment, local defaults): LD_DB_PORT, LD_DB_NAME, LD_DB_USER, LD_DB_PASSWORD.
+set -euo pipefail
+cd "$(dirname "$0")/../.."
+LD_DB_PORT="${LD_DB_PORT:-5432}"
+LD_DB_NAME="${LD_DB_NAME:-ldtest}"
+LD_DB_USER="${LD_DB_USER:-ldbo}"
+LD_DB_PASSWORD="${LD_DB_PASSWORD:-ldbo}"
+
+if [ ! -x /usr/lib/postgresql/15/bin/postgres ] || [ ! -f /usr/share/postgresql/15/extension/orafce.control ]; then
+    apt-get update -qq
+    DEBIAN_FRONTEND=noninteractive apt-get install -y -qq postgresql-15 postgresql-15-orafce >/dev/null
+fi
+pg_lsclusters -h | grep -q '^15 \+main ' || pg_createcluster 15 main -p "$LD_DB_PORT" >/dev/null
+pg_ctlcluster 15 main status >/dev/null 2>&1 || pg_ctlcluster 15 main start
+
+psql_admin() { PGOPTIONS="-c client_min_messages=warning" runuser -u postgres -- psql -X -q -v ON_ERROR_STOP=1 -p "$LD_DB_PORT" "$@"; }
+
+psql_admin -d postgres <<SQL
+DROP DATABASE IF EXISTS $LD_DB_NAME WITH (FORCE);
+DROP ROLE IF EXISTS $LD_DB_USER;
+CREATE ROLE $LD_DB_USER LOGIN PASSWORD '$LD_DB_PASSWORD';
+CREATE DATABASE $LD_DB_NAME OWNER $LD_DB_USER;
+ALTER DATABASE $LD_DB_NAME SET search_path = oracle, "\$user", public, pg_catalog;
+SQL
+
+psql_admin -d "$LD_DB_NAME" <<SQL
+CREATE EXTENSION orafce;
+-- Oracle's SYS_CONTEXT for the USERENV values that the code reads
+CREATE FUNCTION public.sys_context(tcNamespace text, tcParameter text) RETURNS varchar LANGUAGE sql STABLE AS \$\$
+    SELECT CASE upper(tcParameter)
+        WHEN 'IP_ADDRESS' THEN coalesce(host(inet_client_addr()), '127.0.0.1')
+        WHEN 'SESSIONID' THEN pg_backend_pid()::text
+        WHEN 'SESSION_USER' THEN upper(session_user)
+        WHEN 'DB_NAME' THEN current_database()
+    END
+\$\$;
+-- the data dictionary views that the login reads, with the rows that a working server has
+CREATE VIEW public.database_properties AS
+    SELECT * FROM (VALUES
+        ('DEFAULT_PERMANENT_TABLESPACE'::varchar, 'USERS'::varchar, 'Name of default permanent tablespace'::varchar),
+        ('DEFAULT_TEMP_TABLESPACE', 'TEMP', 'Name of default temporary tablespace'),
+        ('DATA_PUMP_DIR', '$(psql_admin -d postgres -tAc 'SHOW data_directory')/dpdump/', 'Directory of Data Pump dump files')
+    ) AS p(property_name, property_value, description);
+CREATE VIEW public.dba_tablespaces AS
+    SELECT t.tablespace_name::varchar, upper(current_database())::varchar AS container_name, 'ONLINE'::varchar AS status
+    FROM (VALUES ('SYSTEM'), ('SYSAUX'), ('USERS'), ('TEMP')) AS t(tablespace_name);
+GRANT SELECT ON public.database_properties, public.dba_tablespaces TO PUBLIC;
+SQL
+
+psql_admin -d "$LD_DB_NAME" -c "SET ROLE $LD_DB_USER" -f db/schema.sql
+# the product's copy of V\$SESSION in its own schema, as the login reads it
+psql_admin -d "$LD_DB_NAME" <<SQL
+CREATE VIEW ccsd_ssm.v_\$session AS
+    SELECT pid::text AS sid, pid::text AS audsid, usename::varchar AS osusername, coalesce(client_hostname, host(client_addr), 'localhost')::varchar AS terminal,
+           pid AS process, upper(usename)::varchar AS username
+    FROM pg_stat_activity WHERE backend_type = 'client backend';
+GRANT SELECT ON ccsd_ssm.v_\$session TO $LD_DB_USER;
+SQL
+echo "oracle stand-in: localhost:$LD_DB_PORT/$LD_DB_NAME, user $LD_DB_USER"
