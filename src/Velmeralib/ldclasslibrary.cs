@@ -15,12 +15,12 @@ namespace Velmera
             try
             {
 
-                if (!Directory.Exists(AppDomain.CurrentDomain.BaseDirectory.ToString() + @"\ERRORLOG"))
+                if (!Directory.Exists(AppDomain.CurrentDomain.BaseDirectory.ToString() + "/ERRORLOG"))
                 {
-                    DirectoryInfo di = Directory.CreateDirectory(AppDomain.CurrentDomain.BaseDirectory.ToString() + @"\ERRORLOG");
+                    DirectoryInfo di = Directory.CreateDirectory(AppDomain.CurrentDomain.BaseDirectory.ToString() + "/ERRORLOG");
                 }
 
-                FileStream tempFileStream = new FileStream(AppDomain.CurrentDomain.BaseDirectory.ToString() + @"\ERRORLOG\SQLERRORLOG.txt", FileMode.OpenOrCreate, FileAccess.ReadWrite);
+                FileStream tempFileStream = new FileStream(AppDomain.CurrentDomain.BaseDirectory.ToString() + "/ERRORLOG/SQLERRORLOG.txt", FileMode.OpenOrCreate, FileAccess.ReadWrite);
                 StreamWriter tempWriter = new StreamWriter(tempFileStream);
 
                 tempWriter.Close();
@@ -39,7 +39,7 @@ namespace Velmera
 
                 msgFileStream = null; msgWriter = null;
 
-                msgFileStream = new FileStream(AppDomain.CurrentDomain.BaseDirectory.ToString() + @"\ERRORLOG\SQLERRORLOG.txt", FileMode.Append, FileAccess.Write, FileShare.ReadWrite);
+                msgFileStream = new FileStream(AppDomain.CurrentDomain.BaseDirectory.ToString() + "/ERRORLOG/SQLERRORLOG.txt", FileMode.Append, FileAccess.Write, FileShare.ReadWrite);
                 msgWriter = new StreamWriter(msgFileStream);
 
                 msgWriter.WriteLine("Error TimeStamp :- " + DateTime.Now);
@@ -62,39 +62,39 @@ namespace Velmera
                 msgWriter.WriteLine("SQL Query: " + tcSqlquery);
                 msgWriter.WriteLine("Memory Consumed by the current process: " + memoryConsumed.ToString());
 
-                RegistryKey rk2 = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Microsoft\Windows NT\CurrentVersion");
+                RegistryKey rk2 = Registry.LocalMachine?.OpenSubKey(@"SOFTWARE\Microsoft\Windows NT\CurrentVersion");
 
 
-                object pn = rk2.GetValue("CurrentBuild");
+                object pn = rk2?.GetValue("CurrentBuild");
 
-                msgWriter.WriteLine(@"CurrentBuild ", pn);
+                msgWriter.WriteLine(@"CurrentBuild " + pn);
 
 
                 string keyPathedition2 = @"SOFTWARE\Microsoft\Windows NT\CurrentVersion";
                 string valueNameedition2 = "EditionID";
 
-                using (RegistryKey key = Registry.LocalMachine.OpenSubKey(keyPathedition2))
+                using (RegistryKey key = Registry.LocalMachine?.OpenSubKey(keyPathedition2))
                 {
-                    object value3 = key.GetValue(valueNameedition2);
-                    msgWriter.WriteLine(@"OS Edition", value3);
+                    object value3 = key?.GetValue(valueNameedition2);
+                    msgWriter.WriteLine(@"OS Edition" + value3);
                 }
 
                 string keyPathedition = @"SOFTWARE\Microsoft\Windows NT\CurrentVersion";
                 string valueNameedition = "ProductName";
 
-                using (RegistryKey key = Registry.LocalMachine.OpenSubKey(keyPathedition))
+                using (RegistryKey key = Registry.LocalMachine?.OpenSubKey(keyPathedition))
                 {
-                    object value2 = key.GetValue(valueNameedition);
-                    msgWriter.WriteLine(@"OS Name ", value2);
+                    object value2 = key?.GetValue(valueNameedition);
+                    msgWriter.WriteLine(@"OS Name " + value2);
                 }
 
                 string keyPath2 = @"SOFTWARE\Microsoft\Windows NT\CurrentVersion";
                 string valueName2 = "CSDVersion";
 
-                using (RegistryKey key = Registry.LocalMachine.OpenSubKey(@keyPath2))
+                using (RegistryKey key = Registry.LocalMachine?.OpenSubKey(@keyPath2))
                 {
-                    object value = key.GetValue(valueName2);
-                    msgWriter.WriteLine(@"Service Pack Version ", value);
+                    object value = key?.GetValue(valueName2);
+                    msgWriter.WriteLine(@"Service Pack Version " + value);
                 }
 
                 msgWriter.WriteLine("Current Date Local: " + DateTime.Now.ToString());

@@ -63,16 +63,16 @@ namespace Velmera
                 moStreamWriterMultiline.WriteLine("SQLQuery  :  " + tcSqlquery);
                 moStreamWriterMultiline.WriteLine("Memory Usage (bytes)  :  " + memoryUsage.ToString());
 
-                RegistryKey registryKey = Microsoft.Win32.Registry.LocalMachine.OpenSubKey("HARDWARE\\DEVICEMAP\\VIDEO");
-                object videoCard = registryKey.GetValue("Device Description");
+                RegistryKey registryKey = Microsoft.Win32.Registry.LocalMachine?.OpenSubKey("HARDWARE\\DEVICEMAP\\VIDEO");
+                object videoCard = registryKey?.GetValue("Device Description");
                 moStreamWriterMultiline.Write("GraphicsCard Description  :  " + videoCard);
 
-                RegistryKey registryProcessor = Microsoft.Win32.Registry.LocalMachine.OpenSubKey("HARDWARE\\DESCRIPTION\\Hardware\\DescriptionS");
-                object cpuIdentifier = registryProcessor.GetValue("Identifier");
+                RegistryKey registryProcessor = Microsoft.Win32.Registry.LocalMachine?.OpenSubKey("HARDWARE\\DESCRIPTION\\System\\CentralProcessor\\0");
+                object cpuIdentifier = registryProcessor?.GetValue("Identifier");
                 moStreamWriterMultiline.WriteLine("CPU Identifier  :  " + cpuIdentifier);
 
                 RegistryKey registryArchitecture = Microsoft.Win32.Registry.LocalMachine;
-                registryArchitecture = registryArchitecture.OpenSubKey("SYSTEM\\ControlSet001\\Control\\Session Manager\\Environment");
+                registryArchitecture = registryArchitecture?.OpenSubKey("SYSTEM\\ControlSet001\\Control\\Session Manager\\Environment");
                 if (registryArchitecture != null)
                 {
                     object systemArchitecture = registryArchitecture.GetValue("PROCESSOR_ARCHITECTURE");
@@ -83,7 +83,7 @@ namespace Velmera
                 }
 
                 RegistryKey registryArchitecture2 = Microsoft.Win32.Registry.LocalMachine;
-                registryArchitecture2 = registryArchitecture2.OpenSubKey("SYSTEM\\ControlSet001\\Control\\Session Manager\\Memory Management");
+                registryArchitecture2 = registryArchitecture2?.OpenSubKey("SYSTEM\\ControlSet001\\Control\\Session Manager\\Memory Management");
                 if (registryArchitecture2 != null)
                 {
                     object systemPaging = registryArchitecture2.GetValue("PagingFiles");
@@ -94,7 +94,7 @@ namespace Velmera
                 }
 
                 RegistryKey registryArchitecture3 = Microsoft.Win32.Registry.LocalMachine;
-                registryArchitecture3 = registryArchitecture3.OpenSubKey("SYSTEM\\ControlSet001\\Control\\Session Manager\\Memory Management");
+                registryArchitecture3 = registryArchitecture3?.OpenSubKey("SYSTEM\\ControlSet001\\Control\\Session Manager\\Memory Management");
                 if (registryArchitecture3 != null)
                 {
                     object heapOverFlowSize = registryArchitecture3.GetValue("HeapDeCommitFreeBlockThreshold");
