@@ -133,9 +133,9 @@ namespace Velmera
                             break;
                         case 11:
                             if (first)
-                            { lcAngelstring += string.Format("('{0}' , '{1}','{2}','{3}','{4}')", lcId.Split(',')[0], lcId.Split(',')[1]); }
+                            { lcAngelstring += string.Format("('{0}' , '{1}','{2}','{3}','{4}')", lcId.Split(',')[0], lcId.Split(',')[1], lcId.Split(',')[2], lcId.Split(',')[3], lcId.Split(',')[4]); }
                             else
-                            { lcAngelstring += string.Format(",('{0}' , '{1}','{2}','{3}','{4}')", lcId.Split(',')[0], lcId.Split(',')[1]); }
+                            { lcAngelstring += string.Format(",('{0}' , '{1}','{2}','{3}','{4}')", lcId.Split(',')[0], lcId.Split(',')[1], lcId.Split(',')[2], lcId.Split(',')[3], lcId.Split(',')[4]); }
                             break;
                         case 12:
                             if (first)
@@ -151,9 +151,9 @@ namespace Velmera
                             break;
                         case 21:
                             if (first)
-                            { lcAngelstring += string.Format("('{0}' , '{1}','{2}','{3}')", lcId.Split(',')[0], lcId.Split(',')[1]); }
+                            { lcAngelstring += string.Format("('{0}' , '{1}','{2}','{3}')", lcId.Split(',')[0], lcId.Split(',')[1], lcId.Split(',')[2], lcId.Split(',')[3]); }
                             else
-                            { lcAngelstring += string.Format(",('{0}' , '{1}','{2}','{3}')", lcId.Split(',')[0], lcId.Split(',')[1]); }
+                            { lcAngelstring += string.Format(",('{0}' , '{1}','{2}','{3}')", lcId.Split(',')[0], lcId.Split(',')[1], lcId.Split(',')[2], lcId.Split(',')[3]); }
                             break;
                         case 22:
                             if (first)
@@ -163,15 +163,15 @@ namespace Velmera
                             break;
                         case 23:
                             if (first)
-                            { lcAngelstring += string.Format("('{0}' ,'{1}','{2}')", lcId.Split(',')[0], lcId.Split(',')[1]); }
+                            { lcAngelstring += string.Format("('{0}' ,'{1}','{2}')", lcId.Split(',')[0], lcId.Split(',')[1], lcId.Split(',')[2]); }
                             else
-                            { lcAngelstring += string.Format(",('{0}' ,'{1}','{2}')", lcId.Split(',')[0], lcId.Split(',')[1]); }
+                            { lcAngelstring += string.Format(",('{0}' ,'{1}','{2}')", lcId.Split(',')[0], lcId.Split(',')[1], lcId.Split(',')[2]); }
                             break;
                         case 24:
                             if (first)
-                            { lcAngelstring += string.Format("('{0}' ,'{1}','{2}')", lcId.Split(',')[0], lcId.Split(',')[1]); }
+                            { lcAngelstring += string.Format("('{0}' ,'{1}','{2}')", lcId.Split(',')[0], lcId.Split(',')[1], lcId.Split(',')[2]); }
                             else
-                            { lcAngelstring += string.Format(",('{0}' ,'{1}','{2}')", lcId.Split(',')[0], lcId.Split(',')[1]); }
+                            { lcAngelstring += string.Format(",('{0}' ,'{1}','{2}')", lcId.Split(',')[0], lcId.Split(',')[1], lcId.Split(',')[2]); }
                             break;
                         case 25:
                             if (first)
@@ -187,15 +187,15 @@ namespace Velmera
                             break;
                         case 27:
                             if (first)
-                            { lcAngelstring += string.Format("('{0}' ,'{1}','{2}')", lcId.Split(',')[0], lcId.Split(',')[1]); }
+                            { lcAngelstring += string.Format("('{0}' ,'{1}','{2}')", lcId.Split(',')[0], lcId.Split(',')[1], lcId.Split(',')[2]); }
                             else
-                            { lcAngelstring += string.Format(",('{0}' ,'{1}','{2}')", lcId.Split(',')[0], lcId.Split(',')[1]); }
+                            { lcAngelstring += string.Format(",('{0}' ,'{1}','{2}')", lcId.Split(',')[0], lcId.Split(',')[1], lcId.Split(',')[2]); }
                             break;
                         case 28:
                             if (first)
-                            { lcAngelstring += string.Format("({0}, '{1}')", lcId.Split(',')[0]); }
+                            { lcAngelstring += string.Format("({0}, '{1}')", lcId.Split(',')[0], lcId.Split(',')[1]); }
                             else
-                            { lcAngelstring += string.Format(",({0} , '{1}')", lcId.Split(',')[0]); }
+                            { lcAngelstring += string.Format(",({0} , '{1}')", lcId.Split(',')[0], lcId.Split(',')[1]); }
                             break;
                         case 29:
                             if (first)
@@ -241,9 +241,9 @@ namespace Velmera
                             break;
                         case 40:
                             if (first)
-                            { lcAngelstring += string.Format("{0},'{1}'", lcId.Split(',')[0]); }
+                            { lcAngelstring += string.Format("({0},'{1}')", lcId.Split(',')[0], lcId.Split(',')[1]); }
                             else
-                            { lcAngelstring += string.Format(",({0} , '{1}')", lcId.Split(',')[0]); }
+                            { lcAngelstring += string.Format(",({0} , '{1}')", lcId.Split(',')[0], lcId.Split(',')[1]); }
                             break;
                         case 41:
                             if (first)
@@ -305,7 +305,7 @@ namespace Velmera
             }
             else
             {
-                return string.Format("{0} '--999'", lcAngelstring);
+                return string.Format(first ? "{0} '--999'" : "{0}, '--999'", lcAngelstring);
             }
         }
         /// <summary>

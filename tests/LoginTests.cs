@@ -54,9 +54,26 @@ namespace ldclasslibrary.Tests
             Assert.Equal(new[] { "", "0003", "0004", "X0000" }, loVelmera.gaRegionfilter.OrderBy(c => c, System.StringComparer.Ordinal));
             Assert.Equal(new[] { "", "0003", "0004", "X0000" }, loVelmera.gaZonalfilter.OrderBy(c => c, System.StringComparer.Ordinal));
             Assert.Equal(new[] { "X0000", "" }, loVelmera.gaSubbranchho.TakeLast(2));
-            string lcFilter = loVelmera.Loginoperatorfilter("branchmaster", "branchcode", 0, true);
+        }
+
+        [Fact]
+        public void LoginOperatorFilterLimitsASubBranchLoginToItsBranchesAndFamilies()
+        {
+            Stand.Run(Firm("INSERT INTO ccsd_ssm.fd_users VALUES ('LDF', 'ldbo', '0001', 'OL3', 1, 1, 1, 0, 0, 0, 0, 0, 0, 0)")
+                .Append("INSERT INTO ccsd_ssm.ld_firmreview VALUES ('LDF', 'ldbo', 1, 0, 0, 0, 0)").ToArray());
+            Velmera.ldclasslibrary loVelmera = Stand.Login(true, "B0001", out string lcResult);
+            Assert.Equal("Success", lcResult);
+
+            string lcFilter = loVelmera.Loginoperatorfilter("branchmaster", "branchcode", 1, true);
+
+            Assert.StartsWith(" AND ( UPPER(branchmaster.branchcode) = ", lcFilter);
+            Assert.Contains(" OR UPPER(branchmaster.branchcode) = 'X0000' ) AND ( ", lcFilter);
+            Assert.Contains("RELATION.RELFAMILYCODE = '0002'", lcFilter);
+            Assert.EndsWith(" RELATION.RELFAMILYCODE = 'X0000' )", lcFilter);
             Assert.Equal(lcFilter.Count(c => c == '('), lcFilter.Count(c => c == ')'));
-            Assert.Contains("UPPER(branchmaster.branchcode) = '0002'", lcFilter);
+
+            loVelmera = Stand.Login(false, "", out lcResult);
+            Assert.Equal("", loVelmera.Loginoperatorfilter("branchmaster", "branchcode", 1, true));
         }
 
         [Fact]
