@@ -38,13 +38,18 @@ namespace ldclasslibrary.Tests
             Assert.Equal(1L, Stand.Scalar("SELECT count(*) FROM ccsd_ssm.sy_dummy WHERE firmnumber = 'LDF' AND userid = 'ldbo' AND spid = " + System.Environment.ProcessId));
         }
 
-        [Fact]
-        public void SubBranchFamilyLoginListsTheUsersBranchesAndItsFilterCloses()
+        // a sub-HO user of branch 0001 with a family filter over 0001 and 0002, in a region and zone of 0003 and 0004
+        private static Velmera.ldclasslibrary FamilyLogin(out string tcResult)
         {
             Stand.Run(Firm("INSERT INTO ccsd_ssm.fd_users VALUES ('LDF', 'ldbo', '0001', 'OL3', 1, 1, 1, 0, 0, 0, 0, 0, 0, 0)")
                 .Append("INSERT INTO ccsd_ssm.ld_firmreview VALUES ('LDF', 'ldbo', 1, 0, 0, 0, 0)").ToArray());
+            return Stand.Login(true, "B0001", out tcResult);
+        }
 
-            Velmera.ldclasslibrary loVelmera = Stand.Login(true, "B0001", out string lcResult);
+        [Fact]
+        public void SubBranchFamilyLoginListsTheUsersBranchesAndItsFilterCloses()
+        {
+            Velmera.ldclasslibrary loVelmera = FamilyLogin(out string lcResult);
 
             Assert.Equal("Success", lcResult);
             Assert.Equal((1, 1, 1), (loVelmera.gnSubho, loVelmera.gnFamilyfilter, loVelmera.gnIndividuallogin));
@@ -59,9 +64,7 @@ namespace ldclasslibrary.Tests
         [Fact]
         public void LoginOperatorFilterLimitsASubBranchLoginToItsBranchesAndFamilies()
         {
-            Stand.Run(Firm("INSERT INTO ccsd_ssm.fd_users VALUES ('LDF', 'ldbo', '0001', 'OL3', 1, 1, 1, 0, 0, 0, 0, 0, 0, 0)")
-                .Append("INSERT INTO ccsd_ssm.ld_firmreview VALUES ('LDF', 'ldbo', 1, 0, 0, 0, 0)").ToArray());
-            Velmera.ldclasslibrary loVelmera = Stand.Login(true, "B0001", out string lcResult);
+            Velmera.ldclasslibrary loVelmera = FamilyLogin(out string lcResult);
             Assert.Equal("Success", lcResult);
 
             string lcFilter = loVelmera.Loginoperatorfilter("branchmaster", "branchcode", 1, true);
