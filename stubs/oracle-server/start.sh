@@ -34,19 +34,16 @@ CREATE FUNCTION public.sys_context(tcNamespace text, tcParameter text) RETURNS v
     SELECT CASE upper(tcParameter)
         WHEN 'IP_ADDRESS' THEN coalesce(host(inet_client_addr()), '127.0.0.1')
         WHEN 'SESSIONID' THEN pg_backend_pid()::text
-        WHEN 'SESSION_USER' THEN upper(session_user)
-        WHEN 'DB_NAME' THEN current_database()
     END
 \$\$;
 -- the data dictionary views that the login reads, with the rows that a working server has
 CREATE VIEW public.database_properties AS
     SELECT * FROM (VALUES
         ('DEFAULT_PERMANENT_TABLESPACE'::varchar, 'USERS'::varchar, 'Name of default permanent tablespace'::varchar),
-        ('DEFAULT_TEMP_TABLESPACE', 'TEMP', 'Name of default temporary tablespace'),
         ('DATA_PUMP_DIR', '$(psql_admin -d postgres -tAc 'SHOW data_directory')/dpdump/', 'Directory of Data Pump dump files')
     ) AS p(property_name, property_value, description);
 CREATE VIEW public.dba_tablespaces AS
-    SELECT t.tablespace_name::varchar, upper(current_database())::varchar AS container_name, 'ONLINE'::varchar AS status
+    SELECT t.tablespace_name::varchar, upper(current_database())::varchar AS container_name
     FROM (VALUES ('SYSTEM'), ('SYSAUX'), ('USERS'), ('TEMP')) AS t(tablespace_name);
 GRANT SELECT ON public.database_properties, public.dba_tablespaces TO PUBLIC;
 SQL
@@ -56,7 +53,7 @@ psql_admin -d "$LD_DB_NAME" -c "SET ROLE $LD_DB_USER" -f db/schema.sql
 psql_admin -d "$LD_DB_NAME" <<SQL
 CREATE VIEW ccsd_ssm.v_\$session AS
     SELECT pid::text AS sid, pid::text AS audsid, usename::varchar AS osusername, coalesce(client_hostname, host(client_addr), 'localhost')::varchar AS terminal,
-           pid AS process, upper(usename)::varchar AS username
+           pid AS process
     FROM pg_stat_activity WHERE backend_type = 'client backend';
 GRANT SELECT ON ccsd_ssm.v_\$session TO $LD_DB_USER;
 SQL
