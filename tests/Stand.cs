@@ -35,10 +35,10 @@ namespace ldclasslibrary.Tests
             return new NpgsqlCommand(tcSql, loConn).ExecuteScalar();
         }
 
-        internal static Velmera.ldclasslibrary Login(bool tlOleclass, string tcBranchid, out string tcResult, string tcPassword = null)
+        internal static Velmera.ldclasslibrary Login(bool tlOleclass, string tcBranchid, out string tcResult, string tcPassword = null, string tcFirm = Firm)
         {
             Velmera.ldclasslibrary loVelmera = new Velmera.ldclasslibrary();
-            tcResult = loVelmera.Initconnection(Source, User, tcPassword ?? Password, Firm, "2026-2027", "", "", 1, new DateTime(2026, 12, 11), tcBranchid, tlOleclass, "", 0);
+            tcResult = loVelmera.Initconnection(Source, User, tcPassword ?? Password, tcFirm, "2026-2027", "", "", 1, new DateTime(2026, 12, 11), tcBranchid, tlOleclass, "", 0);
             return loVelmera;
         }
     }
