@@ -61,3 +61,20 @@ CREATE TABLE ccsd_ssm.sy_dummy (
     firmnumber varchar(10),
     userid     varchar(30)
 );
+
+-- The login's own schema (public here): the firms' file servers
+CREATE TABLE public.carrier (
+    cfirmno       varchar(10),
+    tcftpaddress  varchar(100),
+    tcftpusername varchar(30),
+    tcftppassword varchar(30),
+    tnport        numeric(5)
+);
+
+CREATE TABLE public.saldconstants (
+    tcftpaddress     varchar(100),
+    cfrdnoftpaddress varchar(100),
+    cfrdnoftptcp     varchar(30),
+    cfrdnoftppwd     varchar(30),
+    nfrdnoftpporttp  numeric(5)
+);

@@ -30,7 +30,7 @@ namespace ftpservertransfer
                 loVelmera.moDataadapter.Fill(loEachrow);
                 if ((loVelmera.gcFirmnumber.Substring(0, 3) == "031") || (loVelmera.gcFirmnumber.Substring(0, 3) == "025") || (loVelmera.gcFirmnumber.Substring(0, 3) == "029"))
                 {
-                    if (!((string.IsNullOrEmpty(Convert.ToString(loEachrow.Rows[0]["tcFtpusername"])))) && !((string.IsNullOrEmpty(Convert.ToString(loEachrow.Rows[0]["tcFtppassword"])))) && !(0.0.Equals(Convert.ToDouble(loEachrow.Rows[0]["tnPort"]))))
+                    if (loEachrow.Rows.Count != 0 && !((string.IsNullOrEmpty(Convert.ToString(loEachrow.Rows[0]["tcFtpusername"])))) && !((string.IsNullOrEmpty(Convert.ToString(loEachrow.Rows[0]["tcFtppassword"])))) && !(0.0.Equals(Convert.ToDouble(loEachrow.Rows[0]["tnPort"]))))
                     {
 
                     }
@@ -42,7 +42,7 @@ namespace ftpservertransfer
                         return;
                     }
                 }
-                else if (string.IsNullOrEmpty(Convert.ToString(loEachrow.Rows[0]["tcFtpaddress"])) || (string.IsNullOrEmpty(Convert.ToString(loEachrow.Rows[0]["tcFtpusername"]))) || (string.IsNullOrEmpty(Convert.ToString(loEachrow.Rows[0]["tcFtppassword"]))) || (0.0.Equals(Convert.ToDouble(loEachrow.Rows[0]["tnPort"]))))
+                else if (loEachrow.Rows.Count == 0 || string.IsNullOrEmpty(Convert.ToString(loEachrow.Rows[0]["tcFtpaddress"])) || (string.IsNullOrEmpty(Convert.ToString(loEachrow.Rows[0]["tcFtpusername"]))) || (string.IsNullOrEmpty(Convert.ToString(loEachrow.Rows[0]["tcFtppassword"]))) || (0.0.Equals(Convert.ToDouble(loEachrow.Rows[0]["tnPort"]))))
                 {
                     loVelmera.gcErrormessage = "No server , based on this firmnumber";
                     loEachrow.Dispose();
@@ -120,7 +120,7 @@ namespace ftpservertransfer
                     loVelmera.gcErrormessage = "OK";
                 }
 
-                if ((!(string.IsNullOrEmpty(Convert.ToString(loEachrow.Rows[0]["cfrdnoftptcp"])))) && (!(string.IsNullOrEmpty(Convert.ToString(loEachrow.Rows[0]["cfrdnoftppwd"])))))
+                if (loEachrow.Columns.Contains("cfrdnoftptcp") && (!(string.IsNullOrEmpty(Convert.ToString(loEachrow.Rows[0]["cfrdnoftptcp"])))) && (!(string.IsNullOrEmpty(Convert.ToString(loEachrow.Rows[0]["cfrdnoftppwd"])))))
                 {
                     lcServer = Convert.ToString(loEachrow.Rows[0]["cfrdnoftpaddress"]);
                     lcUsername = Convert.ToString(loEachrow.Rows[0]["cfrdnoftptcp"]).Trim();
@@ -225,6 +225,7 @@ namespace ftpservertransfer
                 if (success != true)
                 {
                     loVelmera.gcErrormessage = "Error on connecting to FTP: " + cssftp.LastErrorText;
+                    return;
                 }
 
                 //  Set some timeouts, in milliseconds:
@@ -234,12 +235,14 @@ namespace ftpservertransfer
                 if (string.IsNullOrEmpty(tcFtpaddress))
                 {
                     loVelmera.gcErrormessage = "Improper Address for SFTP";
+                    return;
                 }
 
                 success = cssftp.Connect(tcFtpaddress, lcFtpPort);
                 if (success != true)
                 {
                     loVelmera.gcErrormessage = "Error on connecting to FTP: " + cssftp.LastErrorText;
+                    return;
                 }
 
                 //  Authenticate with the SSH server.
@@ -248,6 +251,7 @@ namespace ftpservertransfer
                 if (success != true)
                 {
                     loVelmera.gcErrormessage = "Error on connecting to FTP: " + cssftp.LastErrorText;
+                    return;
                 }
 
                 //  After authenticating, the SFTP subsystem must be initialized:
@@ -256,11 +260,13 @@ namespace ftpservertransfer
                 if (success != true)
                 {
                     loVelmera.gcErrormessage = "Error on connecting to FTP: " + cssftp.LastErrorText;
+                    return;
                 }
                 success = cssftp.DownloadFileByName(lcRemotefilename, writefilename);
                 if (success != true)
                 {
                     loVelmera.gcErrormessage = "Error on connecting to FTP: " + cssftp.LastErrorText;
+                    return;
                 }
                 loVelmera.gcErrormessage = "OK";
                 cssftp.Dispose();
@@ -302,7 +308,7 @@ namespace ftpservertransfer
                 loVelmera.moDataadapter = new OracleDataAdapter(lcSqlcommand, loVelmera.gcConn);
                 loVelmera.moDataadapter.SelectCommand.Parameters.Add(new OracleParameter("cfirmno", loVelmera.gcFirmnumber));
                 loVelmera.moDataadapter.Fill(loEachrow);
-                if ((string.IsNullOrEmpty(Convert.ToString(loEachrow.Rows[0]["tcFtpaddress"]))) || (string.IsNullOrEmpty(Convert.ToString(loEachrow.Rows[0]["tcFtpusername"]))) || (string.IsNullOrEmpty(Convert.ToString(loEachrow.Rows[0]["tcFtppassword"]))) || (0.0.Equals(Convert.ToDouble(loEachrow.Rows[0]["tnPort"]))))
+                if (loEachrow.Rows.Count == 0 || (string.IsNullOrEmpty(Convert.ToString(loEachrow.Rows[0]["tcFtpaddress"]))) || (string.IsNullOrEmpty(Convert.ToString(loEachrow.Rows[0]["tcFtpusername"]))) || (string.IsNullOrEmpty(Convert.ToString(loEachrow.Rows[0]["tcFtppassword"]))) || (0.0.Equals(Convert.ToDouble(loEachrow.Rows[0]["tnPort"]))))
                 {
                     loVelmera.gcErrormessage = "No server , based on this firmnumber";
                     loEachrow.Dispose();
@@ -373,7 +379,7 @@ namespace ftpservertransfer
                             {
                                 reader = new StreamWriter(tcWritefilename + tcFilename);
                             }
-                            reader.Write(new StreamReader(response.GetResponseStream()).ReadToEnd().ToString());
+                            responseStream.CopyTo(reader.BaseStream);
                             reader.Close();
                             loVelmera.gcErrormessage = "OK";
                             response.Close();
