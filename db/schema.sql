@@ -61,3 +61,95 @@ CREATE TABLE ccsd_ssm.sy_dummy (
     firmnumber varchar(10),
     userid     varchar(30)
 );
+
+-- CR: accounts, client branches, firms and the clients' firm rights
+CREATE SCHEMA cr;
+
+CREATE TABLE cr.account (
+    firmnumber       varchar(10),
+    actno            varchar(20),
+    actname          varchar(100),
+    handphone        varchar(20),
+    fax              varchar(20),
+    email            varchar(100),
+    emailalt         varchar(100),
+    industrytypecode varchar(10),
+    addr1            varchar(100),
+    postcode         varchar(10),
+    ctrycode         varchar(10),
+    statecode        varchar(10),
+    citycode         varchar(10),
+    branchcode       varchar(10)
+);
+
+CREATE TABLE cr.clientbranch (
+    firmnumber varchar(10),
+    clientcode varchar(30),
+    branchcode varchar(10)
+);
+
+CREATE TABLE cr.firm (
+    firmnumber       varchar(10),
+    firmname         varchar(100),
+    firmstatusactive numeric(1),
+    nodename         varchar(30)
+);
+
+CREATE TABLE cr.clientfirmrights (
+    firmnumber     varchar(10),
+    clientcode     varchar(30),
+    firmrightscode varchar(10)
+);
+
+-- HR: the payroll users
+CREATE SCHEMA hr;
+
+CREATE TABLE hr.prf_user (
+    userid   varchar(30),
+    username varchar(30)
+);
+
+-- LAD: book types and the delivery history
+CREATE SCHEMA lad;
+
+CREATE TABLE lad.booktype (
+    booktypecode varchar(10),
+    booktypename varchar(50)
+);
+
+CREATE TABLE lad.history (
+    firmnumber       varchar(10),
+    acttempcode      varchar(10),
+    acttype          varchar(10),
+    actno            varchar(20),
+    actname          varchar(100),
+    earlybookingtype varchar(10),
+    culturecode      varchar(10),
+    branchcode       varchar(10),
+    lantempcode      varchar(10),
+    boxtempcode      varchar(10),
+    invlantempcode   varchar(10),
+    invboxtempcode   varchar(10),
+    terminalcode     varchar(10),
+    exchgcode        varchar(10),
+    booktypecode     varchar(10),
+    deliveryno       numeric(10),
+    invne            numeric(10),
+    invhd            numeric(10),
+    booklangcode     varchar(10),
+    bookformat       varchar(10),
+    lanfooter        varchar(100),
+    terminaltype     varchar(10),
+    boxfooter        varchar(100),
+    shiptocode       varchar(10),
+    description      varchar(100),
+    wordingcode      varchar(10),
+    historytempcode  varchar(10),
+    frompress        varchar(10),
+    langname         varchar(30),
+    boxname          varchar(30),
+    invoicename      varchar(30),
+    batchdate        timestamp,
+    deliverqty       numeric(12,2),
+    cdeliverqty      numeric(12,2)
+);

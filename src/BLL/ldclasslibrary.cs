@@ -124,7 +124,7 @@ namespace AldeRia
                             for (y = 0; y <= Velmera.gaSubbranchho.Length - 1; y++)
                             {
                                 if (Math.Abs(tnAngleselection) == 17)
-                                    lcbranchstring = lcbranchstring + "boxon.branchcode = '" + getSqlliteral(Velmera.gaSubbranchho[y]) + "'";
+                                    lcbranchstring = lcbranchstring + "a.branchcode = '" + getSqlliteral(Velmera.gaSubbranchho[y]) + "'";
 
                                 if (y + 1 <= Velmera.gaSubbranchho.Length - 1)
                                 {
@@ -149,7 +149,7 @@ namespace AldeRia
                                 for (y = 0; y <= Velmera.gaSubbranchclient.Length - 1; y++)
                                 {
                                     if (Math.Abs(tnAngleselection) == 17)
-                                        lcbranchstring = lcbranchstring + "actbl.branchcode = '" + getSqlliteral(Velmera.gaSubbranchclient[y]) + "'";
+                                        lcbranchstring = lcbranchstring + "a.branchcode = '" + getSqlliteral(Velmera.gaSubbranchclient[y]) + "'";
 
                                     if (y + 1 <= Velmera.gaSubbranchclient.Length - 1)
                                     {
@@ -170,7 +170,7 @@ namespace AldeRia
                         else
                         {
                             if (Math.Abs(tnAngleselection) == 17)
-                                lcbranchstring = " and boxon.branchcode = '" + getSqlliteral(Velmera.gcBranchcode) + "'";
+                                lcbranchstring = " and a.branchcode = '" + getSqlliteral(Velmera.gcBranchcode) + "'";
                         }
                     }
                 }
@@ -421,7 +421,7 @@ namespace AldeRia
                     lcSql = lcSql + "decode( nanm.firmnumber, NULL, adm.username, nanm.firmnumber ) as firmnumber, ";
                     lcSql = lcSql + "decode( nanm.firmrightscode, NULL, ' ', nanm.firmrightscode ) as firmrightscode, ";
                     lcSql = lcSql + "FIR.FIRMNAME as firmname ";
-                    lcSql = lcSql + "from @PAYROLLDB_NEW@.PRF_USER adm ";
+                    lcSql = lcSql + "from hr.PRF_USER adm ";
                     lcSql = lcSql + "left outer join cr.clientfirmrights nanm on nanm.clientcode = adm.username ";
                     lcSql = lcSql + "LEFT OUTER JOIN cr.firm FIR ON NANM.firmnumber = FIR.firmnumber ";
                     lcSql = lcSql + "where adm.userid = '" + getSqlliteral(tcOperator) + "'";
