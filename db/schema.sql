@@ -153,3 +153,142 @@ CREATE TABLE lad.history (
     deliverqty       numeric(12,2),
     cdeliverqty      numeric(12,2)
 );
+
+-- PUBLIC: the login's own tables, which the code names without a schema: books, trades, settlements, hosts, statement parameters
+CREATE TABLE public.mbooks (
+    exchange        varchar(10),
+    booktypecode    varchar(10),
+    booktype        varchar(10),
+    setup           varchar(10),
+    settlementdate  timestamp,
+    tradedate       timestamp,
+    marketbooktype  varchar(10),
+    booksegmentcode varchar(10)
+);
+
+CREATE TABLE public.booksegment (
+    booksegmentcode varchar(10),
+    bourseno        numeric(5)
+);
+
+CREATE TABLE public.tmpattbltd (
+    exchange        varchar(10),
+    settlementno    numeric(10),
+    booktype        varchar(10),
+    transactiondate timestamp,
+    settlementdate  timestamp
+);
+
+CREATE TABLE public.tmpattbltd_d (
+    exchange        varchar(10),
+    settlementno    numeric(10),
+    booktype        varchar(10),
+    transactiondate timestamp,
+    settlementdate  timestamp
+);
+
+CREATE TABLE public.markettrd (
+    exchange        varchar(10),
+    settlementno    numeric(10),
+    booktype        varchar(10),
+    transactiondate timestamp,
+    settlementdate  timestamp
+);
+
+CREATE TABLE public.settlement_work (
+    masterdbname varchar(30),
+    hosting      varchar(30),
+    exchange     varchar(10),
+    settlementno numeric(10),
+    booktype     varchar(10)
+);
+
+CREATE TABLE public.ismtblsettlementstatus (
+    stt_ex     varchar(10),
+    stt_co     varchar(10),
+    stt_settdt timestamp,
+    stt_setno  numeric(10)
+);
+
+CREATE TABLE public.smbps (
+    exchange          varchar(10),
+    masterdbname      varchar(30),
+    hosting           varchar(30),
+    sharedatabasename varchar(30)
+);
+
+CREATE TABLE public.hosting (
+    exchange          varchar(10),
+    masterdbname      varchar(30),
+    hosting           varchar(30),
+    sharedatabasename varchar(30)
+);
+
+CREATE TABLE public.fmsfinistmtdtl_du (
+    companyid       varchar(10),
+    gc_fin_year     varchar(10),
+    exchangecode    varchar(10),
+    def_trmpropid   varchar(20),
+    bldgid          varchar(20),
+    settletype      varchar(10),
+    def_stmntnbr    varchar(20),
+    dailyremarks    varchar(100),
+    y4kdate         numeric(8),
+    dperadjtypcode  varchar(10),
+    dsureadjtypcode varchar(10),
+    dvehadjtypcode  varchar(10),
+    dpetadjtypcode  varchar(10),
+    ddsadjtypcode   varchar(10),
+    dmanadjtypcode  varchar(10),
+    tmpamtfield     numeric(14,2),
+    termpamtfield   numeric(14,2),
+    tmpbbfmldrate   numeric(14,2),
+    tmpcrdnoteamt   numeric(14,2),
+    tmpcrdpersamt   numeric(14,2),
+    tmpcrdsuramt    numeric(14,2),
+    tmpddepamt      numeric(14,2),
+    tmpequipsamt    numeric(14,2),
+    tmpfeeamt       numeric(14,2),
+    tmppromoamt     numeric(14,2),
+    tmpgstamt       numeric(14,2),
+    tmplablamt      numeric(14,2),
+    tmpmatlamt      numeric(14,2),
+    tmpothramt      numeric(14,2),
+    tmpresult       numeric(14,2),
+    tmpsvceamt      numeric(14,2),
+    tmpsvcsamt      numeric(14,2),
+    tmptotamt       numeric(14,2),
+    tmptoattamt     numeric(14,2),
+    amtorearsref    varchar(20),
+    tmpwaveamt      numeric(14,2),
+    tmpwrtnfmldrate numeric(14,2),
+    feememorandum   varchar(20),
+    tot_fee         numeric(14,2),
+    mgclocreceipt   varchar(20),
+    premarreffeenum varchar(20),
+    prom_contactref varchar(20),
+    accountnote     varchar(100),
+    linechargecode  varchar(10),
+    radiolink       varchar(20)
+);
+
+CREATE TABLE public.du_process_termstmt_all (
+    companyid        varchar(10),
+    gc_fin_year      varchar(10),
+    exchangecode     varchar(10),
+    terminalid       varchar(20),
+    propertyid       varchar(20),
+    settletypecode   varchar(10),
+    stmtid           varchar(20),
+    quoteremarks     varchar(100),
+    moveindate       timestamp,
+    moveoutdate      timestamp,
+    personaladjcode  varchar(10),
+    def_stmntnbr     varchar(20),
+    dailyremarks     varchar(100),
+    y4kdate          numeric(8),
+    tmppromoamt      numeric(14,2),
+    linechargecode   varchar(10),
+    surchargeadjcode varchar(10),
+    vehicleadjcode   varchar(10)
+);

@@ -377,12 +377,29 @@ namespace Oracle.ManagedDataAccess.Client
             return new OracleParameter();
         }
 
+        // Oracle's "WHERE ROWNUM <= n AND ..." in a parenthesized subquery is PostgreSQL's LIMIT n at that subquery's end,
+        // "ROWNUM AS x" in a select list its row_number(); a subquery in FROM may go without an alias
+        private static string Oracleforms(string tcSql)
+        {
+            Match loMatch;
+            while ((loMatch = Regex.Match(tcSql, @"\bWHERE\s+ROWNUM\s*<=\s*(\d+)\s+AND\b", RegexOptions.IgnoreCase)).Success)
+            {
+                int lnDepth = 0, i = loMatch.Index;
+                for (; i < tcSql.Length && (lnDepth += tcSql[i] == '(' ? 1 : tcSql[i] == ')' ? -1 : 0) >= 0; i++)
+                {
+                }
+                tcSql = tcSql.Insert(i, " LIMIT " + loMatch.Groups[1].Value).Remove(loMatch.Index, loMatch.Length).Insert(loMatch.Index, "WHERE");
+            }
+            tcSql = Regex.Replace(tcSql, @"\bROWNUM(?=\s+AS\b)", "row_number() over ()", RegexOptions.IgnoreCase);
+            return Regex.Replace(tcSql, @"(?<=\bFROM\s*)\((?>[^()]+|\((?<d>)|\)(?<-d>))*(?(d)(?!))\)(?=\s*(?:WHERE\b|ORDER\b|GROUP\b|UNION\b|\)|$))", "$0 fromsubquery", RegexOptions.IgnoreCase);
+        }
+
         // :name binds become $n: by name when BindByName is set, else the n-th bind takes the n-th parameter
         private NpgsqlCommand ToNpgsql(int tnRow)
         {
             StringBuilder loSql = new StringBuilder();
             NpgsqlCommand loCommand = new NpgsqlCommand { Connection = Connection.moConnection, Transaction = Transaction?.moTransaction, CommandTimeout = CommandTimeout };
-            string lcSql = CommandText;
+            string lcSql = Oracleforms(CommandText);
             List<int> laUsed = new List<int>();
             for (int i = 0; i < lcSql.Length; i++)
             {

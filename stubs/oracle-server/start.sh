@@ -46,6 +46,11 @@ CREATE VIEW public.dba_tablespaces AS
     SELECT t.tablespace_name::varchar, upper(current_database())::varchar AS container_name
     FROM (VALUES ('SYSTEM'), ('SYSAUX'), ('USERS'), ('TEMP')) AS t(tablespace_name);
 GRANT SELECT ON public.database_properties, public.dba_tablespaces TO PUBLIC;
+-- Oracle's DECODE with four search/result pairs (orafce's stops at three)
+CREATE FUNCTION public.decode(anyelement, anyelement, text, anyelement, text, anyelement, text, anyelement, text, text) RETURNS text LANGUAGE sql IMMUTABLE AS \$\$
+    SELECT CASE WHEN \$1 IS NOT DISTINCT FROM \$2 THEN \$3 WHEN \$1 IS NOT DISTINCT FROM \$4 THEN \$5 WHEN \$1 IS NOT DISTINCT FROM \$6 THEN \$7
+        WHEN \$1 IS NOT DISTINCT FROM \$8 THEN \$9 ELSE \$10 END
+\$\$;
 SQL
 
 psql_admin -d "$LD_DB_NAME" -c "SET ROLE $LD_DB_USER" -f db/schema.sql

@@ -102,7 +102,7 @@ namespace AldeRia
 						lcQuery += "";
 						lcQuery += "";
 						lcQuery += "";
-						lcQuery += "'' AS RAPIDTOKENREF, ";
+						lcQuery += "'' AS RAPIDTOKENREF ";
 						lcQuery += "";
 						lcQuery += "";
 						lcQuery += "";
@@ -201,7 +201,7 @@ namespace AldeRia
 						lcQuery += "";
 						lcQuery += "SURCHARGEADJCODE,";
 						lcQuery += "";
-						lcQuery += "VEHICLEADJCODE,";
+						lcQuery += "VEHICLEADJCODE ";
 						lcQuery += "FROM DU_PROCESS_TERMSTMT_ALL BACKEND ";
 						lcQuery += "WHERE COMPANYID = '" + EscapeSqlLiteral(loVelmera.gcFirmnumber) + "' ";
 						lcQuery += "AND GC_FIN_YEAR = '" + EscapeSqlLiteral(loVelmera.gcFinancialyear) + "' ";
@@ -220,7 +220,7 @@ namespace AldeRia
 				int lnrowsaffected = loVelmera.moDataadapter.Fill(loMaxMinTbl);
 				if (loMaxMinTbl.Rows.Count == 0 && tnAngleselection == 1)
 				{
-					DataRow loDetaildr = loMaxMinTbl.NewRow();
+					System.Collections.Generic.Dictionary<string, object> loDetaildr = new System.Collections.Generic.Dictionary<string, object>(StringComparer.OrdinalIgnoreCase);
 					loDetaildr["FEEREF"] = "-1";
 					loDetaildr["EXCHANGECODE"] = tcExchangecode;
 					loDetaildr["OPERATION"] = tcOperation;
@@ -345,7 +345,11 @@ namespace AldeRia
 					loDetaildr[""] = 0;
 					loDetaildr[""] = 0;
 					loDetaildr[""] = "-1";
-					loMaxMinTbl.Rows.Add(loDetaildr);
+					DataRow loNewrow = loMaxMinTbl.NewRow();
+					foreach (DataColumn loColumn in loMaxMinTbl.Columns)
+						if (loDetaildr.ContainsKey(loColumn.ColumnName))
+							loNewrow[loColumn] = loDetaildr[loColumn.ColumnName];
+					loMaxMinTbl.Rows.Add(loNewrow);
 				}
 				loVelmera.gcErrormessage = "RECORDS COUNT: " + loMaxMinTbl.Rows.Count.ToString();
 				return loMaxMinTbl;
