@@ -62,7 +62,237 @@ CREATE TABLE ccsd_ssm.sy_dummy (
     userid     varchar(30)
 );
 
--- The login's own schema (public here): the firms' file servers
+-- CR: accounts, client branches, firms and the clients' firm rights
+CREATE SCHEMA cr;
+
+CREATE TABLE cr.account (
+    firmnumber       varchar(10),
+    actno            varchar(20),
+    actname          varchar(100),
+    handphone        varchar(20),
+    fax              varchar(20),
+    email            varchar(100),
+    emailalt         varchar(100),
+    industrytypecode varchar(10),
+    addr1            varchar(100),
+    postcode         varchar(10),
+    ctrycode         varchar(10),
+    statecode        varchar(10),
+    citycode         varchar(10),
+    branchcode       varchar(10)
+);
+
+CREATE TABLE cr.clientbranch (
+    firmnumber varchar(10),
+    clientcode varchar(30),
+    branchcode varchar(10)
+);
+
+CREATE TABLE cr.firm (
+    firmnumber       varchar(10),
+    firmname         varchar(100),
+    firmstatusactive numeric(1),
+    nodename         varchar(30)
+);
+
+CREATE TABLE cr.clientfirmrights (
+    firmnumber     varchar(10),
+    clientcode     varchar(30),
+    firmrightscode varchar(10)
+);
+
+-- HR: the payroll users
+CREATE SCHEMA hr;
+
+CREATE TABLE hr.prf_user (
+    userid   varchar(30),
+    username varchar(30)
+);
+
+-- LAD: book types and the delivery history
+CREATE SCHEMA lad;
+
+CREATE TABLE lad.booktype (
+    booktypecode varchar(10),
+    booktypename varchar(50)
+);
+
+CREATE TABLE lad.history (
+    firmnumber       varchar(10),
+    acttempcode      varchar(10),
+    acttype          varchar(10),
+    actno            varchar(20),
+    actname          varchar(100),
+    earlybookingtype varchar(10),
+    culturecode      varchar(10),
+    branchcode       varchar(10),
+    lantempcode      varchar(10),
+    boxtempcode      varchar(10),
+    invlantempcode   varchar(10),
+    invboxtempcode   varchar(10),
+    terminalcode     varchar(10),
+    exchgcode        varchar(10),
+    booktypecode     varchar(10),
+    deliveryno       numeric(10),
+    invne            numeric(10),
+    invhd            numeric(10),
+    booklangcode     varchar(10),
+    bookformat       varchar(10),
+    lanfooter        varchar(100),
+    terminaltype     varchar(10),
+    boxfooter        varchar(100),
+    shiptocode       varchar(10),
+    description      varchar(100),
+    wordingcode      varchar(10),
+    historytempcode  varchar(10),
+    frompress        varchar(10),
+    langname         varchar(30),
+    boxname          varchar(30),
+    invoicename      varchar(30),
+    batchdate        timestamp,
+    deliverqty       numeric(12,2),
+    cdeliverqty      numeric(12,2)
+);
+
+-- PUBLIC: the login's own tables, which the code names without a schema: books, trades, settlements, hosts, statement parameters, file servers
+CREATE TABLE public.mbooks (
+    exchange        varchar(10),
+    booktypecode    varchar(10),
+    booktype        varchar(10),
+    setup           varchar(10),
+    settlementdate  timestamp,
+    tradedate       timestamp,
+    marketbooktype  varchar(10),
+    booksegmentcode varchar(10)
+);
+
+CREATE TABLE public.booksegment (
+    booksegmentcode varchar(10),
+    bourseno        numeric(5)
+);
+
+CREATE TABLE public.tmpattbltd (
+    exchange        varchar(10),
+    settlementno    numeric(10),
+    booktype        varchar(10),
+    transactiondate timestamp,
+    settlementdate  timestamp
+);
+
+CREATE TABLE public.tmpattbltd_d (
+    exchange        varchar(10),
+    settlementno    numeric(10),
+    booktype        varchar(10),
+    transactiondate timestamp,
+    settlementdate  timestamp
+);
+
+CREATE TABLE public.markettrd (
+    exchange        varchar(10),
+    settlementno    numeric(10),
+    booktype        varchar(10),
+    transactiondate timestamp,
+    settlementdate  timestamp
+);
+
+CREATE TABLE public.settlement_work (
+    masterdbname varchar(30),
+    hosting      varchar(30),
+    exchange     varchar(10),
+    settlementno numeric(10),
+    booktype     varchar(10)
+);
+
+CREATE TABLE public.ismtblsettlementstatus (
+    stt_ex     varchar(10),
+    stt_co     varchar(10),
+    stt_settdt timestamp,
+    stt_setno  numeric(10)
+);
+
+CREATE TABLE public.smbps (
+    exchange          varchar(10),
+    masterdbname      varchar(30),
+    hosting           varchar(30),
+    sharedatabasename varchar(30)
+);
+
+CREATE TABLE public.hosting (
+    exchange          varchar(10),
+    masterdbname      varchar(30),
+    hosting           varchar(30),
+    sharedatabasename varchar(30)
+);
+
+CREATE TABLE public.fmsfinistmtdtl_du (
+    companyid       varchar(10),
+    gc_fin_year     varchar(10),
+    exchangecode    varchar(10),
+    def_trmpropid   varchar(20),
+    bldgid          varchar(20),
+    settletype      varchar(10),
+    def_stmntnbr    varchar(20),
+    dailyremarks    varchar(100),
+    y4kdate         numeric(8),
+    dperadjtypcode  varchar(10),
+    dsureadjtypcode varchar(10),
+    dvehadjtypcode  varchar(10),
+    dpetadjtypcode  varchar(10),
+    ddsadjtypcode   varchar(10),
+    dmanadjtypcode  varchar(10),
+    tmpamtfield     numeric(14,2),
+    termpamtfield   numeric(14,2),
+    tmpbbfmldrate   numeric(14,2),
+    tmpcrdnoteamt   numeric(14,2),
+    tmpcrdpersamt   numeric(14,2),
+    tmpcrdsuramt    numeric(14,2),
+    tmpddepamt      numeric(14,2),
+    tmpequipsamt    numeric(14,2),
+    tmpfeeamt       numeric(14,2),
+    tmppromoamt     numeric(14,2),
+    tmpgstamt       numeric(14,2),
+    tmplablamt      numeric(14,2),
+    tmpmatlamt      numeric(14,2),
+    tmpothramt      numeric(14,2),
+    tmpresult       numeric(14,2),
+    tmpsvceamt      numeric(14,2),
+    tmpsvcsamt      numeric(14,2),
+    tmptotamt       numeric(14,2),
+    tmptoattamt     numeric(14,2),
+    amtorearsref    varchar(20),
+    tmpwaveamt      numeric(14,2),
+    tmpwrtnfmldrate numeric(14,2),
+    feememorandum   varchar(20),
+    tot_fee         numeric(14,2),
+    mgclocreceipt   varchar(20),
+    premarreffeenum varchar(20),
+    prom_contactref varchar(20),
+    accountnote     varchar(100),
+    linechargecode  varchar(10),
+    radiolink       varchar(20)
+);
+
+CREATE TABLE public.du_process_termstmt_all (
+    companyid        varchar(10),
+    gc_fin_year      varchar(10),
+    exchangecode     varchar(10),
+    terminalid       varchar(20),
+    propertyid       varchar(20),
+    settletypecode   varchar(10),
+    stmtid           varchar(20),
+    quoteremarks     varchar(100),
+    moveindate       timestamp,
+    moveoutdate      timestamp,
+    personaladjcode  varchar(10),
+    def_stmntnbr     varchar(20),
+    dailyremarks     varchar(100),
+    y4kdate          numeric(8),
+    tmppromoamt      numeric(14,2),
+    linechargecode   varchar(10),
+    surchargeadjcode varchar(10),
+    vehicleadjcode   varchar(10)
+);
+
 CREATE TABLE public.carrier (
     cfirmno       varchar(10),
     tcftpaddress  varchar(100),
