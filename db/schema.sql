@@ -61,3 +61,30 @@ CREATE TABLE ccsd_ssm.sy_dummy (
     firmnumber varchar(10),
     userid     varchar(30)
 );
+
+-- MASTER: the fields that a firm's user may not see
+CREATE SCHEMA master;
+
+CREATE TABLE master.auth (
+    t_auth_table     varchar(30),
+    t_auth_field     varchar(30),
+    s_firm_number    varchar(10),
+    s_user_id        varchar(30),
+    t_emp_col        varchar(20),
+    t_payrollcat_col varchar(20)
+);
+
+-- HR: employees and their payroll categories
+CREATE SCHEMA hr;
+
+CREATE TABLE hr.employee (
+    t_emp_col        varchar(20),
+    t_payrollcat_col varchar(20)
+);
+
+CREATE TABLE hr.payrollcategory (
+    f_payrollcat_col    varchar(20),
+    t_payrollcat_col    varchar(20),
+    payrollcat_category varchar(50)
+);
+

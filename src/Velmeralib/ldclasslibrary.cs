@@ -300,7 +300,7 @@ exists
                         lcEmpfilter = @" and (t_emp_col in ( select t_emp_col from hr.employee 
                         where t_payrollcat_col not like 'ETR%'/* AND
 exists
-                        ( select f_payrollcat_col from hr.payrollcategory where hr.employee.t_payrollcat_col=hr.payrollcategory.t_payrollcat_col and lower(payrollcat_category) in ( 'tools','vehicles') )*/ ))   OR t_emp_col is null)";
+                        ( select f_payrollcat_col from hr.payrollcategory where hr.employee.t_payrollcat_col=hr.payrollcategory.t_payrollcat_col and lower(payrollcat_category) in ( 'tools','vehicles') )*/ )   OR t_emp_col is null)";
                         lcAuth = @"SELECT t_auth_table as tablename,t_auth_field as fieldname from master.auth  where lower(t_auth_field) not like 'etr%' and lower(t_auth_field) NOT LIKE 'hr_%'";
                         break;
                 }

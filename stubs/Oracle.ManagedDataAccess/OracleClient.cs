@@ -418,12 +418,38 @@ namespace Oracle.ManagedDataAccess.Client
                     loSql.Append(lcChar);
                 }
             }
-            loCommand.CommandText = loSql.ToString();
+            loCommand.CommandText = AliasSubqueries(loSql.ToString());
             foreach (int lnIndex in laUsed)
             {
                 loCommand.Parameters.Add(moParameters[lnIndex].ToNpgsql(tnRow));
             }
             return loCommand;
+        }
+
+        // Oracle takes a subquery in FROM without an alias, PostgreSQL 15 does not: one that ends a FROM clause gets an alias
+        private static string AliasSubqueries(string tcSql)
+        {
+            MatchCollection laFroms = Regex.Matches(tcSql, @"\bfrom\s*\(\s*select\b", RegexOptions.IgnoreCase);
+            for (int m = laFroms.Count - 1; m >= 0; m--)
+            {
+                int lnDepth = 0, i = tcSql.IndexOf('(', laFroms[m].Index);
+                for (; i < tcSql.Length; i++)
+                {
+                    if (tcSql[i] == '\'')
+                    {
+                        i = tcSql.IndexOf('\'', i + 1) < 0 ? tcSql.Length : tcSql.IndexOf('\'', i + 1);
+                    }
+                    else if ((lnDepth += tcSql[i] == '(' ? 1 : tcSql[i] == ')' ? -1 : 0) == 0)
+                    {
+                        break;
+                    }
+                }
+                if (i < tcSql.Length && Regex.IsMatch(tcSql.Substring(i + 1), @"^\s*($|\)|where\b|group\b|order\b|union\b|having\b)", RegexOptions.IgnoreCase))
+                {
+                    tcSql = tcSql.Insert(i + 1, " from_" + m);
+                }
+            }
+            return tcSql;
         }
 
         public override int ExecuteNonQuery()
