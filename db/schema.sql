@@ -88,3 +88,138 @@ CREATE TABLE hr.payrollcategory (
     payrollcat_category varchar(50)
 );
 
+-- PUBLIC (the login's own tables, named without a schema): closing rates, and the stock views (as tables) of a firm
+CREATE TABLE public.inrate (
+    firmnumber    varchar(10),
+    intcode       varchar(10),
+    intrate       numeric(18,6),
+    intround      numeric(2),
+    intangle      numeric(2),
+    datasessionid numeric(10),
+    cadddt        timestamp,
+    ladddt        timestamp,
+    cadduser      varchar(30),
+    ladduser      varchar(30),
+    cchgdt        timestamp,
+    lchgdt        timestamp,
+    cchguser      varchar(30),
+    lchguser      varchar(30)
+);
+
+CREATE TABLE public.intface (
+    intcode    varchar(10),
+    intdesca   varchar(50),
+    quotebasis varchar(10),
+    intbasis   varchar(10),
+    qbordr     numeric(4)
+);
+
+CREATE TABLE public.infxspot (
+    intcode  varchar(10),
+    currcode varchar(3),
+    equiv    numeric(18,6),
+    divl     numeric(18,6),
+    bid1     numeric(18,6),
+    ask1     numeric(18,6)
+);
+
+CREATE TABLE public.derive (
+    dercode    varchar(10),
+    deriveflag varchar(1),
+    currcode   varchar(3),
+    derivea2   varchar(30),
+    bid1       numeric(18,6),
+    ask1       numeric(18,6)
+);
+
+CREATE TABLE public.vw_fullstk (
+    sys_comp_code numeric(10),
+    sell_code     varchar(10),
+    splitno       varchar(10),
+    exchange_code varchar(10),
+    to_exchange   varchar(10),
+    book_type     varchar(1),
+    uom_code      varchar(10),
+    calctype      varchar(1),
+    stockcode     varchar(20),
+    libcode       varchar(20),
+    liccode       varchar(20),
+    booksize      varchar(10),
+    titlecode     varchar(20),
+    title         varchar(60),
+    author_code   varchar(10),
+    publish_code  varchar(10),
+    barcode       varchar(20),
+    selltax_yn    varchar(1),
+    store_code    varchar(10),
+    currency_code varchar(3),
+    cost_all      numeric(18,2),
+    cost_lib      numeric(18,2),
+    title_okey    varchar(20),
+    alt_title     varchar(60),
+    reserved_by   varchar(30),
+    cust_code     varchar(10),
+    branch_code   varchar(10),
+    reserved_for  varchar(30),
+    costprice     numeric(18,2),
+    sellprice     numeric(18,2),
+    done_by       varchar(30),
+    done_date     timestamp,
+    ordfiscyr     varchar(9),
+    ordseqno      numeric(10)
+);
+
+CREATE TABLE public.vw_bkkey (
+    sys_comp_code numeric(10),
+    sell_code     varchar(10),
+    splitno       varchar(10),
+    exchange_code varchar(10),
+    book_type     varchar(1),
+    uom_code      varchar(10),
+    calctype      varchar(1),
+    stockcode     varchar(20),
+    liccode       varchar(20),
+    booksize      varchar(10),
+    titlecode     varchar(20),
+    title         varchar(60),
+    author_code   varchar(10),
+    publish_code  varchar(10),
+    barcode       varchar(20),
+    selltax_yn    varchar(1),
+    currency_code varchar(3),
+    cost_all      numeric(18,2),
+    cost_lib      numeric(18,2),
+    title_okey    varchar(20),
+    alt_title     varchar(60),
+    reserved_by   varchar(30),
+    cust_code     varchar(10),
+    branch_code   varchar(10),
+    reserved_for  varchar(30),
+    costprice     numeric(18,2),
+    sellprice     numeric(18,2),
+    done_by       varchar(30),
+    done_date     timestamp,
+    ordfiscyr     varchar(9),
+    ordseqno      numeric(10)
+);
+
+CREATE TABLE public.vw_noexhyn (
+    sys_comp_code numeric(10),
+    exchange_code varchar(10),
+    book_type     varchar(1),
+    stockcode     varchar(20),
+    libcode       varchar(20),
+    to_number     varchar(10)
+);
+
+CREATE TABLE public.vw_seltype (
+    exchange_code varchar(10),
+    booktype      varchar(1),
+    booksize      varchar(10)
+);
+
+CREATE TABLE public.tmp_tran (
+    sys_comp_code numeric(10),
+    exchange_code varchar(10),
+    booktype      varchar(1)
+);

@@ -152,7 +152,7 @@ namespace Velmera
                             lcSql = lcSql + Environment.NewLine;
                             lcSql = lcSql + "       select "; 
                             lcSql = lcSql + Environment.NewLine;
-                            lcSql = lcSql + "              vw_bkexchange.exchange_code || '$' || vw_fullstk.book_type || '$' || vw_fullstk.uom_code exchange_angle ";
+                            lcSql = lcSql + "              vw_fullstk.exchange_code || '$' || vw_fullstk.book_type || '$' || vw_fullstk.uom_code exchange_angle ";
                             lcSql = lcSql + Environment.NewLine;
                             lcSql = lcSql + "       from   vw_fullstk ";
                             lcSql = lcSql + Environment.NewLine;
@@ -246,7 +246,7 @@ namespace Velmera
                         lcSql = lcSql + Environment.NewLine;
                         lcSql = lcSql + "       select  ";
                         lcSql = lcSql + Environment.NewLine;
-                        lcSql = lcSql + "       vw_bkexchange.exchange_code || '$' || vw_fullstk.book_type || '$' || vw_fullstk.uom_code exchange_angle  ";
+                        lcSql = lcSql + "       vw_fullstk.exchange_code || '$' || vw_fullstk.book_type || '$' || vw_fullstk.uom_code exchange_angle  ";
                         lcSql = lcSql + Environment.NewLine;
                         lcSql = lcSql + "       from   vw_fullstk  ";
                         lcSql = lcSql + Environment.NewLine;

@@ -191,13 +191,13 @@ namespace Velmera
                     else
                     {       // Derivatives = .T.
                         #region Derivatives INRATE Retrieval
-                        m_Custom_Sql = "Select DISTINCT Inrate.FirmNumber, Inrate.DerCode , Inrate.IntRate , Inrate.IntRound  , Der.DeriveFlag , Der.CurrCode , Der.DeriveA2 , Inrate.IntAngle  , Der.Bid1 , Der.Ask1, "
+                        m_Custom_Sql = "Select DISTINCT Inrate.FirmNumber, Der.DerCode , Inrate.IntRate , Inrate.IntRound  , Der.DeriveFlag , Der.CurrCode , Der.DeriveA2 , Inrate.IntAngle  , Der.Bid1 , Der.Ask1, "
                             +
     "\n" + " INRATE.DataSessionId , INRATE.CAdddt , INRATE.LAdddt , INRATE.CAdduser , INRATE.LAdduser , INRATE.CChgdt , INRATE.LChgdt , INRATE.CChguser , INRATE.LChguser "
                             +
-    "\n" + " FROM Sharedbase.dbo.Inrate Inner Join Sharedbase.dbo.Derive "
+    "\n" + " FROM Inrate Inner Join Derive Der "
                             +
-    "\n" + " on Inrate.IntCode = Sharedbase.dbo.Derive.DerCode WHERE Inrate.IntAngle	= '1' ";
+    "\n" + " on Inrate.IntCode = Der.DerCode WHERE Inrate.IntAngle	= '1' ";
                         #endregion
                     }
                 }
@@ -226,13 +226,13 @@ namespace Velmera
                     else
                     {
                         #region Derivatives INRATE Retrieval
-                        m_Custom_Sql = "Select DISTINCT Inrate.FirmNumber, Inrate.DerCode , Inrate.IntRate , Inrate.IntRound  , Der.DeriveFlag , Der.CurrCode , Der.DeriveA2 , Inrate.IntAngle  , Der.Bid1, "
+                        m_Custom_Sql = "Select DISTINCT Inrate.FirmNumber, Der.DerCode , Inrate.IntRate , Inrate.IntRound  , Der.DeriveFlag , Der.CurrCode , Der.DeriveA2 , Inrate.IntAngle  , Der.Bid1, "
                             +
     "\n" + " INRATE.DataSessionId , INRATE.CAdddt , INRATE.LAdddt , INRATE.CAdduser , INRATE.LAdduser , INRATE.CChgdt , INRATE.LChgdt , INRATE.CChguser , INRATE.LChguser "
                             +
-    "\n" + " FROM Sharedbase.dbo.Inrate Inner Join Sharedbase.dbo.Derive "
+    "\n" + " FROM Inrate Inner Join Derive Der "
                             +
-    "\n" + " on Inrate.IntCode = Sharedbase.dbo.Derive.DerCode WHERE Inrate.IntAngle	= '1' AND Inrate.FirmNumber = :firmnumber ";
+    "\n" + " on Inrate.IntCode = Der.DerCode WHERE Inrate.IntAngle	= '1' AND Inrate.FirmNumber = :firmnumber ";
                         #endregion
                     }
                 }
