@@ -88,7 +88,7 @@ namespace Velmera
                 else if(tnCallingprocedure == 1)
                 {
                     //Checking Process
-                    if(laIntOut==null)
+                    if(laIntOut.Length==1)
                     {
                     if (ObjCmd.Parameters[laIntOut[0]] != null)
                     {

@@ -6,6 +6,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Data;
 using System.Data.Common;
+using System.Linq;
 using System.Net.Sockets;
 using System.Text;
 using System.Text.RegularExpressions;
@@ -377,12 +378,14 @@ namespace Oracle.ManagedDataAccess.Client
             return new OracleParameter();
         }
 
-        // :name binds become $n: by name when BindByName is set, else the n-th bind takes the n-th parameter
+        // :name binds become $n: by name when BindByName is set, else the n-th bind takes the n-th parameter;
+        // a stored procedure is a CALL of the PostgreSQL procedure with every parameter in order (outputs are its INOUT ones)
         private NpgsqlCommand ToNpgsql(int tnRow)
         {
             StringBuilder loSql = new StringBuilder();
             NpgsqlCommand loCommand = new NpgsqlCommand { Connection = Connection.moConnection, Transaction = Transaction?.moTransaction, CommandTimeout = CommandTimeout };
-            string lcSql = CommandText;
+            string lcSql = CommandType != CommandType.StoredProcedure ? CommandText
+                : "CALL " + CommandText + "(" + string.Join(", ", moParameters.Cast<OracleParameter>().Select(p => ":" + p.BindName)) + ")";
             List<int> laUsed = new List<int>();
             for (int i = 0; i < lcSql.Length; i++)
             {
@@ -433,7 +436,22 @@ namespace Oracle.ManagedDataAccess.Client
             {
                 for (int i = 0; i < Math.Max(ArrayBindCount, 1); i++)
                 {
-                    lnRows += ToNpgsql(i).ExecuteNonQuery();
+                    if (CommandType != CommandType.StoredProcedure)
+                    {
+                        lnRows += ToNpgsql(i).ExecuteNonQuery();
+                        continue;
+                    }
+                    // the procedure hands its INOUT parameters back as one row, in order: they fill the Output parameters
+                    using NpgsqlDataReader loReader = ToNpgsql(i).ExecuteReader();
+                    OracleParameter[] laOut = moParameters.Cast<OracleParameter>().Where(p => p.Direction != ParameterDirection.Input).ToArray();
+                    if (loReader.Read())
+                    {
+                        for (int j = 0; j < laOut.Length && j < loReader.FieldCount; j++)
+                        {
+                            laOut[j].Value = loReader.GetValue(j);
+                        }
+                    }
+                    lnRows = -1;
                 }
             }
             catch (NpgsqlException loError)

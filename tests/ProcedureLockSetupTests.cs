@@ -1,0 +1,36 @@
+using System;
+using System.Collections;
+using System.Data;
+using System.Linq;
+using Oracle.ManagedDataAccess.Client;
+using Xunit;
+
+namespace ldclasslibrary.Tests
+{
+    public class ProcedureLockSetupTests
+    {
+        [Fact]
+        public void StoredProcedureRunsInTheCallersTransactionAndHandsBackItsOutputs()
+        {
+            Stand.Run("CREATE OR REPLACE PROCEDURE public.ld_savebill(p_firm varchar, p_amt numeric, p_dt timestamp, INOUT p_status varchar) LANGUAGE plpgsql AS $$ BEGIN "
+                    + "IF p_amt <= 0 THEN RAISE EXCEPTION 'Amount must be positive'; END IF; p_status := '01Saved'; END $$",
+                "CREATE OR REPLACE PROCEDURE public.ld_billref(p_firm varchar, p_dt timestamp, INOUT p_no varchar, INOUT p_date varchar) LANGUAGE plpgsql AS $$ BEGIN "
+                    + "p_no := p_firm || '/42'; p_date := to_char(p_dt, 'DD-MM-YYYY'); END $$");
+            Velmera.ldclasslibrary loVelmera = Stand.Login(false, "", out string lcResult);
+            OracleTransaction loTransaction = loVelmera.gcConn.BeginTransaction();
+            ArrayList laBill = new ArrayList { "P_FIRM|1|VARCHAR2|LDF", "P_AMT|1|NUMBER|1500.50", "P_DT|1|DATE|2026-03-31", "P_STATUS|2" };
+            ArrayList laRef = new ArrayList { "P_FIRM|1|VARCHAR2|LDF", "P_DT|1|DATE|2026-03-31", "P_NO|2", "P_DATE|2" };
+
+            Assert.Equal("01Saved", loVelmera.LD_ExecProcedure("ld_savebill", laBill, 1, new OracleCommand(), loTransaction, loVelmera));
+            Assert.Equal("LDF/42|31-03-2026", loVelmera.LD_ExecProcedure("ld_billref", laRef, 1, new OracleCommand(), loTransaction, loVelmera));
+            Assert.Equal("LDF/4231-03-2026", loVelmera.LD_ExecProcedure("ld_billref", laRef, 0, new OracleCommand(), loTransaction, loVelmera));
+            Assert.Equal("LDF", loVelmera.LD_ExecProcedure("ld_billref", laRef, 2, new OracleCommand(), loTransaction, loVelmera));
+            loTransaction.Commit();
+
+            laBill[1] = "P_AMT|1|NUMBER|-5";
+            string lcFailed = loVelmera.LD_ExecProcedure("ld_savebill", laBill, 1, new OracleCommand(), loVelmera.gcConn.BeginTransaction(), loVelmera);
+            Assert.StartsWith("9999999999", lcFailed);
+            Assert.Contains("Amount must be positive", lcFailed);
+        }
+    }
+}
