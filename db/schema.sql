@@ -61,3 +61,14 @@ CREATE TABLE ccsd_ssm.sy_dummy (
     firmnumber varchar(10),
     userid     varchar(30)
 );
+
+-- PUBLIC: the login's own tables and functions, which the code names without a schema
+CREATE TABLE public.calock (
+    firmnumber   varchar(10),
+    exchangecode varchar(10),
+    booktypecode varchar(10),
+    vallan       numeric(2),
+    cashlock     timestamp,
+    purchaselock timestamp,
+    saleslock    timestamp
+);

@@ -32,5 +32,25 @@ namespace ldclasslibrary.Tests
             Assert.StartsWith("9999999999", lcFailed);
             Assert.Contains("Amount must be positive", lcFailed);
         }
+
+        [Fact]
+        public void PeriodIsOpenOrLockedByTheHistoryAndTheFinanceLock()
+        {
+            Stand.Run("INSERT INTO calock (firmnumber, exchangecode, booktypecode, vallan, cashlock, purchaselock) VALUES "
+                + "('LDF', 'NSE', 'CASH', 5, '2026-06-30', NULL), ('XYZ', 'NSE', 'CASH', 5, NULL, '2026-06-30'), ('LDF', 'BSE', 'CASH', 5, NULL, NULL)");
+            Velmera.ldclasslibrary loVelmera = Stand.Login(false, "", out string lcResult);
+
+            Assert.Equal(0, loVelmera.checklockstatus("CASHLOCK", "NSE", "CASH", 5, "", new DateTime(2026, 12, 1), false));
+            Assert.Equal("Validation failed; contravened the lock period", loVelmera.gcErrormessage);
+            Assert.Equal(1, loVelmera.checklockstatus("PURCHASELOCK", "NSE", "CASH", 5, "", new DateTime(2026, 5, 1), false));
+            Assert.Equal(1, loVelmera.checklockstatus("CASHLOCK", "BSE", "CASH", 5, "", new DateTime(2026, 5, 1), false));
+            Assert.Equal(0, loVelmera.checklockstatus("CASHLOCK", "NSE", "CASH", 5, "", new DateTime(2026, 6, 30), true));
+            Assert.Equal(1, loVelmera.checklockstatus("CASHLOCK", "NSE", "CASH", 5, "", new DateTime(2026, 7, 1), true));
+            Assert.Equal("", loVelmera.gcErrormessage);
+            Assert.Equal(1, loVelmera.checklockstatus("CASHLOCK", "BSE", "CASH", 5, "", new DateTime(2026, 5, 1), true));
+
+            Assert.Equal(0, loVelmera.checklockstatus("CASHLOCK from calock --", "NSE", "CASH", 5, "", new DateTime(2026, 7, 1), true));
+            Assert.Equal("Invalid field name", loVelmera.gcErrormessage);
+        }
     }
 }
