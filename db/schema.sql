@@ -72,3 +72,40 @@ CREATE TABLE public.calock (
     purchaselock timestamp,
     saleslock    timestamp
 );
+
+CREATE TABLE public.smconfigsetup (
+    firmnumber                      varchar(10),
+    financialyear                   varchar(9),
+    coloreditpricecallchoice        numeric(1),
+    configsetupynsalepurchaseexc    numeric(1),
+    configsetupynwithholding        numeric(1),
+    configsetupynhpmultinstallments numeric(1),
+    configsetupynstkmodsmgr         numeric(1),
+    configsetupyncmmodsmgr          numeric(1),
+    configsetupyncmmodasgn          numeric(1)
+);
+
+CREATE TABLE public.tablcoloredit (colortypecode varchar(10));
+CREATE TABLE public.tablvatrates (vatpercentage numeric(5,2));
+CREATE TABLE public.tablwithholding (whvehiclecode varchar(10));
+CREATE TABLE public.tablhpinstallment (inscode varchar(10));
+CREATE TABLE public.tablstockstatus (stcstatuscode varchar(10));
+CREATE TABLE public.tablcolourmaster (colorcode varchar(10));
+CREATE TABLE public.tablcolourassign (colpaycateg varchar(10));
+
+-- the settings that the CF_* functions return, each kept under the function's name
+CREATE TABLE public.setupkeyvalues (
+    functionname   varchar(30),
+    keyvaluepairs  varchar(4000)
+);
+
+CREATE FUNCTION public.cf_sm_rates() RETURNS varchar LANGUAGE sql STABLE AS $$ SELECT keyvaluepairs FROM setupkeyvalues WHERE functionname = 'CF_SM_RATES' $$;
+CREATE FUNCTION public.cf_paycat() RETURNS varchar LANGUAGE sql STABLE AS $$ SELECT keyvaluepairs FROM setupkeyvalues WHERE functionname = 'CF_PAYCAT' $$;
+CREATE FUNCTION public.cf_financer() RETURNS varchar LANGUAGE sql STABLE AS $$ SELECT keyvaluepairs FROM setupkeyvalues WHERE functionname = 'CF_FINANCER' $$;
+CREATE FUNCTION public.cf_check_loginlimit() RETURNS varchar LANGUAGE sql STABLE AS $$ SELECT keyvaluepairs FROM setupkeyvalues WHERE functionname = 'CF_CHECK_LOGINLIMIT' $$;
+CREATE FUNCTION public.cf_airstack() RETURNS varchar LANGUAGE sql STABLE AS $$ SELECT keyvaluepairs FROM setupkeyvalues WHERE functionname = 'CF_AIRSTACK' $$;
+CREATE FUNCTION public.cf_savingsacc_param() RETURNS varchar LANGUAGE sql STABLE AS $$ SELECT keyvaluepairs FROM setupkeyvalues WHERE functionname = 'CF_SAVINGSACC_PARAM' $$;
+CREATE FUNCTION public.cf_ocsvehicletype() RETURNS varchar LANGUAGE sql STABLE AS $$ SELECT keyvaluepairs FROM setupkeyvalues WHERE functionname = 'CF_OCSVEHICLETYPE' $$;
+CREATE FUNCTION public.cf_veh_trade_rates() RETURNS varchar LANGUAGE sql STABLE AS $$ SELECT keyvaluepairs FROM setupkeyvalues WHERE functionname = 'CF_VEH_TRADE_RATES' $$;
+CREATE FUNCTION public.cf_bookingstatus() RETURNS varchar LANGUAGE sql STABLE AS $$ SELECT keyvaluepairs FROM setupkeyvalues WHERE functionname = 'CF_BOOKINGSTATUS' $$;
+CREATE FUNCTION public.cf_get_booktypefororder() RETURNS varchar LANGUAGE sql STABLE AS $$ SELECT keyvaluepairs FROM setupkeyvalues WHERE functionname = 'CF_GET_BOOKTYPEFORORDER' $$;

@@ -52,5 +52,29 @@ namespace ldclasslibrary.Tests
             Assert.Equal(0, loVelmera.checklockstatus("CASHLOCK from calock --", "NSE", "CASH", 5, "", new DateTime(2026, 7, 1), true));
             Assert.Equal("Invalid field name", loVelmera.gcErrormessage);
         }
+
+        [Fact]
+        public void SetupParametersOfTheFirmAndYear()
+        {
+            Stand.Run("INSERT INTO smconfigsetup VALUES ('LDF', '2026-2027', 1, 1, 0, 0, 0, 0, 0), ('LDF', '2025-2026', 1, 1, 1, 1, 1, 1, 1)",
+                "INSERT INTO tablcoloredit VALUES ('RED'), ('BLUE')",
+                "INSERT INTO tablvatrates VALUES (18)",
+                "INSERT INTO tablwithholding VALUES ('CAR')",
+                "INSERT INTO setupkeyvalues VALUES ('CF_SM_RATES', 'RATE1:10;RATE2:20'), ('CF_GET_BOOKTYPEFORORDER', 'ORD')");
+            Velmera.ldclasslibrary loVelmera = Stand.Login(false, "", out string lcResult);
+
+            DataTable loSetup = loVelmera.getsetupparameters(1, 1);
+
+            Assert.Equal("1", loVelmera.gcErrormessage);
+            DataRow loRow = Assert.Single(loSetup.Rows.Cast<DataRow>());
+            Assert.Equal((2m, 2m, 0m), (Convert.ToDecimal(loRow["COLOUREDITCALL"]), Convert.ToDecimal(loRow["VATPERCENTAGE"]), Convert.ToDecimal(loRow["WITHHOLDING"])));
+            Assert.Equal(("RATE1:10;RATE2:20", "ORD"), (loRow["SETUPDEF_1"], loRow["SETUPDEF_13"]));
+            Assert.Equal(DBNull.Value, loRow["SETUPDEF_2"]);
+            Assert.Equal(DBNull.Value, loRow["SETUPDEF_7"]);
+
+            loVelmera.gcConn.Close();
+            Assert.Null(loVelmera.getsetupparameters(1, 1));
+            Assert.Equal("Database not connected", loVelmera.gcErrormessage);
+        }
     }
 }

@@ -421,7 +421,8 @@ namespace Oracle.ManagedDataAccess.Client
                     loSql.Append(lcChar);
                 }
             }
-            loCommand.CommandText = loSql.ToString();
+            // Oracle takes a subquery in FROM without an alias; PostgreSQL 15 needs one
+            loCommand.CommandText = Regex.Replace(loSql.ToString(), @"(?<=\bFROM\s*)\(\s*SELECT\b(?>'[^']*'|[^()']+|\((?<n>)|\)(?<-n>))*(?(n)(?!))\)(?=\s*(\bWHERE\b|\bGROUP\b|\bORDER\b|\)|$))", "$0 fromsubquery", RegexOptions.IgnoreCase);
             foreach (int lnIndex in laUsed)
             {
                 loCommand.Parameters.Add(moParameters[lnIndex].ToNpgsql(tnRow));
