@@ -382,7 +382,8 @@ namespace Oracle.ManagedDataAccess.Client
         {
             StringBuilder loSql = new StringBuilder();
             NpgsqlCommand loCommand = new NpgsqlCommand { Connection = Connection.moConnection, Transaction = Transaction?.moTransaction, CommandTimeout = CommandTimeout };
-            string lcSql = CommandText;
+            // Oracle lets a subquery in FROM go without an alias; PostgreSQL 15 wants one
+            string lcSql = Regex.Replace(CommandText, @"\bFROM\s*\((?>[^()]+|\((?<d>)|\)(?<-d>))*(?(d)(?!))\)(?=\s*(?:WHERE|ORDER|GROUP|UNION|\)|$))", "$0 ora_from", RegexOptions.IgnoreCase);
             List<int> laUsed = new List<int>();
             for (int i = 0; i < lcSql.Length; i++)
             {

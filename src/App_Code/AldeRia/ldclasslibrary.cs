@@ -22,8 +22,8 @@ namespace AldeRia
             try
             {
                 string lcExchangefilter = ""; string lcBooktypefilter = ""; string lcSettlementfilter = ""; string lcDatefilter = ""; string lcExcludytypefilter = ""; string lcDataselectioncriteria = ""; string lcExcludeaccountfilter="";
-                lcExchangefilter = tnEntireexchange == 0 ? " EXCHANGE_CODE like '" + EscapeSqlLiteral(tcExchangecode) + "' " : "";
-                lcBooktypefilter = tnEntireexchange == 0 ? tnEntireBooktype == 0 ? " BOOK_TYPE_CODE like '" + EscapeSqlLiteral(tcBooktypecode) + "' " : "" : "";
+                lcExchangefilter = tnEntireexchange == 0 ? " AND EXCHANGE_CODE like '" + EscapeSqlLiteral(tcExchangecode) + "' " : "";
+                lcBooktypefilter = tnEntireexchange == 0 ? tnEntireBooktype == 0 ? " AND BOOK_TYPE_CODE like '" + EscapeSqlLiteral(tcBooktypecode) + "' " : "" : "";
                 lcSettlementfilter = "";
                 if (tnEntireexchange == 0)
                 {
@@ -31,11 +31,11 @@ namespace AldeRia
                     {
                         if (tnStartSettlement == tnEndsettlement)
                         {
-                            lcSettlementfilter = " SETTLEMENT_NUMBER =  " + tnStartSettlement.ToString() + "";
+                            lcSettlementfilter = " AND SETTLEMENT_NUMBER =  " + tnStartSettlement.ToString() + "";
                         }
                         else
                         {
-                            lcSettlementfilter = " SETTLEMENT_NUMBER between " + tnStartSettlement.ToString() + " and " + tnEndsettlement.ToString() + "";
+                            lcSettlementfilter = " AND SETTLEMENT_NUMBER between " + tnStartSettlement.ToString() + " and " + tnEndsettlement.ToString() + "";
                         }
                     }
                 }
@@ -43,22 +43,22 @@ namespace AldeRia
                 {
                     if (tdStartDate == tdEnddate)
                     {
-                        lcDatefilter = " BILL_DATE =  to_date('" + tdStartDate.ToString("yyyyMMdd") + "','yyyymmdd') ";
+                        lcDatefilter = " AND BILL_DATE =  to_date('" + tdStartDate.ToString("yyyyMMdd") + "','yyyymmdd') ";
                     }
                     else
                     {
-                        lcDatefilter = " BILL_DATE BETWEEN  to_date('" + tdStartDate.ToString("yyyyMMdd") + "','yyyymmdd') and to_date('" + tdEnddate.ToString("yyyyMMdd") + "','yyyymmdd') ";
+                        lcDatefilter = " AND BILL_DATE BETWEEN  to_date('" + tdStartDate.ToString("yyyyMMdd") + "','yyyymmdd') and to_date('" + tdEnddate.ToString("yyyyMMdd") + "','yyyymmdd') ";
                     }
                 }
                 if ((Math.Abs(tnAngleSelection) == 5) || (Math.Abs(tnAngleSelection) == 6))
                 {
                     if (tdStartDate == tdEnddate)
                     {
-                        lcDatefilter = " transaction_date =  to_date('" + tdStartDate.ToString("yyyyMMdd") + "','yyyymmdd') ";
+                        lcDatefilter = " AND transaction_date =  to_date('" + tdStartDate.ToString("yyyyMMdd") + "','yyyymmdd') ";
                     }
                     else
                     {
-                        lcDatefilter = " transaction_date BETWEEN  to_date('" + tdStartDate.ToString("yyyyMMdd") + "','yyyymmdd') and to_date('" + tdEnddate.ToString("yyyyMMdd") + "','yyyymmdd') ";
+                        lcDatefilter = " AND transaction_date BETWEEN  to_date('" + tdStartDate.ToString("yyyyMMdd") + "','yyyymmdd') and to_date('" + tdEnddate.ToString("yyyyMMdd") + "','yyyymmdd') ";
                     }
                 }
                 string lcStr = "";
@@ -70,10 +70,10 @@ namespace AldeRia
                         if (loVelmera.gnSubho == 1)
                         {
                             int lnNo;
-                            lcStr = "(";
+                            lcStr = " AND (";
                             for (lnNo = 0; lnNo <= loVelmera.gaSubbranchho.Length - 1; lnNo++)
                             {
-                                lcStr = lcStr + " OR BRANCH_CODE = " + loVelmera.gaSubbranchho[lnNo] + " ";
+                                lcStr = lcStr + " BRANCH_CODE = " + loVelmera.gaSubbranchho[lnNo] + " ";
                                 if (lnNo + 1 <= loVelmera.gaSubbranchho.Length - 1)
                                 {
                                     if (loVelmera.gaSubbranchho[lnNo + 1].Trim() != string.Empty)
@@ -91,7 +91,7 @@ namespace AldeRia
                             if (loVelmera.gnFamilyfilter == 1 || loVelmera.gnSubFamilyfilter == 1 || loVelmera.gnDealerfilter == 1 || loVelmera.gnTeamleaderfilter == 1 || loVelmera.gnIntroducerfilter == 1 || loVelmera.gnRelationshipfilter == 1 || loVelmera.gnCurDealerfilter == 1 || loVelmera.gnCrossdealerfilter == 1)
                             {
                                 lnNo = 0;
-                                lcPartyfilter = lcPartyfilter + "(";
+                                lcPartyfilter = lcPartyfilter + " AND (";
                                 for (lnNo = 0; lnNo <= loVelmera.gaSubbranchcode.Length - 1; lnNo++)
                                 {
                                     if (loVelmera.gnFamilyfilter == 1)
@@ -144,7 +144,7 @@ namespace AldeRia
                         }
                         else
                         {
-                            lcStr = " (BRANCH_CODE = " + loVelmera.gcBranchcode + ") ";
+                            lcStr = " AND (BRANCH_CODE = " + loVelmera.gcBranchcode + ") ";
                         }
                     }
                 }
@@ -176,15 +176,14 @@ namespace AldeRia
                     lcstr = lcstr + "BUYER_SELLER , ";
                     lcstr = lcstr + "ORG_CP_ID , ";
                     lcstr = lcstr + "CONTRACT_NUMBER,EXCHANGE_ORDER_NUMBER,EXCHANGE_TRADE_NUMBER,PROJECT_CODE,";
-                    lcstr = lcstr + "SELECT DECODE(DEALER_CODE,'0000',SUB_BROKER_CODE,DEALER_CODE) Dealer_code FROM VIEW_FTD_FIRM X WHERE  FIRM_NUMBER_=" + loVelmera.gcFirmnumber + " ) DEALER_CODE,";
-                    lcstr = lcstr + " DEALER_NAME ";
-                    lcstr = lcstr + "FROM ( ";
-                    lcstr = lcstr + " where " + lcExchangefilter + lcBooktypefilter + lcSettlementfilter + lcDatefilter;
+                    lcstr = lcstr + "(SELECT DECODE(DEALER_CODE,'0000',SUB_BROKER_CODE,DEALER_CODE) Dealer_code FROM VIEW_FTD_FIRM X WHERE  FIRM_NUMBER_=" + loVelmera.gcFirmnumber + " ) DEALER_CODE,";
+                    lcstr = lcstr + " DEALER_NAME,PAN_NUMBER,ACCOUNT_TYPE_CODE,SST_ON_TURNOVER,SERVICE_TAX_ADVALOREM_RATE ";
+                    lcstr = lcstr + "FROM ( SELECT * FROM VIEW_FTD_BILL ";
+                    lcstr = lcstr + " where (1 = 1) " + lcExchangefilter + lcBooktypefilter + lcSettlementfilter + lcDatefilter;
                     lcstr = lcstr + tcMainString + tcSubString + lcStr + lcPartyfilter + "       AND " + lcDataselectioncriteria + "";
                     lcstr = lcstr + "       AND SCRIP_CODE = ACTUAL_SCRIP_CODE " + lcExcludytypefilter + "";
                     lcstr = lcstr + "       AND (FIRM_NUMBER = " + loVelmera.gcFirmnumber + ") ";
                     lcstr = lcstr + "       AND (1 = 1) ";
-                    lcstr = lcstr + "       AND " + lcExcludeaccountfilter + "";
                     lcstr = lcstr + ")";
                     lcstr = lcstr + " ORDER BY DEALER_CODE,SCRIP_CODE, YEARMONTH, YEAR,BILL_DATE,ACCOUNT_CODE,SUB_ACCOUNT_CODE,BILL_NUMBER, ACCESS_TIME, LAST_EDITED_ON, Groupfield,Buyer_seller,ACCOUNT_TYPE_CODE";
 
@@ -200,15 +199,14 @@ namespace AldeRia
                     lcstr = lcstr + "BUYER_SELLER , ";
                     lcstr = lcstr + "ORG_CP_ID , ";
                     lcstr = lcstr + "CONTRACT_NUMBER,EXCHANGE_ORDER_NUMBER,EXCHANGE_TRADE_NUMBER,PROJECT_CODE,";
-                    lcstr = lcstr + "SELECT DECODE(DEALER_CODE,'0000',SUB_BROKER_CODE,DEALER_CODE) Dealer_code FROM VIEW_FTD_FIRM X WHERE  FIRM_NUMBER_=" + loVelmera.gcFirmnumber + " ) DEALER_CODE,";
-                    lcstr = lcstr + " DEALER_NAME ";
-                    lcstr = lcstr + "FROM ( ";
-                    lcstr = lcstr + " where " + lcExchangefilter + lcBooktypefilter + lcSettlementfilter + lcDatefilter;
+                    lcstr = lcstr + "(SELECT DECODE(DEALER_CODE,'0000',SUB_BROKER_CODE,DEALER_CODE) Dealer_code FROM VIEW_FTD_FIRM X WHERE  FIRM_NUMBER_=" + loVelmera.gcFirmnumber + " ) DEALER_CODE,";
+                    lcstr = lcstr + " DEALER_NAME,PAN_NUMBER,ACCOUNT_TYPE_CODE,SST_ON_TURNOVER,SERVICE_TAX_ADVALOREM_RATE ";
+                    lcstr = lcstr + "FROM ( SELECT * FROM VIEW_FTD_BILL ";
+                    lcstr = lcstr + " where (1 = 1) " + lcExchangefilter + lcBooktypefilter + lcSettlementfilter + lcDatefilter;
                     lcstr = lcstr + tcMainString + tcSubString + lcStr + lcPartyfilter + "       AND " + lcDataselectioncriteria + "";
                     lcstr = lcstr + "       AND SCRIP_CODE = ACTUAL_SCRIP_CODE " + lcExcludytypefilter + "";
                     lcstr = lcstr + "       AND (FIRM_NUMBER = " + loVelmera.gcFirmnumber + ") ";
                     lcstr = lcstr + "       AND (1 = 1) ";
-                    lcstr = lcstr + "       AND " + lcExcludeaccountfilter + "";
                     lcstr = lcstr + ")";
                     lcstr = lcstr + " ORDER BY DEALER_CODE,SCRIP_CODE, YEARMONTH, YEAR,BILL_DATE,ACCOUNT_CODE,SUB_ACCOUNT_CODE,BILL_NUMBER, ACCESS_TIME, LAST_EDITED_ON, Groupfield,Buyer_seller,ACCOUNT_TYPE_CODE";
                 }
