@@ -165,3 +165,34 @@ CREATE TABLE public.view_ftd_bill (
 CREATE TABLE public.view_ftd_firm (
     firm_number_ numeric, dealer_code varchar, sub_broker_code varchar
 );
+-- service tax payable (getServicetaxPayable): the firms' contracts, their service tax data, charge codes and rates
+CREATE TABLE public.firmcontract (
+    tpfirmcd varchar, fcpartyty varchar, fcpartycd varchar, fctmpband varchar, fcparty varchar, fpstype varchar,
+    tmpbranchcd varchar, fcverified varchar, fceffectfrdt timestamp, fcamount numeric
+);
+
+CREATE TABLE public.app_tsc_contract_data (
+    tpfirmcd varchar, tscperc numeric, servicetax numeric
+);
+
+CREATE TABLE public.sbdlfinmak1_rights (
+    lsdbname varchar, fyeardata varchar
+);
+
+CREATE TABLE public.wc_chargecode (
+    chargetype varchar, chargename varchar
+);
+
+CREATE TABLE public.wc_servicetax (
+    servname varchar, amount numeric
+);
+
+CREATE TABLE public.exchangerate (
+    firmnumber varchar, fyear varchar, currencycode varchar, ratetype varchar, ratedate timestamp, rate numeric
+);
+
+-- the firm's rate of a currency on or before the date, 1 where none
+CREATE FUNCTION public.geteffexchangerate(tdDate timestamp, tcFyear varchar, tcFirm varchar, tcCurrency varchar, tcRatetype varchar) RETURNS numeric LANGUAGE sql STABLE AS $$
+    SELECT coalesce((SELECT rate FROM public.exchangerate WHERE firmnumber = tcFirm AND fyear = tcFyear AND currencycode = tcCurrency
+        AND ratetype = tcRatetype AND ratedate <= tdDate ORDER BY ratedate DESC LIMIT 1), 1)
+$$;

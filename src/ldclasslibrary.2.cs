@@ -47,7 +47,7 @@ namespace AldeRia
                 {
                     lcSQLStr = "";
 
-                    lcSQLStr += " WITH firmcontract as( SELECT CASE ";
+                    lcSQLStr += " WITH firmcontracts as( SELECT CASE ";
                     lcSQLStr += " WHEN tb.fcpartyty IN ('PERFORM', 'ADMIN') ";
                     lcSQLStr += " THEN tb.fcpartycd ";
                     lcSQLStr += "ELSE tb.fctmpband ";
@@ -56,7 +56,7 @@ namespace AldeRia
                     lcSQLStr += "tb.fcparty AS party, ";
                     lcSQLStr += "tb.fpstype AS fpstype, ";
                     lcSQLStr += "tb.tmpbranchcd, ";
-                    lcSQLStr += "tb.fcverified AS verified ";
+                    lcSQLStr += "tb.fcverified AS verified, tb.fcamount AS amount ";
                     lcSQLStr += "FROM firmcontract tb ";
                     lcSQLStr += " WHERE tb.fcverified IN ('REJECTED','APPROVED') ";
                     lcSQLStr += " AND tb.tpfirmcd IN (" + lcFirmList + ") ";
@@ -66,14 +66,14 @@ namespace AldeRia
                     lcSQLStr += "tmpfirm as tmpfirm,";
                     lcSQLStr += "party as party,";
                     lcSQLStr += "fpstype as fpstype,";
-                    lcSQLStr += "tmpbranchcd as branchcode, NVL(a.tscperc,0) AS tscperc,";
-                    lcSQLStr += "verified as verified, NVL(geteffexchangerate(trunc(sysdate),:fyear,tpfirmcd,'INR','TTBUY'),1) AS exchrate";
-                    lcSQLStr += " from app_tsc_contract_data,firmcontract" ;
-                    lcSQLStr += " WHERE tpfirmcd = firmcontract.tmpfirm (+) ";
-                    lcSQLStr += " and firmcontract.partycd = partycd (+) ";
-                    lcSQLStr += " and firmcontract.party = party (+) ";                    
+                    lcSQLStr += "tmpbranchcd as branchcode, NVL(app_tsc_contract_data.tscperc,0) AS tscperc,";
+                    lcSQLStr += "verified as verified, amount, servicetax, NVL(geteffexchangerate(trunc(sysdate),:fyear,tpfirmcd,'INR','TTBUY'),1) AS exchrate";
+                    lcSQLStr += " from app_tsc_contract_data,firmcontracts" ;
+                    lcSQLStr += " WHERE tpfirmcd = firmcontracts.tmpfirm ";
+                    lcSQLStr += " and firmcontracts.partycd = partycd ";
+                    lcSQLStr += " and firmcontracts.party = party ";                    
                     lcSQLStr += " AND app_tsc_contract_data.tpfirmcd IN (" + lcFirmList + ")),";                   
-                    lcSQLStr += " account  as (SELECT  tmpfirm ,partycd,party,fpstype,branchcode, tscperc, 'DOM' AS accountname, exchrate FROM firmcontractvoucher)," ;
+                    lcSQLStr += " account  as (SELECT  tmpfirm ,partycd,party,fpstype,branchcode, tscperc, 'DOM' AS accountname, exchrate, servicetax, amount FROM firmcontractvoucher)," ;
 
                     lcSQLStr += "scripcharges AS (SELECT  tmpfirm,  partycd,party, fpstype, branchcode, 'SCRIPCHARGES'  AS accountname ,0 as servicetax , 0 as amount, '0' as tscperc, 1 as exchrate FROM firmcontractvoucher where '150' = 150  ),";
                     lcSQLStr += "tradedata        AS (SELECT tmpfirm,branchcode,tscperc,partycd,party,accountname,exchrate,servicetax,amount FROM account ),";
@@ -94,25 +94,25 @@ namespace AldeRia
                     lcSQLStr += "count(distinct nvl(partycd,party)) as uparty ,Right.tscperc,RightDetails.fyeardata,";
                     lcSQLStr += " sum(CASE WHEN(exchrate) IS NULL THEN 0 ";
 					lcSQLStr += " ELSE nvl(amount,0)*exchrate END) AS payamt , 'SERVICE TAX PAYABLE' AS accountname,count(nvl(partycd,party)) as cnt FROM ";
-                    lcSQLStr += " PayableReceivable  Right, sbdlfinmak1_rights@SBDL RightDetails  WHERE partycd||party||fpstype = ";
-                    lcSQLStr += "Right.partycd || Right.party || Right.fpstype  AND Right.accountname = 'PAYABLE'and Right.verified!='REJECTED'   GROUP BY  Right.tmpfirm,Right.branchcode,RightDetails.lsdbname, Right.tscperc ,Right.servicetax,RightDetails.fyeardata";  
+                    lcSQLStr += " PayableReceivable  Right, sbdlfinmak1_rights@SBDL RightDetails  WHERE partycd||party = ";
+                    lcSQLStr += "Right.partycd || Right.party  AND Right.accountname = 'DOM'and Right.verified!='REJECTED'   GROUP BY  Right.tmpfirm,Right.branchcode,RightDetails.lsdbname, Right.tscperc ,Right.servicetax,RightDetails.fyeardata";  
                     lcSQLStr += " UNION ALL ";
-                    lcSQLStr += " SELECT RightDetails.lsdbname as lsdbname, Right.tmpfirm AS tmpfirm,Right.branchcode, Right.servicetax, count(distinct nvl(partycd,party)) as uparty,Right.tscperc,RightDetails.fyeardata,0, ";
-                    lcSQLStr += "'SERVICE TAX RECEIVABLE' AS accountname,count(nvl(partycd,party)) as cnt FROM  PayableReceivable  Right,sbdlfinmak1_rights@SBDL RightDetails WHERE partycd||party||fpstype =";
-                    lcSQLStr += "Right.partycd || Right.party || Right.fpstype  AND Right.accountname = 'RECEIVABLE' and Right.verified!='REJECTED'  ";
+                    lcSQLStr += " SELECT RightDetails.lsdbname as lsdbname, Right.tmpfirm AS tmpfirm,Right.branchcode, Right.servicetax, count(distinct nvl(partycd,party)) as uparty,Right.tscperc,RightDetails.fyeardata,sum(CASE WHEN(exchrate) IS NULL THEN 0 ELSE nvl(amount,0)*exchrate END), ";
+                    lcSQLStr += "'SERVICE TAX RECEIVABLE' AS accountname,count(nvl(partycd,party)) as cnt FROM  PayableReceivable  Right,sbdlfinmak1_rights@SBDL RightDetails WHERE partycd||party =";
+                    lcSQLStr += "Right.partycd || Right.party  AND Right.accountname = 'DOM' and Right.verified!='REJECTED'  ";
                     lcSQLStr += " GROUP BY  Right.tmpfirm,Right.branchcode,RightDetails.lsdbname  ,Right.tscperc ,Right.servicetax,RightDetails.fyeardata),";
 
                     lcSQLStr += " receivable       AS ";
-                    lcSQLStr += " (SELECT  b.lsdbname as dbname ,b.tmpfirm AS tmpfirm ,'' AS partycd,'' AS party, Coalesce(b.branchcode,'') AS branchcode  , b.accountname AS accountname  , null      AS transactionreference, '' AS drcr,  abs(nvl(COUNT(b.partycd),0)) AS amount,:fyear AS fyear,'' AS valueprovided ,'' AS taxprovided, b.tscperc AS tscperc,  b.fyeardata as fyearname ,b.servicetax as servicetax, '' AS party_or_receivable, '' AS phoneno";
+                    lcSQLStr += " (SELECT  b.lsdbname as dbname ,b.tmpfirm AS tmpfirm ,'' AS partycd,'' AS party, Coalesce(b.branchcode,'') AS branchcode  , b.accountname AS accountname  , null      AS transactionreference, 'DR' AS drcr,  abs(nvl(SUM(b.payamt),0)) AS amount,:fyear AS fyear,'' AS valueprovided ,'' AS taxprovided, b.tscperc AS tscperc,  b.fyeardata as fyearname ,b.servicetax as servicetax, '' AS party_or_receivable, '' AS phoneno";
                     lcSQLStr += " FROM   FirmList b ";
 
-                    lcSQLStr += " WHERE b.servicetax != 0 AND b.tscperc>0 AND b.accountname ='SERVICE TAX RECEIVABLE'  GROUP BY b.lsdbname, b.tmpfirm ,b.branchcode ,b.accountname,b.tscperc,'DR' ,b.servicetax,b.fyeardata),";
+                    lcSQLStr += " WHERE b.servicetax != 0 AND b.tscperc>0 AND b.accountname ='SERVICE TAX RECEIVABLE'  GROUP BY b.lsdbname, b.tmpfirm ,b.branchcode ,b.accountname,b.tscperc,b.servicetax,b.fyeardata),";
 
                     lcSQLStr += " payable          AS ";
-                    lcSQLStr += " (SELECT  b.lsdbname as dbname ,b.tmpfirm AS tmpfirm,'' AS partycd,'' AS party, Coalesce(b.branchcode,'') AS branchcode  , b.accountname AS accountname   ,NULL AS transactionreference, '' AS drcr, abs(nvl(SUM(b.payamt),0)) AS amount,:fyear AS fyear,'' AS valueprovided  ,'' AS taxprovided , b.tscperc AS tscperc, b.fyeardata as fyearname ,b.servicetax as servicetax,'' AS party_or_receivable, '' AS phoneno ";
+                    lcSQLStr += " (SELECT  b.lsdbname as dbname ,b.tmpfirm AS tmpfirm,'' AS partycd,'' AS party, Coalesce(b.branchcode,'') AS branchcode  , b.accountname AS accountname   ,NULL AS transactionreference, 'CR' AS drcr, abs(nvl(SUM(b.payamt),0)) AS amount,:fyear AS fyear,'' AS valueprovided  ,'' AS taxprovided , b.tscperc AS tscperc, b.fyeardata as fyearname ,b.servicetax as servicetax,'' AS party_or_receivable, '' AS phoneno ";
                     lcSQLStr += " FROM   FirmList b ";
 
-                    lcSQLStr += " WHERE b.servicetax != 0 AND b.tscperc>0 AND b.accountname ='SERVICE TAX PAYABLE'GROUP BY b.lsdbname,b.tmpfirm ,b.branchcode ,b.accountname,b.tscperc,'CR' ,b.servicetax,b.fyeardata) ";
+                    lcSQLStr += " WHERE b.servicetax != 0 AND b.tscperc>0 AND b.accountname ='SERVICE TAX PAYABLE'GROUP BY b.lsdbname,b.tmpfirm ,b.branchcode ,b.accountname,b.tscperc,b.servicetax,b.fyeardata) ";
 
                     lcSQLStr += "SELECT * FROM receivable ";
                     lcSQLStr += "UNION ALL ";
@@ -128,7 +128,7 @@ namespace AldeRia
                     loCommand.Parameters.Add("trx", OracleDbType.Varchar2, tcTrxcharge, ParameterDirection.Input);
                     loCommand.Parameters.Add("sebifee", OracleDbType.Varchar2, tcSebiFees, ParameterDirection.Input);
 
-                    lcSQLStr += " WITH firmcontract as( SELECT CASE ";
+                    lcSQLStr += " WITH firmcontracts as( SELECT CASE ";
                     lcSQLStr += " WHEN tb.fcpartyty IN ('PERFORM', 'ADMIN') ";
                     lcSQLStr += " THEN tb.fcpartycd ";
                     lcSQLStr += "ELSE tb.fctmpband ";
@@ -137,7 +137,7 @@ namespace AldeRia
                     lcSQLStr += "tb.fcparty AS party, ";
                     lcSQLStr += "tb.fpstype AS fpstype, ";
                     lcSQLStr += "tb.tmpbranchcd, ";
-                    lcSQLStr += "tb.fcverified AS verified ";
+                    lcSQLStr += "tb.fcverified AS verified, tb.fcamount AS amount ";
                     lcSQLStr += "FROM firmcontract tb ";
                     lcSQLStr += " WHERE tb.fcverified IN ('REJECTED','APPROVED') ";
                     lcSQLStr += " AND tb.tpfirmcd IN (" + lcFirmList + ") ";
@@ -148,21 +148,21 @@ namespace AldeRia
                     lcSQLStr += "party as party,";
                     lcSQLStr += "fpstype as fpstype,";
                     lcSQLStr += "tmpbranchcd as branchcode, ";
-                    lcSQLStr += "verified as verified";
-                    lcSQLStr += " from app_tsc_contract_data,firmcontract";
-                    lcSQLStr += " WHERE tpfirmcd = firmcontract.tmpfirm (+) ";
-                    lcSQLStr += " and firmcontract.partycd = partycd (+) ";
-                    lcSQLStr += " and firmcontract.party = party (+) ";
+                    lcSQLStr += "verified as verified, amount, servicetax";
+                    lcSQLStr += " from app_tsc_contract_data,firmcontracts";
+                    lcSQLStr += " WHERE tpfirmcd = firmcontracts.tmpfirm ";
+                    lcSQLStr += " and firmcontracts.partycd = partycd ";
+                    lcSQLStr += " and firmcontracts.party = party ";
                     lcSQLStr += " AND app_tsc_contract_data.tpfirmcd IN (" + lcFirmList + ")),";
                     lcSQLStr += " account  as (SELECT  tmpfirm ,partycd,party,fpstype,branchcode,  'DOM' AS accountname  FROM tradecharges),";
                    
                     lcSQLStr += "scripcharges AS (SELECT  tmpfirm,  partycd,party, fpstype, branchcode, accountname,0 as servicetax,0 as amount from ";
-                    lcSQLStr += " (SELECT wc_chargecode.chargetype as type, tmpfirm,partycd,party, fpstype, branchcode FROM tradecharges,wc_chargecode WHERE  type=:scrip) scripcharges,"; 
+                    lcSQLStr += " (SELECT wc_chargecode.chargetype as type, tmpfirm,partycd,party, fpstype, branchcode FROM tradecharges,wc_chargecode WHERE  wc_chargecode.chargetype=:scrip) scripcharges,"; 
                     lcSQLStr += " (SELECT wc_chargecode.chargename as accountname,wc_chargecode.chargetype as type from WC_CHARGECODE WHERE wc_chargecode.chargetype= :scrip )Y where scripcharges.type =y.type),";
                    
                     lcSQLStr += "trxcharges AS (SELECT  tmpfirm,  partycd,party, fpstype, branchcode, accountname,0 as servicetax,0 as amount from";
-                    lcSQLStr += " (SELECT wc_chargecode.chargetype as type, tmpfirm,partycd,party, fpstype, branchcode FROM tradecharges,wc_chargecode WHERE  type=:trx) trxcharges,";
-                    lcSQLStr += " (SELECT wc_chargecode.chargename as accountname,wc_chargecode.chargetype as type from WC_CHARGECODE WHERE wc_chargecode.chargetype= :trx )Z where trxcharges.type =Z.type),";
+                    lcSQLStr += " (SELECT wc_chargecode.chargetype as type, tmpfirm,partycd,party, fpstype, branchcode FROM tradecharges,wc_chargecode WHERE  wc_chargecode.chargetype IN (" + lcTrxList + ")) trxcharges,";
+                    lcSQLStr += " (SELECT wc_chargecode.chargename as accountname,wc_chargecode.chargetype as type from WC_CHARGECODE WHERE wc_chargecode.chargetype IN (" + lcTrxList + ") )Z where trxcharges.type =Z.type),";
                    
                     lcSQLStr += "tradedata        AS (SELECT tmpfirm,branchcode,partycd,party,accountname FROM account ),";
 					lcSQLStr += " tradedata1 as ( SELECT tmpfirm,branchcode,partycd,party,accountname from tradedata),";
@@ -170,7 +170,7 @@ namespace AldeRia
 					lcSQLStr += " trxcharges1 as ( SELECT tmpfirm,branchcode,partycd,party,accountname from trxcharges),";
 
                     lcSQLStr += " PayableReceivable as (SELECT tradecharges.verified, tradedata1.tmpfirm,tradedata1.branchcode,1 as exchangerate,";
-					lcSQLStr += " tradedata1.partycd ,tradedata1.party  , tradedata1.accountname ,0  as amount, 0 as rate , 0 as servicetax";
+					lcSQLStr += " tradedata1.partycd ,tradedata1.party  , tradedata1.accountname ,tradecharges.amount, 1 as rate , tradecharges.servicetax";
                     lcSQLStr += " FROM tradedata1,tradecharges WHERE tradedata1.tmpfirm=tradecharges.tmpfirm and ";
                     lcSQLStr += " tradedata1.branchcode=tradecharges.branchcode and tradecharges.partycd=tradedata1.partycd and tradecharges.party=tradedata1.party ";
                     lcSQLStr += " UNION ALL ";
@@ -187,25 +187,25 @@ namespace AldeRia
                     lcSQLStr += " FirmList  as ( SELECT Right.tmpfirm  AS tmpfirm,Right.branchcode, Right.servicetax,count(distinct nvl(partycd,party)) as uparty, ";
                     lcSQLStr += " sum(CASE WHEN(rate) IS NULL THEN 0 ";
 					lcSQLStr += " ELSE nvl(amount,0)*rate END) AS payamt , 'SERVICE TAX PAYABLE' AS accountname,count(nvl(partycd,party)) as cnt FROM ";
-                    lcSQLStr += " PayableReceivable  Right  WHERE Right.partycd || Right.party || Right.fpstype = ";
-                    lcSQLStr += "Right.partycd || Right.party || Right.fpstype  AND Right.accountname = 'PAYABLE'and Right.verified!='REJECTED'  GROUP BY  Right.tmpfirm,Right.branchcode ,Right.servicetax";
+                    lcSQLStr += " PayableReceivable  Right  WHERE Right.partycd || Right.party = ";
+                    lcSQLStr += "Right.partycd || Right.party  AND Right.accountname = 'DOM'and Right.verified!='REJECTED'  GROUP BY  Right.tmpfirm,Right.branchcode ,Right.servicetax";
                     lcSQLStr += " UNION ALL ";
-                    lcSQLStr += " SELECT  Right.tmpfirm AS tmpfirm,Right.branchcode, Right.servicetax, count(distinct nvl(partycd,party)) as uparty,0, ";
-                    lcSQLStr += "'SERVICE TAX RECEIVABLE' AS accountname,count(nvl(partycd,party)) as cnt FROM  PayableReceivable  Right  WHERE Right.partycd || Right.party || Right.fpstype =";
-                    lcSQLStr += "Right.partycd || Right.party || Right.fpstype  AND Right.accountname = 'RECEIVABLE' and Right.verified!='REJECTED'  ";
+                    lcSQLStr += " SELECT  Right.tmpfirm AS tmpfirm,Right.branchcode, Right.servicetax, count(distinct nvl(partycd,party)) as uparty,sum(CASE WHEN(rate) IS NULL THEN 0 ELSE nvl(amount,0)*rate END), ";
+                    lcSQLStr += "'SERVICE TAX RECEIVABLE' AS accountname,count(nvl(partycd,party)) as cnt FROM  PayableReceivable  Right  WHERE Right.partycd || Right.party =";
+                    lcSQLStr += "Right.partycd || Right.party  AND Right.accountname = 'DOM' and Right.verified!='REJECTED'  ";
                     lcSQLStr += " GROUP BY  Right.tmpfirm,Right.branchcode ,Right.servicetax),";
                    
                     lcSQLStr += " receivable       AS ";
-                    lcSQLStr += " (SELECT :fyear AS dbname ,b.tmpfirm AS tmpfirm , Coalesce(b.branchcode,'') AS branchcode  , b.accountname AS accountname  , null      AS transactionreference, '' AS drcr,  abs(nvl(COUNT(b.partycd),0)) AS amount,:fyear AS fyear,'' AS valueprovided ,'' AS taxprovided, servicetax * (select sum(amount)/COUNT(amount) from wc_serviceTax where servname in (" + lcTrxList + ",:sebifee,:scrip)) AS tscperc,  tmpfirm as fyearname ,b.servicetax as servicetax ";
+                    lcSQLStr += " (SELECT :fyear AS dbname ,b.tmpfirm AS tmpfirm , Coalesce(b.branchcode,'') AS branchcode  , b.accountname AS accountname  , null      AS transactionreference, 'DR' AS drcr,  abs(nvl(SUM(b.payamt),0)) AS amount,:fyear AS fyear,'' AS valueprovided ,'' AS taxprovided, servicetax * (select sum(amount)/COUNT(amount) from wc_serviceTax where servname in (" + lcTrxList + ",:sebifee,:scrip)) AS tscperc,  tmpfirm as fyearname ,b.servicetax as servicetax ";
                     lcSQLStr += " FROM   FirmList b ";
                    
-                    lcSQLStr += " WHERE b.servicetax != 0 AND b.accountname ='SERVICE TAX RECEIVABLE'  GROUP BY b.tmpfirm ,b.branchcode ,b.accountname,b.servicetax,b.fyeardata),";
+                    lcSQLStr += " WHERE b.servicetax != 0 AND b.accountname ='SERVICE TAX RECEIVABLE'  GROUP BY b.tmpfirm ,b.branchcode ,b.accountname,b.servicetax),";
 
                     lcSQLStr += " payable          AS ";
-                    lcSQLStr += " (SELECT :fyear AS dbname ,b.tmpfirm AS tmpfirm,Coalesce(b.branchcode,'') AS branchcode  , b.accountname AS accountname   ,NULL AS transactionreference, '' AS drcr, abs(nvl(SUM(b.payamt),0)) AS amount,:fyear AS fyear,'' AS valueprovided  ,'' AS taxprovided , servicetax * (select sum(amount)/COUNT(amount) from wc_serviceTax where servname in (" + lcTrxList + ",:sebifee,:scrip)) AS tscperc, tmpfirm as fyearname ,b.servicetax as servicetax ";
+                    lcSQLStr += " (SELECT :fyear AS dbname ,b.tmpfirm AS tmpfirm,Coalesce(b.branchcode,'') AS branchcode  , b.accountname AS accountname   ,NULL AS transactionreference, 'CR' AS drcr, abs(nvl(SUM(b.payamt),0)) AS amount,:fyear AS fyear,'' AS valueprovided  ,'' AS taxprovided , servicetax * (select sum(amount)/COUNT(amount) from wc_serviceTax where servname in (" + lcTrxList + ",:sebifee,:scrip)) AS tscperc, tmpfirm as fyearname ,b.servicetax as servicetax ";
                     lcSQLStr += " FROM   FirmList b ";
 
-                    lcSQLStr += " WHERE b.servicetax != 0 AND b.accountname ='SERVICE TAX PAYABLE'GROUP BY  b.tmpfirm ,b.branchcode ,b.accountname,b.servicetax,b.fyeardata) ";
+                    lcSQLStr += " WHERE b.servicetax != 0 AND b.accountname ='SERVICE TAX PAYABLE'GROUP BY  b.tmpfirm ,b.branchcode ,b.accountname,b.servicetax) ";
 
                     lcSQLStr += "SELECT * FROM receivable ";
                     lcSQLStr += "UNION ALL ";
