@@ -383,7 +383,7 @@ namespace Oracle.ManagedDataAccess.Client
             StringBuilder loSql = new StringBuilder();
             NpgsqlCommand loCommand = new NpgsqlCommand { Connection = Connection.moConnection, Transaction = Transaction?.moTransaction, CommandTimeout = CommandTimeout };
             // Oracle lets a subquery in FROM go without an alias; PostgreSQL 15 wants one
-            string lcSql = Regex.Replace(CommandText, @"\bFROM\s*\((?>[^()]+|\((?<d>)|\)(?<-d>))*(?(d)(?!))\)(?=\s*(?:WHERE|ORDER|GROUP|UNION|\)|$))", "$0 ora_from", RegexOptions.IgnoreCase);
+            string lcSql = Regex.Replace(CommandText, @"\bFROM\s*\((?=\s*SELECT\b)(?>[^()]+|\((?<d>)|\)(?<-d>))*(?(d)(?!))\)(?=\s*(?:WHERE|ORDER|GROUP|UNION|\)|$))", "$0 ora_from", RegexOptions.IgnoreCase);
             // outside quotes: a table over a database link (name@link) is read as the table name, a bare SYSDATE is called, an alias RIGHT is quoted
             lcSql = Regex.Replace(lcSql, @"'[^']*'|(?<=[\s,])(\w+)@[A-Za-z]\w*\b|\bSYSDATE\b(?!\s*\()|\bRIGHT\b(?!\s+(?:OUTER\s+)?JOIN\b|\s*\()", m => m.Value[0] == '\'' ? m.Value : m.Groups[1].Success ? m.Groups[1].Value : m.Value.ToUpper() == "SYSDATE" ? "sysdate()" : "\"right\"", RegexOptions.IgnoreCase);
             List<int> laUsed = new List<int>();
