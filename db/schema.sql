@@ -61,3 +61,37 @@ CREATE TABLE ccsd_ssm.sy_dummy (
     firmnumber varchar(10),
     userid     varchar(30)
 );
+
+-- PUBLIC: the login's own tables, which the code names without a schema: clients, branches, the users' branches
+CREATE TABLE public.ldclients (
+    companyid        varchar(10),
+    clientcode       varchar(15),
+    clientname       varchar(60),
+    branchcode       varchar(10),
+    branchname       varchar(60),
+    familycode       varchar(15),
+    installercode    varchar(15),
+    curinstallercode varchar(15),
+    status           varchar(10),
+    emailid          varchar(60),
+    mobileno         varchar(15),
+    panno            varchar(10),
+    city             varchar(30),
+    openyear         numeric(4)
+);
+
+CREATE TABLE public.branchdetails (
+    branchcode       varchar(10),
+    branchname       varchar(60),
+    familycode       varchar(15),
+    installercode    varchar(15),
+    curinstallercode varchar(15),
+    teamleader       varchar(15),
+    introducercode   varchar(15)
+);
+
+CREATE TABLE public.ldusersecurity (
+    firmnumber varchar(10),
+    userid     varchar(30),
+    branchcode varchar(10)
+);

@@ -105,7 +105,7 @@ namespace AldeRia
                                     {
                                         if (loVelmera.gaSubbranchho[i + 1].Trim() != "")
                                         {
-                                            lcValuestring += " UNION ";
+                                            lcValuestring += " OR ";
                                         }
                                         else
                                         {
@@ -136,14 +136,14 @@ namespace AldeRia
                                         lcValuestring = StringTable.Get(105367);
                                         break;
                                 }
-                                lcValuestring = lcValuestring + StringTable.Get(42039) + loVelmera.gcFirmnumber + " and Userid='" + loVelmera.gcUserid + "'";
+                                lcValuestring = lcValuestring + StringTable.Get(42039) + loVelmera.gcFirmnumber + "' and Userid='" + loVelmera.gcUserid + "'";
                                 lcValuestring += StringTable.Get(83014);
                             }
 
                             if (loVelmera.gnFamilyfilter == 1 || loVelmera.gnSubFamilyfilter == 1 || loVelmera.gnDealerfilter == 1 || loVelmera.gnTeamleaderfilter == 1 || loVelmera.gnIntroducerfilter == 1 || loVelmera.gnRelationshipfilter == 1 || loVelmera.gnCurDealerfilter == 1 || loVelmera.gnCrossdealerfilter == 1)
                             {
                                 i = 0;
-                                lcValuestring1 += StringTable.Get(41835);
+                                lcValuestring1 += " AND (BRANCHNAME, BRANCHCODE) IN (";
                                 i = 0;
 
                                 for (i = 0; i <= loVelmera.gaSubbranchcode.Length - 1; i++)
@@ -201,7 +201,7 @@ namespace AldeRia
                             if (loVelmera.gnClientfilter == 1)
                             {
                                 i = 0;
-                                lcValuestring += StringTable.Get(41835);
+                                lcValuestring += " AND (CLIENTNAME, CLIENTCODE) IN (";
                                 i = 0;
                                 for (i = 0; i <= loVelmera.gaSubbranchclient.Length - 1; i++)
                                 {
@@ -988,7 +988,7 @@ namespace AldeRia
                 int loffset = 0;
                 if (System.Text.RegularExpressions.Regex.IsMatch(ex.StackTrace, "line"))
                 { if (System.Text.RegularExpressions.Regex.Match(ex.StackTrace, "line").Index > 0)
-                        loffset = Convert.ToInt32(ex.StackTrace.Substring((ex.StackTrace.IndexOf("line", 0) + 6)));
+                        loffset = Convert.ToInt32(System.Text.RegularExpressions.Regex.Match(ex.StackTrace.Substring((ex.StackTrace.IndexOf("line", 0) + 5)), "[0-9]+").Value);
                 }
 
 

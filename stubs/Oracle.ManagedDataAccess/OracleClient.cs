@@ -383,6 +383,10 @@ namespace Oracle.ManagedDataAccess.Client
             StringBuilder loSql = new StringBuilder();
             NpgsqlCommand loCommand = new NpgsqlCommand { Connection = Connection.moConnection, Transaction = Transaction?.moTransaction, CommandTimeout = CommandTimeout };
             string lcSql = CommandText;
+            if (string.IsNullOrWhiteSpace(lcSql))
+            {
+                throw new OracleException(900, "invalid SQL statement");
+            }
             List<int> laUsed = new List<int>();
             for (int i = 0; i < lcSql.Length; i++)
             {
