@@ -130,7 +130,7 @@ namespace EmbeddedAssemblies
             { 110417, " AND A.MOBILENO IS NOT NULL                                       " },
             { 110551, " AND A.EMAILID IS NOT NULL                                     " },
             { 110678, "A.INSTALLERCODE = '" },
-            { 110717, "A.CURINSTALLERCODE = '" },
+            { 110717, " A.CURINSTALLERCODE = '" },
             { 110764, " FROM LDCLIENTS A WHERE A.BRANCHCODE IS NOT NULL                                   " },
             { 110932, " AND A.STATUS = 'Active'                                 " },
             { 111047, "SELECT A.CLIENTCODE                          " },
