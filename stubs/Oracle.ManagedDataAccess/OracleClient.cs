@@ -400,6 +400,10 @@ namespace Oracle.ManagedDataAccess.Client
         {
             StringBuilder loSql = new StringBuilder();
             NpgsqlCommand loCommand = new NpgsqlCommand { Connection = Connection.moConnection, Transaction = Transaction?.moTransaction, CommandTimeout = CommandTimeout };
+            if (string.IsNullOrWhiteSpace(CommandText))
+            {
+                throw new OracleException(900, "invalid SQL statement");
+            }
             string lcSql = CommandType != CommandType.StoredProcedure ? Oracleforms(CommandText)
                 : "CALL " + CommandText + "(" + string.Join(", ", moParameters.Cast<OracleParameter>().Select(p => ":" + p.BindName)) + ")";
             // outside quotes: a table over a database link (name@link) is read as the table name, a bare SYSDATE is called, an alias RIGHT is quoted
