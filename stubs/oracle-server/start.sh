@@ -46,6 +46,14 @@ CREATE VIEW public.dba_tablespaces AS
     SELECT t.tablespace_name::varchar, upper(current_database())::varchar AS container_name
     FROM (VALUES ('SYSTEM'), ('SYSAUX'), ('USERS'), ('TEMP')) AS t(tablespace_name);
 GRANT SELECT ON public.database_properties, public.dba_tablespaces TO PUBLIC;
+-- Oracle compares a character value with a number, and adds a number to one, as numbers
+CREATE FUNCTION public.ne_char_number(varchar, numeric) RETURNS boolean LANGUAGE sql IMMUTABLE AS \$\$ SELECT \$1::numeric <> \$2 \$\$;
+CREATE OPERATOR public.<> (LEFTARG = varchar, RIGHTARG = numeric, FUNCTION = public.ne_char_number);
+CREATE FUNCTION public.add_char_number(bpchar, numeric) RETURNS numeric LANGUAGE sql IMMUTABLE AS \$\$ SELECT \$1::numeric + \$2 \$\$;
+CREATE OPERATOR public.+ (LEFTARG = bpchar, RIGHTARG = numeric, FUNCTION = public.add_char_number);
+-- Oracle's TO_DATE takes a month's name where the format has MM
+CREATE OR REPLACE FUNCTION oracle.to_date(text, text) RETURNS oracle.date LANGUAGE sql IMMUTABLE STRICT AS
+    \$\$ SELECT TO_TIMESTAMP(\$1, CASE WHEN \$1 ~ '[A-Za-z]{3}' THEN replace(\$2, 'MM', 'MON') ELSE \$2 END)::oracle.date \$\$;
 SQL
 
 psql_admin -d "$LD_DB_NAME" -c "SET ROLE $LD_DB_USER" -f db/schema.sql
