@@ -217,7 +217,7 @@ CREATE TABLE ldbo.tblulkeler (
 CREATE SCHEMA ldf;
 
 CREATE TABLE ldf.agents (
-    cminsagent varchar(11), cagentnum varchar(11), cskypeloginid varchar(50), cagentname varchar(100), ccompany varchar(100), ccompanynm varchar(100),
+    cminsagent numeric(11), cagentnum varchar(11), cskypeloginid varchar(50), cagentname varchar(100), ccompany varchar(100), ccompanynm varchar(100),
     caddress1 varchar(100), caddress2 varchar(100), ccity varchar(30), czipcity varchar(30), cctype varchar(10),
     cstafflname varchar(50), cstaffmname varchar(50), cstaffcode varchar(10), delexcl varchar(1), delinclude varchar(1),
     nagentpct numeric(6,2), ninspct numeric(6,2), ccompfirmname varchar(100), cagccounty varchar(30), cagcontact varchar(50),

@@ -28,7 +28,7 @@ namespace ldclasslibrary.Tests
 
             DataTable loNext = moAldeRia.getcompanylisttable(97, 0, "", "", " and cctype = 'A'", " where res1.cctype = 'B'", loVelmera);
             Assert.True(loNext != null, loVelmera.gcErrormessage);
-            Assert.Equal((13, 12, "009", "DAS"), (System.Convert.ToInt32(loNext.Rows[0]["linenumber"]), System.Convert.ToInt32(loNext.Rows[0]["ilines"]), loNext.Rows[0]["cagentnum"], loNext.Rows[0]["cagentname"]));
+            Assert.Equal((13, 12, 9m, "DAS"), (System.Convert.ToInt32(loNext.Rows[0]["linenumber"]), System.Convert.ToInt32(loNext.Rows[0]["ilines"]), loNext.Rows[0]["cagentnum"], loNext.Rows[0]["cagentname"]));
             foreach (int lnAngle in new[] { 98, 99 })
             {
                 DataTable loLines = moAldeRia.getcompanylisttable(lnAngle, 0, "", "", " where res1.cctype = 'A'", "", loVelmera);
@@ -39,6 +39,63 @@ namespace ldclasslibrary.Tests
             loVelmera.gcConn.Close();
             Assert.Null(moAldeRia.getcompanylisttable(1, 0, "", "", "", "", loVelmera));
             Assert.Equal("Connection is lost", loVelmera.gcErrormessage);
+        }
+
+        // the firm, its branches and one user of branch 0001 (fd_users' row: subho, crossdealer)
+        private static string[] Firm(string tcFirm, int tnSubho, int tnCrossdealer, params string[] taRows)
+        {
+            return new[]
+            {
+                "INSERT INTO ccsd_ssm.ld_firm VALUES ('" + tcFirm + "', 'ldbo', 'D', 'Y', 'N', 'N', 'Y', 'A')",
+                "INSERT INTO ccsd_ssm.sy_branch VALUES ('" + tcFirm + "', '0001', 1, 'NORTH', 'DELHI'), ('" + tcFirm + "', '0002', 1, 'NORTH', 'DELHI')",
+                "INSERT INTO ccsd_ssm.ld_branchsetup VALUES ('0001', 'ldbo', 1, 1), ('0002', 'ldbo', 1, 1), ('0001', 'ldbo', 1, 0)",
+                "INSERT INTO ccsd_ssm.fd_users VALUES ('" + tcFirm + "', 'ldbo', '0001', 'OL3', " + tnSubho + ", 1, 0, 0, 0, 0, 0, 0, 0, " + tnCrossdealer + ")"
+            }.Concat(taRows).ToArray();
+        }
+
+        [Fact]
+        public void BeneficiaryHoldingOfADateForHeadOfficeAndASubBroker()
+        {
+            string[] laRows =
+            {
+                "INSERT INTO h_benif_bank_det VALUES ('LDF', 'C1', 'C1', '111', 'SB', 1, 500, '2026-12-10', 'A', 'NSE', '0001'), " +
+                "('LDF', 'C1', 'C1', '111', 'SB', 1, 200, '2026-12-10', NULL, 'NSE', '0001'), ('LDF', 'C2', 'C2', '222', 'CA', 2, 300, '2026-12-10', 'A', 'BSE', '0009'), " +
+                "('LDF', 'C2', 'C2', '222', 'CA', 2, 900, '2026-12-09', 'A', 'BSE', '0002')",
+                "INSERT INTO h_bankmaster VALUES (1, 'HDFC', 'HDFC BANK', 'HDFC0000001', '110240001', '0002'), (2, 'SBI', 'STATE BANK', 'SBIN0000001', '110002001', '0001')",
+                "INSERT INTO h_benifbankmaster VALUES (1, 'Y', 'S1')",
+                "INSERT INTO cbllist VALUES ('LDF', 'C1', '0001', 'SB1', 'DELHI', '9800000001', 'c1@x.in', 'AAAPA1111A', 'U1', 'IN300', 'A', 'Y'), " +
+                "('LDF', 'C2', '0002', 'SB2', 'PUNE', '9800000002', 'c2@x.in', 'AAAPB2222B', 'U2', '1201', NULL, 'N')",
+                "INSERT INTO beniftrsummary VALUES ('C1', '2026-12-09', 'NEFT')",
+                "INSERT INTO h_bendpdet VALUES ('C1', 'T1', 'IN300', 'CL1', NULL, NULL, NULL)",
+                "INSERT INTO h_dpm_details VALUES ('IN300', NULL, 'NSDL'), (NULL, '1201', 'CDSL')",
+                "INSERT INTO h_linkmaster VALUES ('LDF', 'C1', 'RAO'), ('LDF', 'C2', 'IYER')"
+            };
+            System.DateTime ldDate = new System.DateTime(2026, 12, 10), ldMarket = new System.DateTime(2026, 12, 9);
+            DataTable Holding(string tcBranchid, int tnEntireexchange, int tnSubho, int tnCrossdealer, out Velmera.ldclasslibrary toVelmera)
+            {
+                Stand.Run(Firm(Stand.Firm, tnSubho, tnCrossdealer, laRows));
+                toVelmera = Stand.Login(tcBranchid != "", tcBranchid, out string lcResult);
+                Assert.True("Success" == lcResult, toVelmera.gcErrormessage);
+                return moAldeRia.beneficiaryholding(0, 8, "", "", ldDate, "", "", "", tnEntireexchange, "'NSE'", "", 0, "", ldMarket, ldDate, toVelmera, 0);
+            }
+
+            DataTable loHolding = Holding("", 1, 0, 0, out Velmera.ldclasslibrary loVelmera);
+            Assert.True(loHolding != null, loVelmera.gcErrormessage);
+            Assert.Equal("Successfully Completed..2", loVelmera.gcErrormessage);
+            DataRow loRow = loHolding.Rows[0];
+            Assert.Equal(("C1", "RAO", "HDFC", "IN300", "NSDL", "T1", "NEFT", "Y", 2L, 700m), (loRow["party_code"], loRow["client"], loRow["bankcode"], loRow["dpid"], loRow["dptype"], loRow["nsdltdid"], loRow["payment_type"], loRow["bankdef_ind"], System.Convert.ToInt64(loRow["slipcount"]), loRow["sliptotal"]));
+            Assert.Equal(("C2", "CDSL", System.DBNull.Value), (loHolding.Rows[1]["party_code"], loHolding.Rows[1]["dptype"], loHolding.Rows[1]["payment_type"]));
+
+            Assert.Equal(new object[] { "C1" }, Holding("", 0, 0, 0, out loVelmera).AsEnumerable().Select(r => r["party_code"]));
+            foreach (int lnCrossdealer in new[] { 0, 1 })
+            {
+                loHolding = Holding("U0001", 1, 1, lnCrossdealer, out loVelmera);
+                Assert.True(loHolding != null && loVelmera.gnCrossdealerfilter == lnCrossdealer, loVelmera.gcErrormessage);
+                Assert.Equal(new object[] { "C1" }, loHolding.AsEnumerable().Select(r => r["party_code"]));
+            }
+
+            Assert.Null(Holding("U0002", 1, 0, 0, out loVelmera));
+            Assert.Equal("No Records Found .(25672)", loVelmera.gcErrormessage);
         }
     }
 }

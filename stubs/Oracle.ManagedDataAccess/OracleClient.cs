@@ -377,12 +377,40 @@ namespace Oracle.ManagedDataAccess.Client
             return new OracleParameter();
         }
 
+        // Oracle's old outer join of a FROM list: each table T of a "x = T.c(+)" condition is LEFT JOINed ON its (+) conditions
+        private static string OuterJoins(string tcSql)
+        {
+            Match loMatch = Regex.Match(tcSql, @"^(.*?\bFROM\s+)([\w$#.]+\s+\w+(?:\s*,\s*[\w$#.]+\s+\w+)*)(\s+WHERE\s+)(.*?)((?:\s(?:GROUP|ORDER)\s+BY\s.*)?)$", RegexOptions.IgnoreCase | RegexOptions.Singleline);
+            if (!tcSql.Contains("(+)") || !loMatch.Success)
+            {
+                return tcSql;
+            }
+            List<string> laWhere = new List<string>(Regex.Split(loMatch.Groups[4].Value, @"\sAND\s", RegexOptions.IgnoreCase));
+            StringBuilder loFrom = new StringBuilder();
+            StringBuilder loJoins = new StringBuilder();
+            foreach (string lcTable in loMatch.Groups[2].Value.Split(','))
+            {
+                string lcAlias = lcTable.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries)[^1];
+                List<string> laOn = laWhere.FindAll(c => Regex.IsMatch(c, @"\b" + lcAlias + @"\.[\w$#]+\s*\(\+\)", RegexOptions.IgnoreCase));
+                laWhere.RemoveAll(laOn.Contains);
+                if (laOn.Count == 0)
+                {
+                    loFrom.Append(loFrom.Length == 0 ? "" : " CROSS JOIN ").Append(lcTable.Trim());
+                }
+                else
+                {
+                    loJoins.Append(" LEFT JOIN ").Append(lcTable.Trim()).Append(" ON ").Append(string.Join(" AND ", laOn).Replace("(+)", ""));
+                }
+            }
+            return loMatch.Groups[1].Value + loFrom + loJoins + loMatch.Groups[3].Value + string.Join(" AND ", laWhere) + loMatch.Groups[5].Value;
+        }
+
         // :name binds become $n: by name when BindByName is set, else the n-th bind takes the n-th parameter
         private NpgsqlCommand ToNpgsql(int tnRow)
         {
             StringBuilder loSql = new StringBuilder();
             NpgsqlCommand loCommand = new NpgsqlCommand { Connection = Connection.moConnection, Transaction = Transaction?.moTransaction, CommandTimeout = CommandTimeout };
-            string lcSql = CommandText;
+            string lcSql = OuterJoins(CommandText);
             List<int> laUsed = new List<int>();
             for (int i = 0; i < lcSql.Length; i++)
             {

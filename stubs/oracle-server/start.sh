@@ -46,9 +46,8 @@ CREATE VIEW public.dba_tablespaces AS
     SELECT t.tablespace_name::varchar, upper(current_database())::varchar AS container_name
     FROM (VALUES ('SYSTEM'), ('SYSAUX'), ('USERS'), ('TEMP')) AS t(tablespace_name);
 GRANT SELECT ON public.database_properties, public.dba_tablespaces TO PUBLIC;
--- Oracle compares a character value with a number, and adds a number to one, as numbers
-CREATE FUNCTION public.ne_char_number(varchar, numeric) RETURNS boolean LANGUAGE sql IMMUTABLE AS \$\$ SELECT \$1::numeric <> \$2 \$\$;
-CREATE OPERATOR public.<> (LEFTARG = varchar, RIGHTARG = numeric, FUNCTION = public.ne_char_number);
+-- Oracle trims a number as its text, and adds a number to a character value as numbers
+CREATE FUNCTION public.ltrim(numeric, text) RETURNS text LANGUAGE sql IMMUTABLE AS \$\$ SELECT ltrim(\$1::text, \$2) \$\$;
 CREATE FUNCTION public.add_char_number(bpchar, numeric) RETURNS numeric LANGUAGE sql IMMUTABLE AS \$\$ SELECT \$1::numeric + \$2 \$\$;
 CREATE OPERATOR public.+ (LEFTARG = bpchar, RIGHTARG = numeric, FUNCTION = public.add_char_number);
 -- Oracle's TO_DATE takes a month's name where the format has MM

@@ -91,7 +91,7 @@ namespace AldeRia
 									}
 									else if (loVelmera.gnCrossdealerfilter == 1)
 									{
-										lcSubcodefilter=lcSubcodefilter+"'"+loVelmera.gaSubbranchcode[k]+ "' OR B.CROSSDEALER = '" + loVelmera.gaSubbranchcode[k] + "'";
+										lcSubcodefilter=lcSubcodefilter+"DECODE(B.CROSSDEALER,'"+loVelmera.gaSubbranchcode[k]+ "',A.SUBBROKERHO,'" + loVelmera.gaSubbranchcode[k] + "')";
 									}
 									else if (loVelmera.gnTeamleaderfilter==1)
 									{
