@@ -97,5 +97,37 @@ namespace ldclasslibrary.Tests
             Assert.Null(Holding("U0002", 1, 0, 0, out loVelmera));
             Assert.Equal("No Records Found .(25672)", loVelmera.gcErrormessage);
         }
+
+        [Fact]
+        public void BillSummaryOfANumericFirmWithItsFilters()
+        {
+            string[] laRows = Firm("101", 1, 0, "INSERT INTO bills_ VALUES (101, 'C1', 'R1', 'NSE', '0001', '0001', '01', '5', 'T'), (101, 'C2', 'R2', 'NSE', '0009', '0009', '01', '7', 'T'), " +
+                "(101, 'C3', 'R3', 'BSE', '0001', '0001', '02', '12', 'T'), (101, 'C4', 'R4', 'NSE', '0001', '0001', '01', '6', 'F')");
+            object[] Bills(string tcBranchid, int tnAngle, int tnEntire, int tnStart, int tnEnd)
+            {
+                Stand.Run(laRows);
+                Velmera.ldclasslibrary loVelmera = Stand.Login(tcBranchid != "", tcBranchid, out string lcResult, null, "101");
+                Assert.Equal("Success", lcResult);
+                DataTable loBills = moAldeRia.getBillsummaryInformation(tnEntire, "NSE", tnEntire, "01", tnStart, tnEnd, tnAngle, 0, "", "", "", loVelmera, new System.DateTime(2026, 12, 1), new System.DateTime(2026, 12, 31));
+                Assert.True(loBills != null, loVelmera.gcErrormessage);
+                Assert.Equal("Records found in main- " + loBills.Rows.Count, loVelmera.gcErrormessage);
+                Assert.All(loBills.AsEnumerable(), r => Assert.Equal(101, System.Convert.ToInt32(r["nnumberoffirms"])));
+                return loBills.AsEnumerable().Select(r => r["reference"]).OrderBy(r => r).ToArray();
+            }
+
+            foreach (int lnAngle in new[] { 4, 12 })
+            {
+                Assert.Equal(new object[] { "R1", "R2", "R3" }, Bills("", lnAngle, 1, 0, 0));
+                Assert.Equal(new object[] { "R1", "R2" }, Bills("", lnAngle, 0, 5, 7));
+                Assert.Equal(new object[] { "R2" }, Bills("", lnAngle, 0, 7, 7));
+                Assert.Equal(new object[] { "R1", "R3" }, Bills("S0001", lnAngle, 1, 0, 0));
+            }
+
+            Stand.Run(laRows);
+            Velmera.ldclasslibrary loClosed = Stand.Login(false, "", out _, null, "101");
+            loClosed.gcConn.Close();
+            Assert.Null(moAldeRia.getBillsummaryInformation(1, "", 1, "", 0, 0, 4, 0, "", "", "", loClosed, System.DateTime.Today, System.DateTime.Today));
+            Assert.Equal("Database connection is not open.", loClosed.gcErrormessage);
+        }
     }
 }

@@ -96,9 +96,9 @@ namespace AldeRia
 						}
 					}
 				}
-			lcWhere = tnEntireexchange == 0 ? " where exchange=" +"'" + EscapeSqlLiteral(tcExchangecode) + "'" : "" ;
+			lcWhere = tnEntireexchange == 0 ? " and exchange=" +"'" + EscapeSqlLiteral(tcExchangecode) + "'" : "" ;
 			
-			lcAngle = ((tnEntireexchange != 0  ||  tnEntirebooktype != 0)  &&  Math.Abs(tnAngleselection) != 7) ? "" : " station=" +"'" + EscapeSqlLiteral(tcBooktypecode) + "'";
+			lcAngle = ((tnEntireexchange != 0  ||  tnEntirebooktype != 0)  &&  Math.Abs(tnAngleselection) != 7) ? "" : " and station=" +"'" + EscapeSqlLiteral(tcBooktypecode) + "'";
 
 			if (Math.Abs(tnAngleselection) == 6 )
 				{
@@ -110,9 +110,9 @@ namespace AldeRia
 			if ((tnEntireexchange == 0  &&  (tnStartvallan != 0  &&  tnEndvallan != 0))  ||  Math.Abs(tnAngleselection) == 7 ) 
 				{
 				if (tnStartvallan == tnEndvallan)
-				    lcExchange =  " and val(dial_number)= " + tnStartvallan.ToString() + "";
+				    lcExchange =  " and TO_NUMBER(dial_number)= " + tnStartvallan.ToString() + "";
 				else
-				    lcExchange =  " and val(dial_number) between " + tnStartvallan.ToString() + " and " + tnEndvallan.ToString() + "";
+				    lcExchange =  " and TO_NUMBER(dial_number) between " + tnStartvallan.ToString() + " and " + tnEndvallan.ToString() + "";
 				}
 			switch (Math.Abs(tnAngleselection))
 			{
@@ -135,7 +135,7 @@ namespace AldeRia
 				 lcSql += "NULL AS rep_number,";
 				 lcSql += "NULL AS dnis_service_number,";
 				 lcSql += "NULL AS printing,";
-				 lcSql += "NULL AS size,";
+				 lcSql += "NULL AS \"SIZE\",";
 				 lcSql += "NULL AS ftpfee,";
 				 lcSql += "NULL AS ftpfee_serial,";
 				 lcSql += "NULL AS keys_areacodes,";
@@ -169,8 +169,6 @@ if ( loVelmera.glEnablesecurity)
 				 lcSql += ",NULL as mfilter_entered_dt";
 }
 				 lcSql = lcSql + " ," + loVelmera.gcFirmnumber + " as nnumberoffirms";
-				 lcSql = lcSql + lcbitSubho;
-				 lcSql = lcSql + lcWhere + lcAngle + lcExchange + tcMainstring + "  and useroom = 'T'  ";
 				 lcSql = lcSql + " , " + "'" +tdStartdate.ToString("MM/dd/yy") + "'" + " as start_date";
 				 lcSql = lcSql + " , " + "'" +tdEnddate.ToString("MM/dd/yy") + "'" + " as end_date";
 if ( loVelmera.glEnablesecurity) 
@@ -179,6 +177,8 @@ if ( loVelmera.glEnablesecurity)
 }
 				 lcSql += " FROM BILLS_";
 				 lcSql += " a ";
+				 lcSql = lcSql + " where 1=1" + lcbitSubho;
+				 lcSql = lcSql + lcWhere + lcAngle + lcExchange + tcMainstring + "  and useroom = 'T'  ";
 				break;
 			case 12 :
 				 lcSql = "SELECT a.firm_number as Firm,a.bill_cycle_code, NULL as image_id,a.reference  as Reference, ";
@@ -199,7 +199,7 @@ if ( loVelmera.glEnablesecurity)
 				 lcSql += "NULL AS rep_number,";
 				 lcSql += "NULL AS dnis_service_number,";
 				 lcSql += "NULL AS printing,";
-				 lcSql += "NULL AS size,";
+				 lcSql += "NULL AS \"SIZE\",";
 				 lcSql += "NULL AS ftpfee,";
 				 lcSql += "NULL AS ftpfee_serial,";
 				 lcSql += "NULL AS keys_areacodes,";
@@ -222,8 +222,6 @@ if ( loVelmera.glEnablesecurity)
 				 lcSql += "NULL as size_of_modem_pool,";
 				 lcSql += "NULL as comm_method ";
 				 lcSql = lcSql + " ," + loVelmera.gcFirmnumber + " as nnumberoffirms";
-				 lcSql = lcSql + lcbitSubho;
-				 lcSql = lcSql + lcWhere + lcAngle + lcExchange + tcMainstring + "  and useroom = 'T'  ";
 				 lcSql = lcSql + " , a.exchange as exchange ";
 				 lcSql = lcSql + " , '01' as station ";
 				 lcSql = lcSql + " , '4-Bills' as cDoctype ";
@@ -232,6 +230,8 @@ if ( loVelmera.glEnablesecurity)
 				 lcSql = lcSql + " , " + "'" +tdEnddate.ToString("MM/dd/yy") + "'" + " as end_date";
 				 lcSql += " FROM BILLS_";
 				 lcSql += " a ";
+				 lcSql = lcSql + " where 1=1" + lcbitSubho;
+				 lcSql = lcSql + lcWhere + lcAngle + lcExchange + tcMainstring + "  and useroom = 'T'  ";
 				break;
 			}
 					
