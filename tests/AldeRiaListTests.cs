@@ -129,5 +129,25 @@ namespace ldclasslibrary.Tests
             Assert.Null(moAldeRia.getBillsummaryInformation(1, "", 1, "", 0, 0, 4, 0, "", "", "", loClosed, System.DateTime.Today, System.DateTime.Today));
             Assert.Equal("Database connection is not open.", loClosed.gcErrormessage);
         }
+
+        [Fact]
+        public void BranchSecurityOfTheAskedFirmOnly()
+        {
+            Stand.Run("INSERT INTO udtb_firm (firmnumber, firmname, city) VALUES ('LDF', 'LD FINANCE', 'DELHI'), ('OTH', 'OTHER', 'PUNE')",
+                "INSERT INTO udtb_clientsecurity (firmnumber, userid, udn1, udcfield1, flag01) VALUES ('LDF', 'ldbo', 1, 'A', 'Y'), ('OTH', 'ldbo', 2, 'B', 'N'), ('LDF', 'other', 3, 'C', 'N')");
+            Velmera.ldclasslibrary loVelmera = Stand.Login(false, "", out string lcResult);
+            Assert.Equal("Success", lcResult);
+
+            DataTable loSecurity = moAldeRia.Branchsecurity("LDF", "ldbo", loVelmera);
+
+            Assert.True(loSecurity != null, loVelmera.gcErrormessage);
+            Assert.Equal(("Data Found: 1", "TbOtherCrmContactNameandEmails"), (loVelmera.gcErrormessage, loSecurity.TableName));
+            Assert.Equal(("LD FINANCE", "DELHI", 1m, "A", "Y"), (loSecurity.Rows[0]["firmname"], loSecurity.Rows[0]["city"], loSecurity.Rows[0]["udn1"], loSecurity.Rows[0]["udcfield1"], loSecurity.Rows[0]["flag01"]));
+
+            loVelmera = Stand.Login(false, "", out _);
+            loVelmera.gcConn.Close();
+            Assert.Null(moAldeRia.Branchsecurity("LDF", "ldbo", loVelmera));
+            Assert.Equal("DB Connection is not Open", loVelmera.gcErrormessage);
+        }
     }
 }

@@ -157,8 +157,8 @@ namespace AldeRia
                 lcSqlStatement += " UD.FLAG19, ";
                 lcSqlStatement += " UD.FLAG20 ";
                 lcSqlStatement += " from UDTB_FIRM FIRM"
-                + " LEFT OUTER JOIN UDTB_CLIENTSECURITY UD ON UD.FIRMNUMBER = :firmNumber";
-                lcSqlStatement += " WHERE UD.userid = :userId";
+                + " LEFT OUTER JOIN UDTB_CLIENTSECURITY UD ON UD.FIRMNUMBER = FIRM.FIRMNUMBER";
+                lcSqlStatement += " WHERE FIRM.FIRMNUMBER = :firmNumber AND UD.userid = :userId";
 
                 loVelmera.moDataadapter = new OracleDataAdapter(lcSqlStatement, loVelmera.gcConn);
                 loVelmera.moDataadapter.SelectCommand.BindByName = true;
