@@ -149,5 +149,44 @@ namespace ldclasslibrary.Tests
             Assert.Null(moAldeRia.Branchsecurity("LDF", "ldbo", loVelmera));
             Assert.Equal("DB Connection is not Open", loVelmera.gcErrormessage);
         }
+
+        [Fact]
+        public void BranchMasterOfTheFirmForHeadOfficeAndABranchLogin()
+        {
+            string[] laRows = Firm(Stand.Firm, 1, 0, "INSERT INTO firmmaster VALUES ('LDF', 'LDFOLDER'), ('OTH', 'OTHFOLDER')",
+                "INSERT INTO branchmaster (firmnumber, branchcode, branchdesc, addr1, city) VALUES ('LDF', '0001', 'DELHI', 'CP ', 'DELHI'), " +
+                "('LDF', '0002', 'MUMBAI', 'FORT', 'MUMBAI'), ('LDF', '0009', 'CHENNAI', 'MOUNT RD', 'CHENNAI'), ('OTH', '0003', 'AGRA', 'MALL', 'AGRA')");
+            DataTable Branches(string tcBranchid, int tnAngle)
+            {
+                Stand.Run(laRows);
+                Velmera.ldclasslibrary loVelmera = Stand.Login(tcBranchid != "", tcBranchid, out string lcResult);
+                Assert.Equal("Success", lcResult);
+                DataTable loBranches = moAldeRia.getBranchmaster(tnAngle, 0, "", "", "", "", loVelmera);
+                Assert.True(loBranches != null, loVelmera.gcErrormessage);
+                Assert.Equal("Rows Affected " + loBranches.Rows.Count, loVelmera.gcErrormessage);
+                return loBranches;
+            }
+            string[] Descs(DataTable toBranches) => toBranches.AsEnumerable().Select(r => r["branchdesc"].ToString()).ToArray();
+
+            foreach (int lnAngle in Enumerable.Range(3, 5))
+            {
+                Assert.Equal(new[] { "CHENNAI", "DELHI", "MUMBAI" }, Descs(Branches("", lnAngle)));
+                Assert.Equal(new[] { "DELHI", "MUMBAI" }, Descs(Branches("B0001", lnAngle)));
+            }
+            foreach (int lnAngle in new[] { 1, 8 })
+            {
+                Assert.Equal(new[] { " ", "CHENNAI", "DELHI", "MUMBAI" }, Descs(Branches("", lnAngle)));
+                Assert.Equal(new[] { " ", "DELHI", "MUMBAI" }, Descs(Branches("B0001", lnAngle)));
+            }
+            Assert.Equal("x", Branches("", 8).Rows[0]["a"]);
+            DataTable loFolder = Branches("B0001", 2);
+            Assert.Equal(new[] { "LDFOLDER|CP|DELHI", "LDFOLDER|FORT|MUMBAI" }, loFolder.AsEnumerable().Select(r => r["foldername"] + "|" + r["addr1"] + "|" + r["branchdesc"]));
+
+            Stand.Run(laRows);
+            Velmera.ldclasslibrary loClosed = Stand.Login(false, "", out _);
+            loClosed.gcConn.Close();
+            Assert.Null(moAldeRia.getBranchmaster(3, 0, "", "", "", "", loClosed));
+            Assert.Equal("DB Connection should be in open state", loClosed.gcErrormessage);
+        }
     }
 }

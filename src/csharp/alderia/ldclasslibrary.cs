@@ -67,87 +67,52 @@ namespace AldeRia
                 {
                     case 1:
                         // Branch //
-                        loSql = "select ''' ''::text as addr1,";
-                        loSql += "''' ''::text as addr2,";
-                        loSql += "''' ''::text as addr3,";
-                        loSql += "'' '  '::text as addressfax,";
-                        loSql += "'' '  '::text as branchcode,";
-                        loSql += "'' '  '::text as branchdesc,";
-                        loSql += "'' '  '::text as branchmail,";
-                        loSql += "'' '  '::text as branchphone,";
-                        loSql += "'' '  '::text as city,";
-                        loSql += "'' '  '::text as country,";
-                        loSql += "'' '  '::text as pincode";
-                        loSql += "\n union all select * from dblink(";
-                        loSql += " 'select foldername from firmmaster where firmnumber=" + loVelmera.gcFirmnumber + "')";
-                        loSql += " limit 1)";
-                        loSql += " )b";
-                        loSql += " on 1=1";
-                        loSql += " where branchcode != ''''" + lcBranchfilter;
+                        loSql = "select ' ' as addr1,";
+                        loSql += "' ' as addr2,";
+                        loSql += "' ' as addr3,";
+                        loSql += "' ' as addressfax,";
+                        loSql += "' ' as branchcode,";
+                        loSql += "' ' as branchdesc,";
+                        loSql += "' ' as branchmail,";
+                        loSql += "' ' as branchphone,";
+                        loSql += "' ' as city,";
+                        loSql += "' ' as country,";
+                        loSql += "' ' as pincode from dual";
+                        loSql += "\n union all select addr1,addr2,addr3,addressfax,branchcode,branchdesc,branchmail,branchphone,city,country,pincode from branchmaster";
+                        loSql += " where firmnumber='" + loVelmera.gcFirmnumber + "'";
+                        loSql += " and branchcode != ' '" + lcBranchfilter;
                         loSql += " order by branchdesc";
                         break;
 
                     case 2:
                         // Table Combined with Filter formula //
                         loSql = "SELECT * FROM (";
-                        loSql += " 'select foldername from firmmaster where firmnumber=" + loVelmera.gcFirmnumber + "')";
-                        loSql += " limit 1)";
+                        loSql += " select foldername from firmmaster where firmnumber='" + loVelmera.gcFirmnumber + "'";
+                        loSql += " )b";
                         loSql += " left join";
                         loSql += " (";
-                        loSql += " select rtrim(addr1)::text as addr1,rtrim(addr2)::text as addr2,rtrim(addr3)::text as addr3,rtrim(addressfax)::text as addressfax,rtrim(branchcode)::text as branchcode,rtrim(branchdesc)::text as branchdesc,rtrim(branchmail)::text as branchmail,rtrim(branchphone)::text as branchphone,rtrim(city)::text as city,rtrim(country)::text as country,rtrim(pincode)::text as pincode";
-                        loSql += "select '' ''::text as a";
-                        loSql += "''' ''::text as addr1,";
-                        loSql += "''' ''::text as addr2,";
-                        loSql += "''' ''::text as addr3,";
-                        loSql += "'' '  '::text as addressfax,";
-                        loSql += "'' '  '::text as branchcode,";
-                        loSql += "'' '  '::text as branchdesc,";
-                        loSql += "'' '  '::text as branchmail,";
-                        loSql += "'' '  '::text as branchphone,";
-                        loSql += "'' '  '::text as city,";
-                        loSql += "'' '  '::text as country,";
-                        loSql += "'' '  '::text as pincode";
-                        loSql += " where " + "1=1" + lcBranchfilter + " ";
+                        loSql += " select rtrim(addr1) as addr1,rtrim(addr2) as addr2,rtrim(addr3) as addr3,rtrim(addressfax) as addressfax,rtrim(branchcode) as branchcode,rtrim(branchdesc) as branchdesc,rtrim(branchmail) as branchmail,rtrim(branchphone) as branchphone,rtrim(city) as city,rtrim(country) as country,rtrim(pincode) as pincode";
+                        loSql += " from branchmaster";
+                        loSql += " where " + "firmnumber='" + loVelmera.gcFirmnumber + "'" + lcBranchfilter + " ";
                         loSql += " order by addr1";
-                        loSql += "'";
-                        loSql += " )z";
+                        loSql += " )z on 1=1";
                         loSql += " order by branchdesc";
                         break;
 
                     case 3:
-                        loSql = "";
-                        loSql = loSql + loVelmera.gcFirmnumber + lcBranchfilter;
-                        break;
-
                     case 4:
-                        loSql = "";
-                        loSql = loSql + loVelmera.gcFirmnumber + lcBranchfilter;
-                        break;
-
                     case 5:
-                        loSql = "";
-                        loSql = loSql + loVelmera.gcFirmnumber + lcBranchfilter;
-                        break;
-
                     case 6:
-                        loSql = "";
-                        loSql = loSql + loVelmera.gcFirmnumber + lcBranchfilter;
-                        break;
-
                     case 7:
-                        loSql = "";
-                        loSql = loSql + loVelmera.gcFirmnumber + lcBranchfilter;
+                        loSql = "select addr1,addr2,addr3,addressfax,branchcode,branchdesc,branchmail,branchphone,city,country,pincode from branchmaster where firmnumber='";
+                        loSql = loSql + loVelmera.gcFirmnumber + "'" + lcBranchfilter + " order by branchdesc";
                         break;
 
                     case 8:
                         // Blank Row //
-                        loSql = "Select 'x'::text as a, ''''::text as addr1,''''::text as addr2,''''::text as addr3,''''::text as addressfax,''''::text as branchcode,''''::text as branchdesc,''''::text as branchmail,''''::text as branchphone,''''::text as city,''''::text as country,''''::text as pincode";
-                        loSql += "\n union all select * from dblink(";
-                        loSql += " 'select foldername from firmmaster where firmnumber=" + loVelmera.gcFirmnumber + "')";
-                        loSql += " limit 1)";
-                        loSql += " )b";
-                        loSql += " on 1=1";
-                        loSql += " Where branchcode != ''' '";
+                        loSql = "Select 'x' as a, ' ' as addr1,' ' as addr2,' ' as addr3,' ' as addressfax,' ' as branchcode,' ' as branchdesc,' ' as branchmail,' ' as branchphone,' ' as city,' ' as country,' ' as pincode from dual";
+                        loSql += "\n union all select ' ',addr1,addr2,addr3,addressfax,branchcode,branchdesc,branchmail,branchphone,city,country,pincode from branchmaster";
+                        loSql += " Where firmnumber='" + loVelmera.gcFirmnumber + "' and branchcode != ' '";
                         loSql += lcBranchfilter;
                         loSql += " ORDER BY branchdesc";
                         break;
