@@ -188,5 +188,37 @@ namespace ldclasslibrary.Tests
             Assert.Null(moAldeRia.getBranchmaster(3, 0, "", "", "", "", loClosed));
             Assert.Equal("DB Connection should be in open state", loClosed.gcErrormessage);
         }
+
+        [Fact]
+        public void ClientBankDetailsForHeadOfficeAndASubBranch()
+        {
+            string[] laRows = { "INSERT INTO tblulkeler VALUES ('TR', 'TURKIYE'), ('DE', 'ALMANYA')",
+                "INSERT INTO cari (firma_no, subho, cari_sira_no, cari_cins, cari_kod, cari_ack, cari_ulke_kod, cari_banka_hesap_no1, cari_banka_iban1) VALUES " +
+                "('LDF', '0001', 1, 'M', 100, 'ACME', 'TR', 12345, 'TR01'), ('LDF', '0002', 2, 'M', 101, 'BETA', 'DE', NULL, NULL), ('LDF', '0009', 3, 'M', 102, 'GAMA', NULL, NULL, NULL), " +
+                "('LDF', '0001', 4, 'S', 103, 'SUPP', 'TR', 1, 'TR02'), ('OTH', '0001', 5, 'M', 104, 'OTHER', 'TR', 1, 'TR03')" };
+            DataTable Details(string tcBranchid, int tnCrossdealer, string tcMainstring, out Velmera.ldclasslibrary toVelmera)
+            {
+                Stand.Run(Firm(Stand.Firm, 1, tnCrossdealer, laRows));
+                toVelmera = Stand.Login(tcBranchid != "", tcBranchid, out string lcResult);
+                Assert.Equal("Success", lcResult);
+                return moAldeRia.getClientbankdetails(1, 0, "", tcMainstring, "", toVelmera);
+            }
+
+            DataTable loDetails = Details("", 0, " and a.cari_cins = 'M'", out Velmera.ldclasslibrary loVelmera);
+            Assert.True(loDetails != null, loVelmera.gcErrormessage);
+            Assert.Equal("Row Count : 3", loVelmera.gcErrormessage);
+            Assert.Equal(new[] { "M100|TURKIYE|12345|TR01", "M101|ALMANYA|0|", "M102||0|" },
+                loDetails.AsEnumerable().Select(r => r["hesap_kodu"] + "|" + r["ulke_adi"] + "|" + r["bankavarsayilan_hesapnumarasi1"] + "|" + r["bankavarsayilan_ibanno1"]));
+            // a cross-dealer login's second list holds its dealers' branch (0001)
+            foreach (int lnCrossdealer in new[] { 0, 1 })
+            {
+                loDetails = Details("S0001", lnCrossdealer, " and a.cari_cins = 'M'", out loVelmera);
+                Assert.True(loDetails != null && loVelmera.gnCrossdealerfilter == lnCrossdealer, loVelmera.gcErrormessage);
+                Assert.Equal(new object[] { "M100", "M101" }.Take(2 - lnCrossdealer), loDetails.AsEnumerable().Select(r => r["hesap_kodu"]));
+            }
+
+            Assert.Null(Details("", 0, "", out loVelmera));
+            Assert.Equal("Ana Cari Bilgileri Getirilemedi. (getClientbankdetails)!", loVelmera.gcErrormessage);
+        }
     }
 }

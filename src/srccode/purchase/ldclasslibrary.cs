@@ -91,7 +91,7 @@ namespace AldeRia
 									}
 									else if ((((loVelmera.gnCrossdealerfilter == 1))))
 									{
-										strsubbranches = strsubbranches + " '" + loVelmera.gaSubbranchcode[loSubho] + "' '" + loVelmera.gaSubbranchcode[loSubho] + "'";
+										strsubbranches = strsubbranches + " '" + loVelmera.gaSubbranchcode[loSubho] + "','" + loVelmera.gaSubbranchcode[loSubho] + "'";
 									}
 									else if ((((loVelmera.gnTeamleaderfilter == 1))))
 									{
