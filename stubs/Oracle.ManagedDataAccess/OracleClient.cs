@@ -380,8 +380,8 @@ namespace Oracle.ManagedDataAccess.Client
         // Oracle's old outer join of a FROM list: each table T of a "x = T.c(+)" condition is LEFT JOINed ON its (+) conditions
         private static string OuterJoins(string tcSql)
         {
-            Match loMatch = Regex.Match(tcSql, @"^(.*?\bFROM\s+)([\w$#.]+\s+\w+(?:\s*,\s*[\w$#.]+\s+\w+)*)(\s+WHERE\s+)(.*?)((?:\s(?:GROUP|ORDER)\s+BY\s.*)?)$", RegexOptions.IgnoreCase | RegexOptions.Singleline);
-            if (!tcSql.Contains("(+)") || !loMatch.Success)
+            Match loMatch = !tcSql.Contains("(+)") ? Match.Empty : Regex.Match(tcSql, @"^(.*?\bFROM\s+)([\w$#.]+\s+\w+(?:\s*,\s*[\w$#.]+\s+\w+)*)(\s+WHERE\s+)(.*?)((?:\s(?:GROUP|ORDER)\s+BY\s.*)?)$", RegexOptions.IgnoreCase | RegexOptions.Singleline);
+            if (!loMatch.Success)
             {
                 return tcSql;
             }
