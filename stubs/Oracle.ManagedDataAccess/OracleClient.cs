@@ -378,6 +378,34 @@ namespace Oracle.ManagedDataAccess.Client
             return new OracleParameter();
         }
 
+        // Oracle's old outer join of a FROM list: each table T of a "x = T.c(+)" condition is LEFT JOINed ON its (+) conditions
+        private static string OuterJoins(string tcSql)
+        {
+            Match loMatch = !tcSql.Contains("(+)") ? Match.Empty : Regex.Match(tcSql, @"^(.*?\bFROM\s+)([\w$#.]+\s+\w+(?:\s*,\s*[\w$#.]+\s+\w+)*)(\s+WHERE\s+)(.*?)((?:\s(?:GROUP|ORDER)\s+BY\s.*)?)$", RegexOptions.IgnoreCase | RegexOptions.Singleline);
+            if (!loMatch.Success)
+            {
+                return tcSql;
+            }
+            List<string> laWhere = new List<string>(Regex.Split(loMatch.Groups[4].Value, @"\sAND\s", RegexOptions.IgnoreCase));
+            StringBuilder loFrom = new StringBuilder();
+            StringBuilder loJoins = new StringBuilder();
+            foreach (string lcTable in loMatch.Groups[2].Value.Split(','))
+            {
+                string lcAlias = lcTable.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries)[^1];
+                List<string> laOn = laWhere.FindAll(c => Regex.IsMatch(c, @"\b" + lcAlias + @"\.[\w$#]+\s*\(\+\)", RegexOptions.IgnoreCase));
+                laWhere.RemoveAll(laOn.Contains);
+                if (laOn.Count == 0)
+                {
+                    loFrom.Append(loFrom.Length == 0 ? "" : " CROSS JOIN ").Append(lcTable.Trim());
+                }
+                else
+                {
+                    loJoins.Append(" LEFT JOIN ").Append(lcTable.Trim()).Append(" ON ").Append(string.Join(" AND ", laOn).Replace("(+)", ""));
+                }
+            }
+            return loMatch.Groups[1].Value + loFrom + loJoins + loMatch.Groups[3].Value + string.Join(" AND ", laWhere) + loMatch.Groups[5].Value;
+        }
+
         // Oracle's "WHERE ROWNUM <= n AND ..." in a parenthesized subquery is PostgreSQL's LIMIT n at that subquery's end,
         // "ROWNUM AS x" in a select list its row_number()
         private static string Oracleforms(string tcSql)
@@ -404,7 +432,7 @@ namespace Oracle.ManagedDataAccess.Client
             {
                 throw new OracleException(900, "invalid SQL statement");
             }
-            string lcSql = CommandType != CommandType.StoredProcedure ? Oracleforms(CommandText)
+            string lcSql = CommandType != CommandType.StoredProcedure ? Oracleforms(OuterJoins(CommandText))
                 : "CALL " + CommandText + "(" + string.Join(", ", moParameters.Cast<OracleParameter>().Select(p => ":" + p.BindName)) + ")";
             // outside quotes: a table over a database link (name@link) is read as the table name, a bare SYSDATE is called, an alias RIGHT is quoted
             lcSql = Regex.Replace(lcSql, @"'[^']*'|(?<=[\s,])(\w+)@[A-Za-z]\w*\b|\bSYSDATE\b(?!\s*\()|\bRIGHT\b(?!\s+(?:OUTER\s+)?JOIN\b|\s*\()", m => m.Value[0] == '\'' ? m.Value : m.Groups[1].Success ? m.Groups[1].Value : m.Value.ToUpper() == "SYSDATE" ? "sysdate()" : "\"right\"", RegexOptions.IgnoreCase);

@@ -53,6 +53,13 @@ CREATE FUNCTION public.decode(anyelement, anyelement, text, anyelement, text, an
     SELECT CASE WHEN \$1 IS NOT DISTINCT FROM \$2 THEN \$3 WHEN \$1 IS NOT DISTINCT FROM \$4 THEN \$5 WHEN \$1 IS NOT DISTINCT FROM \$6 THEN \$7
         WHEN \$1 IS NOT DISTINCT FROM \$8 THEN \$9 ELSE \$10 END
 \$\$;
+-- Oracle trims a number as its text, and adds a number to a character value as numbers
+CREATE FUNCTION public.ltrim(numeric, text) RETURNS text LANGUAGE sql IMMUTABLE AS \$\$ SELECT ltrim(\$1::text, \$2) \$\$;
+CREATE FUNCTION public.add_char_number(bpchar, numeric) RETURNS numeric LANGUAGE sql IMMUTABLE AS \$\$ SELECT \$1::numeric + \$2 \$\$;
+CREATE OPERATOR public.+ (LEFTARG = bpchar, RIGHTARG = numeric, FUNCTION = public.add_char_number);
+-- Oracle's TO_DATE takes a month's name where the format has MM
+CREATE OR REPLACE FUNCTION oracle.to_date(text, text) RETURNS oracle.date LANGUAGE sql IMMUTABLE STRICT AS
+    \$\$ SELECT TO_TIMESTAMP(\$1, CASE WHEN \$1 ~ '[A-Za-z]{3}' THEN replace(\$2, 'MM', 'MON') ELSE \$2 END)::oracle.date \$\$;
 SQL
 
 psql_admin -d "$LD_DB_NAME" -c "SET ROLE $LD_DB_USER" -f db/schema.sql
