@@ -61,3 +61,113 @@ CREATE TABLE ccsd_ssm.sy_dummy (
     firmnumber varchar(10),
     userid     varchar(30)
 );
+
+-- The login's own schema (the names that the code leaves unqualified): clients, addresses, exchanges and transactions
+CREATE TABLE public.clientmaster (
+    firm_num           varchar(10),
+    acct_cd            varchar(20),
+    last_nm            varchar(60),
+    first_nm           varchar(60),
+    short_name         varchar(30),
+    cli_grp_capital    numeric(15,2),
+    agreemt_date       timestamp,
+    industry           varchar(30),
+    residential_status varchar(10),
+    branch_cd          varchar(10),
+    sub_branch_cd      varchar(10),
+    dealer_cd          varchar(10),
+    vbranch_cd         varchar(10),
+    party_value        varchar(10),
+    party_value_1      varchar(10),
+    cli_grp_pan_num    varchar(10),
+    passport_num       varchar(20),
+    cert_nr            varchar(20),
+    org_name           varchar(60),
+    org_lastupdated    timestamp,
+    org_lastby         varchar(30),
+    org_entrydt        timestamp,
+    crt_dt             timestamp,
+    brkg_scheme_cd     varchar(10),
+    e_confirm          varchar(1),
+    acct_type          varchar(10),
+    key_acct           varchar(1),
+    email1             varchar(60),
+    email2             varchar(60),
+    rel_short_ref      varchar(30),
+    rel_last_nm        varchar(20),
+    acct_status        varchar(1),
+    prod_code          varchar(10)
+);
+
+CREATE TABLE public.addressmaster (
+    acct_cd    varchar(20),
+    address_id varchar(3),
+    addrc1     varchar(60),
+    addrc2     varchar(60),
+    city       varchar(10),
+    state      varchar(10),
+    country    varchar(10),
+    pincode    varchar(10)
+);
+
+CREATE TABLE public.state (state_cd varchar(10));
+CREATE TABLE public.ctry (ctry_cd varchar(10), ctrycode varchar(30));
+CREATE TABLE public.city (city_cd varchar(10), citycode varchar(30));
+CREATE TABLE public.tb_mobileno_wa (acct_cd varchar(20));
+
+CREATE TABLE public.clientbrkgscheme (
+    brkg_scheme_cd varchar(10),
+    group_code     varchar(10),
+    closed         varchar(1),
+    cli_grp_ind    varchar(1),
+    lmtchk_1       varchar(1),
+    lmtchk_2       varchar(1),
+    lmtchk_3       varchar(1),
+    lmtchk_4       varchar(1),
+    lmtchk_5       varchar(1)
+);
+
+CREATE TABLE public.clientfamilylink (acct_cd varchar(20), bo_id varchar(20), bo_link_id varchar(10));
+CREATE TABLE public.accountpool (acct_cd varchar(20), first_nm varchar(60));
+
+CREATE TABLE public.usersbranchexchange (
+    acct_cd       varchar(20),
+    branch_cd     varchar(10),
+    sub_branch_cd varchar(10),
+    exch_cd       varchar(10),
+    exc_id        varchar(1),
+    cli_grp_prod  varchar(10)
+);
+
+CREATE TABLE public.exchmaster (master_exch_cd varchar(10), syst_exch_cd varchar(10), exch_desc varchar(60), inst_type varchar(10));
+
+CREATE TABLE public.subbrokerleads (
+    acct_cd          varchar(20),
+    branch_cd        varchar(10),
+    sub_branch_cd    varchar(10),
+    rel_last_nm      varchar(20),
+    rel_add1         varchar(60),
+    rel_add2         varchar(60),
+    rel_add3         varchar(60),
+    rel_add4         varchar(60),
+    rel_cntry_cd     varchar(10),
+    rel_pin_code     varchar(10),
+    rel_city_cd      varchar(10),
+    rel_state_cd     varchar(10),
+    rel_contact_pers varchar(60),
+    rel_phone_off    varchar(20),
+    rel_phone_res    varchar(20),
+    rel_phone_onmob  varchar(20),
+    rel_phone_usmob  varchar(20),
+    rel_email_user   varchar(60),
+    rel_email_domain varchar(60),
+    org_unq_id_l     varchar(10),
+    ls_indicator     varchar(2),
+    org_exch         varchar(1)
+);
+
+CREATE TABLE public.exchinclude_p_t (firm_num varchar(10), fy_code numeric(4), acct_cd varchar(20), branch_cd varchar(10), tran_date timestamp);
+CREATE TABLE public.instmaster (acct_cd varchar(20), synonymcode varchar(20), inst_type varchar(10));
+CREATE TABLE public.exchexclude_p_t (inst_code varchar(20), branch_cd varchar(10), tran_date timestamp);
+CREATE TABLE public.usersscope (firm_num varchar(10), login_id varchar(30), acct_cd varchar(20));
+CREATE TABLE public.transreference (firm_num varchar(10), login_id varchar(30), transroute varchar(10), transroute1 varchar(10));

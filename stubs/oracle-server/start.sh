@@ -36,6 +36,8 @@ CREATE FUNCTION public.sys_context(tcNamespace text, tcParameter text) RETURNS v
         WHEN 'SESSIONID' THEN pg_backend_pid()::text
     END
 \$\$;
+-- Oracle's NVL of two texts, where '' is NULL; orafce's overloads leave NVL('', NULL) ambiguous
+CREATE FUNCTION public.nvl(text, text) RETURNS text LANGUAGE sql IMMUTABLE AS \$\$ SELECT coalesce(nullif(\$1, ''), \$2) \$\$;
 -- the data dictionary views that the login reads, with the rows that a working server has
 CREATE VIEW public.database_properties AS
     SELECT * FROM (VALUES

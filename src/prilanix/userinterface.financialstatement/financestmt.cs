@@ -52,8 +52,8 @@ namespace financialstatement
                             if ((loVelmera.gaSubbranchho.Length <= 75) || loVelmera.gnIndividuallogin == 1)
                             {
                                 tcFilter = "''";
-                                tcPassingbranch = "''";
-                                tcPassingsubbranch = "''";
+                                tcPassingbranch = "(''";
+                                tcPassingsubbranch = "(''";
                                 for (tnSubho_idx = 0; tnSubho_idx <= (loVelmera.gaSubbranchho.Length - 2); tnSubho_idx++)
                                 {
                                     switch (tnAngleselection)
@@ -64,7 +64,7 @@ namespace financialstatement
                                             tcFilter = (tcFilter + (", " + "'" + (loVelmera.gaSubbranchho[tnSubho_idx] + "'")));
                                             break;
                                         default:
-                                            tcFilter = (tcFilter + (",# " + loVelmera.gaSubbranchho[tnSubho_idx] + "'"));
+                                            tcFilter = (tcFilter + (", " + "'" + loVelmera.gaSubbranchho[tnSubho_idx] + "'"));
                                             break;
                                     }
 
@@ -74,9 +74,9 @@ namespace financialstatement
                                     {
                                         if (loVelmera.gaSubbranchho[tnSubho_idx + 1].Trim() != string.Empty)
                                         {
-                                            tcFilter = (tcFilter + ", ");
-                                            tcPassingbranch = (tcPassingbranch + ", ");
-                                            tcPassingsubbranch = (tcPassingsubbranch + ", ");
+                                            tcFilter = (tcFilter + " ");
+                                            tcPassingbranch = (tcPassingbranch + " ");
+                                            tcPassingsubbranch = (tcPassingsubbranch + " ");
                                         }
                                         else
                                         {
@@ -98,10 +98,10 @@ namespace financialstatement
                                     case 3:
                                     case 103:
                                     case 4:
-                                        tcFilter = "(select transroute from transreference where firm_num='" + loVelmera.gcFirmnumber + "' and login_id='" + loVelmera.gcUserid + "')";
+                                        tcFilter = "(select transroute from transreference where firm_num='" + loVelmera.gcFirmnumber + "' and login_id='" + loVelmera.gcUserid + "'))";
                                         break;
                                     default:
-                                        tcFilter = "(select transroute from transreference where firm_num='" + loVelmera.gcFirmnumber + "' and login_id='" + loVelmera.gcUserid + "')";
+                                        tcFilter = "(select transroute from transreference where firm_num='" + loVelmera.gcFirmnumber + "' and login_id='" + loVelmera.gcUserid + "'))";
                                         break;
                                 }
 
@@ -113,7 +113,7 @@ namespace financialstatement
                                        (loVelmera.gnIntroducerfilter == 1) || (loVelmera.gnRelationshipfilter == 1) || (loVelmera.gnCurDealerfilter == 1) || (loVelmera.gnCrossdealerfilter == 1))
                             {
                                 tnSubho_idx = 0;
-                                tcPassingexchange = (tcPassingexchange + " AND invref.sub_branch_code IN (");
+                                tcPassingexchange = (tcPassingexchange + " AND cmf.sub_branch_cd IN (");
                                 for (tnSubho_idx = 0; tnSubho_idx <= loVelmera.gaSubbranchcode.Length - 1; tnSubho_idx++)
                                 {
                                     if (loVelmera.gnFamilyfilter == 1)
@@ -176,15 +176,15 @@ namespace financialstatement
                                 case 3:
                                 case 103:
                                 case 4:
-                                    tcFilter = ("'" + (loVelmera.gcBranchcode + "'"));
+                                    tcFilter = ("'" + (loVelmera.gcBranchcode + "') "));
                                     break;
                                 default:
-                                    tcFilter = ("'" + (loVelmera.gcBranchcode + "'"));
+                                    tcFilter = ("'" + (loVelmera.gcBranchcode + "') "));
                                     break;
                             }
 
-                            tcPassingsubbranch = "'" + loVelmera.gcBranchcode + "'";
-                            tcPassingbranch = ("'" + (loVelmera.gcBranchcode + "'"));
+                            tcPassingsubbranch = "('" + loVelmera.gcBranchcode + "')";
+                            tcPassingbranch = ("('" + (loVelmera.gcBranchcode + "')"));
                         }
 
                     }
@@ -211,10 +211,10 @@ namespace financialstatement
                         tcsqlstring += "cmf.brkg_scheme_cd, brk.lmtchk_1 brk_lmtchk_1, brk.lmtchk_2 brk_lmtchk_2, brk.lmtchk_3 brk_lmtchk_3, brk.lmtchk_4 brk_lmtchk_4, brk.lmtchk_5 brk_lmtchk_5,";
                         tcsqlstring += "NVL (e_confirm, 'N') e_confirm, cmf.acct_type, cmf.key_acct, 0 atran, 0 ptamt_should_be, 0 debit_amt, 0 credit_amt, 0 mtran,";
                         tcsqlstring += "uex.exc_id excid, ex.syst_exch_cd,CONCAT(cmf.email1, cmf.email2) email,UPPER(ex.syst_exch_cd || '_' || CASE WHEN NVL (uex.exc_id, '1') = '2' THEN 'DEALER'WHEN NVL (uex.exc_id, '1') = '3' THEN 'FAMILY' WHEN NVL (uex.exc_id, '1') = '4' THEN 'SUBFAMILY' END) dealerfamily,";
-                        tcsqlstring += "ex.exch_desc,cmf.vbranch_cd,CONCAT(NVL (ad.ADDR1, ' '),',',NVL(ad.ADDR2,' ')) Add1,CONCAT(NVL(city.citycode,' '),', ',NVL(st.state_cd,' '),', ',NVL(ctry.ctrycode,' '),', ',NVL (ad.pincode, ' ')) Add2,x.Add3, '' OBalance, '' WhatsappNumber ";
+                        tcsqlstring += "ex.exch_desc,cmf.vbranch_cd,NVL (ad.addrc1, ' ') || ',' || NVL(ad.addrc2,' ') Add1,NVL(city.citycode,' ') || ', ' || NVL(st.state_cd,' ') || ', ' || NVL(ctry.ctrycode,' ') || ', ' || NVL (ad.pincode, ' ') Add2,x.rel_add3 Add3, '' OBalance, '' WhatsappNumber ";
                         tcsqlstring += "FROM ";
-                        tcsqlstring += "((Select Distinct t.city, t.acct_cd as auto_acct_cd, t.addrc1, t.addrc2, t.pincode, t.state, t.country from addressmaster t where t.address_id = '001') ad,";
-                        tcsqlstring += "state st, ctry, city, clientmaster cmf LEFT OUTER JOIN tb_mobileno_wa WA ON (cmf.acct_cd = WA.acct_cd) ";
+                        tcsqlstring += "clientmaster cmf LEFT OUTER JOIN (Select Distinct t.city, t.acct_cd as auto_acct_cd, t.addrc1, t.addrc2, t.pincode, t.state, t.country from addressmaster t where t.address_id = '001') ad ON (ad.auto_acct_cd = cmf.acct_cd) ";
+                        tcsqlstring += "LEFT OUTER JOIN state st ON (st.state_cd = ad.state) LEFT OUTER JOIN ctry ON (ctry.ctry_cd = ad.country) LEFT OUTER JOIN city ON (city.city_cd = ad.city) LEFT OUTER JOIN tb_mobileno_wa WA ON (cmf.acct_cd = WA.acct_cd) ";
                         tcsqlstring += "LEFT OUTER JOIN clientbrkgscheme brk ON (cmf.brkg_scheme_cd = brk.brkg_scheme_cd) LEFT OUTER JOIN clientfamilylink fl ON (cmf.acct_cd = fl.acct_cd AND fl.bo_link_id = '1.1.X') LEFT OUTER JOIN AccountPool ac ON (cmf.acct_cd = ac.acct_cd) LEFT OUTER JOIN ";
                         tcsqlstring += "usersbranchexchange uex ON (cmf.acct_cd = uex.acct_cd AND cmf.branch_cd = uex.branch_cd AND cmf.sub_branch_cd = uex.sub_branch_cd) LEFT OUTER JOIN exchmaster ex ON (ex.master_exch_cd = uex.exch_cd) ";
                         tcsqlstring += "AND ex.inst_type = 'EQT' LEFT OUTER JOIN (SELECT ex1.syst_exch_cd, sle.acct_cd, sle.branch_cd, sle.sub_branch_cd, sle.rel_last_nm, sle.rel_add1, sle.rel_add2,";
@@ -223,12 +223,12 @@ namespace financialstatement
                         if ((tnEconfirmFlag == 1) || (tnEconfirmFlag == 2))
                         {
                             tcsqlstring += " ON (cmf.acct_cd = x.acct_cd ";
-                            tcsqlstring += "AND cmf.branch_cd = x.branch_cd AND cmf.sub_branch_cd = x.sub_branch_cd) WHERE ad.auto_acct_cd(+) = cmf.acct_cd AND ctry.ctry_cd(+) = ad.country AND st.state_cd(+) = ad.state AND city.city_cd(+) = ad.city ";
+                            tcsqlstring += "AND cmf.branch_cd = x.branch_cd AND cmf.sub_branch_cd = x.sub_branch_cd) WHERE 1 = 1 ";
                         }
                         else
                         {
                             tcsqlstring += " ON (cmf.acct_cd = x.acct_cd ";
-                            tcsqlstring += "AND cmf.branch_cd = x.branch_cd AND cmf.sub_branch_cd = x.sub_branch_cd) WHERE ad.auto_acct_cd(+) = cmf.acct_cd AND ctry.ctry_cd(+) = ad.country AND st.state_cd(+) = ad.state AND city.city_cd(+) = ad.city ";
+                            tcsqlstring += "AND cmf.branch_cd = x.branch_cd AND cmf.sub_branch_cd = x.sub_branch_cd) WHERE 1 = 1 ";
                         }
 
                         if ((tnAngleselection == 101))
@@ -242,8 +242,8 @@ namespace financialstatement
                             tcsqlstring = tcsqlstring + "(SELECT distinct ip.acct_cd FROM exchinclude_p_t ip, instmaster im ";
                             tcsqlstring = tcsqlstring + "WHERE ip.firm_num = '" + loVelmera.gcFirmnumber + "'    ";
                             tcsqlstring = tcsqlstring + "AND ip.FY_code = " + loVelmera.gnFinancialyear + " ";
-                            tcsqlstring = tcsqlstring + "AND ip.tran_date >= '" + tdStartdate.ToString("yyyy/MM/dd") + "' ";
-                            tcsqlstring = tcsqlstring + "AND ip.tran_date <= '" + tdEnddate.ToString("yyyy/MM/dd") + "' " + tcPassingbranch + " " + tcParticularexchangefilter;
+                            tcsqlstring = tcsqlstring + "AND ip.tran_date >= TO_DATE('" + tdStartdate.ToString("yyyy/MM/dd") + "', 'YYYY/MM/DD') ";
+                            tcsqlstring = tcsqlstring + "AND ip.tran_date <= TO_DATE('" + tdEnddate.ToString("yyyy/MM/dd") + "', 'YYYY/MM/DD') " + (tcPassingbranch == "" ? "" : "AND ip.branch_cd IN " + tcPassingbranch) + " " + tcParticularexchangefilter;
                             if (tnPrintacctwithouttran == 0)
                             {
                                 tcsqlstring = tcsqlstring + "UNION ";
@@ -251,8 +251,8 @@ namespace financialstatement
                                 tcsqlstring = tcsqlstring + "(SELECT distinct ip.acct_cd FROM exchinclude_p_t ip, instmaster im ";
                                 tcsqlstring = tcsqlstring + "WHERE ip.firm_num = '" + loVelmera.gcFirmnumber + "'    ";
                                 tcsqlstring = tcsqlstring + "AND ip.FY_code = " + loVelmera.gnFinancialyear + " ";
-                                tcsqlstring = tcsqlstring + "AND ep.tran_date >= '" + tdStartdate.ToString("yyyy/MM/dd") + "' ";
-                                tcsqlstring = tcsqlstring + "AND ep.branch_cd IN " + tcPassingbranch + " " + tcParticularexchangefilter;
+                                tcsqlstring = tcsqlstring + "AND ep.tran_date >= TO_DATE('" + tdStartdate.ToString("yyyy/MM/dd") + "', 'YYYY/MM/DD') ";
+                                tcsqlstring = tcsqlstring + (tcPassingbranch == "" ? "" : "AND ep.branch_cd IN " + tcPassingbranch) + " " + tcParticularexchangefilter;
                                 tcsqlstring = tcsqlstring + "AND im.synonymcode = ep.inst_code ";
                                 tcsqlstring = tcsqlstring + ")";
                                 tcsqlstring = tcsqlstring + "AND im.inst_type = 'EQT')";
@@ -268,7 +268,7 @@ namespace financialstatement
 
                         tcsqlstring = tcsqlstring + ("AND cmf.firm_num = '" + loVelmera.gcFirmnumber + "'");
                         tcsqlstring = tcsqlstring + " ";
-                        tcsqlstring = tcsqlstring + "AND cmf.branch_cd in (" + tcFilter + tcPassingexchange;
+                        tcsqlstring = tcsqlstring + (tcFilter == "" ? "" : "AND cmf.branch_cd in (" + tcFilter + tcPassingexchange);
                         tcsqlstring = tcsqlstring + " ";
 
                         if (tnEconfirmFlag == 1)
@@ -281,35 +281,29 @@ namespace financialstatement
                             tcsqlstring = tcsqlstring + "  AND acct_status = 'Y' ";
                         }
 
-                        if ((tnAngleselection == 101))
-                        {
-                            tcsqlstring = tcsqlstring + "GROUP BY cmf.acct_cd, cmf.last_nm, cmf.first_nm, cmf.short_name, cmf.party_value, " + "cmf.party_value_1, cmf.agreemt_date, cmf.cli_grp_cd, " + "cmf.brkg_scheme_cd, cmf.brk_lmtchk_1, " + "cmf.brk_lmtchk_2, cmf.brk_lmtchk_3, " + "cmf.brk_lmtchk_4, cmf.brk_lmtchk_5, " + "cmf.cli_grp_capital, cmf.acct_type, " + "cmf.key_acct, cmf.residential_status, " + "cmf.industry, " + "cmf.cli_grp_pan_num, cmf.cert_nr, " + "cmf.org_name, cmf.org_lastupdated, " + "cmf.org_lastby, cmf.org_entrydt, " + "cmf.family_code, cmf.dealer_cd, " + "cmf.closed, cmf.e_confirm, " + "sle.ac_cd, acct_status, " + "sle.acct_cd, sle.branch_cd, sle.sub_branch_cd ";
-                            tcsqlstring = tcsqlstring + "ORDER BY last_nm";
-                        }
-
                         tcsqlstring = tcsqlstring + (" AND cmf.firm_num = '" + loVelmera.gcFirmnumber + "'");
-                        tcsqlstring = tcsqlstring + (" AND cmf.acct_cd in (" + tcClientFilter);
-                        tcsqlstring = tcsqlstring + (") and substr(upper(prod_code),1,4) LIKE " + tcMainstring);
+                        tcsqlstring = tcsqlstring + (string.IsNullOrEmpty(tcClientFilter) ? "" : " AND cmf.acct_cd in (" + tcClientFilter + ")");
+                        tcsqlstring = tcsqlstring + (" and substr(upper(prod_code),1,4) LIKE " + tcMainstring);
                         if ((tnOnlyclients == 1))
                         {
-                            tcsqlstring = tcsqlstring + " and nvl(clientbrkgscheme.cli_grp_ind,'3') = '3'";
+                            tcsqlstring = tcsqlstring + " and nvl(brk.cli_grp_ind,'3') = '3'";
                         }
 
                         if (string.IsNullOrEmpty(tcClientFilter))
                         {
-                            tcsqlstring = tcsqlstring + " AND accounts.acct_status = 'Y' ";
+                            tcsqlstring = tcsqlstring + " AND cmf.acct_status = 'Y' ";
                         }
 
                         if ((loVelmera.gnAccessControl == 1) & (tnAngleselection == 1))
                         {
                             tcsqlstring = tcsqlstring + " AND cmf.acct_cd IN ";
-                            tcsqlstring = tcsqlstring + "(SELECT acct_cd FROM usersscope WHERE firm_num = '005' ";
-                            tcsqlstring = tcsqlstring + ("AND login_id = '" + loVelmera.gcUserid + "'");
+                            tcsqlstring = tcsqlstring + "(SELECT acct_cd FROM usersscope WHERE firm_num = '" + loVelmera.gcFirmnumber + "' ";
+                            tcsqlstring = tcsqlstring + ("AND login_id = '" + loVelmera.gcUserid + "')");
                         }
 
                         if ((tnSortorder == 1))
                         {
-                            tcsqlstring = tcsqlstring + " ORDER BY cmf.last_nm";
+                            tcsqlstring = tcsqlstring + " ORDER BY last_nm";
                         }
                         else
                         {
@@ -327,17 +321,17 @@ namespace financialstatement
                         tcsqlstring += "cmf.brkg_scheme_cd, brk.lmtchk_1 brk_lmtchk_1, brk.lmtchk_2 brk_lmtchk_2, brk.lmtchk_3 brk_lmtchk_3, brk.lmtchk_4 brk_lmtchk_4, brk.lmtchk_5 brk_lmtchk_5,";
                         tcsqlstring += "NVL (e_confirm, 'N') e_confirm, cmf.acct_type, cmf.key_acct, 0 atran, 0 ptamt_should_be, 0 debit_amt, 0 credit_amt, 0 mtran,";
                         tcsqlstring += "uex.exc_id excid, ex.syst_exch_cd,CONCAT(cmf.email1, cmf.email2) email,UPPER(ex.syst_exch_cd || '_' || CASE WHEN NVL (uex.exc_id, '1') = '2' THEN 'DEALER'WHEN NVL (uex.exc_id, '1') = '3' THEN 'FAMILY' WHEN NVL (uex.exc_id, '1') = '4' THEN 'SUBFAMILY' END) dealerfamily,";
-                        tcsqlstring += "ex.exch_desc,cmf.vbranch_cd,CONCAT(NVL (ad.ADDR1, ' '),',',NVL(ad.ADDR2,' ')) Add1,CONCAT(NVL(city.citycode,' '),', ',NVL(st.state_cd,' '),', ',NVL(ctry.ctrycode,' '),', ',NVL (ad.pincode, ' ')) Add2,x.Add3, '' OBalance, '' WhatsappNumber ";
+                        tcsqlstring += "ex.exch_desc,cmf.vbranch_cd,NVL (ad.addrc1, ' ') || ',' || NVL(ad.addrc2,' ') Add1,NVL(city.citycode,' ') || ', ' || NVL(st.state_cd,' ') || ', ' || NVL(ctry.ctrycode,' ') || ', ' || NVL (ad.pincode, ' ') Add2,x.rel_add3 Add3, '' OBalance, '' WhatsappNumber ";
                         tcsqlstring += "FROM ";
-                        tcsqlstring += "((Select Distinct t.city, t.acct_cd as auto_acct_cd, t.addrc1, t.addrc2, t.pincode, t.state, t.country from addressmaster t where t.address_id = '001') ad,";
-                        tcsqlstring += "state st, ctry, city, clientmaster cmf LEFT OUTER JOIN tb_mobileno_wa WA ON (cmf.acct_cd = WA.acct_cd) ";
+                        tcsqlstring += "clientmaster cmf LEFT OUTER JOIN (Select Distinct t.city, t.acct_cd as auto_acct_cd, t.addrc1, t.addrc2, t.pincode, t.state, t.country from addressmaster t where t.address_id = '001') ad ON (ad.auto_acct_cd = cmf.acct_cd) ";
+                        tcsqlstring += "LEFT OUTER JOIN state st ON (st.state_cd = ad.state) LEFT OUTER JOIN ctry ON (ctry.ctry_cd = ad.country) LEFT OUTER JOIN city ON (city.city_cd = ad.city) LEFT OUTER JOIN tb_mobileno_wa WA ON (cmf.acct_cd = WA.acct_cd) ";
                         tcsqlstring += "LEFT OUTER JOIN clientbrkgscheme brk ON (cmf.brkg_scheme_cd = brk.brkg_scheme_cd) LEFT OUTER JOIN clientfamilylink fl ON (cmf.acct_cd = fl.acct_cd AND fl.bo_link_id = '1.1.X') LEFT OUTER JOIN AccountPool ac ON (cmf.acct_cd = ac.acct_cd) LEFT OUTER JOIN ";
                         tcsqlstring += "usersbranchexchange uex ON (cmf.acct_cd = uex.acct_cd AND cmf.branch_cd = uex.branch_cd AND cmf.sub_branch_cd = uex.sub_branch_cd) LEFT OUTER JOIN exchmaster ex ON (ex.master_exch_cd = uex.exch_cd) ";
                         tcsqlstring += "AND ex.inst_type = 'EQT' LEFT OUTER JOIN (SELECT ex1.syst_exch_cd, sle.acct_cd, sle.branch_cd, sle.sub_branch_cd, sle.rel_last_nm, sle.rel_add1, sle.rel_add2,";
                         tcsqlstring += "sle.rel_add3, sle.rel_add4, sle.rel_cntry_cd, sle.rel_pin_code, sle.rel_city_cd, sle.rel_state_cd, sle.rel_contact_pers, sle.rel_phone_off, sle.rel_phone_res, sle.rel_phone_onmob, sle.rel_phone_usmob, sle.rel_email_user, sle.rel_email_domain, sle.org_unq_id_l ";
                         tcsqlstring += "FROM subbrokerleads sle, exchmaster ex1 WHERE sle.ls_indicator <> '-1' AND sle.org_exch = '1' AND sle.org_unq_id_l = ex1.master_exch_cd) x";
                         tcsqlstring += " ON (cmf.acct_cd = x.acct_cd ";
-                        tcsqlstring += "AND cmf.branch_cd = x.branch_cd AND cmf.sub_branch_cd = x.sub_branch_cd) WHERE ad.auto_acct_cd(+) = cmf.acct_cd AND ctry.ctry_cd(+) = ad.country AND st.state_cd(+) = ad.state AND city.city_cd(+) = ad.city ";
+                        tcsqlstring += "AND cmf.branch_cd = x.branch_cd AND cmf.sub_branch_cd = x.sub_branch_cd) WHERE 1 = 1 ";
 
                         if (string.IsNullOrEmpty(tcClientFilter))
                         {
@@ -345,8 +339,8 @@ namespace financialstatement
                             tcsqlstring = tcsqlstring + "(SELECT distinct ip.acct_cd FROM exchinclude_p_t ip, instmaster im ";
                             tcsqlstring = tcsqlstring + "WHERE ip.firm_num = '" + loVelmera.gcFirmnumber + "'    ";
                             tcsqlstring = tcsqlstring + "AND ip.FY_code = " + loVelmera.gnFinancialyear + " ";
-                            tcsqlstring = tcsqlstring + "AND ip.tran_date >= '" + tdStartdate.ToString("yyyy/MM/dd") + "' ";
-                            tcsqlstring = tcsqlstring + "AND ip.tran_date <= '" + tdEnddate.ToString("yyyy/MM/dd") + "' " + tcPassingbranch + " " + tcParticularexchangefilter;
+                            tcsqlstring = tcsqlstring + "AND ip.tran_date >= TO_DATE('" + tdStartdate.ToString("yyyy/MM/dd") + "', 'YYYY/MM/DD') ";
+                            tcsqlstring = tcsqlstring + "AND ip.tran_date <= TO_DATE('" + tdEnddate.ToString("yyyy/MM/dd") + "', 'YYYY/MM/DD') " + (tcPassingbranch == "" ? "" : "AND ip.branch_cd IN " + tcPassingbranch) + " " + tcParticularexchangefilter;
                             if (tnPrintacctwithouttran == 0)
                             {
                                 tcsqlstring = tcsqlstring + "UNION ";
@@ -354,8 +348,8 @@ namespace financialstatement
                                 tcsqlstring = tcsqlstring + "(SELECT distinct ip.acct_cd FROM exchinclude_p_t ip, instmaster im ";
                                 tcsqlstring = tcsqlstring + "WHERE ip.firm_num = '" + loVelmera.gcFirmnumber + "'    ";
                                 tcsqlstring = tcsqlstring + "AND ip.FY_code = " + loVelmera.gnFinancialyear + " ";
-                                tcsqlstring = tcsqlstring + "AND ep.tran_date >= '" + tdStartdate.ToString("yyyy/MM/dd") + "' ";
-                                tcsqlstring = tcsqlstring + "AND ep.branch_cd IN " + tcPassingbranch + " " + tcParticularexchangefilter;
+                                tcsqlstring = tcsqlstring + "AND ep.tran_date >= TO_DATE('" + tdStartdate.ToString("yyyy/MM/dd") + "', 'YYYY/MM/DD') ";
+                                tcsqlstring = tcsqlstring + (tcPassingbranch == "" ? "" : "AND ep.branch_cd IN " + tcPassingbranch) + " " + tcParticularexchangefilter;
                                 tcsqlstring = tcsqlstring + "AND im.synonymcode = ep.inst_code ";
                                 tcsqlstring = tcsqlstring + ")";
                                 tcsqlstring = tcsqlstring + "AND im.inst_type = 'EQT')";
@@ -365,7 +359,7 @@ namespace financialstatement
 
                         tcsqlstring = tcsqlstring + ("AND cmf.firm_num = '" + loVelmera.gcFirmnumber + "'");
                         tcsqlstring = tcsqlstring + (" AND cmf.acct_type IN  " + "('XREFPA', 'XREFPF', 'XREFSB', 'XREFCM') ");
-                        tcsqlstring = tcsqlstring + "AND cmf.branch_cd in (" + tcFilter + tcPassingexchange;
+                        tcsqlstring = tcsqlstring + (tcFilter == "" ? "" : "AND cmf.branch_cd in (" + tcFilter + tcPassingexchange);
                         tcsqlstring = tcsqlstring + " ";
                         tcsqlstring = tcsqlstring + "AND x.rel_state_cd is null ";
 
@@ -380,16 +374,16 @@ namespace financialstatement
                         }
 
                         tcsqlstring = tcsqlstring + (" AND cmf.firm_num = '" + loVelmera.gcFirmnumber + "'");
-                        tcsqlstring = tcsqlstring + (" AND cmf.acct_cd in (" + tcClientFilter);
-                        tcsqlstring = tcsqlstring + (") and substr(upper(prod_code),1,4) LIKE " + tcMainstring);
+                        tcsqlstring = tcsqlstring + (string.IsNullOrEmpty(tcClientFilter) ? "" : " AND cmf.acct_cd in (" + tcClientFilter + ")");
+                        tcsqlstring = tcsqlstring + (" and substr(upper(prod_code),1,4) LIKE " + tcMainstring);
                         if ((tnOnlyclients == 1))
                         {
-                            tcsqlstring = tcsqlstring + " and nvl(clientbrkgscheme.cli_grp_ind,'3') = '3'";
+                            tcsqlstring = tcsqlstring + " and nvl(brk.cli_grp_ind,'3') = '3'";
                         }
 
                         if (string.IsNullOrEmpty(tcClientFilter))
                         {
-                            tcsqlstring = tcsqlstring + " AND accounts.acct_status = 'Y' ";
+                            tcsqlstring = tcsqlstring + " AND cmf.acct_status = 'Y' ";
                         }
 
                         tcsqlstring = tcsqlstring + " UNION ";
@@ -401,30 +395,30 @@ namespace financialstatement
                         tcsqlstring += "cmf.brkg_scheme_cd, brk.lmtchk_1 brk_lmtchk_1, brk.lmtchk_2 brk_lmtchk_2, brk.lmtchk_3 brk_lmtchk_3, brk.lmtchk_4 brk_lmtchk_4, brk.lmtchk_5 brk_lmtchk_5,";
                         tcsqlstring += "NVL (e_confirm, 'N') e_confirm, cmf.acct_type, cmf.key_acct, 0 atran, 0 ptamt_should_be, 0 debit_amt, 0 credit_amt, 0 mtran,";
                         tcsqlstring += "uex.exc_id excid, ex.syst_exch_cd,CONCAT(cmf.email1, cmf.email2) email,UPPER(ex.syst_exch_cd || '_' || CASE WHEN NVL (uex.exc_id, '1') = '2' THEN 'DEALER'WHEN NVL (uex.exc_id, '1') = '3' THEN 'FAMILY' WHEN NVL (uex.exc_id, '1') = '4' THEN 'SUBFAMILY' END) dealerfamily,";
-                        tcsqlstring += "ex.exch_desc,cmf.vbranch_cd,CONCAT(NVL (ad.ADDR1, ' '),',',NVL(ad.ADDR2,' ')) Add1,CONCAT(NVL(city.citycode,' '),', ',NVL(st.state_cd,' '),', ',NVL(ctry.ctrycode,' '),', ',NVL (ad.pincode, ' ')) Add2,x.Add3, '' OBalance, '' WhatsappNumber ";
+                        tcsqlstring += "ex.exch_desc,cmf.vbranch_cd,NVL (ad.addrc1, ' ') || ',' || NVL(ad.addrc2,' ') Add1,NVL(city.citycode,' ') || ', ' || NVL(st.state_cd,' ') || ', ' || NVL(ctry.ctrycode,' ') || ', ' || NVL (ad.pincode, ' ') Add2,x.rel_add3 Add3, '' OBalance, '' WhatsappNumber ";
                         tcsqlstring += "FROM ";
-                        tcsqlstring += "((Select Distinct t.city, t.acct_cd as auto_acct_cd, t.addrc1, t.addrc2, t.pincode, t.state, t.country from addressmaster t where t.address_id = '001') ad,";
-                        tcsqlstring += "state st, ctry, city, clientmaster cmf LEFT OUTER JOIN tb_mobileno_wa WA ON (cmf.acct_cd = WA.acct_cd) ";
+                        tcsqlstring += "clientmaster cmf LEFT OUTER JOIN (Select Distinct t.city, t.acct_cd as auto_acct_cd, t.addrc1, t.addrc2, t.pincode, t.state, t.country from addressmaster t where t.address_id = '001') ad ON (ad.auto_acct_cd = cmf.acct_cd) ";
+                        tcsqlstring += "LEFT OUTER JOIN state st ON (st.state_cd = ad.state) LEFT OUTER JOIN ctry ON (ctry.ctry_cd = ad.country) LEFT OUTER JOIN city ON (city.city_cd = ad.city) LEFT OUTER JOIN tb_mobileno_wa WA ON (cmf.acct_cd = WA.acct_cd) ";
                         tcsqlstring += "LEFT OUTER JOIN clientbrkgscheme brk ON (cmf.brkg_scheme_cd = brk.brkg_scheme_cd) LEFT OUTER JOIN clientfamilylink fl ON (cmf.acct_cd = fl.acct_cd AND fl.bo_link_id = '1.1.X') LEFT OUTER JOIN AccountPool ac ON (cmf.acct_cd = ac.acct_cd) LEFT OUTER JOIN ";
                         tcsqlstring += "usersbranchexchange uex ON (cmf.acct_cd = uex.acct_cd AND cmf.branch_cd = uex.branch_cd AND cmf.sub_branch_cd = uex.sub_branch_cd) LEFT OUTER JOIN exchmaster ex ON (ex.master_exch_cd = uex.exch_cd) ";
                         tcsqlstring += "AND ex.inst_type = 'EQT' LEFT OUTER JOIN (SELECT ex1.syst_exch_cd, sle.acct_cd, sle.branch_cd, sle.sub_branch_cd, sle.rel_last_nm, sle.rel_add1, sle.rel_add2,";
                         tcsqlstring += "sle.rel_add3, sle.rel_add4, sle.rel_cntry_cd, sle.rel_pin_code, sle.rel_city_cd, sle.rel_state_cd, sle.rel_contact_pers, sle.rel_phone_off, sle.rel_phone_res, sle.rel_phone_onmob, sle.rel_phone_usmob, sle.rel_email_user, sle.rel_email_domain, sle.org_unq_id_l ";
                         tcsqlstring += "FROM subbrokerleads sle, exchmaster ex1 WHERE sle.ls_indicator <> '-1' AND sle.org_exch = '1' AND sle.org_unq_id_l = ex1.master_exch_cd) x";
                         tcsqlstring += " ON (cmf.acct_cd = x.acct_cd ";
-                        tcsqlstring += "AND cmf.branch_cd = x.branch_cd AND cmf.sub_branch_cd = x.sub_branch_cd) WHERE ad.auto_acct_cd(+) = cmf.acct_cd AND ctry.ctry_cd(+) = ad.country AND st.state_cd(+) = ad.state AND city.city_cd(+) = ad.city ";
+                        tcsqlstring += "AND cmf.branch_cd = x.branch_cd AND cmf.sub_branch_cd = x.sub_branch_cd) WHERE 1 = 1 ";
 
                         if (string.IsNullOrEmpty(tcClientFilter))
                         {
                             tcsqlstring = tcsqlstring + "AND cmf.rel_last_nm IN";
                             tcsqlstring = tcsqlstring + "(SELECT distinct ip.acct_cd FROM exchinclude_p_t ip ";
                             tcsqlstring = tcsqlstring + "WHERE ip.firm_num = '" + loVelmera.gcFirmnumber + "'    ";
-                            tcsqlstring = tcsqlstring + "AND ip.tran_date >= '" + tdStartdate.ToString("yyyy/MM/dd") + "' ";
-                            tcsqlstring = tcsqlstring + "AND ip.tran_date <= '" + tdEnddate.ToString("yyyy/MM/dd") + "' " + tcPassingsubbranch + ")";
+                            tcsqlstring = tcsqlstring + "AND ip.tran_date >= TO_DATE('" + tdStartdate.ToString("yyyy/MM/dd") + "', 'YYYY/MM/DD') ";
+                            tcsqlstring = tcsqlstring + "AND ip.tran_date <= TO_DATE('" + tdEnddate.ToString("yyyy/MM/dd") + "', 'YYYY/MM/DD') " + (tcPassingsubbranch == "" ? "" : "AND ip.branch_cd IN " + tcPassingsubbranch) + ")";
                         }
 
                         tcsqlstring = tcsqlstring + ("AND cmf.firm_num = '" + loVelmera.gcFirmnumber + "'");
                         tcsqlstring = tcsqlstring + (" AND cmf.acct_type IN  " + "('XREFPA', 'XREFPF', 'XREFSB', 'XREFCM') ");
-                        tcsqlstring = tcsqlstring + "AND cmf.branch_cd in (" + tcFilter.Replace("transroute ", "transroute1 ") + tcPassingexchange;
+                        tcsqlstring = tcsqlstring + (tcFilter == "" ? "" : "AND cmf.branch_cd in (" + tcFilter.Replace("transroute ", "transroute1 ") + tcPassingexchange);
                         tcsqlstring = tcsqlstring + " ";
                         tcsqlstring = tcsqlstring + "AND x.rel_state_cd is null ";
 
@@ -439,16 +433,16 @@ namespace financialstatement
                         }
 
                         tcsqlstring = tcsqlstring + (" AND cmf.firm_num = '" + loVelmera.gcFirmnumber + "'");
-                        tcsqlstring = tcsqlstring + (" AND cmf.rel_last_nm in (" + tcClientFilter);
-                        tcsqlstring = tcsqlstring + (") and substr(upper(prod_code),1,4) LIKE " + tcMainstring);
+                        tcsqlstring = tcsqlstring + (string.IsNullOrEmpty(tcClientFilter) ? "" : " AND cmf.rel_last_nm in (" + tcClientFilter + ")");
+                        tcsqlstring = tcsqlstring + (" and substr(upper(prod_code),1,4) LIKE " + tcMainstring);
                         if ((tnOnlyclients == 1))
                         {
-                            tcsqlstring = tcsqlstring + " and nvl(clientbrkgscheme.cli_grp_ind,'3') = '3'";
+                            tcsqlstring = tcsqlstring + " and nvl(brk.cli_grp_ind,'3') = '3'";
                         }
 
                         if (string.IsNullOrEmpty(tcClientFilter))
                         {
-                            tcsqlstring = tcsqlstring + " AND accounts.acct_status = 'Y' ";
+                            tcsqlstring = tcsqlstring + " AND cmf.acct_status = 'Y' ";
                         }
 
                         if ((tnSortorder == 1))
@@ -468,8 +462,7 @@ namespace financialstatement
                         tcsqlstring += "FROM clientmaster cmf ";
                         tcsqlstring = tcsqlstring + "WHERE cmf.firm_num = '" + loVelmera.gcFirmnumber + "'";
                         tcsqlstring += " ";
-                        tcsqlstring = tcsqlstring + " AND cmf.acct_cd in (" + tcClientFilter;
-                        tcsqlstring += ") ";
+                        tcsqlstring = tcsqlstring + (string.IsNullOrEmpty(tcClientFilter) ? "" : " AND cmf.acct_cd in (" + tcClientFilter + ")");
                         tcsqlstring += ") ";
                         tcsqlstring += "SELECT distinct cmf.acct_cd, NVL (cmf.last_nm, 'ACCTCD - ' || cmf.acct_cd) last_nm,";
                         tcsqlstring += "NVL (cmf.first_nm, '') first_nm, NVL (cmf.short_name, '') short_name, cmf.cli_grp_capital, cmf.agreemt_date,";
@@ -480,17 +473,17 @@ namespace financialstatement
                         tcsqlstring += "cmf.brkg_scheme_cd, brk.lmtchk_1 brk_lmtchk_1, brk.lmtchk_2 brk_lmtchk_2, brk.lmtchk_3 brk_lmtchk_3, brk.lmtchk_4 brk_lmtchk_4, brk.lmtchk_5 brk_lmtchk_5,";
                         tcsqlstring += "NVL (e_confirm, 'N') e_confirm, cmf.acct_type, cmf.key_acct, 0 atran, 0 ptamt_should_be, 0 debit_amt, 0 credit_amt, 0 mtran,";
                         tcsqlstring += "uex.exc_id excid, ex.syst_exch_cd,CONCAT(cmf.email1, cmf.email2) email,UPPER(ex.syst_exch_cd || '_' || CASE WHEN NVL (uex.exc_id, '1') = '2' THEN 'DEALER'WHEN NVL (uex.exc_id, '1') = '3' THEN 'FAMILY' WHEN NVL (uex.exc_id, '1') = '4' THEN 'SUBFAMILY' END) dealerfamily,";
-                        tcsqlstring += "ex.exch_desc,cmf.vbranch_cd,CONCAT(NVL (ad.ADDR1, ' '),',',NVL(ad.ADDR2,' ')) Add1,CONCAT(NVL(city.citycode,' '),', ',NVL(st.state_cd,' '),', ',NVL(ctry.ctrycode,' '),', ',NVL (ad.pincode, ' ')) Add2,x.Add3, '' OBalance, '' WhatsappNumber ";
+                        tcsqlstring += "ex.exch_desc,cmf.vbranch_cd,NVL (ad.addrc1, ' ') || ',' || NVL(ad.addrc2,' ') Add1,NVL(city.citycode,' ') || ', ' || NVL(st.state_cd,' ') || ', ' || NVL(ctry.ctrycode,' ') || ', ' || NVL (ad.pincode, ' ') Add2,x.rel_add3 Add3, '' OBalance, '' WhatsappNumber ";
                         tcsqlstring += "FROM ";
-                        tcsqlstring += "((Select Distinct t.city, t.acct_cd as auto_acct_cd, t.addrc1, t.addrc2, t.pincode, t.state, t.country from addressmaster t where t.address_id = '001') ad,";
-                        tcsqlstring += "state st, ctry, city, clientmaster cmf LEFT OUTER JOIN tb_mobileno_wa WA ON (cmf.acct_cd = WA.acct_cd) ";
+                        tcsqlstring += "clientmaster cmf LEFT OUTER JOIN (Select Distinct t.city, t.acct_cd as auto_acct_cd, t.addrc1, t.addrc2, t.pincode, t.state, t.country from addressmaster t where t.address_id = '001') ad ON (ad.auto_acct_cd = cmf.acct_cd) ";
+                        tcsqlstring += "LEFT OUTER JOIN state st ON (st.state_cd = ad.state) LEFT OUTER JOIN ctry ON (ctry.ctry_cd = ad.country) LEFT OUTER JOIN city ON (city.city_cd = ad.city) LEFT OUTER JOIN tb_mobileno_wa WA ON (cmf.acct_cd = WA.acct_cd) ";
                         tcsqlstring += "LEFT OUTER JOIN clientbrkgscheme brk ON (cmf.brkg_scheme_cd = brk.brkg_scheme_cd) LEFT OUTER JOIN clientfamilylink fl ON (cmf.acct_cd = fl.acct_cd AND fl.bo_link_id = '1.1.X') LEFT OUTER JOIN AccountPool ac ON (cmf.acct_cd = ac.acct_cd) LEFT OUTER JOIN ";
                         tcsqlstring += "usersbranchexchange uex ON (cmf.acct_cd = uex.acct_cd AND cmf.branch_cd = uex.branch_cd AND cmf.sub_branch_cd = uex.sub_branch_cd) LEFT OUTER JOIN exchmaster ex ON (ex.master_exch_cd = uex.exch_cd) ";
                         tcsqlstring += "AND ex.inst_type = 'EQT' LEFT OUTER JOIN (SELECT ex1.syst_exch_cd, sle.acct_cd, sle.branch_cd, sle.sub_branch_cd, sle.rel_last_nm, sle.rel_add1, sle.rel_add2,";
                         tcsqlstring += "sle.rel_add3, sle.rel_add4, sle.rel_cntry_cd, sle.rel_pin_code, sle.rel_city_cd, sle.rel_state_cd, sle.rel_contact_pers, sle.rel_phone_off, sle.rel_phone_res, sle.rel_phone_onmob, sle.rel_phone_usmob, sle.rel_email_user, sle.rel_email_domain, sle.org_unq_id_l ";
                         tcsqlstring += "FROM subbrokerleads sle, exchmaster ex1 WHERE sle.ls_indicator <> '-1' AND sle.org_exch = '1' AND sle.org_unq_id_l = ex1.master_exch_cd) x";
                         tcsqlstring += " ON (cmf.acct_cd = x.acct_cd ";
-                        tcsqlstring += "AND cmf.branch_cd = x.branch_cd AND cmf.sub_branch_cd = x.sub_branch_cd) WHERE ad.auto_acct_cd(+) = cmf.acct_cd AND ctry.ctry_cd(+) = ad.country AND st.state_cd(+) = ad.state AND city.city_cd(+) = ad.city ";
+                        tcsqlstring += "AND cmf.branch_cd = x.branch_cd AND cmf.sub_branch_cd = x.sub_branch_cd) WHERE 1 = 1 ";
 
                         if (tnAngleselection == 103)
                         {
@@ -503,8 +496,8 @@ namespace financialstatement
                             tcsqlstring = tcsqlstring + "(SELECT distinct ip.acct_cd FROM exchinclude_p_t ip, instmaster im ";
                             tcsqlstring = tcsqlstring + "WHERE ip.firm_num = '" + loVelmera.gcFirmnumber + "'    ";
                             tcsqlstring = tcsqlstring + "AND ip.FY_code = " + loVelmera.gnFinancialyear + " ";
-                            tcsqlstring = tcsqlstring + "AND ip.tran_date >= '" + tdStartdate.ToString("yyyy/MM/dd") + "' ";
-                            tcsqlstring = tcsqlstring + "AND ip.tran_date <= '" + tdEnddate.ToString("yyyy/MM/dd") + "' " + tcPassingbranch + " " + tcParticularexchangefilter;
+                            tcsqlstring = tcsqlstring + "AND ip.tran_date >= TO_DATE('" + tdStartdate.ToString("yyyy/MM/dd") + "', 'YYYY/MM/DD') ";
+                            tcsqlstring = tcsqlstring + "AND ip.tran_date <= TO_DATE('" + tdEnddate.ToString("yyyy/MM/dd") + "', 'YYYY/MM/DD') " + (tcPassingbranch == "" ? "" : "AND ip.branch_cd IN " + tcPassingbranch) + " " + tcParticularexchangefilter;
                             if (tnPrintacctwithouttran == 0)
                             {
                                 tcsqlstring = tcsqlstring + "UNION ";
@@ -512,8 +505,8 @@ namespace financialstatement
                                 tcsqlstring = tcsqlstring + "(SELECT distinct ip.acct_cd FROM exchinclude_p_t ip, instmaster im ";
                                 tcsqlstring = tcsqlstring + "WHERE ip.firm_num = '" + loVelmera.gcFirmnumber + "'    ";
                                 tcsqlstring = tcsqlstring + "AND ip.FY_code = " + loVelmera.gnFinancialyear + " ";
-                                tcsqlstring = tcsqlstring + "AND ep.tran_date >= '" + tdStartdate.ToString("yyyy/MM/dd") + "' ";
-                                tcsqlstring = tcsqlstring + "AND ep.branch_cd IN " + tcPassingbranch + " " + tcParticularexchangefilter;
+                                tcsqlstring = tcsqlstring + "AND ep.tran_date >= TO_DATE('" + tdStartdate.ToString("yyyy/MM/dd") + "', 'YYYY/MM/DD') ";
+                                tcsqlstring = tcsqlstring + (tcPassingbranch == "" ? "" : "AND ep.branch_cd IN " + tcPassingbranch) + " " + tcParticularexchangefilter;
                                 tcsqlstring = tcsqlstring + "AND im.synonymcode = ep.inst_code ";
                                 tcsqlstring = tcsqlstring + ")";
                                 tcsqlstring = tcsqlstring + "AND im.inst_type = 'EQT')";
@@ -524,19 +517,19 @@ namespace financialstatement
                             tcsqlstring = tcsqlstring + " ";
                             tcsqlstring = tcsqlstring + "WHERE ip.firm_num = '" + loVelmera.gcFirmnumber + "'    ";
                             tcsqlstring = tcsqlstring + "AND ip.FY_code = " + loVelmera.gnFinancialyear + " ";
-                            tcsqlstring = tcsqlstring + "AND ip.tran_date >= '" + tdStartdate.ToString("yyyy/MM/dd") + "' ";
-                            tcsqlstring = tcsqlstring + "AND ip.tran_date <= '" + tdEnddate.ToString("yyyy/MM/dd") + "' " + tcPassingbranch + " " + tcParticularexchangefilter;
+                            tcsqlstring = tcsqlstring + "AND ip.tran_date >= TO_DATE('" + tdStartdate.ToString("yyyy/MM/dd") + "', 'YYYY/MM/DD') ";
+                            tcsqlstring = tcsqlstring + "AND ip.tran_date <= TO_DATE('" + tdEnddate.ToString("yyyy/MM/dd") + "', 'YYYY/MM/DD') " + (tcPassingbranch == "" ? "" : "AND ip.branch_cd IN " + tcPassingbranch) + " " + tcParticularexchangefilter;
                             tcsqlstring = tcsqlstring + " ";
                             tcsqlstring = tcsqlstring + ")";
                             if (tnPrintacctwithouttran == 0)
                             {
                                 tcsqlstring = tcsqlstring + "UNION ";
-                                tcsqlstring = tcsqlstring + "(SELECT distinct ip.acct_cd FROM exchinclude_p_t ip ";
+                                tcsqlstring = tcsqlstring + "(SELECT im.acct_cd FROM instmaster im, exchexclude_p_t ep WHERE im.acct_cd IN (SELECT distinct ip.acct_cd FROM exchinclude_p_t ip ";
                                 tcsqlstring = tcsqlstring + " ";
                                 tcsqlstring = tcsqlstring + "WHERE ip.firm_num = '" + loVelmera.gcFirmnumber + "'    ";
                                 tcsqlstring = tcsqlstring + "AND ip.FY_code = " + loVelmera.gnFinancialyear + " ";
-                                tcsqlstring = tcsqlstring + "AND ep.tran_date >= '" + tdStartdate.ToString("yyyy/MM/dd") + "' ";
-                                tcsqlstring = tcsqlstring + "AND ep.branch_cd IN " + tcPassingbranch + " " + tcParticularexchangefilter;
+                                tcsqlstring = tcsqlstring + "AND ep.tran_date >= TO_DATE('" + tdStartdate.ToString("yyyy/MM/dd") + "', 'YYYY/MM/DD') ";
+                                tcsqlstring = tcsqlstring + (tcPassingbranch == "" ? "" : "AND ep.branch_cd IN " + tcPassingbranch) + " " + tcParticularexchangefilter;
                                 tcsqlstring = tcsqlstring + " ";
                                 tcsqlstring = tcsqlstring + ")";
                                 tcsqlstring = tcsqlstring + " ";
@@ -549,7 +542,7 @@ namespace financialstatement
 
                         tcsqlstring = tcsqlstring + ("AND cmf.firm_num = '" + loVelmera.gcFirmnumber + "'");
                         tcsqlstring = tcsqlstring + " ";
-                        tcsqlstring = tcsqlstring + "AND cmf.branch_cd in (" + tcFilter + tcPassingexchange;
+                        tcsqlstring = tcsqlstring + (tcFilter == "" ? "" : "AND cmf.branch_cd in (" + tcFilter + tcPassingexchange);
                         tcsqlstring = tcsqlstring + " ";
 
                         if (tnEconfirmFlag == 0)
@@ -572,29 +565,23 @@ namespace financialstatement
                             tcsqlstring = tcsqlstring + "  AND acct_status = 'Y' ";
                         }
 
-                        if (tnAngleselection == 103)
-                        {
-                            tcsqlstring = tcsqlstring + "GROUP BY cmf.acct_cd, cmf.last_nm, cmf.first_nm, cmf.short_name, cmf.party_value, " + "cmf.party_value_1, cmf.agreemt_date, cmf.cli_grp_cd, " + "cmf.brkg_scheme_cd, cmf.brk_lmtchk_1, " + "cmf.brk_lmtchk_2, cmf.brk_lmtchk_3, " + "cmf.brk_lmtchk_4, cmf.brk_lmtchk_5, " + "cmf.cli_grp_capital, cmf.acct_type, " + "cmf.key_acct, cmf.residential_status, " + "cmf.industry, " + "cmf.cli_grp_pan_num, cmf.cert_nr, " + "cmf.org_name, cmf.org_lastupdated, " + "cmf.org_lastby, cmf.org_entrydt, " + "cmf.family_code, cmf.dealer_cd, " + "cmf.closed, cmf.e_confirm, " + "sle.ac_cd, acct_status, " + "sle.acct_cd, sle.branch_cd, sle.sub_branch_cd ";
-                            tcsqlstring = tcsqlstring + "ORDER BY last_nm";
-                        }
-
                         tcsqlstring = tcsqlstring + " ";
                         tcsqlstring = tcsqlstring + (" AND cmf.firm_num = '" + loVelmera.gcFirmnumber + "'");
-                        tcsqlstring = tcsqlstring + (" " + tcClientFilter);
-                        tcsqlstring = tcsqlstring + (" " + tcMainstring);
+                        tcsqlstring = tcsqlstring + (string.IsNullOrEmpty(tcClientFilter) ? "" : " AND cmf.acct_cd in (" + tcClientFilter + ")");
+                        tcsqlstring = tcsqlstring + (" and substr(upper(prod_code),1,4) LIKE " + tcMainstring);
                         if ((tnOnlyclients == 1))
                         {
-                            tcsqlstring = tcsqlstring + " and nvl(clientbrkgscheme.cli_grp_ind,'3') = '3'";
+                            tcsqlstring = tcsqlstring + " and nvl(brk.cli_grp_ind,'3') = '3'";
                         }
 
                         if (string.IsNullOrEmpty(tcClientFilter))
                         {
-                            tcsqlstring = tcsqlstring + " AND accounts.acct_status = 'Y' ";
+                            tcsqlstring = tcsqlstring + " AND cmf.acct_status = 'Y' ";
                         }
 
                         if (tnSortorder == 1)
                         {
-                            tcsqlstring = tcsqlstring + " ORDER BY cmf.last_nm";
+                            tcsqlstring = tcsqlstring + " ORDER BY last_nm";
                         }
                         else
                         {
@@ -608,8 +595,7 @@ namespace financialstatement
                         tcsqlstring += "FROM clientmaster cmf ";
                         tcsqlstring = tcsqlstring + "WHERE cmf.firm_num = '" + loVelmera.gcFirmnumber + "'";
                         tcsqlstring += " ";
-                        tcsqlstring = tcsqlstring + " AND cmf.acct_cd in (" + tcClientFilter;
-                        tcsqlstring += ") ";
+                        tcsqlstring = tcsqlstring + (string.IsNullOrEmpty(tcClientFilter) ? "" : " AND cmf.acct_cd in (" + tcClientFilter + ")");
                         tcsqlstring += ") ";
                         tcsqlstring += "SELECT distinct cmf.acct_cd, NVL (cmf.last_nm, 'ACCTCD - ' || cmf.acct_cd) last_nm,";
                         tcsqlstring += "NVL (cmf.first_nm, '') first_nm, NVL (cmf.short_name, '') short_name, cmf.cli_grp_capital, cmf.agreemt_date,";
@@ -620,17 +606,17 @@ namespace financialstatement
                         tcsqlstring += "cmf.brkg_scheme_cd, brk.lmtchk_1 brk_lmtchk_1, brk.lmtchk_2 brk_lmtchk_2, brk.lmtchk_3 brk_lmtchk_3, brk.lmtchk_4 brk_lmtchk_4, brk.lmtchk_5 brk_lmtchk_5,";
                         tcsqlstring += "NVL (e_confirm, 'N') e_confirm, cmf.acct_type, cmf.key_acct, 0 atran, 0 ptamt_should_be, 0 debit_amt, 0 credit_amt, 0 mtran,";
                         tcsqlstring += "uex.exc_id excid, ex.syst_exch_cd,CONCAT(cmf.email1, cmf.email2) email,UPPER(ex.syst_exch_cd || '_' || CASE WHEN NVL (uex.exc_id, '1') = '2' THEN 'DEALER'WHEN NVL (uex.exc_id, '1') = '3' THEN 'FAMILY' WHEN NVL (uex.exc_id, '1') = '4' THEN 'SUBFAMILY' END) dealerfamily,";
-                        tcsqlstring += "ex.exch_desc,cmf.vbranch_cd,CONCAT(NVL (ad.ADDR1, ' '),',',NVL(ad.ADDR2,' ')) Add1,CONCAT(NVL(city.citycode,' '),', ',NVL(st.state_cd,' '),', ',NVL(ctry.ctrycode,' '),', ',NVL (ad.pincode, ' ')) Add2,x.Add3, '' OBalance, '' WhatsappNumber ";
+                        tcsqlstring += "ex.exch_desc,cmf.vbranch_cd,NVL (ad.addrc1, ' ') || ',' || NVL(ad.addrc2,' ') Add1,NVL(city.citycode,' ') || ', ' || NVL(st.state_cd,' ') || ', ' || NVL(ctry.ctrycode,' ') || ', ' || NVL (ad.pincode, ' ') Add2,x.rel_add3 Add3, '' OBalance, '' WhatsappNumber ";
                         tcsqlstring += "FROM ";
-                        tcsqlstring += "((Select Distinct t.city, t.acct_cd as auto_acct_cd, t.addrc1, t.addrc2, t.pincode, t.state, t.country from addressmaster t where t.address_id = '001') ad,";
-                        tcsqlstring += "state st, ctry, city, clientmaster cmf LEFT OUTER JOIN tb_mobileno_wa WA ON (cmf.acct_cd = WA.acct_cd) ";
+                        tcsqlstring += "clientmaster cmf LEFT OUTER JOIN (Select Distinct t.city, t.acct_cd as auto_acct_cd, t.addrc1, t.addrc2, t.pincode, t.state, t.country from addressmaster t where t.address_id = '001') ad ON (ad.auto_acct_cd = cmf.acct_cd) ";
+                        tcsqlstring += "LEFT OUTER JOIN state st ON (st.state_cd = ad.state) LEFT OUTER JOIN ctry ON (ctry.ctry_cd = ad.country) LEFT OUTER JOIN city ON (city.city_cd = ad.city) LEFT OUTER JOIN tb_mobileno_wa WA ON (cmf.acct_cd = WA.acct_cd) ";
                         tcsqlstring += "LEFT OUTER JOIN clientbrkgscheme brk ON (cmf.brkg_scheme_cd = brk.brkg_scheme_cd) LEFT OUTER JOIN clientfamilylink fl ON (cmf.acct_cd = fl.acct_cd AND fl.bo_link_id = '1.1.X') LEFT OUTER JOIN AccountPool ac ON (cmf.acct_cd = ac.acct_cd) LEFT OUTER JOIN ";
                         tcsqlstring += "usersbranchexchange uex ON (cmf.acct_cd = uex.acct_cd AND cmf.branch_cd = uex.branch_cd AND cmf.sub_branch_cd = uex.sub_branch_cd) LEFT OUTER JOIN exchmaster ex ON (ex.master_exch_cd = uex.exch_cd) ";
                         tcsqlstring += "AND ex.inst_type = 'EQT' LEFT OUTER JOIN (SELECT ex1.syst_exch_cd, sle.acct_cd, sle.branch_cd, sle.sub_branch_cd, sle.rel_last_nm, sle.rel_add1, sle.rel_add2,";
                         tcsqlstring += "sle.rel_add3, sle.rel_add4, sle.rel_cntry_cd, sle.rel_pin_code, sle.rel_city_cd, sle.rel_state_cd, sle.rel_contact_pers, sle.rel_phone_off, sle.rel_phone_res, sle.rel_phone_onmob, sle.rel_phone_usmob, sle.rel_email_user, sle.rel_email_domain, sle.org_unq_id_l ";
                         tcsqlstring += "FROM subbrokerleads sle, exchmaster ex1 WHERE sle.ls_indicator <> '-1' AND sle.org_exch = '1' AND sle.org_unq_id_l = ex1.master_exch_cd) x";
                         tcsqlstring += " ON (cmf.acct_cd = x.acct_cd ";
-                        tcsqlstring += "AND cmf.branch_cd = x.branch_cd AND cmf.sub_branch_cd = x.sub_branch_cd) WHERE ad.auto_acct_cd(+) = cmf.acct_cd AND ctry.ctry_cd(+) = ad.country AND st.state_cd(+) = ad.state AND city.city_cd(+) = ad.city ";
+                        tcsqlstring += "AND cmf.branch_cd = x.branch_cd AND cmf.sub_branch_cd = x.sub_branch_cd) WHERE 1 = 1 ";
 
                         if (string.IsNullOrEmpty(tcClientFilter))
                         {
@@ -638,8 +624,8 @@ namespace financialstatement
                             tcsqlstring = tcsqlstring + "(SELECT distinct ip.acct_cd FROM exchinclude_p_t ip, instmaster im ";
                             tcsqlstring = tcsqlstring + "WHERE ip.firm_num = '" + loVelmera.gcFirmnumber + "'    ";
                             tcsqlstring = tcsqlstring + "AND ip.FY_code = " + loVelmera.gnFinancialyear + " ";
-                            tcsqlstring = tcsqlstring + "AND ip.tran_date >= '" + tdStartdate.ToString("yyyy/MM/dd") + "' ";
-                            tcsqlstring = tcsqlstring + "AND ip.tran_date <= '" + tdEnddate.ToString("yyyy/MM/dd") + "' " + tcPassingbranch + " " + tcParticularexchangefilter;
+                            tcsqlstring = tcsqlstring + "AND ip.tran_date >= TO_DATE('" + tdStartdate.ToString("yyyy/MM/dd") + "', 'YYYY/MM/DD') ";
+                            tcsqlstring = tcsqlstring + "AND ip.tran_date <= TO_DATE('" + tdEnddate.ToString("yyyy/MM/dd") + "', 'YYYY/MM/DD') " + (tcPassingbranch == "" ? "" : "AND ip.branch_cd IN " + tcPassingbranch) + " " + tcParticularexchangefilter;
                             if (tnPrintacctwithouttran == 0)
                             {
                                 tcsqlstring = tcsqlstring + "UNION ";
@@ -647,8 +633,8 @@ namespace financialstatement
                                 tcsqlstring = tcsqlstring + "(SELECT distinct ip.acct_cd FROM exchinclude_p_t ip, instmaster im ";
                                 tcsqlstring = tcsqlstring + "WHERE ip.firm_num = '" + loVelmera.gcFirmnumber + "'    ";
                                 tcsqlstring = tcsqlstring + "AND ip.FY_code = " + loVelmera.gnFinancialyear + " ";
-                                tcsqlstring = tcsqlstring + "AND ep.tran_date >= '" + tdStartdate.ToString("yyyy/MM/dd") + "' ";
-                                tcsqlstring = tcsqlstring + "AND ep.branch_cd IN " + tcPassingbranch + " " + tcParticularexchangefilter;
+                                tcsqlstring = tcsqlstring + "AND ep.tran_date >= TO_DATE('" + tdStartdate.ToString("yyyy/MM/dd") + "', 'YYYY/MM/DD') ";
+                                tcsqlstring = tcsqlstring + (tcPassingbranch == "" ? "" : "AND ep.branch_cd IN " + tcPassingbranch) + " " + tcParticularexchangefilter;
                                 tcsqlstring = tcsqlstring + "AND im.synonymcode = ep.inst_code ";
                                 tcsqlstring = tcsqlstring + ")";
                                 tcsqlstring = tcsqlstring + "AND im.inst_type = 'EQT')";
@@ -659,7 +645,7 @@ namespace financialstatement
 
                         tcsqlstring = tcsqlstring + ("AND cmf.firm_num = '" + loVelmera.gcFirmnumber + "'");
                         tcsqlstring = tcsqlstring + " ";
-                        tcsqlstring = tcsqlstring + "AND cmf.branch_cd in (" + tcFilter + tcPassingexchange;
+                        tcsqlstring = tcsqlstring + (tcFilter == "" ? "" : "AND cmf.branch_cd in (" + tcFilter + tcPassingexchange);
                         tcsqlstring = tcsqlstring + " ";
                         tcsqlstring = tcsqlstring + " ";
                         tcsqlstring = tcsqlstring + "AND x.rel_state_cd is null ";
@@ -675,16 +661,16 @@ namespace financialstatement
                         }
 
                         tcsqlstring = tcsqlstring + (" AND cmf.firm_num = '" + loVelmera.gcFirmnumber + "'");
-                        tcsqlstring = tcsqlstring + (" AND cmf.acct_cd in (" + tcClientFilter);
-                        tcsqlstring = tcsqlstring + (") and substr(upper(prod_code),1,4) LIKE " + tcMainstring);
+                        tcsqlstring = tcsqlstring + (string.IsNullOrEmpty(tcClientFilter) ? "" : " AND cmf.acct_cd in (" + tcClientFilter + ")");
+                        tcsqlstring = tcsqlstring + (" and substr(upper(prod_code),1,4) LIKE " + tcMainstring);
                         if ((tnOnlyclients == 1))
                         {
-                            tcsqlstring = tcsqlstring + " and nvl(clientbrkgscheme.cli_grp_ind,'3') = '3'";
+                            tcsqlstring = tcsqlstring + " and nvl(brk.cli_grp_ind,'3') = '3'";
                         }
 
                         if (string.IsNullOrEmpty(tcClientFilter))
                         {
-                            tcsqlstring = tcsqlstring + " AND accounts.acct_status = 'Y' ";
+                            tcsqlstring = tcsqlstring + " AND cmf.acct_status = 'Y' ";
                         }
 
                         tcsqlstring = tcsqlstring + " UNION ";
@@ -696,29 +682,29 @@ namespace financialstatement
                         tcsqlstring += "cmf.brkg_scheme_cd, brk.lmtchk_1 brk_lmtchk_1, brk.lmtchk_2 brk_lmtchk_2, brk.lmtchk_3 brk_lmtchk_3, brk.lmtchk_4 brk_lmtchk_4, brk.lmtchk_5 brk_lmtchk_5,";
                         tcsqlstring += "NVL (e_confirm, 'N') e_confirm, cmf.acct_type, cmf.key_acct, 0 atran, 0 ptamt_should_be, 0 debit_amt, 0 credit_amt, 0 mtran,";
                         tcsqlstring += "uex.exc_id excid, ex.syst_exch_cd,CONCAT(cmf.email1, cmf.email2) email,UPPER(ex.syst_exch_cd || '_' || CASE WHEN NVL (uex.exc_id, '1') = '2' THEN 'DEALER'WHEN NVL (uex.exc_id, '1') = '3' THEN 'FAMILY' WHEN NVL (uex.exc_id, '1') = '4' THEN 'SUBFAMILY' END) dealerfamily,";
-                        tcsqlstring += "ex.exch_desc,cmf.vbranch_cd,CONCAT(NVL (ad.ADDR1, ' '),',',NVL(ad.ADDR2,' ')) Add1,CONCAT(NVL(city.citycode,' '),', ',NVL(st.state_cd,' '),', ',NVL(ctry.ctrycode,' '),', ',NVL (ad.pincode, ' ')) Add2,x.Add3, '' OBalance, '' WhatsappNumber ";
+                        tcsqlstring += "ex.exch_desc,cmf.vbranch_cd,NVL (ad.addrc1, ' ') || ',' || NVL(ad.addrc2,' ') Add1,NVL(city.citycode,' ') || ', ' || NVL(st.state_cd,' ') || ', ' || NVL(ctry.ctrycode,' ') || ', ' || NVL (ad.pincode, ' ') Add2,x.rel_add3 Add3, '' OBalance, '' WhatsappNumber ";
                         tcsqlstring += "FROM ";
-                        tcsqlstring += "((Select Distinct t.city, t.acct_cd as auto_acct_cd, t.addrc1, t.addrc2, t.pincode, t.state, t.country from addressmaster t where t.address_id = '001') ad,";
-                        tcsqlstring += "state st, ctry, city, clientmaster cmf LEFT OUTER JOIN tb_mobileno_wa WA ON (cmf.acct_cd = WA.acct_cd) ";
+                        tcsqlstring += "clientmaster cmf LEFT OUTER JOIN (Select Distinct t.city, t.acct_cd as auto_acct_cd, t.addrc1, t.addrc2, t.pincode, t.state, t.country from addressmaster t where t.address_id = '001') ad ON (ad.auto_acct_cd = cmf.acct_cd) ";
+                        tcsqlstring += "LEFT OUTER JOIN state st ON (st.state_cd = ad.state) LEFT OUTER JOIN ctry ON (ctry.ctry_cd = ad.country) LEFT OUTER JOIN city ON (city.city_cd = ad.city) LEFT OUTER JOIN tb_mobileno_wa WA ON (cmf.acct_cd = WA.acct_cd) ";
                         tcsqlstring += "LEFT OUTER JOIN clientbrkgscheme brk ON (cmf.brkg_scheme_cd = brk.brkg_scheme_cd) LEFT OUTER JOIN clientfamilylink fl ON (cmf.acct_cd = fl.acct_cd AND fl.bo_link_id = '1.1.X') LEFT OUTER JOIN AccountPool ac ON (cmf.acct_cd = ac.acct_cd) LEFT OUTER JOIN ";
                         tcsqlstring += "usersbranchexchange uex ON (cmf.acct_cd = uex.acct_cd AND cmf.branch_cd = uex.branch_cd AND cmf.sub_branch_cd = uex.sub_branch_cd) LEFT OUTER JOIN exchmaster ex ON (ex.master_exch_cd = uex.exch_cd) ";
                         tcsqlstring += "AND ex.inst_type = 'EQT' LEFT OUTER JOIN (SELECT ex1.syst_exch_cd, sle.acct_cd, sle.branch_cd, sle.sub_branch_cd, sle.rel_last_nm, sle.rel_add1, sle.rel_add2,";
                         tcsqlstring += "sle.rel_add3, sle.rel_add4, sle.rel_cntry_cd, sle.rel_pin_code, sle.rel_city_cd, sle.rel_state_cd, sle.rel_contact_pers, sle.rel_phone_off, sle.rel_phone_res, sle.rel_phone_onmob, sle.rel_phone_usmob, sle.rel_email_user, sle.rel_email_domain, sle.org_unq_id_l ";
                         tcsqlstring += "FROM subbrokerleads sle, exchmaster ex1 WHERE sle.ls_indicator <> '-1' AND sle.org_exch = '1' AND sle.org_unq_id_l = ex1.master_exch_cd) x";
                         tcsqlstring += " ON (cmf.acct_cd = x.acct_cd ";
-                        tcsqlstring += "AND cmf.branch_cd = x.branch_cd AND cmf.sub_branch_cd = x.sub_branch_cd) WHERE ad.auto_acct_cd(+) = cmf.acct_cd AND ctry.ctry_cd(+) = ad.country AND st.state_cd(+) = ad.state AND city.city_cd(+) = ad.city ";
+                        tcsqlstring += "AND cmf.branch_cd = x.branch_cd AND cmf.sub_branch_cd = x.sub_branch_cd) WHERE 1 = 1 ";
 
                         if (string.IsNullOrEmpty(tcClientFilter))
                         {
                             tcsqlstring = tcsqlstring + "AND cmf.rel_last_nm IN";
                             tcsqlstring = tcsqlstring + "(SELECT distinct ip.acct_cd FROM exchinclude_p_t ip ";
                             tcsqlstring = tcsqlstring + "WHERE ip.firm_num = '" + loVelmera.gcFirmnumber + "'    ";
-                            tcsqlstring = tcsqlstring + "AND ip.tran_date <= '" + tdEnddate.ToString("yyyy/MM/dd") + "' " + tcPassingsubbranch + ")";
+                            tcsqlstring = tcsqlstring + "AND ip.tran_date <= TO_DATE('" + tdEnddate.ToString("yyyy/MM/dd") + "', 'YYYY/MM/DD') " + (tcPassingsubbranch == "" ? "" : "AND ip.branch_cd IN " + tcPassingsubbranch) + ")";
                         }
 
                         tcsqlstring = tcsqlstring + ("AND cmf.firm_num = '" + loVelmera.gcFirmnumber + "'");
                         tcsqlstring = tcsqlstring + (" AND cmf.acct_type IN  " + "('XREFPA', 'XREFPF', 'XREFSB', 'XREFCM') ");
-                        tcsqlstring = tcsqlstring + "AND cmf.branch_cd in (" + tcFilter.Replace("transroute ", "transroute1 ") + tcPassingexchange;
+                        tcsqlstring = tcsqlstring + (tcFilter == "" ? "" : "AND cmf.branch_cd in (" + tcFilter.Replace("transroute ", "transroute1 ") + tcPassingexchange);
                         tcsqlstring = tcsqlstring + " ";
                         tcsqlstring = tcsqlstring + "AND x.rel_state_cd is null ";
 
@@ -733,16 +719,16 @@ namespace financialstatement
                         }
 
                         tcsqlstring = tcsqlstring + (" AND cmf.firm_num = '" + loVelmera.gcFirmnumber + "'");
-                        tcsqlstring = tcsqlstring + (" AND cmf.rel_last_nm in (" + tcClientFilter);
-                        tcsqlstring = tcsqlstring + (") and substr(upper(prod_code),1,4) LIKE " + tcMainstring);
+                        tcsqlstring = tcsqlstring + (string.IsNullOrEmpty(tcClientFilter) ? "" : " AND cmf.rel_last_nm in (" + tcClientFilter + ")");
+                        tcsqlstring = tcsqlstring + (" and substr(upper(prod_code),1,4) LIKE " + tcMainstring);
                         if ((tnOnlyclients == 1))
                         {
-                            tcsqlstring = tcsqlstring + " and nvl(clientbrkgscheme.cli_grp_ind,'3') = '3'";
+                            tcsqlstring = tcsqlstring + " and nvl(brk.cli_grp_ind,'3') = '3'";
                         }
 
                         if (string.IsNullOrEmpty(tcClientFilter))
                         {
-                            tcsqlstring = tcsqlstring + " AND accounts.acct_status = 'Y' ";
+                            tcsqlstring = tcsqlstring + " AND cmf.acct_status = 'Y' ";
                         }
 
                         if ((tnSortorder == 1))

@@ -1,0 +1,72 @@
+using System;
+using System.Data;
+using System.Linq;
+using Xunit;
+
+namespace ldclasslibrary.Tests
+{
+    // issue 18: financestmt's client print information and loan client list
+    public class FinancestmtTests
+    {
+        // a sub-HO user of branch 0001 with a family filter over 0001 and 0002 (see LoginTests)
+        private static readonly string[] maLogin =
+        {
+            "INSERT INTO ccsd_ssm.ld_firm VALUES ('LDF', 'ldbo', 'D', 'Y', 'N', 'N', 'Y', 'A')",
+            "INSERT INTO ccsd_ssm.sy_branch VALUES ('LDF', '0001', 1, 'NORTH', 'DELHI'), ('LDF', '0002', 1, 'NORTH', 'DELHI'), ('LDF', '0009', 0, 'SOUTH', 'CHENNAI')",
+            "INSERT INTO ccsd_ssm.ld_branchsetup VALUES ('0001', 'ldbo', 1, 1), ('0002', 'ldbo', 1, 1), ('0009', 'ldbo', 1, 0)",
+            "INSERT INTO ccsd_ssm.fd_users VALUES ('LDF', 'ldbo', '0001', 'OL3', 1, 1, 1, 0, 0, 0, 0, 0, 0, 0)",
+            "INSERT INTO ccsd_ssm.ld_firmreview VALUES ('LDF', 'ldbo', 1, 0, 0, 0, 0)"
+        };
+
+        private static string[] Accounts(DataTable toTable)
+        {
+            return toTable.Rows.Cast<DataRow>().Select(r => r["acct_cd"].ToString()).ToArray();
+        }
+
+        [Fact]
+        public void ClientPrintInformationListsTheClientsOfEachAngle()
+        {
+            Stand.Run(maLogin.Concat(new[]
+            {
+                "INSERT INTO clientmaster (firm_num, acct_cd, last_nm, branch_cd, sub_branch_cd, e_confirm, email1, acct_type, rel_last_nm, acct_status, prod_code) VALUES " +
+                "('LDF', 'C1', 'ZETA', '0001', '0001', 'Y', 'z@x.in', 'XREFPA', NULL, 'Y', 'EQTY'), ('LDF', 'C2', 'ALPHA', '0002', '0002', 'N', NULL, 'CLI', NULL, 'Y', 'EQTY'), " +
+                "('LDF', 'C3', 'MIKE', '0009', '0009', 'N', NULL, 'CLI', NULL, 'Y', 'EQTY'), ('LDF', 'C4', 'BETA', '0001', '0001', 'N', NULL, 'XREFSB', 'C3', 'Y', 'EQTY')",
+                "INSERT INTO addressmaster VALUES ('C1', '001', 'LANE 1', 'SECTOR 2', 'DL1', 'DL', 'IN', '110001')",
+                "INSERT INTO city VALUES ('DL1', 'DELHI')", "INSERT INTO state VALUES ('DL')", "INSERT INTO ctry VALUES ('IN', 'INDIA')",
+                "INSERT INTO exchmaster VALUES ('1', 'NSE', 'NATIONAL', 'EQT')",
+                "INSERT INTO usersbranchexchange VALUES ('C1', '0001', '0001', '1', '3', 'EQTY'), ('C2', '0002', '0002', '1', '1', 'EQTY')",
+                "INSERT INTO subbrokerleads (acct_cd, branch_cd, sub_branch_cd, rel_add3, rel_state_cd, org_unq_id_l, ls_indicator, org_exch) VALUES ('C2', '0002', '0002', 'NEAR PARK', 'DL', '1', '0', '1')",
+                "INSERT INTO instmaster VALUES ('C1', 'INE1', 'EQT')", "INSERT INTO usersscope VALUES ('LDF', 'ldbo', 'C1'), ('LDF', 'ldbo', 'C2'), ('LDF', 'ldbo', 'C4')",
+                "INSERT INTO exchinclude_p_t VALUES ('LDF', 2026, 'C1', '0001', '2026-05-01'), ('LDF', 2026, 'C2', '0002', '2026-06-01'), ('LDF', 2026, 'C3', '0009', '2026-06-01'), ('LDF', 2025, 'C4', '0001', '2025-06-01')"
+            }).ToArray());
+            DateTime ldStart = new DateTime(2026, 4, 1), ldEnd = new DateTime(2027, 3, 31);
+            DataTable Call(string tcBranchid, int tnAngle, string tcClients, int tnEconfirm = 0, int tnExchange = 0, int tnSort = 1, int tnWithouttran = 1)
+            {
+                Velmera.ldclasslibrary loVelmera = Stand.Login(tcBranchid != "", tcBranchid, out string lcResult);
+                Assert.Equal("Success", lcResult);
+                DataTable loTable = new financialstatement.financestmt().getClientprintinformation(loVelmera, tcClients, tnSort, ldStart, ldEnd, 0, tnAngle, "'EQTY%'", tnExchange, "'NSE'", tnEconfirm, tnWithouttran, 1);
+                Assert.True(loTable != null, loVelmera.gcErrormessage);
+                Assert.Equal("No of rows in fund flow For latest EOD is " + loTable.Rows.Count, loVelmera.gcErrormessage);
+                return loTable;
+            }
+
+            DataTable loTable = Call("", 1, "");
+            Assert.Equal(new[] { "C2", "C3", "C1" }, Accounts(loTable));
+            DataRow loRow = loTable.Rows[2];
+            Assert.Equal(("LANE 1,SECTOR 2", "DELHI, DL, INDIA, 110001", "NSE_FAMILY"), (loRow["add1"].ToString(), loRow["add2"].ToString(), loRow["dealerfamily"].ToString()));
+            Assert.Equal("NEAR PARK", loTable.Rows[0]["add3"]);
+            Assert.Equal(new[] { "C1", "C2" }, Accounts(Call("*0001", 1, "", tnSort: 0, tnWithouttran: 0)));
+            Assert.Equal(new[] { "C1", "C3" }, Accounts(Call("", 101, "'C1','C3'", tnSort: 0)));
+            Assert.Equal(new[] { "C1", "C2" }, Accounts(Call("", 1, "", tnExchange: 1, tnSort: 0)));
+            Assert.Equal(new[] { "C1" }, Accounts(Call("", 1, "", tnEconfirm: 1)));
+            Assert.Equal(new[] { "C4", "C1" }, Accounts(Call("", 2, "")));
+            Assert.Equal(new[] { "C1" }, Accounts(Call("*0001", 4, "")));
+            Assert.Equal(new[] { "C2" }, Accounts(Call("*0001", 3, "", tnWithouttran: 0)));
+            Assert.Equal(new[] { "C1" }, Accounts(Call("", 103, "'C1','C2'", tnEconfirm: 1)));
+
+            Velmera.ldclasslibrary loLogin = Stand.Login(false, "", out _);
+            Assert.Null(new financialstatement.financestmt().getClientprintinformation(loLogin, "", 1, ldStart, ldEnd, 0, 7, "'EQTY%'", 0, "", 0, 1, 1));
+            Assert.StartsWith("Database Error : ", loLogin.gcErrormessage);
+        }
+    }
+}
