@@ -171,3 +171,71 @@ CREATE TABLE public.instmaster (acct_cd varchar(20), synonymcode varchar(20), in
 CREATE TABLE public.exchexclude_p_t (inst_code varchar(20), branch_cd varchar(10), tran_date timestamp);
 CREATE TABLE public.usersscope (firm_num varchar(10), login_id varchar(30), acct_cd varchar(20));
 CREATE TABLE public.transreference (firm_num varchar(10), login_id varchar(30), transroute varchar(10), transroute1 varchar(10));
+
+-- The login's own schema: loan documents (memos), their branches, models and users' rights
+CREATE TABLE public.memo (
+    datasessionid       numeric(10),
+    fc_firm_code        varchar(10),
+    fc_groupcode        varchar(10),
+    memo_fb_f3c         numeric(1),
+    fc_firmname         varchar(60),
+    fc_nric             varchar(20),
+    fc_newic            varchar(20),
+    fc_plateno          varchar(20),
+    fc_introducerbranch varchar(10),
+    fc_srattertiverep   varchar(10),
+    fc_inrdsa           varchar(10)
+);
+
+CREATE TABLE public.memmm (
+    fc_firm_code      varchar(10),
+    fc_loandocumentno varchar(20),
+    br_address        varchar(100),
+    br_area           varchar(30),
+    br_firm           varchar(10),
+    br_groupcode      varchar(10)
+);
+
+CREATE TABLE public.sysbrand (fc_modelcode varchar(10), fc_brandcode varchar(10), fc_modeldesc varchar(60));
+CREATE TABLE public.modelgrp_view (fc_brandcode varchar(10), fc_branddesc varchar(60));
+CREATE TABLE public.modelgrp_view_2 (fc_brandcode varchar(10), fc_branddesc varchar(60));
+CREATE TABLE public.memod (datasessionid numeric(10), xmodel varchar(10), xcolourcode varchar(10));
+
+CREATE TABLE public.memod_view (
+    datasessionid        numeric(10),
+    fc_firm_code         varchar(10),
+    fc_prodgroupcode     varchar(10),
+    xmodel               varchar(10),
+    xcolourcode          varchar(10),
+    fc_otrprice          numeric(15,2),
+    fc_plateno           varchar(20),
+    fc_deliveryorderdate timestamp,
+    fc_accountstartdate  timestamp,
+    fc_firstinstalment   timestamp,
+    fc_endinstalment     timestamp,
+    xfirstinstalment     timestamp,
+    xendinstalment       timestamp,
+    xtaxcode             varchar(20),
+    fc_taxno             varchar(20)
+);
+
+CREATE TABLE public.sysfirm (fc_firm_code varchar(10), fc_introducerbranch varchar(10));
+CREATE TABLE public.memo_data (datasessionid numeric(10), hp_agreement_no varchar(20));
+CREATE TABLE public.memod_logistics_view_1 (fc_firm_code varchar(10), datasessionid numeric(10), fc_brancode varchar(10));
+
+CREATE TABLE public.memod_logistics_view (
+    fc_firm_code         varchar(10),
+    datasessionid        numeric(10),
+    fc_introducerbranch  varchar(10),
+    fc_formulaforsubcat  varchar(10),
+    fc_subfamilyformula  varchar(10),
+    fc_dealerbranch      varchar(10)
+);
+
+CREATE TABLE public.monkyc (mo_kyccode varchar(10), mo_g11 varchar(1), mo_tlbcode varchar(10), mo_inrbcode varchar(10));
+CREATE TABLE public.finfirm_data (datasessionid numeric(10), fc_prebuyerbranch varchar(10));
+CREATE TABLE public.uvi_userbranch (fc_firm_code varchar(10), fc_userid varchar(30), fc_branchcode varchar(10));
+CREATE TABLE public.finsls_uaccess (emp_id varchar(30), hl_sralrep varchar(10));
+CREATE TABLE public.finint_uaccess (emp_id varchar(30), hl_intcode varchar(10));
+CREATE TABLE public.sso_bankuser (bankuser varchar(30), banktype varchar(2), bankcode varchar(10));
+CREATE TABLE public.sysususer (user_firm varchar(10), user_userid varchar(30), fc_groupcode varchar(10));

@@ -68,5 +68,51 @@ namespace ldclasslibrary.Tests
             Assert.Null(new financialstatement.financestmt().getClientprintinformation(loLogin, "", 1, ldStart, ldEnd, 0, 7, "'EQTY%'", 0, "", 0, 1, 1));
             Assert.StartsWith("Database Error : ", loLogin.gcErrormessage);
         }
+
+        [Fact]
+        public void ClientListTableListsTheLoansOfEachAngle()
+        {
+            Stand.Run(maLogin.Take(3).Concat(new[]
+            {
+                "INSERT INTO ccsd_ssm.fd_users VALUES ('LDF', 'ldbo', '0001', 'OL3', 0, 1, 0, 0, 0, 0, 0, 0, 0, 0)",
+                "INSERT INTO memo VALUES (1, 'F1', 'LDF', 0, 'ZED MOTORS', 'N1', 'I1', 'P1', '0001', 'S1', 'D1'), (2, 'F2', 'LDF', 0, 'ACE CARS', 'N2', 'I2', 'P2', '0002', 'S1', 'D1')",
+                "INSERT INTO memmm VALUES ('F1', 'L001', 'ROAD 1', 'AREA1', '000', 'LDF'), ('F2', 'L002', 'ROAD 2', NULL, '000', 'LDF')",
+                "INSERT INTO sysbrand VALUES ('M1', 'B1', 'MODEL ONE')", "INSERT INTO modelgrp_view VALUES ('B1', 'BRAND')", "INSERT INTO modelgrp_view_2 VALUES ('B1', 'BRAND')",
+                "INSERT INTO memod VALUES (1, 'M1', 'RED'), (2, 'M1', 'BLUE'), (2, 'M1', 'GREY')",
+                "INSERT INTO memod_view VALUES (1, 'F1', 'PG1', 'M1', 'RED', 100, 'P1', '2026-05-01', NULL, '2026-06-01', '2027-05-01', '2026-06-01', '2027-05-01', 'T1', 'T1'), " +
+                "(2, 'F2', 'PG1', 'M1', 'BLUE', 200, 'P2', '2026-05-02', '2026-05-02', '2026-06-02', '2027-05-02', '2026-06-02', '2027-05-02', 'T2', 'T2')",
+                "INSERT INTO sysfirm VALUES ('F1', '0001'), ('F2', '0002')", "INSERT INTO memo_data VALUES (1, 'AG1')",
+                "INSERT INTO memod_logistics_view_1 VALUES ('F1', 1, '0001'), ('F2', 2, '0002')",
+                "INSERT INTO finsls_uaccess VALUES ('ldbo', 'S1')", "INSERT INTO finint_uaccess VALUES ('ldbo', 'D1')"
+            }).ToArray());
+            DataTable Call(string tcBranchid, int tnAngle, string tcOrder = "Customer Name", string tcMainstring = "")
+            {
+                Velmera.ldclasslibrary loVelmera = Stand.Login(tcBranchid != "", tcBranchid, out string lcResult);
+                Assert.Equal("Success", lcResult);
+                DataTable loTable = new financialstatement.financestmt().getClientlisttable(tnAngle, 1, "", tcOrder, tcMainstring, "", "", loVelmera);
+                Assert.True(loTable != null, loVelmera.gcErrormessage);
+                Assert.Equal("Successful. Total no of records :" + loTable.Rows.Count, loVelmera.gcErrormessage);
+                return loTable;
+            }
+            string[] Loans(DataTable toTable) => toTable.Rows.Cast<DataRow>().Select(r => r["fc_loandocumentno"].ToString()).ToArray();
+
+            DataTable loTable = Call("", 18);
+            Assert.Equal(new[] { "L002", "L001" }, Loans(loTable));
+            Assert.Equal(("ZED MOTORS", "T1", "0001", "AREA1"), (loTable.Rows[1]["fc_firmname"], loTable.Rows[1]["fc_taxno"], loTable.Rows[1]["fc_introducerbranch"], loTable.Rows[1]["br_area"]));
+            Assert.Equal(new DateTime(2026, 6, 1), loTable.Rows[1]["fc_accountstartdate"]);
+            foreach (int lnAngle in new[] { 88, -88, 118, 188, 33, 50, -50, 86, 89 })
+            {
+                Assert.Equal(new[] { "L001", "L002" }, Loans(Call("", lnAngle, "Account Number")));
+                Assert.Equal(new[] { "L001" }, Loans(Call("", lnAngle, "", " and A.fc_firm_code = 'F1'")));
+            }
+            Assert.Equal(("T2", "AG1"), (Call("", 50).Rows[0]["fc_taxno"], Call("", 50).Rows[0]["agr"]));
+            Assert.False(Call("", -118).Columns.Contains("fc_taxno"));
+            Assert.Equal(new[] { "L001" }, Loans(Call("G0001", 18)));
+            Assert.Equal(new[] { "L001" }, Loans(Call("G0001", 86)));
+
+            Velmera.ldclasslibrary loLogin = Stand.Login(false, "", out _);
+            Assert.Null(new financialstatement.financestmt().getClientlisttable(7, 1, "", "", "", "", "", loLogin));
+            Assert.StartsWith("Error Message: ", loLogin.gcErrormessage);
+        }
     }
 }

@@ -383,6 +383,8 @@ namespace Oracle.ManagedDataAccess.Client
             StringBuilder loSql = new StringBuilder();
             NpgsqlCommand loCommand = new NpgsqlCommand { Connection = Connection.moConnection, Transaction = Transaction?.moTransaction, CommandTimeout = CommandTimeout };
             string lcSql = CommandText;
+            // Oracle's ROWID pseudocolumn is PostgreSQL's ctid
+            lcSql = Regex.Replace(lcSql, @"\browid\b", "ctid", RegexOptions.IgnoreCase);
             List<int> laUsed = new List<int>();
             for (int i = 0; i < lcSql.Length; i++)
             {

@@ -90,7 +90,7 @@ namespace financialstatement
                                         }
                                         else
                                         {
-                                            lcAdd += " ) ";
+                                            lcAdd += " )) ";
                                             break;
                                         }
                                     }
@@ -141,7 +141,7 @@ namespace financialstatement
                                     }
                                     else if (loVelmera.gnCurDealerfilter == 1)
                                     {
-                                        lcAdd1 = lcAdd1 + "   W.DATASESSIONID in(Select DATASESSIONID from finfirm_data where FC_PREBUYERBRANCH = '" + SqlValue(loVelmera.gaSubbranchcode[lnLoop]) + "' ";
+                                        lcAdd1 = lcAdd1 + "   W.DATASESSIONID in(Select DATASESSIONID from finfirm_data where FC_PREBUYERBRANCH = '" + SqlValue(loVelmera.gaSubbranchcode[lnLoop]) + "') ";
 
                                     }
                                     else if (loVelmera.gnCrossdealerfilter == 1)
@@ -170,7 +170,7 @@ namespace financialstatement
                                         }
                                         else
                                         {
-                                            lcAdd1 += " ) ";
+                                            lcAdd1 += " )) ";
                                             break;
                                         }
                                     }
@@ -186,7 +186,7 @@ namespace financialstatement
                                 case 88:
                                 case 118:
                                     {
-                                        lcAdd = lcAdd + "And exists (select * from memod_logistics_view_1 where fc_firm_code = A.fc_firm_code and fc_brancode = '" + SqlValue(loVelmera.gcBranchcode) + "' ";
+                                        lcAdd = lcAdd + "And exists (select * from memod_logistics_view_1 where fc_firm_code = A.fc_firm_code and fc_brancode = '" + SqlValue(loVelmera.gcBranchcode) + "') ";
                                         break;
                                     }
                                 default:
@@ -206,8 +206,8 @@ namespace financialstatement
                     case 88:
 
                         {
-                            lcSql = " Select   distinct fc_loandocumentno,MOR.FC_PRODGROUPCODE,memo.fc_firmname,memo.fc_nric,memo.fc_firm_code,memmm.br_address,MOR.fc_OTRPRICE,D.fc_BrandDesc,";
-                            lcSql = lcSql + " C.Fc_Modeldesc,memo.fc_newic,memo.FC_PLATENO,trunc(MOR.fc_deliveryorderdate) as fc_deliveryorderdate,memo.datasessionid as datasessionid ";
+                            lcSql = " Select   distinct fc_loandocumentno,MOR.FC_PRODGROUPCODE,A.fc_firmname,A.fc_nric,A.fc_firm_code,B.br_address,MOR.fc_OTRPRICE,D.fc_BrandDesc,";
+                            lcSql = lcSql + " C.Fc_Modeldesc,A.fc_newic,A.FC_PLATENO,trunc(MOR.fc_deliveryorderdate) as fc_deliveryorderdate,A.datasessionid as datasessionid ";
                             lcSql = lcSql + " , nvl(MOR.fc_accountstartdate, MOR.Fc_Firstinstalment) as fc_accountstartdate , MOR.fc_firstinstalment , MOR.fc_endinstalment,nvl(br_area,' ') br_area  ";
                             lcSql = lcSql + " ,fc_taxno,XFIRM.fc_introducerbranch ";
                             lcSql = lcSql + " from memo A, memmm  B, sysbrand C , MODELGRP_VIEW D ,Memod_Logistics_VIEW_1  Mlgm , ";
@@ -218,7 +218,7 @@ namespace financialstatement
                             lcSql = lcSql + " and A.fc_firm_code = Mlgm.fc_firm_code and A.datasessionid = Mlgm.datasessionid and C.FC_BRANDCODE = D.FC_BRANDCODE";
                             lcSql = lcSql + " and A.DATASESSIONID = xmemod.DATASESSIONID and xmemod.DATASESSIONID = MOR.DATASESSIONID";
                             lcSql = lcSql + " and MOR.fc_firm_code = XFIRM.fc_firm_code";
-                            lcSql = lcSql + " and memo.fc_groupcode = '" + SqlValue(loVelmera.gcFirmnumber) + "' ";
+                            lcSql = lcSql + " and A.fc_groupcode = '" + SqlValue(loVelmera.gcFirmnumber) + "' ";
 
                             if (loVelmera.glEnablesecurity == true)
                             {
@@ -230,9 +230,9 @@ namespace financialstatement
 
                             if (loVelmera.gnAccessControl == 1)
                             {
-                                lcSql = lcSql + "AND memo.FC_SRATTERTIVEREP in (select HL_SRALREP from finsls_uaccess ";
+                                lcSql = lcSql + "AND A.FC_SRATTERTIVEREP in (select HL_SRALREP from finsls_uaccess ";
                                 lcSql = lcSql + "where emp_id = user) ";
-                                lcSql = lcSql + "AND MEMO.FC_INRDSA in (select HL_INTCODE from finint_uaccess where emp_id = user) ";
+                                lcSql = lcSql + "AND A.FC_INRDSA in (select HL_INTCODE from finint_uaccess where emp_id = user) ";
                                 lcSql = lcSql + "AND user = '" + SqlValue(loVelmera.gcUserid) + "' ";
                             }
                            
@@ -240,7 +240,7 @@ namespace financialstatement
                            
                             if (tnAngleselection == 88)
                             {
-                                lcSql = lcSql + "-- and memo.fc_accstatus in ('CA','CR','FC','FE','FV','PA')  ";
+                                lcSql = lcSql + "-- and memo.fc_accstatus in ('CA','CR','FC','FE','FV','PA')  " + Environment.NewLine;
                             }
 
                             lcSql = lcSql + tcMainstring + tcSubstring + lcAdd + lcAdd1;
@@ -269,8 +269,8 @@ namespace financialstatement
                     case 118:
                     case 188:
                         {
-                            lcSql = " Select   distinct fc_loandocumentno,MOR.FC_PRODGROUPCODE,memo.fc_firmname,memo.fc_nric,memo.fc_firm_code,memmm.br_address,MOR.fc_OTRPRICE,D.fc_BrandDesc,";
-                            lcSql = lcSql + " C.Fc_Modeldesc,memo.fc_newic,memo.FC_PLATENO,trunc(MOR.fc_deliveryorderdate) as fc_deliveryorderdate,memo.datasessionid as datasessionid ";
+                            lcSql = " Select   distinct fc_loandocumentno,MOR.FC_PRODGROUPCODE,A.fc_firmname,A.fc_nric,A.fc_firm_code,B.br_address,MOR.fc_OTRPRICE,D.fc_BrandDesc,";
+                            lcSql = lcSql + " C.Fc_Modeldesc,A.fc_newic,A.FC_PLATENO,trunc(MOR.fc_deliveryorderdate) as fc_deliveryorderdate,A.datasessionid as datasessionid ";
                             lcSql = lcSql + " , nvl(MOR.fc_accountstartdate, MOR.Fc_Firstinstalment) as fc_accountstartdate , MOR.fc_firstinstalment , MOR.fc_endinstalment,nvl(br_area,' ') br_area  ";
 
                             if (tnAngleselection == 118)
@@ -282,13 +282,13 @@ namespace financialstatement
                             lcSql = lcSql + " where A.MEMO_FB_F3C = 0 and A.fc_firm_code = B.FC_FIRM_CODE and MOR.xmodel = C.fc_modelcode";
                             lcSql = lcSql + " and br_groupcode = '" + SqlValue(loVelmera.gcFirmnumber) + "'";
                             lcSql = lcSql + " and C.FC_BRANDCODE = D.FC_BRANDCODE";
-                            lcSql = lcSql + " and memo.fc_groupcode = '" + SqlValue(loVelmera.gcFirmnumber) + "'";
+                            lcSql = lcSql + " and A.fc_groupcode = '" + SqlValue(loVelmera.gcFirmnumber) + "'";
                             lcSql = lcSql + " and A.DATASESSIONID = MOR.DATASESSIONID";
                             lcSql = lcSql + " and MOR.fc_firm_code = XFIRM.fc_firm_code";
 
                             if (tnAngleselection == 188)
                             {
-                                lcSql = lcSql + "-- and memo.fc_accstatus in ('CA','CR','FC','FE','FV','PA')  ";
+                                lcSql = lcSql + "-- and memo.fc_accstatus in ('CA','CR','FC','FE','FV','PA')  " + Environment.NewLine;
                             }
 
                             lcSql = lcSql + tcMainstring + tcSubstring + lcAdd + lcAdd1;
@@ -315,22 +315,22 @@ namespace financialstatement
                         }
 
                     case 33:
-                        lcSql = lcSql + " Select   distinct  fc_loandocumentno,memo.fc_firmname,memo.fc_nric,memo.fc_firm_code,memmm.br_address,xmemod.fc_OTRPRICE,D.fc_BrandDesc,";
-                        lcSql = lcSql + " C.Fc_Modeldesc,memo.fc_newic,xmemod.FC_PLATENO,trunc(xmemod.fc_deliveryorderdate) as fc_deliveryorderdate,memo.datasessionid as datasessionid ";
+                        lcSql = lcSql + " Select   distinct  fc_loandocumentno,A.fc_firmname,A.fc_nric,A.fc_firm_code,B.br_address,xmemod.fc_OTRPRICE,D.fc_BrandDesc,";
+                        lcSql = lcSql + " C.Fc_Modeldesc,A.fc_newic,xmemod.FC_PLATENO,trunc(xmemod.fc_deliveryorderdate) as fc_deliveryorderdate,A.datasessionid as datasessionid ";
                         lcSql = lcSql + " , nvl(xmemod.fc_accountstartdate, xmemod.Fc_Firstinstalment) as fc_accountstartdate , xmemod.fc_firstinstalment , xmemod.fc_endinstalment,nvl(br_area,' ') br_area  ";
                         lcSql = lcSql + " ,fc_taxno,XFIRM.fc_introducerbranch ";
                         lcSql = lcSql + " from memo A, memmm  B, sysbrand C , MODELGRP_VIEW D ,Memod_Logistics_VIEW_1  Mlgm , ";
-                        lcSql = lcSql + "(Select DataSessionId, xmodel, xcolourcode,fc_deliveryorderdate,fc_accountstartdate,xfirstinstalment xfirstinstalment, xendinstalment xendinstalment ,FC_PLATENO,fc_OTRPRICE,xtaxcode fc_taxno  ";
+                        lcSql = lcSql + "(Select DataSessionId, xmodel, xcolourcode,fc_deliveryorderdate,fc_accountstartdate,xfirstinstalment fc_firstinstalment, xendinstalment fc_endinstalment ,FC_PLATENO,fc_OTRPRICE,xtaxcode fc_taxno  ";
 
                         lcSql = lcSql + "  from memod_view where rowid=(select min(rowid) from memod_view c where memod_view.DATASESSIONID=c.DATASESSIONID) ";
                         lcSql = lcSql + ")         xmemod , ";
 
                         lcSql = lcSql + "  Sysfirm XFIRM  where A.DATASESSIONID = xmemod.DATASESSIONID ";
                         lcSql = lcSql + " and A.fc_firm_code = B.FC_FIRM_CODE and xmemod.xmodel = C.fc_modelcode";
-                        lcSql = lcSql + " and memo.fc_groupcode = '" + SqlValue(loVelmera.gcFirmnumber) + "' ";
+                        lcSql = lcSql + " and A.fc_groupcode = '" + SqlValue(loVelmera.gcFirmnumber) + "' ";
                         lcSql = lcSql + " and A.fc_firm_code = Mlgm.fc_firm_code and A.datasessionid = Mlgm.datasessionid and C.FC_BRANDCODE = D.FC_BRANDCODE";
                         lcSql = lcSql + " and A.DATASESSIONID = xmemod.DATASESSIONID ";
-                        lcSql = lcSql + " and memo.fc_firm_code = XFIRM.fc_firm_code";
+                        lcSql = lcSql + " and A.fc_firm_code = XFIRM.fc_firm_code";
                         lcSql = lcSql + " and B.br_groupcode = '" + SqlValue(loVelmera.gcFirmnumber) + "' " + tcMainstring;
 
                         lcSql = lcSql + " order by ";
@@ -351,14 +351,14 @@ namespace financialstatement
                         break;
 
                     case 50:
-                        string lctop = tnAngleselection == 50 ? " top 5 " : "";
-                        lcSql = lcSql + " Select   distinct  fc_loandocumentno,memo.fc_firmname,memo.fc_nric,memo.fc_firm_code,memmm.br_address,xmemod.fc_OTRPRICE,D.fc_BrandDesc,";
-                        lcSql = lcSql + " C.Fc_Modeldesc,memo.fc_newic,xmemod.FC_PLATENO,trunc(xmemod.fc_deliveryorderdate) as fc_deliveryorderdate,memo.datasessionid as datasessionid ";
+                        string lctop = tnAngleselection == 50 ? " fetch first 5 rows only" : "";
+                        lcSql = lcSql + " Select   distinct  fc_loandocumentno,A.fc_firmname,A.fc_nric,A.fc_firm_code,B.br_address,xmemod.fc_OTRPRICE,D.fc_BrandDesc,";
+                        lcSql = lcSql + " C.Fc_Modeldesc,A.fc_newic,xmemod.FC_PLATENO,trunc(xmemod.fc_deliveryorderdate) as fc_deliveryorderdate,A.datasessionid as datasessionid ";
                         lcSql = lcSql + " , nvl(xmemod.fc_accountstartdate, xmemod.Fc_Firstinstalment) as fc_accountstartdate , xmemod.fc_firstinstalment , xmemod.fc_endinstalment,nvl(br_area,' ') br_area  ";
-                        lcSql = lcSql + " ,fc_taxno,XFIRM.fc_introducerbranch ";
+                        lcSql = lcSql + " ,xmemod.fc_taxno,XFIRM.fc_introducerbranch ";
                         lcSql = lcSql + " ,HP_AGREEMENT_NO agr,MOR.FC_PRODGROUPCODE ";
                         lcSql = lcSql + " from memo A, memmm  B, sysbrand C , MODELGRP_VIEW D ,Memod_Logistics_VIEW_1  Mlgm , ";
-                        lcSql = lcSql + "(Select DataSessionId, xmodel, xcolourcode,fc_deliveryorderdate,fc_accountstartdate,xfirstinstalment xfirstinstalment, xendinstalment xendinstalment ,FC_PLATENO,fc_OTRPRICE,xtaxcode fc_taxno  ";
+                        lcSql = lcSql + "(Select DataSessionId, xmodel, xcolourcode,fc_deliveryorderdate,fc_accountstartdate,xfirstinstalment fc_firstinstalment, xendinstalment fc_endinstalment ,FC_PLATENO,fc_OTRPRICE,xtaxcode fc_taxno  ";
                         lcSql = lcSql + "  from memod_view where rowid=(select min(rowid) from memod_view c where memod_view.DATASESSIONID=c.DATASESSIONID) ";
                         lcSql = lcSql + ")         xmemod , ";
 
@@ -366,19 +366,19 @@ namespace financialstatement
                         lcSql = lcSql + " and A.fc_firm_code = B.FC_FIRM_CODE and xmemod.xmodel = C.fc_modelcode";
                         lcSql = lcSql + " and A.fc_firm_code = Mlgm.fc_firm_code and A.datasessionid = Mlgm.datasessionid and C.FC_BRANDCODE = D.FC_BRANDCODE";
                         lcSql = lcSql + " and A.DATASESSIONID = xmemod.DATASESSIONID ";
-                        lcSql = lcSql + " and memo.fc_firm_code = XFIRM.fc_firm_code";
+                        lcSql = lcSql + " and A.fc_firm_code = XFIRM.fc_firm_code";
 
                         if (loVelmera.gnAccessControl == 1)
                         {
-                            lcSql = lcSql + "AND memo.FC_SRATTERTIVEREP in (select HL_SRALREP from finsls_uaccess ";
+                            lcSql = lcSql + " AND A.FC_SRATTERTIVEREP in (select HL_SRALREP from finsls_uaccess ";
                             lcSql = lcSql + "where emp_id = user) ";
-                            lcSql = lcSql + "AND MEMO.FC_INRDSA in (select HL_INTCODE from finint_uaccess where emp_id = user) ";
+                            lcSql = lcSql + "AND A.FC_INRDSA in (select HL_INTCODE from finint_uaccess where emp_id = user) ";
                             lcSql = lcSql + "AND user = '" + SqlValue(loVelmera.gcUserid) + "' ";
                         }
 
                         lcSql = lcSql + " and br_groupcode = '" + SqlValue(loVelmera.gcFirmnumber) + "' ";
 
-                        lcSql = lcSql + lctop + tcMainstring + lcAdd + lcAdd1;
+                        lcSql = lcSql + tcMainstring + lcAdd + lcAdd1;
 
                         lcSql = lcSql + " order by ";
 
@@ -394,24 +394,24 @@ namespace financialstatement
                                 lcSql = lcSql + "   a.fc_firmname";
                                 break;
                         }
-
+                        lcSql = lcSql + lctop;
                         
                         break;
 
                     case 86:
                     case 89:
-                        lcSql = " Select   distinct  fc_loandocumentno,memo.fc_firmname,memo.fc_nric,memo.fc_firm_code,memmm.br_address,xmemod.fc_OTRPRICE,D.fc_BrandDesc,";
-                        lcSql = lcSql + " C.Fc_Modeldesc,memo.fc_newic,xmemod.FC_PLATENO,trunc(xmemod.fc_deliveryorderdate) as fc_deliveryorderdate,memo.datasessionid as datasessionid ";
+                        lcSql = " Select   distinct  fc_loandocumentno,A.fc_firmname,A.fc_nric,A.fc_firm_code,B.br_address,xmemod.fc_OTRPRICE,D.fc_BrandDesc,";
+                        lcSql = lcSql + " C.Fc_Modeldesc,A.fc_newic,xmemod.FC_PLATENO,trunc(xmemod.fc_deliveryorderdate) as fc_deliveryorderdate,A.datasessionid as datasessionid ";
                         lcSql = lcSql + " , nvl(xmemod.fc_accountstartdate, xmemod.Fc_Firstinstalment) as fc_accountstartdate , xmemod.fc_firstinstalment , xmemod.fc_endinstalment,nvl(br_area,' ') br_area  ";
                         lcSql = lcSql + " ,fc_taxno,XFIRM.fc_introducerbranch ";
                         lcSql = lcSql + " from memo A, memmm  B, sysbrand C , MODELGRP_VIEW D , ";
-                        lcSql = lcSql + "(Select DataSessionId, xmodel, xcolourcode,fc_deliveryorderdate,fc_accountstartdate,xfirstinstalment xfirstinstalment, xendinstalment xendinstalment ,FC_PLATENO,fc_OTRPRICE,xtaxcode fc_taxno  ";
+                        lcSql = lcSql + "(Select DataSessionId, xmodel, xcolourcode,fc_deliveryorderdate,fc_accountstartdate,xfirstinstalment fc_firstinstalment, xendinstalment fc_endinstalment ,FC_PLATENO,fc_OTRPRICE,xtaxcode fc_taxno  ";
                         lcSql = lcSql + "  from memod_view where rowid=(select min(rowid) from memod_view c where memod_view.DATASESSIONID=c.DATASESSIONID) ";
                         lcSql = lcSql + ")         xmemod ,   Sysfirm XFIRM   where A.DATASESSIONID = xmemod.DATASESSIONID ";
 
-                        lcSql = lcSql + " and memo.fc_groupcode = '" + SqlValue(loVelmera.gcFirmnumber) + "'";
+                        lcSql = lcSql + " and A.fc_groupcode = '" + SqlValue(loVelmera.gcFirmnumber) + "'";
                         lcSql = lcSql + " and A.fc_firm_code = B.FC_FIRM_CODE and xmemod.xmodel = C.fc_modelcode";
-                        lcSql = lcSql + " and memo.fc_firm_code = XFIRM.fc_firm_code";
+                        lcSql = lcSql + " and A.fc_firm_code = XFIRM.fc_firm_code";
                         lcSql = lcSql + " and C.FC_BRANDCODE = D.FC_BRANDCODE";
                         lcSql = lcSql + " " + lcAdd + tcMainstring + lcAdd1;
 
