@@ -239,3 +239,45 @@ CREATE TABLE public.finsls_uaccess (emp_id varchar(30), hl_sralrep varchar(10));
 CREATE TABLE public.finint_uaccess (emp_id varchar(30), hl_intcode varchar(10));
 CREATE TABLE public.sso_bankuser (bankuser varchar(30), banktype varchar(2), bankcode varchar(10));
 CREATE TABLE public.sysususer (user_firm varchar(10), user_userid varchar(30), fc_groupcode varchar(10));
+
+-- STANDTBL and the CAMS masters of firm LDF (named after the firm)
+CREATE TABLE public.standtbl (
+    cltcode          varchar(20),
+    banking          varchar(30),
+    a_gank_nextangle varchar(20),
+    intrylname       varchar(20),
+    subho            varchar(30),
+    familycode       varchar(30),
+    subfamcode       varchar(30),
+    dealer           varchar(30),
+    branch           varchar(30),
+    teamleader       varchar(30),
+    introducer       varchar(30),
+    relation         varchar(30)
+);
+
+CREATE TABLE public.ldf_camsipmf (a_gank_nextangle varchar(20), pan varchar(20));
+CREATE TABLE public.ldf_camscompanymaster (isin varchar(20));
+
+-- LIVELDF: firm LDF's statement files and its general ledger header of 2026
+CREATE SCHEMA liveldf;
+
+CREATE TABLE liveldf.lctemdata (
+    lcdataency          varchar(60),
+    lcdatapath          varchar(200),
+    lcdecpath           varchar(200),
+    lcsessionid         varchar(60),
+    lcslnooldfoldername varchar(200),
+    lcslnonewfoldername varchar(200)
+);
+
+CREATE TABLE liveldf.glheader2026 (
+    lcyearstatementdata varchar(60),
+    lcstmtid            varchar(30),
+    lcslnooldfoldername varchar(200),
+    lcslnonewfoldername varchar(200),
+    lceltfilename       varchar(200)
+);
+
+-- the login's synonym for its firm's header
+CREATE VIEW public.glheader2026 AS SELECT * FROM liveldf.glheader2026;

@@ -48,7 +48,7 @@ namespace financialstatement
                     }
                     result += translated;
                 }
-                result = Strings.StrConv(result, VbStrConv.ProperCase, 0);
+                result = System.Globalization.CultureInfo.CurrentCulture.TextInfo.ToTitleCase(result.ToLower());
                 return result;
             }
             catch (Exception ex)
@@ -152,9 +152,9 @@ namespace financialstatement
                 if (Enumerable.Count(slnoold) != 0)
                 {
                     OracleParameter name = new OracleParameter("name", OracleDbType.Char);
-                    OracleParameter position1 = new OracleParameter("position1", OracleDbType.Char);
-                    OracleParameter position2 = new OracleParameter("position2", OracleDbType.Char);
-                    OracleParameter oldfolderp = new OracleParameter("oldfolderp", OracleDbType.Char);
+                    OracleParameter position1 = new OracleParameter("slnooldfoldername", OracleDbType.Char);
+                    OracleParameter position2 = new OracleParameter("eltfilename", OracleDbType.Char);
+                    OracleParameter oldfolderp = new OracleParameter("slnonewfoldername", OracleDbType.Char);
                     OracleParameter excelname = new OracleParameter("excelname", OracleDbType.Char);
                     OracleParameter datacol = new OracleParameter("datacol", OracleDbType.Char);
                     OracleParameter stmtstage = new OracleParameter("stmtstage", OracleDbType.Char);
@@ -174,14 +174,12 @@ namespace financialstatement
                     position2.Value = destfolder.ToArray();
                     oldfolderp.Value = newslnofoldername.ToArray();
                     excelname.Value = slnoold.ToArray();
-                    datacol.Value = slnonew.ToArray();
+                    datacol.Value = loDs.Rows.Cast<DataRow>().Select(r => r["lcdataency"].ToString()).ToArray();
                     stmtstage.Value = stmtp.ToArray();
                     OraCmd.Parameters.Clear();
-                    var oname = OraCmd.Parameters.Add(name);
                     var oposition1 = OraCmd.Parameters.Add(position1);
                     var oposition2 = OraCmd.Parameters.Add(position2);
                     var ooldfolderp = OraCmd.Parameters.Add(oldfolderp);
-                    var oexcelname = OraCmd.Parameters.Add(excelname);
                     var odatacol = OraCmd.Parameters.Add(datacol);
                     OraCmd.Parameters.Add(stmtstage);
 

@@ -1,0 +1,81 @@
+using System.Data;
+using System.Linq;
+using Xunit;
+
+namespace ldclasslibrary.Tests
+{
+    // issue 19: financestmt's client sub information, statement file names and digital client statement list
+    public class FinancestmtFileTests
+    {
+        // the firm's branches; a sub-HO user of 0001 with a family filter over 0001 and 0002 (tnSubho 1), else a user of branch 0009
+        private static void Firm(int tnSubho, params string[] taRows)
+        {
+            Stand.Run(new[]
+            {
+                "INSERT INTO ccsd_ssm.ld_firm VALUES ('LDF', 'ldbo', 'D', 'Y', 'N', 'N', 'Y', 'A')",
+                "INSERT INTO ccsd_ssm.sy_branch VALUES ('LDF', '0001', 1, 'NORTH', 'DELHI'), ('LDF', '0002', 1, 'NORTH', 'DELHI'), ('LDF', '0009', 0, 'SOUTH', 'CHENNAI')",
+                "INSERT INTO ccsd_ssm.ld_branchsetup VALUES ('0001', 'ldbo', 1, 1), ('0002', 'ldbo', 1, 1), ('0009', 'ldbo', 1, 0)",
+                "INSERT INTO ccsd_ssm.fd_users VALUES ('LDF', 'ldbo', '" + (tnSubho == 1 ? "0001" : "0009") + "', 'OL3', " + tnSubho + ", 1, " + tnSubho + ", 0, 0, 0, 0, 0, 0, 0)",
+                "INSERT INTO ccsd_ssm.ld_firmreview VALUES ('LDF', 'ldbo', 1, 0, 0, 0, 0)"
+            }.Concat(taRows).ToArray());
+        }
+
+        private static Velmera.ldclasslibrary Login(string tcBranchid)
+        {
+            Velmera.ldclasslibrary loVelmera = Stand.Login(tcBranchid != "", tcBranchid, out string lcResult);
+            Assert.Equal("Success", lcResult);
+            return loVelmera;
+        }
+
+        [Fact]
+        public void ClientSubInformationListsTheClientsWithAPanAndAnIsin()
+        {
+            string[] laRows =
+            {
+                "INSERT INTO standtbl (cltcode, banking, a_gank_nextangle, intrylname, subho, familycode, dealer, branch) VALUES " +
+                "('K1', 'BANK1', 'A1', 'ISIN1', '0001', '0001', 'D1', '0001'), ('K2', 'BANK2', 'A2', 'ISIN1', '0002', '0002', 'D2', '0002'), " +
+                "('K3', 'BANK3', 'A3', 'ISIN1', '0009', '0009', 'D9', '0009'), ('K4', 'BANK4', 'A4', 'ISIN1', '0001', '0001', 'D1', '0001'), ('K5', 'BANK5', 'A1', 'XXBAD', '0001', '0001', 'D1', '0001')",
+                "INSERT INTO ldf_camsipmf VALUES ('A1', 'ABCDE1234F'), ('A2', 'PQRST1234Z'), ('A3', 'LMNOP1234Q'), ('A4', 'PAN AWAITED')",
+                "INSERT INTO ldf_camscompanymaster VALUES ('ISIN1'), ('XXBAD')"
+            };
+            string[] Call(string tcBranchid, string tcMainstring = "")
+            {
+                Velmera.ldclasslibrary loVelmera = Login(tcBranchid);
+                DataTable loTable = new financialstatement.financestmt().getClientsubInformation(6, 1, "", tcMainstring, "", loVelmera);
+                Assert.True(loTable != null, loVelmera.gcErrormessage);
+                Assert.Equal("getClientsubInformation   Count" + loTable.Rows.Count, loVelmera.gcErrormessage);
+                return loTable.Rows.Cast<DataRow>().Select(r => r["cltcode"] + "/" + r["banking"]).OrderBy(c => c).ToArray();
+            }
+
+            Firm(1, laRows);
+            Assert.Equal(new[] { "K1/BANK1", "K2/BANK2", "K3/BANK3" }, Call(""));
+            Assert.Equal(new[] { "K1/BANK1", "K3/BANK3" }, Call("", " and a.banking <> 'BANK2'"));
+            Assert.Equal(new[] { "K1/BANK1", "K2/BANK2" }, Call("20001"));
+            Firm(0, laRows);
+            Assert.Equal(new[] { "K3/BANK3" }, Call("20009"));
+
+            Velmera.ldclasslibrary loLogin = Login("");
+            Assert.Null(new financialstatement.financestmt().getClientsubInformation(5, 1, "", "", "", loLogin));
+            Assert.StartsWith(" Error :", loLogin.gcErrormessage);
+        }
+
+        [Fact]
+        public void StatementFileNamesAreWrittenToTheYearsHeader()
+        {
+            Firm(0, "INSERT INTO liveldf.lctemdata VALUES ('ENC1', 'C:\\DATA\\X1', 'D:\\OUT\\Y1', 'S1', 'OLD1', 'NEW1'), ('ENC2', 'C:\\DATA\\X2', 'D:\\OUT\\Y2', 'S2', NULL, NULL)",
+                "INSERT INTO liveldf.glheader2026 (lcyearstatementdata, lcstmtid) VALUES ('ENC1', 'ST1'), ('ENC2', NULL), ('ENC3', 'ST3')");
+
+            Velmera.ldclasslibrary loVelmera = Login("");
+            Assert.True(new financialstatement.financestmt().Financialstatementnonencrypt(loVelmera, 1), loVelmera.gcErrormessage);
+
+            Assert.Equal(@":\Ncfc\Yd|:\Wed\Kp|W|ST1", Stand.Scalar("SELECT lcslnooldfoldername || '|' || lceltfilename || '|' || lcslnonewfoldername || '|' || lcstmtid FROM liveldf.glheader2026 WHERE lcyearstatementdata = 'ENC1'"));
+            Assert.Equal(@":\Ncfc\Ye", Stand.Scalar("SELECT lcslnooldfoldername FROM liveldf.glheader2026 WHERE lcyearstatementdata = 'ENC2'"));
+            Assert.Equal(1L, Stand.Scalar("SELECT count(*) FROM liveldf.glheader2026 WHERE lcyearstatementdata = 'ENC3' AND lcslnooldfoldername IS NULL AND lcstmtid = 'ST3'"));
+
+            Stand.Run("DELETE FROM liveldf.lctemdata");
+            loVelmera = Login("");
+            Assert.False(new financialstatement.financestmt().Financialstatementnonencrypt(loVelmera, 1));
+            Assert.Equal("No data found", loVelmera.gcErrormessage);
+        }
+    }
+}
