@@ -281,3 +281,47 @@ CREATE TABLE liveldf.glheader2026 (
 
 -- the login's synonym for its firm's header
 CREATE VIEW public.glheader2026 AS SELECT * FROM liveldf.glheader2026;
+
+-- GL: account groups, the day book, accounts and ledger names
+CREATE SCHEMA gl;
+
+CREATE TABLE gl.acct_group (acct_group_code varchar(20), acct_group_name varchar(60), debit_amt numeric(15,2), credit_amt numeric(15,2));
+
+CREATE TABLE gl.day_book (
+    firm_code    varchar(10),
+    financial_yr varchar(4),
+    tran_date    timestamp,
+    account_code varchar(20),
+    carry_ac     varchar(20),
+    dp_account   varchar(20),
+    x_source     varchar(1),
+    dr_amount    numeric(15,2),
+    cr_amount    numeric(15,2),
+    br_code      varchar(10),
+    branchcode   varchar(10),
+    branch_code  varchar(10),
+    acct_name    varchar(60),
+    exg_sys_code varchar(10)
+);
+
+CREATE TABLE gl.acct (
+    firm_code        varchar(10),
+    account_code     varchar(20),
+    branch_code      varchar(10),
+    branch_name      varchar(60),
+    parent_code      varchar(10),
+    intro_code       varchar(10),
+    dealer_code      varchar(10),
+    cura_dealer_code varchar(10),
+    team_lead_code   varchar(10),
+    intro_br         varchar(10),
+    sub_broker       varchar(10)
+);
+
+CREATE TABLE gl.logdet (account_code varchar(20), ledger_name varchar(60), trandate timestamp);
+
+-- SETT: clients and their merged (custom) codes
+CREATE SCHEMA sett;
+
+CREATE TABLE sett.client (firm_code varchar(10), client_code varchar(20), client_type_1 varchar(2), inactive numeric(1));
+CREATE TABLE sett.custom_code (firm_code varchar(10), custom_prim_code varchar(20), custom_sec_code varchar(20));

@@ -77,5 +77,48 @@ namespace ldclasslibrary.Tests
             Assert.False(new financialstatement.financestmt().Financialstatementnonencrypt(loVelmera, 1));
             Assert.Equal("No data found", loVelmera.gcErrormessage);
         }
+
+        [Fact]
+        public void DigitalClientListGivesEachAccountItsStatementFile()
+        {
+            string[] laRows =
+            {
+                "INSERT INTO sett.client VALUES ('LDF', 'A000000001', 'CL', 0), ('LDF', 'A000000002', 'CL', 0), ('LDF', 'A000000009', 'CL', 0)",
+                "INSERT INTO gl.acct (firm_code, account_code, branch_code, branch_name, parent_code) VALUES ('LDF', 'A000000001', '0001', 'ONE', '0001'), ('LDF', 'A000000002', '0002', 'TWO', '0002'), ('LDF', 'A000000009', '0009', 'NINE', '0009')",
+                "INSERT INTO gl.logdet VALUES ('A000000001', 'ZED', '2026-05-01'), ('A000000002', 'ALPHA', '2026-05-01'), ('A000000009', 'MID', '2026-05-01')",
+                "INSERT INTO gl.acct_group VALUES ('A000000002', 'TWO', 50, 0)",
+                "INSERT INTO sett.custom_code VALUES ('LDF', 'A000000002', 'A000000001')",
+                "INSERT INTO gl.day_book (firm_code, financial_yr, tran_date, account_code, carry_ac, dp_account, x_source, dr_amount, cr_amount, br_code, branchcode, branch_code, acct_name, exg_sys_code) VALUES " +
+                "('LDF', '2026', '2026-05-01', 'A000000001', NULL, NULL, 'B', 100, 0, '0001', '0001', '0001', 'ONE', 'NSE'), ('LDF', '2026', '2026-05-02', 'A000000002', NULL, NULL, 'B', 0, 70, NULL, '0002', '0002', 'TWO', NULL), " +
+                "('LDF', '2026', '2026-05-03', 'A000000009', NULL, 'A000000009', 'B', 20, 0, '0009', '0009', '0009', 'NINE', 'BSE'), ('LDF', '2026', '2026-03-01', 'X', 'A000000001', NULL, 'K', 30, 0, '0001', '0001', '0001', 'ONE', 'NSE')"
+            };
+            string lcPath = System.IO.Path.GetTempPath() + "ldi19" + System.Environment.ProcessId + "/";
+            System.IO.Directory.CreateDirectory(lcPath);
+            System.IO.File.WriteAllText(lcPath + "Digitalclient_A000000001_31032027_A000000001.pdf", "");
+            DataTable Call(string tcBranchid, int tnAngle, string tcProvider, string tcClient = "", int tnMerge = 0, int tnWithouttran = 1, int tnExchange = 0)
+            {
+                Velmera.ldclasslibrary loVelmera = Login(tcBranchid);
+                DataTable loTable = new financialstatement.financestmt().Financedigitalclifilter(loVelmera, tcClient, 0, new System.DateTime(2026, 4, 1), new System.DateTime(2027, 3, 31), 0, tnAngle, "", tcProvider, lcPath, null, tnExchange, "NSE", tnMerge, tnWithouttran, 1);
+                Assert.True(loTable != null, loVelmera.gcErrormessage);
+                return loTable;
+            }
+            string[] Files(DataTable toTable) => toTable.Rows.Cast<DataRow>().Select(r => r["filepath"].ToString().Replace(lcPath, "") + "|" + r["filestatus"]).ToArray();
+
+            Firm(1, laRows);
+            DataTable loTable = Call("", 1, "NSDL");
+            Assert.Equal(new[] { "Digitalclient_A000000002_31032027_A000000002.pdf|File Not Found", "Digitalclient_A000000009_31032027_A000000009.pdf|File Not Found",
+                "Digitalclient_A000000001_31032027_A000000001.pdf|File Exists" }, Files(loTable));
+            Assert.Equal(("LDF", "2026-2027", "Digitalstatement", "ALPHA", "TWO", "000000002"), (loTable.Rows[0]["firmnumber"], loTable.Rows[0]["financialyr"], loTable.Rows[0]["billtype"], loTable.Rows[0]["clientname"], loTable.Rows[0]["branchname"], loTable.Rows[0]["filterclicode"]));
+            Assert.Equal(new[] { "A000000002_Digitalclient_1_31032027.pdf|File Not Found" }, Files(Call("", 1, "CDSL", "A000000002")));
+            Assert.Equal(new[] { "A000000002_Digitalclient_1_31032027.pdf|File Not Found", "A000000001_Digitalclient_2_31032027.pdf|File Not Found" }, Files(Call("00001", 1, "CDSL", tnWithouttran: 0)));
+            Assert.Equal(new[] { "Digitalmarginstatement31032027A000000001.pdf|File Not Found", "Digitalmarginstatement31032027A000000002.pdf|File Not Found" }, Files(Call("", 2, "", tnWithouttran: 0, tnExchange: 1)));
+            Assert.Equal(new[] { "Digitalmargin_A000000002_31032027.pdf|File Not Found", "Digitalmargin_A000000002_31032027.pdf|File Not Found" }, Files(Call("00001", 3, "NSDL", "A000000002", 1)));
+            Assert.Equal("Digitalmargin", Call("", 2, "NSDL", "A000000002", 1).Rows[0]["billtype"]);
+
+            Velmera.ldclasslibrary loLogin = Login("");
+            Assert.Null(new financialstatement.financestmt().Financedigitalclifilter(loLogin, "Z", 0, new System.DateTime(2026, 4, 1), new System.DateTime(2027, 3, 31), 0, 1, "", "NSDL", lcPath, null, 0, "", 0, 1, 0));
+            Assert.Equal("No Data Found", loLogin.gcErrormessage);
+            System.IO.Directory.Delete(lcPath, true);
+        }
     }
 }

@@ -383,8 +383,10 @@ namespace Oracle.ManagedDataAccess.Client
             StringBuilder loSql = new StringBuilder();
             NpgsqlCommand loCommand = new NpgsqlCommand { Connection = Connection.moConnection, Transaction = Transaction?.moTransaction, CommandTimeout = CommandTimeout };
             string lcSql = CommandText;
-            // Oracle's ROWID pseudocolumn is PostgreSQL's ctid
-            lcSql = Regex.Replace(lcSql, @"\browid\b", "ctid", RegexOptions.IgnoreCase);
+            // outside quotes: Oracle's ROWID pseudocolumn is PostgreSQL's ctid, a bare SYSDATE is called, NUMBER(p,s) is NUMERIC(p,s)
+            lcSql = Regex.Replace(lcSql, @"'[^']*'|\browid\b|\bsysdate\b(?!\s*\()|\bnumber(?=\s*\()", m => m.Value[0] == '\'' ? m.Value : m.Value.ToLower() == "rowid" ? "ctid" : m.Value.ToLower() == "sysdate" ? "sysdate()" : "numeric", RegexOptions.IgnoreCase);
+            // Oracle takes a subquery in FROM without an alias; PostgreSQL 15 needs one
+            lcSql = Regex.Replace(lcSql, @"(?<=\bFROM\s*)\(\s*SELECT\b(?>'[^']*'|[^()']+|\((?<n>)|\)(?<-n>))*(?(n)(?!))\)(?=\s*(\bWHERE\b|\bGROUP\b|\bORDER\b|\)|$))", "$0 fromsubquery", RegexOptions.IgnoreCase);
             List<int> laUsed = new List<int>();
             for (int i = 0; i < lcSql.Length; i++)
             {

@@ -38,6 +38,10 @@ CREATE FUNCTION public.sys_context(tcNamespace text, tcParameter text) RETURNS v
 \$\$;
 -- Oracle's NVL of two texts, where '' is NULL; orafce's overloads leave NVL('', NULL) ambiguous
 CREATE FUNCTION public.nvl(text, text) RETURNS text LANGUAGE sql IMMUTABLE AS \$\$ SELECT coalesce(nullif(\$1, ''), \$2) \$\$;
+-- Oracle's REGEXP_REPLACE without a replacement removes the matches; a string compared with a number is converted to a number
+CREATE FUNCTION public.regexp_replace(text, text) RETURNS text LANGUAGE sql IMMUTABLE AS \$\$ SELECT oracle.regexp_replace(\$1, \$2, '') \$\$;
+CREATE FUNCTION public.char_eq_number(text, numeric) RETURNS boolean LANGUAGE sql IMMUTABLE AS \$\$ SELECT \$1::numeric = \$2 \$\$;
+CREATE OPERATOR public.= (LEFTARG = text, RIGHTARG = numeric, FUNCTION = public.char_eq_number);
 -- the data dictionary views that the login reads, with the rows that a working server has
 CREATE VIEW public.database_properties AS
     SELECT * FROM (VALUES

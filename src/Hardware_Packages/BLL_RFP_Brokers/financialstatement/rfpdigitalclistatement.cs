@@ -72,9 +72,9 @@ namespace financialstatement
                         {
                             int lnCounter = 0;
 
-                            cSubbranchfilter = " and 1=2 ";
-                            cAcctfilter = " and 1=2 ";
-                            cErrormsg1 = " and 1=2 ";
+                            cSubbranchfilter = " and (1=2 ";
+                            cAcctfilter = " and (1=2 ";
+                            cErrormsg1 = " and (1=2 ";
 
                             for (lnCounter = 0; lnCounter < loVelmera.gaSubbranchho.Length - 1; lnCounter++)
                             {
@@ -90,9 +90,9 @@ namespace financialstatement
                                 }
                                 else
                                 {
-                                    cSubbranchfilter = cSubbranchfilter + " or 1=2 ";
-                                    cAcctfilter = cAcctfilter + " or 1=2 ";
-                                    cErrormsg1 = cErrormsg1 + " or 1=2 ";
+                                    cSubbranchfilter = cSubbranchfilter + " or 1=2) ";
+                                    cAcctfilter = cAcctfilter + " or 1=2) ";
+                                    cErrormsg1 = cErrormsg1 + " or 1=2) ";
                                     break;
                                 }
                             }
@@ -101,7 +101,7 @@ namespace financialstatement
                                 || loVelmera.gnCurDealerfilter == 1 || loVelmera.gnCrossdealerfilter == 1)
                             {
                                 lnCounter = 0;
-                                cFamilyfilter = cFamilyfilter + " and 1=2 ";
+                                cFamilyfilter = cFamilyfilter + " and (1=2 ";
 
                                 for (lnCounter = 0; lnCounter <= loVelmera.gaSubbranchcode.Length - 1; lnCounter++)
                                 {
@@ -145,7 +145,7 @@ namespace financialstatement
                                         }
                                         else
                                         {
-                                            cFamilyfilter = cFamilyfilter + " or 1=2";
+                                            cFamilyfilter = cFamilyfilter + " or 1=2)";
                                             break;
                                         }
                                     }
@@ -246,8 +246,8 @@ namespace financialstatement
                     cStmt = string.Empty;
                     if ((tnMergeclientmargin == 1))
                     {
-                        cStmt = @" select * from ( ";
-                        cStmt = cStmt + @" select mrgclient.primary_code as branch_code,mrgclient.prim_branch_name as branch_name from ( ";
+                        cStmt = @" select custom_prim_code as account_code, 0 as dr_amount, 0 as cr_amount, null as br_code, null as acct_name, null as exg_sys_code, null as ledger_name, branch_code, branch_name, null as prim_dealer_code, null as MAINCLIENT, null as MAINCLIENTBRANCH, null as pdfbillnum, null as acctno, null as tran_no, null as filterclicode from ( ";
+                        cStmt = cStmt + @" select mrgclient.primary_code as branch_code,mrgclient.prim_branch_name as branch_name,custmap.custom_prim_code from ( ";
                         cStmt = cStmt + @" SELECT distinct custom_prim_code,custom_sec_code from sett.custom_code ";
                         cStmt = cStmt + @" where firm_code = '" + loVelmera.gcFirmnumber + "'";
                         cStmt = cStmt + @" and nvl(custom_sec_code,' ') <> ' ' ";
@@ -293,7 +293,7 @@ namespace financialstatement
                         if (tnPrintacctwithouttran == 0)
                         {
                             cStmt += " union all ";
-                            cStmt += " select carry_ac as account_code, dr_amount, cr_amount, br_code, acct_name, exg_sys_code ";
+                            cStmt += " select carry_ac as account_code, sum(dr_amount) as dr_amount, sum(cr_amount) as cr_amount, br_code, acct_name, exg_sys_code ";
                             cStmt += " from gl.day_book ";
                             cStmt = cStmt + " where firm_code = '" + loVelmera.gcFirmnumber + "'";
                             cStmt = cStmt + " and trim(financial_yr) = " + loVelmera.gnFinancialyear.ToString() + " ";
@@ -302,7 +302,7 @@ namespace financialstatement
                             cStmt += " and carry_ac is not null ";
                             cStmt += " and x_source in ('K','C') ";
                             cStmt += " and dr_amount - cr_amount <> 0 ";
-                            cStmt += " group by account_code, br_code, acct_name, exg_sys_code ";
+                            cStmt += " group by carry_ac, br_code, acct_name, exg_sys_code ";
                             cStmt += " having sum(dr_amount) - sum(cr_amount) <> 0 ";
                         }
                         cStmt += " ";
@@ -390,8 +390,8 @@ namespace financialstatement
                     cStmt = string.Empty;
                     if ((tnMergeclientmargin == 1))
                     {
-                        cStmt = @" select * from ( ";
-                        cStmt = cStmt + @" select mrgclient.primary_code as branch_code,mrgclient.prim_branch_name as branch_name from ( ";
+                        cStmt = @" select custom_prim_code as account_code, 0 as dr_amount, 0 as cr_amount, null as br_code, null as acct_name, null as exg_sys_code, null as ledger_name, branch_code, branch_name, null as prim_dealer_code, null as MAINCLIENT, null as MAINCLIENTBRANCH, null as pdfbillnum, null as acctno, null as tran_no, null as filterclicode from ( ";
+                        cStmt = cStmt + @" select mrgclient.primary_code as branch_code,mrgclient.prim_branch_name as branch_name,custmap.custom_prim_code from ( ";
                         cStmt = cStmt + @" SELECT distinct custom_prim_code,custom_sec_code from sett.custom_code ";
                         cStmt = cStmt + @" where firm_code = '" + loVelmera.gcFirmnumber + "'";
                         cStmt = cStmt + @" and nvl(custom_sec_code,' ') <> ' ' ";
@@ -437,7 +437,7 @@ namespace financialstatement
                         if (tnPrintacctwithouttran == 0)
                         {
                             cStmt += " union all ";
-                            cStmt += " select carry_ac as account_code, dr_amount, cr_amount, br_code, acct_name, exg_sys_code ";
+                            cStmt += " select carry_ac as account_code, sum(dr_amount) as dr_amount, sum(cr_amount) as cr_amount, br_code, acct_name, exg_sys_code ";
                             cStmt += " from gl.day_book ";
                             cStmt = cStmt + " where firm_code = '" + loVelmera.gcFirmnumber + "'";
                             cStmt = cStmt + " and trim(financial_yr) = " + loVelmera.gnFinancialyear.ToString() + " ";
@@ -446,7 +446,7 @@ namespace financialstatement
                             cStmt += " and carry_ac is not null ";
                             cStmt += " and x_source in ('K','C') ";
                             cStmt += " and dr_amount - cr_amount <> 0 ";
-                            cStmt += " group by account_code, br_code, acct_name, exg_sys_code ";
+                            cStmt += " group by carry_ac, br_code, acct_name, exg_sys_code ";
                             cStmt += " having sum(dr_amount) - sum(cr_amount) <> 0 ";
                         }
                         cStmt += " ";
