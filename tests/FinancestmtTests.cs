@@ -69,22 +69,23 @@ namespace ldclasslibrary.Tests
             Assert.StartsWith("Database Error : ", loLogin.gcErrormessage);
         }
 
+        private static readonly string[] maLoans =
+        {
+            "INSERT INTO memo VALUES (1, 'F1', 'LDF', 0, 'ZED MOTORS', 'N1', 'I1', 'P1', '0001', 'S1', 'D1'), (2, 'F2', 'LDF', 0, 'ACE CARS', 'N2', 'I2', 'P2', '0002', 'S1', 'D1')",
+            "INSERT INTO memmm VALUES ('F1', 'L001', 'ROAD 1', 'AREA1', '000', 'LDF'), ('F2', 'L002', 'ROAD 2', NULL, '000', 'LDF')",
+            "INSERT INTO sysbrand VALUES ('M1', 'B1', 'MODEL ONE')", "INSERT INTO modelgrp_view VALUES ('B1', 'BRAND')", "INSERT INTO modelgrp_view_2 VALUES ('B1', 'BRAND')",
+            "INSERT INTO memod VALUES (1, 'M1', 'RED'), (2, 'M1', 'BLUE'), (2, 'M1', 'GREY')",
+            "INSERT INTO memod_view VALUES (1, 'F1', 'PG1', 'M1', 'RED', 100, 'P1', '2026-05-01', NULL, '2026-06-01', '2027-05-01', '2026-06-01', '2027-05-01', 'T1', 'T1'), " +
+            "(2, 'F2', 'PG1', 'M1', 'BLUE', 200, 'P2', '2026-05-02', '2026-05-02', '2026-06-02', '2027-05-02', '2026-06-02', '2027-05-02', 'T2', 'T2')",
+            "INSERT INTO sysfirm VALUES ('F1', '0001'), ('F2', '0002')", "INSERT INTO memo_data VALUES (1, 'AG1')",
+            "INSERT INTO memod_logistics_view_1 VALUES ('F1', 1, '0001'), ('F2', 2, '0002')",
+            "INSERT INTO finsls_uaccess VALUES ('ldbo', 'S1')", "INSERT INTO finint_uaccess VALUES ('ldbo', 'D1')"
+        };
+
         [Fact]
         public void ClientListTableListsTheLoansOfEachAngle()
         {
-            Stand.Run(maLogin.Take(3).Concat(new[]
-            {
-                "INSERT INTO ccsd_ssm.fd_users VALUES ('LDF', 'ldbo', '0001', 'OL3', 0, 1, 0, 0, 0, 0, 0, 0, 0, 0)",
-                "INSERT INTO memo VALUES (1, 'F1', 'LDF', 0, 'ZED MOTORS', 'N1', 'I1', 'P1', '0001', 'S1', 'D1'), (2, 'F2', 'LDF', 0, 'ACE CARS', 'N2', 'I2', 'P2', '0002', 'S1', 'D1')",
-                "INSERT INTO memmm VALUES ('F1', 'L001', 'ROAD 1', 'AREA1', '000', 'LDF'), ('F2', 'L002', 'ROAD 2', NULL, '000', 'LDF')",
-                "INSERT INTO sysbrand VALUES ('M1', 'B1', 'MODEL ONE')", "INSERT INTO modelgrp_view VALUES ('B1', 'BRAND')", "INSERT INTO modelgrp_view_2 VALUES ('B1', 'BRAND')",
-                "INSERT INTO memod VALUES (1, 'M1', 'RED'), (2, 'M1', 'BLUE'), (2, 'M1', 'GREY')",
-                "INSERT INTO memod_view VALUES (1, 'F1', 'PG1', 'M1', 'RED', 100, 'P1', '2026-05-01', NULL, '2026-06-01', '2027-05-01', '2026-06-01', '2027-05-01', 'T1', 'T1'), " +
-                "(2, 'F2', 'PG1', 'M1', 'BLUE', 200, 'P2', '2026-05-02', '2026-05-02', '2026-06-02', '2027-05-02', '2026-06-02', '2027-05-02', 'T2', 'T2')",
-                "INSERT INTO sysfirm VALUES ('F1', '0001'), ('F2', '0002')", "INSERT INTO memo_data VALUES (1, 'AG1')",
-                "INSERT INTO memod_logistics_view_1 VALUES ('F1', 1, '0001'), ('F2', 2, '0002')",
-                "INSERT INTO finsls_uaccess VALUES ('ldbo', 'S1')", "INSERT INTO finint_uaccess VALUES ('ldbo', 'D1')"
-            }).ToArray());
+            Stand.Run(maLogin.Take(3).Append("INSERT INTO ccsd_ssm.fd_users VALUES ('LDF', 'ldbo', '0001', 'OL3', 0, 1, 0, 0, 0, 0, 0, 0, 0, 0)").Concat(maLoans).ToArray());
             DataTable Call(string tcBranchid, int tnAngle, string tcOrder = "Customer Name", string tcMainstring = "")
             {
                 Velmera.ldclasslibrary loVelmera = Stand.Login(tcBranchid != "", tcBranchid, out string lcResult);
@@ -108,6 +109,8 @@ namespace ldclasslibrary.Tests
             Assert.Equal(("T2", "AG1"), (Call("", 50).Rows[0]["fc_taxno"], Call("", 50).Rows[0]["agr"]));
             Assert.False(Call("", -118).Columns.Contains("fc_taxno"));
             Assert.Equal(new[] { "L001" }, Loans(Call("G0001", 18)));
+            Assert.Equal(new[] { "L001" }, Loans(Call("G0001", 86)));
+            Stand.Run(maLogin.Concat(maLoans).Append("INSERT INTO memod_logistics_view VALUES ('F1', 1, '0001', '0001', NULL, NULL), ('F2', 2, '0009', '0009', NULL, NULL)").ToArray());
             Assert.Equal(new[] { "L001" }, Loans(Call("G0001", 86)));
 
             Velmera.ldclasslibrary loLogin = Stand.Login(false, "", out _);

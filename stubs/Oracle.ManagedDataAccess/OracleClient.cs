@@ -387,6 +387,15 @@ namespace Oracle.ManagedDataAccess.Client
             lcSql = Regex.Replace(lcSql, @"'[^']*'|\browid\b|\bsysdate\b(?!\s*\()|\bnumber(?=\s*\()", m => m.Value[0] == '\'' ? m.Value : m.Value.ToLower() == "rowid" ? "ctid" : m.Value.ToLower() == "sysdate" ? "sysdate()" : "numeric", RegexOptions.IgnoreCase);
             // Oracle takes a subquery in FROM without an alias; PostgreSQL 15 needs one
             lcSql = Regex.Replace(lcSql, @"(?<=\bFROM\s*)\(\s*SELECT\b(?>'[^']*'|[^()']+|\((?<n>)|\)(?<-n>))*(?(n)(?!))\)(?=\s*(\bWHERE\b|\bGROUP\b|\bORDER\b|\)|$))", "$0 fromsubquery", RegexOptions.IgnoreCase);
+            // Oracle's old outer join in "FROM t1 a, t2 b WHERE ...": b's (+) conditions become the ON of a LEFT JOIN
+            for (Match loJoin; (loJoin = Regex.Match(lcSql, @"\bFROM\s+([\w$#.]+\s+\w+)\s*,\s*([\w$#.]+\s+(\w+))\s+WHERE\s+(?=(?:(?!\bFROM\b).)*?\b\3\.\w+\s*\(\+\))", RegexOptions.IgnoreCase | RegexOptions.Singleline)).Success; )
+            {
+                List<string> laOn = new List<string>();
+                string lcRest = lcSql.Substring(loJoin.Index + loJoin.Length);
+                int lnEnd = Math.Min(Regex.Match(lcRest + " FROM", @"\bFROM\b", RegexOptions.IgnoreCase).Index, lcRest.Length);
+                string lcWhere = Regex.Replace(lcRest.Substring(0, lnEnd), @"(?:\s+AND\s+)?\b" + loJoin.Groups[3].Value + @"\.(\w+)\s*\(\+\)\s*(=\s*(?:'[^']*'|[\w.$#]+))", m => { laOn.Add(loJoin.Groups[3].Value + "." + m.Groups[1].Value + " " + m.Groups[2].Value); return ""; }, RegexOptions.IgnoreCase);
+                lcSql = lcSql.Substring(0, loJoin.Index) + "FROM " + loJoin.Groups[1].Value + " LEFT JOIN " + loJoin.Groups[2].Value + " ON " + string.Join(" AND ", laOn) + " WHERE " + Regex.Replace(lcWhere, @"^\s*AND\s+", "", RegexOptions.IgnoreCase) + lcRest.Substring(lnEnd);
+            }
             List<int> laUsed = new List<int>();
             for (int i = 0; i < lcSql.Length; i++)
             {
