@@ -436,6 +436,17 @@ namespace Oracle.ManagedDataAccess.Client
                 : "CALL " + CommandText + "(" + string.Join(", ", moParameters.Cast<OracleParameter>().Select(p => ":" + p.BindName)) + ")";
             // outside quotes: a table over a database link (name@link) is read as the table name, a bare SYSDATE is called, an alias RIGHT is quoted
             lcSql = Regex.Replace(lcSql, @"'[^']*'|(?<=[\s,])(\w+)@[A-Za-z]\w*\b|\bSYSDATE\b(?!\s*\()|\bRIGHT\b(?!\s+(?:OUTER\s+)?JOIN\b|\s*\()", m => m.Value[0] == '\'' ? m.Value : m.Groups[1].Success ? m.Groups[1].Value : m.Value.ToUpper() == "SYSDATE" ? "sysdate()" : "\"right\"", RegexOptions.IgnoreCase);
+            // outside quotes: Oracle's ROWID pseudocolumn is PostgreSQL's ctid, NUMBER(p,s) is NUMERIC(p,s)
+            lcSql = Regex.Replace(lcSql, @"'[^']*'|\browid\b|\bnumber(?=\s*\()", m => m.Value[0] == '\'' ? m.Value : m.Value.ToLower() == "rowid" ? "ctid" : "numeric", RegexOptions.IgnoreCase);
+            // Oracle's old outer join in "FROM t1 a, t2 b WHERE ...": b's (+) conditions become the ON of a LEFT JOIN
+            for (Match loJoin; (loJoin = Regex.Match(lcSql, @"\bFROM\s+([\w$#.]+\s+\w+)\s*,\s*([\w$#.]+\s+(\w+))\s+WHERE\s+(?=(?:(?!\bFROM\b).)*?\b\3\.\w+\s*\(\+\))", RegexOptions.IgnoreCase | RegexOptions.Singleline)).Success; )
+            {
+                List<string> laOn = new List<string>();
+                string lcRest = lcSql.Substring(loJoin.Index + loJoin.Length);
+                int lnEnd = Math.Min(Regex.Match(lcRest + " FROM", @"\bFROM\b", RegexOptions.IgnoreCase).Index, lcRest.Length);
+                string lcWhere = Regex.Replace(lcRest.Substring(0, lnEnd), @"(?:\s+AND\s+)?\b" + loJoin.Groups[3].Value + @"\.(\w+)\s*\(\+\)\s*(=\s*(?:'[^']*'|[\w.$#]+))", m => { laOn.Add(loJoin.Groups[3].Value + "." + m.Groups[1].Value + " " + m.Groups[2].Value); return ""; }, RegexOptions.IgnoreCase);
+                lcSql = lcSql.Substring(0, loJoin.Index) + "FROM " + loJoin.Groups[1].Value + " LEFT JOIN " + loJoin.Groups[2].Value + " ON " + string.Join(" AND ", laOn) + " WHERE " + Regex.Replace(lcWhere, @"^\s*AND\s+", "", RegexOptions.IgnoreCase) + lcRest.Substring(lnEnd);
+            }
             List<int> laUsed = new List<int>();
             for (int i = 0; i < lcSql.Length; i++)
             {
