@@ -61,3 +61,62 @@ CREATE TABLE ccsd_ssm.sy_dummy (
     firmnumber varchar(10),
     userid     varchar(30)
 );
+
+-- PUBLIC: the login's own tables, which the code names without a schema: clients, bills, ledger, remark templates
+CREATE TABLE public.ldcompany (
+    companyid   varchar(10),
+    companyname varchar(60)
+);
+
+CREATE TABLE public.ldclients (
+    companyid        varchar(10),
+    clientcode       varchar(15),
+    clientname       varchar(60),
+    branchcode       varchar(10),
+    familycode       varchar(15),
+    installercode    varchar(15),
+    curinstallercode varchar(15),
+    teamleader       varchar(15),
+    introducercode   varchar(15),
+    status           varchar(10),
+    emailid          varchar(60),
+    mobileno         varchar(15),
+    marginamount     numeric(15,2)
+);
+
+CREATE TABLE public.ldbills (
+    companyid    varchar(10),
+    clientcode   varchar(15),
+    billno       varchar(15),
+    billdate     timestamp,
+    settlementno varchar(10),
+    segment      varchar(10),
+    debitamount  numeric(15,2),
+    creditamount numeric(15,2)
+);
+
+CREATE TABLE public.ldledger (
+    companyid   varchar(10),
+    finyear     numeric(4),
+    acno        varchar(15),
+    branchcode  varchar(10),
+    voucherdate timestamp,
+    vouchertype varchar(5),
+    drcr        varchar(1),
+    amount      numeric(15,2),
+    cleared     varchar(1)
+);
+
+CREATE TABLE public.ldremarkconfig (
+    companyid      varchar(10),
+    financialyear  varchar(9),
+    detailtemplate varchar(500),
+    footertemplate varchar(500),
+    headertemplate varchar(500)
+);
+
+CREATE TABLE public.ldusersecurity (
+    firmnumber varchar(10),
+    userid     varchar(30),
+    branchcode varchar(10)
+);

@@ -124,7 +124,7 @@ namespace AldeRia
                                         }
                                         else if (loVelmera.gnCrossdealerfilter == 1)
                                         {
-                                            actSubbranchHoFilter += StringTable.Get(42332) + loVelmera.gaSubbranchcode[i] + StringTable.Get(42516) + loVelmera.gaSubbranchcode[i] + StringTable.Get(3899);
+                                            actSubbranchFilter += StringTable.Get(42332) + loVelmera.gaSubbranchcode[i] + StringTable.Get(42516) + loVelmera.gaSubbranchcode[i] + StringTable.Get(3899);
                                         }
                                         else if (loVelmera.gnTeamleaderfilter == 1)
                                         {
