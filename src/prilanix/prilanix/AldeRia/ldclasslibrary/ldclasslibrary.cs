@@ -89,7 +89,7 @@ namespace AldeRia
                         else
                         {
                             lcSqlstring = string.Empty;
-                            lcSqlstring = " SELECT IF lower(B.PARAMETER_TYPE) IN ('local currency','foreign currency') THEN 'CUR ' + B.PARAMETER_TYPE ELSE B.PARAMETER_TYPE " +
+                            lcSqlstring = " SELECT CASE WHEN lower(B.PARAMETER_TYPE) IN ('local currency','foreign currency') THEN 'CUR ' || B.PARAMETER_TYPE ELSE B.PARAMETER_TYPE " +
                                           " END AS EXCHANGE_CODE_LINKED_WITH, B.PARAMETER_TYPE AS EXCHANGE_NAME, 'N' AS EXCHANGE_CODE_USED_IN, '" + lcOperation + "' AS OPERATION," +
                                           " '" + lcExchangecode + "' AS FROM_EXCHANGE_CODE, '" + lcFinancialyear + "' AS FROM_YEAR_CODE," +
                                           " B.PARAMETER_CODE FROM_EXCHANGE_MASTER_CODE, B.PARAMETER_NAME FROM_EXCHANGE_MASTER_NAME, '' TO_EXCHANGE_CODE," +
