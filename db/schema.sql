@@ -76,11 +76,11 @@ CREATE TABLE public.ldclients (
     familycode       varchar(15),
     installercode    varchar(15),
     curinstallercode varchar(15),
-    teamleader       varchar(15),
-    introducercode   varchar(15),
     status           varchar(10),
     emailid          varchar(60),
     mobileno         varchar(15),
+    teamleader       varchar(15),
+    introducercode   varchar(15),
     marginamount     numeric(15,2)
 );
 

@@ -17,9 +17,10 @@ namespace ldclasslibrary.Tests
                 "INSERT INTO ccsd_ssm.ld_branchsetup VALUES ('0001', 'ldbo', 1, 1), ('0002', 'ldbo', 1, 1), ('0001', 'ldbo', 1, 0), ('0009', 'ldbo', 1, 0)",
                 "INSERT INTO ccsd_ssm.ld_firmreview VALUES ('LDF', 'ldbo', 1, 0, 0, 0, 0)", tcUser,
                 "INSERT INTO ldcompany VALUES ('LDF', 'L&D Securities')",
-                "INSERT INTO ldclients VALUES ('LDF', 'C001', 'ASHA RAO', '0001', 'F01', 'D01', '0001', 'T01', 'I01', 'Active', 'asha@ld.in', '9800000001', 5000), " +
-                "('LDF', 'C002', 'BALU DAS', '0002', 'F02', '0002', 'D02', 'T01', 'I01', 'Active', 'balu@ld.in', '9800000002', 0), " +
-                "('LDF', 'C003', 'CHITRA N', '0009', 'F03', 'D03', 'D03', 'T02', 'I02', 'Active', 'chitra@ld.in', '9800000003', 0)",
+                "INSERT INTO ldclients (companyid, clientcode, clientname, branchcode, familycode, installercode, curinstallercode, status, emailid, mobileno, marginamount) VALUES " +
+                "('LDF', 'C001', 'ASHA RAO', '0001', 'F01', 'D01', '0001', 'Active', 'asha@ld.in', '9800000001', 5000), " +
+                "('LDF', 'C002', 'BALU DAS', '0002', 'F02', '0002', 'D02', 'Active', 'balu@ld.in', '9800000002', 0), " +
+                "('LDF', 'C003', 'CHITRA N', '0009', 'F03', 'D03', 'D03', 'Active', 'chitra@ld.in', '9800000003', 0)",
                 "INSERT INTO ldbills VALUES ('LDF', 'C001', 'B1', '2026-12-01', 'S1', 'NSE', 1000, 0), ('LDF', 'C001', 'B2', '2026-12-05', 'S2', 'BSE', 0, 200), " +
                 "('LDF', 'C002', 'B3', '2026-12-03', 'S1', 'NSE', 500, 0), ('LDF', 'C003', 'B4', '2026-12-03', 'S1', 'NSE', 100, 0)",
                 "INSERT INTO ldledger VALUES ('LDF', 2026, 'C001', '0001', '2026-12-01', 'BILL', 'D', 1000, 'Y'), ('LDF', 2026, 'C001', '0001', '2026-12-06', 'JV', 'C', 300, 'Y'), " +
