@@ -15,19 +15,40 @@ namespace ldclasslibrary.Tests
             300, 500, 501
         };
 
-        // a head-office login of firm LDF; its clients C1-C3 in branches 0001-0003, one client of the firm in case 0's place
+        // firm LDF: clients C1-C3 in branches 0001-0003 (C0 in case 0's place); sub-branches 0001 (sub-HO) and 0002 set up for ldbo,
+        // who may see both in ldusersecurity
+        private static readonly string[] maFirm =
+        {
+            "INSERT INTO ccsd_ssm.ld_firm VALUES ('LDF', 'ldbo', 'D', 'Y', 'N', 'N', 'Y', 'A')",
+            "INSERT INTO ccsd_ssm.sy_branch VALUES ('LDF', '0001', 1, 'NORTH', 'DELHI'), ('LDF', '0002', 0, 'NORTH', 'DELHI'), ('LDF', '0003', 0, 'SOUTH', 'CHENNAI')",
+            "INSERT INTO ccsd_ssm.ld_branchsetup VALUES ('0001', 'ldbo', 1, 1), ('0002', 'ldbo', 1, 1)",
+            "INSERT INTO ldclients VALUES ('LDF', 'C1', 'Client One', '0001', 'North', 'F1', 'I1', 'I1', 'Active', 'c1@ld.in', '91', 'PAN1', 'Pune', 2020), " +
+            "('LDF', 'C2', 'Client Two', '0002', 'South', 'F1', 'I2', 'I2', 'Active', 'c2@ld.in', '92', 'PAN2', 'Pune', 2021), " +
+            "('LDF', 'C3', 'Client Three', '0003', 'East', 'F2', 'I3', 'I3', 'Active', 'c3@ld.in', '93', 'PAN3', 'Pune', 2021), " +
+            "('0000000000', 'C0', 'Client Zero', '0001', 'North', 'F1', 'I1', 'I1', 'Active', 'c0@ld.in', '90', 'PAN0', 'Pune', 2020)",
+            "INSERT INTO branchdetails VALUES ('0001', 'North', 'F1', 'I1', 'I1', 'T1', 'R1'), ('0002', 'South', 'F1', 'I2', 'I2', 'T1', 'R1'), " +
+            "('0003', 'East', 'F2', 'I3', 'I3', 'T2', 'R2')",
+            "INSERT INTO ldusersecurity VALUES ('LDF', 'ldbo', '0001'), ('LDF', 'ldbo', '0002')"
+        };
+
+        // user ldbo of branch tcBranch: sub-HO tnSubho, flags family1 and subleader1 as tcFlags
+        private static string User(string tcBranch, int tnSubho, string tcFlags = "0, 0")
+        {
+            return "INSERT INTO ccsd_ssm.fd_users VALUES ('LDF', 'ldbo', '" + tcBranch + "', 'OL3', " + tnSubho + ", 1, " + tcFlags + ", 0, 0, 0, 0, 0, 0)";
+        }
+
+        // logs in through Initconnection (head office when tcBranchid is blank) over the firm's rows and the test's own
+        private static Velmera.ldclasslibrary Login(string tcBranchid, params string[] taRows)
+        {
+            Stand.Run(maFirm.Concat(taRows).ToArray());
+            Velmera.ldclasslibrary loVelmera = Stand.Login(tcBranchid != "", tcBranchid, out string lcResult);
+            Assert.Equal("Success", lcResult);
+            return loVelmera;
+        }
+
         private static Velmera.ldclasslibrary Login()
         {
-            Stand.Run("INSERT INTO ccsd_ssm.ld_firm VALUES ('LDF', 'ldbo', 'D', 'Y', 'N', 'N', 'Y', 'A')",
-                "INSERT INTO ccsd_ssm.fd_users VALUES ('LDF', 'ldbo', '0001', 'OL3', 0, 1, 0, 0, 0, 0, 0, 0, 0, 0)",
-                "INSERT INTO ldclients VALUES ('LDF', 'C1', 'Client One', '0001', 'North', 'F1', 'I1', 'I1', 'Active', 'c1@ld.in', '91', 'PAN1', 'Pune', 2020), " +
-                "('LDF', 'C2', 'Client Two', '0002', 'South', 'F1', 'I2', 'I2', 'Active', 'c2@ld.in', '92', 'PAN2', 'Pune', 2021), " +
-                "('LDF', 'C3', 'Client Three', '0003', 'East', 'F2', 'I3', 'I3', 'Active', 'c3@ld.in', '93', 'PAN3', 'Pune', 2021), " +
-                "('0000000000', 'C0', 'Client Zero', '0001', 'North', 'F1', 'I1', 'I1', 'Active', 'c0@ld.in', '90', 'PAN0', 'Pune', 2020)",
-                "INSERT INTO branchdetails VALUES ('0001', 'North', 'F1', 'I1', 'I1', 'T1', 'R1'), ('0002', 'South', 'F1', 'I2', 'I2', 'T1', 'R1'), " +
-                "('0003', 'East', 'F2', 'I3', 'I3', 'T2', 'R2')",
-                "INSERT INTO ldusersecurity VALUES ('LDF', 'ldbo', '0001'), ('LDF', 'ldbo', '0002')");
-            return Stand.Login(false, "", out _);
+            return Login("", User("0001", 0));
         }
 
         private static string Clients(int tnAngle, Velmera.ldclasslibrary toVelmera)
@@ -56,68 +77,50 @@ namespace ldclasslibrary.Tests
         [Fact]
         public void SubBranchLoginListsOnlyItsBranches()
         {
-            Velmera.ldclasslibrary loVelmera = Login();
-            loVelmera.gcBranchid = "B0001";
-            loVelmera.gnSubho = 1;
-            loVelmera.gaSubbranchho = new[] { "0001", "0002", "" };
+            Velmera.ldclasslibrary loVelmera = Login("B0001", User("0001", 1));
 
-            Assert.Equal("C1,C2", Clients(1, loVelmera));
-            Assert.Equal("C1,C2", Clients(26, loVelmera));
-            Assert.Equal("C1,C2", Clients(8, loVelmera));
+            Assert.Equal(1, loVelmera.gnSubho);
+            foreach (int lnAngle in new[] { 1, 8, 26 })
+            {
+                Assert.Equal("C1,C2", Clients(lnAngle, loVelmera));
+            }
+
+            // more than 75 branches: the user's own branches of ldusersecurity
+            loVelmera = Login("B0001", User("0001", 1), "DELETE FROM ldusersecurity WHERE branchcode = '0002'",
+                "INSERT INTO ccsd_ssm.sy_branch SELECT 'LDF', lpad(n::text, 4, '0'), 0, 'NORTH', 'DELHI' FROM generate_series(4, 80) n",
+                "INSERT INTO ccsd_ssm.ld_branchsetup SELECT lpad(n::text, 4, '0'), 'ldbo', 1, 0 FROM generate_series(4, 80) n");
+            Assert.True(loVelmera.gaSubbranchho.Length > 75);
+            Assert.Equal("C1", Clients(1, loVelmera));
+            Assert.Equal("C1", Clients(21, loVelmera));
         }
 
+        // family (family1) and sub-family (subleader1) logins: their reviewers' codes C1 and C2 filter the clients (C4 drops),
+        // and cases 18 and 23 keep the family's branches: 0001 itself, or those of family code 0001
         [Fact]
-        public void SubBranchLoginWithClientsListsOnlyThoseClients()
+        public void FamilyLoginsFilterTheirClientsAndFamilies()
         {
-            Velmera.ldclasslibrary loVelmera = Login();
-            loVelmera.gcBranchid = "B0001";
-            loVelmera.gnSubho = 1;
-            loVelmera.gaSubbranchho = new[] { "0001", "0002", "" };
-            loVelmera.gnClientfilter = 1;
-            loVelmera.gaSubbranchclient = new[] { "C2", "C3", "" };
+            foreach ((string lcFlags, string lcFamily) in new[] { ("1, 0", "C1"), ("0, 1", "C2") })
+            {
+                Velmera.ldclasslibrary loVelmera = Login("B0001", User("0001", 1, lcFlags),
+                    "INSERT INTO ccsd_ssm.fd_users VALUES ('LDF', 'rv1', 'C1', 'OL3', 0, 1, 0, 0, 0, 0, 0, 0, 0, 0), ('LDF', 'rv2', 'C2', 'OL3', 0, 1, 0, 0, 0, 0, 0, 0, 0, 0)",
+                    "INSERT INTO ccsd_ssm.ld_firmreview VALUES ('LDF', 'ldbo', 1, 1, 0, 0, 0), ('LDF', 'rv1', 1, 1, 0, 0, 0), ('LDF', 'rv2', 1, 1, 0, 0, 0)",
+                    "INSERT INTO ldclients VALUES ('LDF', 'C4', 'Client Four', '0002', 'South', 'F1', 'I2', 'I2', 'Active', 'c4@ld.in', '94', 'PAN4', 'Pune', 2021)",
+                    "UPDATE branchdetails SET familycode = '0001' WHERE branchcode = '0002'");
 
-            Assert.Equal("C2", Clients(1, loVelmera));
-            Assert.Equal("C2", Clients(27, loVelmera));
-        }
-
-        [Fact]
-        public void FamilyLoginListsItsFamilysBranchesInAngles18And23()
-        {
-            Velmera.ldclasslibrary loVelmera = Login();
-            loVelmera.gcBranchid = "B0001";
-            loVelmera.gnSubho = 1;
-            loVelmera.gaSubbranchho = new[] { "0001", "0002", "" };
-            loVelmera.gnFamilyfilter = 1;
-            loVelmera.gaSubbranchcode = new[] { "0001", "0003", "" };
-
-            Assert.Equal("C1", Clients(18, loVelmera));
-            Assert.Equal("C1", Clients(23, loVelmera));
-            loVelmera.gnFamilyfilter = 0;
-            loVelmera.gnSubFamilyfilter = 1;
-            loVelmera.gaSubbranchcode = new[] { "F1", "" };
-            Assert.Equal("C1,C2", Clients(18, loVelmera));
-        }
-
-        [Fact]
-        public void SubBranchLoginWithManyBranchesListsTheUsersBranches()
-        {
-            Velmera.ldclasslibrary loVelmera = Login();
-            loVelmera.gcBranchid = "B0001";
-            loVelmera.gnSubho = 1;
-            loVelmera.gaSubbranchho = Enumerable.Range(1, 80).Select(n => n.ToString("0000")).Append("").ToArray();
-
-            Assert.Equal("C1,C2", Clients(1, loVelmera));
-            Assert.Equal("C1,C2", Clients(21, loVelmera));
+                Assert.Equal(1, loVelmera.gnClientfilter);
+                Assert.Equal("C1,C2", Clients(1, loVelmera));
+                Assert.Equal("C1,C2", Clients(27, loVelmera));
+                Assert.Equal(lcFamily, Clients(18, loVelmera));
+                Assert.Equal(lcFamily, Clients(23, loVelmera));
+            }
         }
 
         [Fact]
         public void BranchLoginListsItsOwnBranch()
         {
-            Velmera.ldclasslibrary loVelmera = Login();
-            loVelmera.gcBranchid = "B0002";
-            loVelmera.gcBranchcode = "0002";
-            loVelmera.gnSubho = 0;
+            Velmera.ldclasslibrary loVelmera = Login("B0002", User("0002", 0));
 
+            Assert.Equal((0, "0002"), (loVelmera.gnSubho, loVelmera.gcBranchcode));
             foreach (int lnAngle in new[] { 1, 8, 26, 27 })
             {
                 Assert.Equal("C2", Clients(lnAngle, loVelmera));
