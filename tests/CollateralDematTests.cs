@@ -57,14 +57,25 @@ namespace ldclasslibrary.Tests
 
             // a sub-HO family login sees its branches' collaterals; a branch login its relationship's
             Stand.Run(maCollaterals.Append("INSERT INTO ccsd_ssm.fd_users VALUES ('LDF', 'ldbo', '0001', 'OL3', 1, 1, 1, 0, 0, 0, 0, 0, 0, 0)").ToArray());
-            Velmera.ldclasslibrary loSubho = Stand.Login(true, "H0001", out string lcResult);
-            Assert.Equal("Success", lcResult);
-            Assert.Equal(new[] { "A1", "C1" }, Agreements(new AldeRia.ldclasslibrary().getCollateraldetails(1, "", "", "Open", 1, ldStart, ldEnd, loSubho)));
+            string lcResult;
+            foreach (int lnAngle in new[] { 1, 2 })
+            {
+                Velmera.ldclasslibrary loSubho = Stand.Login(true, "H0001", out lcResult);
+                Assert.Equal("Success", lcResult);
+                Assert.Equal(new[] { "A1", "C1" }, Agreements(new AldeRia.ldclasslibrary().getCollateraldetails(lnAngle, "", "", "Open", 1, ldStart, ldEnd, loSubho)));
+            }
 
             Stand.Run(maCollaterals.Append("INSERT INTO ccsd_ssm.fd_users VALUES ('LDF', 'ldbo', '0001', 'OL3', 0, 1, 0, 0, 0, 0, 0, 0, 0, 0)").ToArray());
             Velmera.ldclasslibrary loBranch = Stand.Login(true, "H0009", out lcResult);
             Assert.Equal("Success", lcResult);
             Assert.Equal(new[] { "A2", "C1" }, Agreements(new AldeRia.ldclasslibrary().getCollateraldetails(2, "", "", "Open", 1, ldStart, ldEnd, loBranch)));
+            foreach (int lnAngle in new[] { 1, 2 })
+            {
+                loBranch = Stand.Login(true, "H0009", out lcResult);
+                DataTable loReceived = new AldeRia.ldclasslibrary().getCollateraldetails(lnAngle, "", "", "Received", 0, ldStart, ldEnd, loBranch);
+                Assert.True(loReceived != null, loBranch.gcErrormessage);
+                Assert.Equal(new[] { "C1" }, Agreements(loReceived));
+            }
 
             // a session whose connection is closed is turned away
             loBranch = Stand.Login(true, "H0009", out lcResult);
@@ -112,6 +123,12 @@ namespace ldclasslibrary.Tests
             // the exchange, book type, settlement and date filters with the proforma bills; a branch login's own branch
             Assert.Equal("S2", Demat(7, 0, "PROFORMA", ldEnd, "", out _).Rows.Cast<DataRow>().Single()["SCRIP_CODE"]);
             Assert.Equal(new object[] { "S1", "S3" }, Demat(4, 1, "NORMAL", ldEnd, "90001", out _).Rows.Cast<DataRow>().Select(r => r["SCRIP_CODE"]));
+
+            // a "9" sub-HO login sees the bills of its branches (0001, 0002 and its own 301), not those of branch 5
+            Stand.Run(maBills.Select(c => c.Replace("'OL3', 0, 1", "'OL3', 1, 1")).Append("INSERT INTO view_ftd_bill (firm_number, branch_code, exchange_code, book_type_code, settlement_number, bill_date, scrip_code, actual_scrip_code, year) VALUES (101, 5, 'NSE', 'CM', 100, '2026-05-01', 'S6', 'S6', 2026)").ToArray());
+            DataTable loSubho = Demat(4, 1, "NORMAL", ldEnd, "9301", out Velmera.ldclasslibrary loVelmeraSubho);
+            Assert.True(loSubho != null, loVelmeraSubho.gcErrormessage);
+            Assert.Equal(new object[] { "S1", "S2", "S3" }, loSubho.Rows.Cast<DataRow>().Select(r => r["SCRIP_CODE"]));
 
             Assert.Null(Demat(5, 1, "NORMAL", new DateTime(2026, 4, 1), "", out Velmera.ldclasslibrary loNone));
             Assert.Equal("No Data !", loNone.gcErrormessage);

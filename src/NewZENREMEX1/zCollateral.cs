@@ -124,7 +124,7 @@ namespace AldeRia
                         else
                         {
                             loBranchparams.Add(new OracleParameter("BRANCHCODE", (object)loVelmera.gcBranchcode ?? DBNull.Value));
-                            branchquery = "AND CUSTOMER.RELATIONSHIPCODE =:BRANCHCODE";
+                            branchquery = "AND CUSTOMER.RELATIONSHIPCODE =:BRANCHCODE ";
                         }
                     }
                 }
@@ -186,7 +186,7 @@ namespace AldeRia
                     lcSelectstring = lcSelectstring + " LEFT JOIN PMCOUNTERFOIL1PF PCS ON CU.AGREEMENTNUMBER=PCS.AGREEMENTNUMBER JOIN MAKE AM ON AM.CODE=AV.QBERCD JOIN VEHCATEGORY V ON V.VEHICLETYPE = AM.VEHICLETYPE   WHERE AV.PLATETYPE<>'LIC01'";
                     lcSelectstring = lcSelectstring + " AND FIRMNUMBER =:FIRMNUMBER";
                     lcSelectstring += " AND CU.AGREEMENTSTATUS NOT IN('BLANK','NEW')   AND (CU.BLACKLISTEDFLAG IS NULL OR BLACKLISTEDFLAG=0) ";
-                    lcSelectstring = lcSelectstring + " " + branchquery.Replace("CUSTOMER.", "CU.") + querystring;
+                    lcSelectstring = lcSelectstring + " " + branchquery.Replace("CUSTOMER.", "CU.").Replace("SOOV.THEQACOD", "CU.RELATIONSHIPCODE").Replace("SOOV.FAMILYCODE", "CU.INTRODUCERCODE") + querystring;
 
                 }
                

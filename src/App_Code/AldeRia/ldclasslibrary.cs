@@ -76,7 +76,7 @@ namespace AldeRia
                                 lcStr = lcStr + " BRANCH_CODE = " + loVelmera.gaSubbranchho[lnNo] + " ";
                                 if (lnNo + 1 <= loVelmera.gaSubbranchho.Length - 1)
                                 {
-                                    if (loVelmera.gaSubbranchho[lnNo + 1].Trim() != string.Empty)
+                                    if (loVelmera.gaSubbranchho[lnNo + 1].Trim() != string.Empty && loVelmera.gaSubbranchho[lnNo + 1] != "X0000")
                                     {
                                         lcStr += " OR ";
                                     }
