@@ -17,7 +17,7 @@ namespace ldclasslibrary.Tests
             "INSERT INTO ccsd_ssm.ld_firmreview VALUES ('LDF', 'ldbo', 1, 0, 0, 0, 0)"
         };
 
-        // A1 received and released in the range, A2 received before it, A3 of another firm; C1 a plain collateral
+        // A1 received and released in the range (its customer without a middle name), A2 received before it, A3 of another firm; C1 a plain collateral
         private static readonly string[] maCollaterals = maLogin.Concat(new[]
         {
             "INSERT INTO customersl (agreementno, nationality, customername) VALUES ('C1', 'SA', 'OLD ONE')",
@@ -28,6 +28,7 @@ namespace ldclasslibrary.Tests
             "INSERT INTO assetactiveview (agreementnumber, qbercd, platetype) VALUES ('A1', 'TOY', 'PRV'), ('A2', 'TOY', 'PRV'), ('A3', 'TOY', 'PRV')",
             "INSERT INTO customerview (customercode, agreementnumber, nationality, firmnumber, agreementstatus, relationshipcode, introducerbranch) VALUES " +
             "('K1', 'A1', 'SA', 'LDF', 'ACTIVE', '0001', '0002'), ('K2', 'A2', 'SA', 'LDF', 'ACTIVE', '0009', '0009'), ('K3', 'A3', 'SA', 'OTH', 'ACTIVE', '0001', '0001')",
+            "UPDATE customerview SET customerfirstname = 'Sita', customerlastname = 'Pawar' WHERE customercode = 'K1'",
             "INSERT INTO make VALUES ('TOY', 'CAR')",
             "INSERT INTO vehcategory VALUES ('CAR')"
         }).ToArray();
@@ -52,6 +53,7 @@ namespace ldclasslibrary.Tests
                     Assert.True(loTable != null, loVelmera.gcErrormessage);
                     Assert.Equal(98, loTable.Columns.Count);
                     Assert.Equal(laExpected, Agreements(loTable));
+                    Assert.Equal("Sita  Pawar", loTable.Rows.Cast<DataRow>().Single(r => r["AGREEMENTNO"].Equals("A1"))["CUSTOMERNAME"]);
                 }
             }
 

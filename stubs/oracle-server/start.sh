@@ -61,6 +61,9 @@ CREATE FUNCTION public.decode(anyelement, anyelement, text, anyelement, text, an
 CREATE FUNCTION public.ltrim(numeric, text) RETURNS text LANGUAGE sql IMMUTABLE AS \$\$ SELECT ltrim(\$1::text, \$2) \$\$;
 CREATE FUNCTION public.add_char_number(bpchar, numeric) RETURNS numeric LANGUAGE sql IMMUTABLE AS \$\$ SELECT \$1::numeric + \$2 \$\$;
 CREATE OPERATOR public.+ (LEFTARG = bpchar, RIGHTARG = numeric, FUNCTION = public.add_char_number);
+-- Oracle's || takes a NULL operand as an empty text
+CREATE FUNCTION public.concat_char(text, text) RETURNS text LANGUAGE sql IMMUTABLE AS \$\$ SELECT coalesce(pg_catalog.textcat(\$1, \$2), \$1, \$2) \$\$;
+CREATE OPERATOR public.|| (LEFTARG = text, RIGHTARG = text, FUNCTION = public.concat_char);
 -- Oracle's TO_DATE takes a month's name where the format has MM
 CREATE OR REPLACE FUNCTION oracle.to_date(text, text) RETURNS oracle.date LANGUAGE sql IMMUTABLE STRICT AS
     \$\$ SELECT TO_TIMESTAMP(\$1, CASE WHEN \$1 ~ '[A-Za-z]{3}' THEN replace(\$2, 'MM', 'MON') ELSE \$2 END)::oracle.date \$\$;
