@@ -73,17 +73,16 @@ namespace AldeRia
                     lcSQLStr += " and firmcontracts.partycd = partycd ";
                     lcSQLStr += " and firmcontracts.party = party ";                    
                     lcSQLStr += " AND app_tsc_contract_data.tpfirmcd IN (" + lcFirmList + ")),";                   
-                    lcSQLStr += " account  as (SELECT  tmpfirm ,partycd,party,fpstype,branchcode, tscperc, 'DOM' AS accountname, exchrate, servicetax, amount FROM firmcontractvoucher)," ;
+                    lcSQLStr += " account  as (SELECT  tmpfirm ,partycd,party,fpstype,branchcode, tscperc, 'DOM' AS accountname, exchrate, servicetax, amount, verified FROM firmcontractvoucher)," ;
 
                     lcSQLStr += "scripcharges AS (SELECT  tmpfirm,  partycd,party, fpstype, branchcode, 'SCRIPCHARGES'  AS accountname ,0 as servicetax , 0 as amount, '0' as tscperc, 1 as exchrate FROM firmcontractvoucher where '150' = 150  ),";
-                    lcSQLStr += "tradedata        AS (SELECT tmpfirm,branchcode,tscperc,partycd,party,accountname,exchrate,servicetax,amount FROM account ),";
-					lcSQLStr += " tradedata1 as ( SELECT tmpfirm,branchcode,tscperc,partycd,party,accountname,exchrate,servicetax,amount FROM tradedata ),";
+                    lcSQLStr += "tradedata        AS (SELECT tmpfirm,branchcode,tscperc,partycd,party,accountname,exchrate,servicetax,amount,verified FROM account ),";
+					lcSQLStr += " tradedata1 as ( SELECT tmpfirm,branchcode,tscperc,partycd,party,accountname,exchrate,servicetax,amount,verified FROM tradedata ),";
 					lcSQLStr += " scripchaardss as ( SELECT tmpfirm,branchcode,tscperc,partycd,party,accountname,exchrate,servicetax,amount FROM scripcharges) ,";
 
-                    lcSQLStr += " PayableReceivable as (SELECT firmcontractvoucher.verified, tradedata1.tmpfirm,tradedata1.branchcode, firmcontractvoucher.tscperc,";
+                    lcSQLStr += " PayableReceivable as (SELECT tradedata1.verified, tradedata1.tmpfirm,tradedata1.branchcode, tradedata1.tscperc,";
 					lcSQLStr += " tradedata1.partycd ,tradedata1.party  , tradedata1.accountname  , tradedata1.exchrate   , tradedata1.servicetax  , tradedata1.amount ";
-                    lcSQLStr += " FROM tradedata1,firmcontractvoucher WHERE tradedata1.tmpfirm=firmcontractvoucher.tmpfirm and ";
-                    lcSQLStr += " tradedata1.branchcode=firmcontractvoucher.branchcode and firmcontractvoucher.partycd=tradedata1.partycd and firmcontractvoucher.party=tradedata1.party ";                    
+                    lcSQLStr += " FROM tradedata1 ";                    
                     lcSQLStr += " UNION ALL ";
                     lcSQLStr += " SELECT firmcontractvoucher.verified,scripchaardss.tmpfirm,scripchaardss.branchcode , firmcontractvoucher.tscperc,";
 					lcSQLStr += " scripchaardss.partycd , scripchaardss.party , scripchaardss.accountname ,scripchaardss.exchrate   , scripchaardss.servicetax  , scripchaardss.amount";
@@ -154,7 +153,7 @@ namespace AldeRia
                     lcSQLStr += " and firmcontracts.partycd = partycd ";
                     lcSQLStr += " and firmcontracts.party = party ";
                     lcSQLStr += " AND app_tsc_contract_data.tpfirmcd IN (" + lcFirmList + ")),";
-                    lcSQLStr += " account  as (SELECT  tmpfirm ,partycd,party,fpstype,branchcode,  'DOM' AS accountname  FROM tradecharges),";
+                    lcSQLStr += " account  as (SELECT  tmpfirm ,partycd,party,fpstype,branchcode,  'DOM' AS accountname, verified, amount, servicetax  FROM tradecharges),";
                    
                     lcSQLStr += "scripcharges AS (SELECT  tmpfirm,  partycd,party, fpstype, branchcode, accountname,0 as servicetax,0 as amount from ";
                     lcSQLStr += " (SELECT wc_chargecode.chargetype as type, tmpfirm,partycd,party, fpstype, branchcode FROM tradecharges,wc_chargecode WHERE  wc_chargecode.chargetype=:scrip) scripcharges,"; 
@@ -164,15 +163,14 @@ namespace AldeRia
                     lcSQLStr += " (SELECT wc_chargecode.chargetype as type, tmpfirm,partycd,party, fpstype, branchcode FROM tradecharges,wc_chargecode WHERE  wc_chargecode.chargetype IN (" + lcTrxList + ")) trxcharges,";
                     lcSQLStr += " (SELECT wc_chargecode.chargename as accountname,wc_chargecode.chargetype as type from WC_CHARGECODE WHERE wc_chargecode.chargetype IN (" + lcTrxList + ") )Z where trxcharges.type =Z.type),";
                    
-                    lcSQLStr += "tradedata        AS (SELECT tmpfirm,branchcode,partycd,party,accountname FROM account ),";
-					lcSQLStr += " tradedata1 as ( SELECT tmpfirm,branchcode,partycd,party,accountname from tradedata),";
+                    lcSQLStr += "tradedata        AS (SELECT tmpfirm,branchcode,partycd,party,accountname,verified,amount,servicetax FROM account ),";
+					lcSQLStr += " tradedata1 as ( SELECT tmpfirm,branchcode,partycd,party,accountname,verified,amount,servicetax from tradedata),";
 					lcSQLStr += " scripcharges1 as ( SELECT tmpfirm,branchcode,partycd,party,accountname from scripcharges)," ;
 					lcSQLStr += " trxcharges1 as ( SELECT tmpfirm,branchcode,partycd,party,accountname from trxcharges),";
 
-                    lcSQLStr += " PayableReceivable as (SELECT tradecharges.verified, tradedata1.tmpfirm,tradedata1.branchcode,1 as exchangerate,";
-					lcSQLStr += " tradedata1.partycd ,tradedata1.party  , tradedata1.accountname ,tradecharges.amount, 1 as rate , tradecharges.servicetax";
-                    lcSQLStr += " FROM tradedata1,tradecharges WHERE tradedata1.tmpfirm=tradecharges.tmpfirm and ";
-                    lcSQLStr += " tradedata1.branchcode=tradecharges.branchcode and tradecharges.partycd=tradedata1.partycd and tradecharges.party=tradedata1.party ";
+                    lcSQLStr += " PayableReceivable as (SELECT tradedata1.verified, tradedata1.tmpfirm,tradedata1.branchcode,1 as exchangerate,";
+					lcSQLStr += " tradedata1.partycd ,tradedata1.party  , tradedata1.accountname ,tradedata1.amount, 1 as rate , tradedata1.servicetax";
+                    lcSQLStr += " FROM tradedata1 ";
                     lcSQLStr += " UNION ALL ";
                     lcSQLStr += " SELECT tradecharges.verified,scripcharges1.tmpfirm,scripcharges1.branchcode ,1 as exchangerate,";
 					lcSQLStr += " scripcharges1.partycd , scripcharges1.party , scripcharges1.accountname , 0 as amount, 0 as rate,0 as servicetax";

@@ -8,10 +8,10 @@ namespace ldclasslibrary.Tests
     // AldeRia: getServicetaxPayable, statements T and S (issue 12)
     public class ServicetaxPayableTests
     {
-        // F1 branch B1: two approved contracts, one rejected, one out of the range; F2 branch B2: one; F3 not asked for
+        // F1 branch B1: three approved contracts (two of party P1/PA), one rejected, one out of the range; F2 branch B2: one; F3 not asked for
         private static readonly string[] maContracts =
         {
-            "INSERT INTO firmcontract VALUES ('F1', 'PERFORM', 'P1', 'X', 'PA', 'T', 'B1', 'APPROVED', '2026-05-10', 1000), " +
+            "INSERT INTO firmcontract VALUES ('F1', 'PERFORM', 'P1', 'X', 'PA', 'T', 'B1', 'APPROVED', '2026-05-10', 1000), ('F1', 'PERFORM', 'P1', 'X', 'PA', 'T', 'B1', 'APPROVED', '2026-05-15', 300), " +
             "('F1', 'CLIENT', 'Z', 'P2', 'PB', 'T', 'B1', 'APPROVED', '2026-05-11 10:30', 500), ('F1', 'ADMIN', 'P3', 'X', 'PC', 'T', 'B1', 'REJECTED', '2026-05-12', 700), " +
             "('F1', 'ADMIN', 'P5', 'X', 'PE', 'T', 'B1', 'APPROVED', '2026-07-01', 900), ('F2', 'ADMIN', 'P4', 'X', 'PD', 'T', 'B2', 'APPROVED', '2026-05-12', 200), " +
             "('F3', 'ADMIN', 'P6', 'X', 'PF', 'T', 'B3', 'APPROVED', '2026-05-12', 300)",
@@ -44,7 +44,7 @@ namespace ldclasslibrary.Tests
             Assert.True(loTable != null, loVelmera.gcErrormessage);
             Assert.Equal("Data found in DataTable :4", loVelmera.gcErrormessage);
             Assert.Equal(17, loTable.Columns.Count);
-            Assert.Equal("LDDB F1 B1 SERVICE TAX PAYABLE CR 3000 2026-2027 12 FY2026 1; LDDB F1 B1 SERVICE TAX RECEIVABLE DR 3000 2026-2027 12 FY2026 1; " +
+            Assert.Equal("LDDB F1 B1 SERVICE TAX PAYABLE CR 3600 2026-2027 12 FY2026 1; LDDB F1 B1 SERVICE TAX RECEIVABLE DR 3600 2026-2027 12 FY2026 1; " +
                 "LDDB F2 B2 SERVICE TAX PAYABLE CR 200 2026-2027 10 FY2026 1; LDDB F2 B2 SERVICE TAX RECEIVABLE DR 200 2026-2027 10 FY2026 1",
                 Rows(loTable, "DBNAME", "TMPFIRM", "BRANCHCODE", "ACCOUNTNAME", "DRCR", "AMOUNT", "FYEAR", "TSCPERC", "FYEARNAME", "SERVICETAX"));
         }
@@ -56,7 +56,7 @@ namespace ldclasslibrary.Tests
 
             Assert.True(loTable != null, loVelmera.gcErrormessage);
             Assert.Equal(13, loTable.Columns.Count);
-            Assert.Equal("F1 B1 SERVICE TAX PAYABLE CR 1500 10 F1; F1 B1 SERVICE TAX RECEIVABLE DR 1500 10 F1; F2 B2 SERVICE TAX PAYABLE CR 200 10 F2; F2 B2 SERVICE TAX RECEIVABLE DR 200 10 F2",
+            Assert.Equal("F1 B1 SERVICE TAX PAYABLE CR 1800 10 F1; F1 B1 SERVICE TAX RECEIVABLE DR 1800 10 F1; F2 B2 SERVICE TAX PAYABLE CR 200 10 F2; F2 B2 SERVICE TAX RECEIVABLE DR 200 10 F2",
                 Rows(loTable, "TMPFIRM", "BRANCHCODE", "ACCOUNTNAME", "DRCR", "AMOUNT", "TSCPERC", "FYEARNAME"));
 
             // no firm asked for
