@@ -76,8 +76,8 @@ namespace ldclasslibrary.Tests
             "INSERT INTO sysbrand VALUES ('M1', 'B1', 'MODEL ONE')", "INSERT INTO modelgrp_view VALUES ('B1', 'BRAND')", "INSERT INTO modelgrp_view_2 VALUES ('B1', 'BRAND')",
             "INSERT INTO memod VALUES (1, 'M1', 'RED'), (2, 'M1', 'BLUE'), (2, 'M1', 'GREY')",
             "INSERT INTO memod_view VALUES (1, 'F1', 'PG1', 'M1', 'RED', 100, 'P1', '2026-05-01', NULL, '2026-06-01', '2027-05-01', '2026-06-01', '2027-05-01', 'T1', 'T1'), " +
-            "(2, 'F2', 'PG1', 'M1', 'BLUE', 200, 'P2', '2026-05-02', '2026-05-02', '2026-06-02', '2027-05-02', '2026-06-02', '2027-05-02', 'T2', 'T2')",
-            "INSERT INTO sysfirm VALUES ('F1', '0001'), ('F2', '0002')", "INSERT INTO memo_data VALUES (1, 'AG1')",
+            "(2, 'F2', 'PG2', 'M1', 'BLUE', 200, 'P2', '2026-05-02', '2026-05-02', '2026-06-02', '2027-05-02', '2026-06-02', '2027-05-02', 'T2', 'T2')",
+            "INSERT INTO sysfirm VALUES ('F1', '0001'), ('F2', '0002')", "INSERT INTO memo_data VALUES (1, 'AG1'), (2, 'AG2')",
             "INSERT INTO memod_logistics_view_1 VALUES ('F1', 1, '0001'), ('F2', 2, '0002')",
             "INSERT INTO finsls_uaccess VALUES ('ldbo', 'S1')", "INSERT INTO finint_uaccess VALUES ('ldbo', 'D1')"
         };
@@ -106,7 +106,7 @@ namespace ldclasslibrary.Tests
                 Assert.Equal(new[] { "L001", "L002" }, Loans(Call("", lnAngle, "Account Number")));
                 Assert.Equal(new[] { "L001" }, Loans(Call("", lnAngle, "", " and A.fc_firm_code = 'F1'")));
             }
-            Assert.Equal(("T2", "AG1"), (Call("", 50).Rows[0]["fc_taxno"], Call("", 50).Rows[0]["agr"]));
+            Assert.Equal(("T2", "AG2"), (Call("", 50).Rows[0]["fc_taxno"], Call("", 50).Rows[0]["agr"]));
             Assert.False(Call("", -118).Columns.Contains("fc_taxno"));
             Assert.Equal(new[] { "L001" }, Loans(Call("G0001", 18)));
             Assert.Equal(new[] { "L001" }, Loans(Call("G0001", 86)));

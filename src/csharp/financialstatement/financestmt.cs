@@ -365,7 +365,7 @@ namespace financialstatement
                         lcSql = lcSql + "  Sysfirm XFIRM,MEMOD_VIEW MOR , MEMO_DATA D2 where A.DATASESSIONID = xmemod.DATASESSIONID ";
                         lcSql = lcSql + " and A.fc_firm_code = B.FC_FIRM_CODE and xmemod.xmodel = C.fc_modelcode";
                         lcSql = lcSql + " and A.fc_firm_code = Mlgm.fc_firm_code and A.datasessionid = Mlgm.datasessionid and C.FC_BRANDCODE = D.FC_BRANDCODE";
-                        lcSql = lcSql + " and A.DATASESSIONID = xmemod.DATASESSIONID ";
+                        lcSql = lcSql + " and A.DATASESSIONID = xmemod.DATASESSIONID and A.DATASESSIONID = MOR.DATASESSIONID and A.DATASESSIONID = D2.DATASESSIONID ";
                         lcSql = lcSql + " and A.fc_firm_code = XFIRM.fc_firm_code";
 
                         if (loVelmera.gnAccessControl == 1)
