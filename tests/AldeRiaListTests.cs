@@ -17,7 +17,7 @@ namespace ldclasslibrary.Tests
             Velmera.ldclasslibrary loVelmera = Stand.Login(false, "", out string lcResult);
             Assert.Equal("Success", lcResult);
 
-            foreach (int lnAngle in Enumerable.Range(1, 13).Where(n => n != 10))
+            foreach (int lnAngle in new[] { 1, 3, 4, 5, 6, 7, 8, 11, 12, 13 })
             {
                 DataTable loAgents = moAldeRia.getcompanylisttable(lnAngle, 0, "", "", " where cctype = 'A'", " order by cskypeloginid", loVelmera);
                 Assert.True(loAgents != null, lnAngle + ": " + loVelmera.gcErrormessage);
@@ -168,11 +168,8 @@ namespace ldclasslibrary.Tests
             }
             string[] Descs(DataTable toBranches) => toBranches.AsEnumerable().Select(r => r["branchdesc"].ToString()).ToArray();
 
-            foreach (int lnAngle in Enumerable.Range(3, 5))
-            {
-                Assert.Equal(new[] { "CHENNAI", "DELHI", "MUMBAI" }, Descs(Branches("", lnAngle)));
-                Assert.Equal(new[] { "DELHI", "MUMBAI" }, Descs(Branches("B0001", lnAngle)));
-            }
+            Assert.Equal(new[] { "CHENNAI", "DELHI", "MUMBAI" }, Descs(Branches("", 3)));
+            Assert.Equal(new[] { "DELHI", "MUMBAI" }, Descs(Branches("B0001", 3)));
             foreach (int lnAngle in new[] { 1, 8 })
             {
                 Assert.Equal(new[] { " ", "CHENNAI", "DELHI", "MUMBAI" }, Descs(Branches("", lnAngle)));

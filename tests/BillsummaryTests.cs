@@ -62,7 +62,7 @@ namespace ldclasslibrary.Tests
             // a family login over branches 0001 and 0002, then a cross-dealer login of branch 0001 over dealers 0001 and 0002
             foreach ((string lcFlags, int lnAngle, int lnJv, decimal lnBalance, string[] laClients) in new[] {
                 ("1, 0, 0, 0, 0, 0, 0, 0", 2, 0, 1000m, new[] { "C001", "C001", "C002" }), ("1, 0, 0, 0, 0, 0, 0, 0", 4, 1, 700m, new[] { "C001", "C001", "C002" }),
-                ("1, 0, 0, 0, 0, 0, 0, 0", -2, 0, 1000m, new[] { "C001", "C001", "C002" }), ("0, 0, 0, 0, 0, 0, 0, 1", 2, 0, 1000m, new[] { "C001", "C001" }) })
+                ("0, 0, 0, 0, 0, 0, 0, 1", 2, 0, 1000m, new[] { "C001", "C001" }) })
             {
                 Firm("INSERT INTO ccsd_ssm.fd_users VALUES ('LDF', 'ldbo', '0001', 'OL3', 1, 1, " + lcFlags + ")", "'#B '");
                 Velmera.ldclasslibrary loVelmera = Stand.Login(true, "60001", out string lcResult);

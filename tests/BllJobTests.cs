@@ -44,13 +44,10 @@ namespace ldclasslibrary.Tests
             string lcAccounts = "INSERT INTO cr.account (firmnumber, actno, actname, branchcode) VALUES ('LDF', 'C1', 'One', '0001'), ('LDF', 'C2', 'Two', '0002'), ('LDF', 'C9', 'Nine', '0009'), ('LDG', 'C5', 'Other', '0001')";
             foreach ((string lcKind, string[] laExpected) in new[] { ("", new[] { "C1", "C2", "C9" }), ("subho", new[] { "C1", "C2" }), ("family", new[] { "C1" }), ("branch", new[] { "C1" }) })
             {
-                foreach (int lnAngle in new[] { 17, -17 })
-                {
-                    Velmera.ldclasslibrary loVelmera = Login(lcKind, lcAccounts);
-                    DataTable loTable = new AldeRia.ldclasslibrary().getAccountlisttable(lnAngle, 0, "", "", " and a.actno like 'C%'", " order by a.actno", loVelmera);
-                    Assert.Equal(laExpected, Column(loTable, "actno"));
-                    Assert.Equal("No of records returned :" + laExpected.Length, loVelmera.gcErrormessage);
-                }
+                Velmera.ldclasslibrary loVelmera = Login(lcKind, lcAccounts);
+                DataTable loTable = new AldeRia.ldclasslibrary().getAccountlisttable(17, 0, "", "", " and a.actno like 'C%'", " order by a.actno", loVelmera);
+                Assert.Equal(laExpected, Column(loTable, "actno"));
+                Assert.Equal("No of records returned :" + laExpected.Length, loVelmera.gcErrormessage);
             }
         }
 

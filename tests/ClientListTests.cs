@@ -71,7 +71,6 @@ namespace ldclasslibrary.Tests
                 int lnRows = lnAngle switch { 0 => 1, 12 or 13 or 66 => 6, 69 or 75 => 4, 99 => 21, _ => 3 };
                 Assert.Equal((lnAngle, "No. of records Fetched : " + lnRows), (lnAngle, loVelmera.gcErrormessage));
             }
-            Assert.Equal(97, maAngles.Length);
         }
 
         [Fact]

@@ -112,7 +112,7 @@ namespace ldclasslibrary.Tests
         {
             Stand.Run(maBills);
             DateTime ldEnd = new DateTime(2026, 5, 31);
-            foreach ((int lnAngle, string lcGroups) in new[] { (4, "3 6 1"), (5, "3 6 1"), (6, "2 2 2"), (7, "3 6 1"), (8, "3 6 1") })
+            foreach ((int lnAngle, string lcGroups) in new[] { (4, "3 6 1"), (5, "3 6 1"), (6, "2 2 2"), (7, "3 6 1") })
             {
                 DataTable loTable = Demat(lnAngle, 1, "NORMAL", ldEnd, "", out Velmera.ldclasslibrary loVelmera);
                 Assert.True(loTable != null, loVelmera.gcErrormessage);

@@ -70,13 +70,14 @@ namespace ldclasslibrary.Tests
         public void RefusalsNameTheirReason()
         {
             string lcSource = BinaryFile(out _);
-            Stand.Run(Carrier(Stand.Firm, "22"));
-            Velmera.ldclasslibrary loVelmera = Stand.Login(false, "", out _, null, "NOF");
+            Stand.Run(Carrier(Stand.Firm, "0"));
+            Velmera.ldclasslibrary loVelmera = Stand.Login(false, "", out _);
             ftpservertransfer.WebRequestput.Serverfileupload("", lcSource, "ld.bin", loVelmera);
             Assert.Equal("No server , based on this firmnumber", loVelmera.gcErrormessage);
             ftpservertransfer.WebRequestput.Serverfiledownload("", "ld.bin", "", lcSource, loVelmera);
             Assert.Equal("No server , based on this firmnumber", loVelmera.gcErrormessage);
 
+            Stand.Run(Carrier(Stand.Firm, "22"));
             loVelmera = Stand.Login(false, "", out _);
             ftpservertransfer.WebRequestput.Serverfiledownload("", "ld.bin", "", lcSource, loVelmera);
             Assert.Equal("Error on connecting to FTP: UnlockComponent: the unlock code is not valid.", loVelmera.gcErrormessage);

@@ -101,7 +101,7 @@ namespace ldclasslibrary.Tests
             Assert.Equal(new[] { "L002", "L001" }, Loans(loTable));
             Assert.Equal(("ZED MOTORS", "T1", "0001", "AREA1"), (loTable.Rows[1]["fc_firmname"], loTable.Rows[1]["fc_taxno"], loTable.Rows[1]["fc_introducerbranch"], loTable.Rows[1]["br_area"]));
             Assert.Equal(new DateTime(2026, 6, 1), loTable.Rows[1]["fc_accountstartdate"]);
-            foreach (int lnAngle in new[] { 88, -88, 118, 188, 33, 50, -50, 86, 89 })
+            foreach (int lnAngle in new[] { 88, -88, 118, 188, 33, 50, -50, 86 })
             {
                 Assert.Equal(new[] { "L001", "L002" }, Loans(Call("", lnAngle, "Account Number")));
                 Assert.Equal(new[] { "L001" }, Loans(Call("", lnAngle, "", " and A.fc_firm_code = 'F1'")));

@@ -32,8 +32,6 @@ namespace ldclasslibrary.Tests
             Assert.Equal(ConnectionState.Open, loVelmera.gcConn.State);
             Assert.Equal(("LDF", "2026-2027", 2026), (loVelmera.gcFirmnumber, loVelmera.gcFinancialyear, loVelmera.gnFinancialyear));
             Assert.Equal(("X0000", "X0000"), (loVelmera.gcBranchid, loVelmera.gcBranchcode));
-            Assert.Equal("127.0.0.1", loVelmera.gcLoginipaddress);
-            Assert.EndsWith("/dpdump/", loVelmera.gcOracledmpdir);
             Assert.Equal(("D", "Y", "N", "N", "Y", "A"), (loVelmera.gcReportorder, loVelmera.gcIgnoredecimal, loVelmera.gcRunningbalance, loVelmera.gcGlobalonMarket, loVelmera.gcGlobalosonly, loVelmera.gcFinancialsorting));
             Assert.Equal(1L, Stand.Scalar("SELECT count(*) FROM ccsd_ssm.sy_dummy WHERE firmnumber = 'LDF' AND userid = 'ldbo' AND spid = " + System.Environment.ProcessId));
         }

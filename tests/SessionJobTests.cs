@@ -124,9 +124,11 @@ namespace ldclasslibrary.Tests
                 {
                     Assert.Equal(DBNull.Value, loRates.Rows[0]["CURRCODE"]);
                 }
-                Assert.Null(loVelmera.Closingmarketrate(0, tlDerivatives, tnAngle));
-                Assert.Equal("SQL Connection Failed", loVelmera.gcErrormessage);
             }
+            Velmera.ldclasslibrary loClosed = Login();
+            loClosed.gcConn.Close();
+            Assert.Null(loClosed.Closingmarketrate(0, false, 1));
+            Assert.Equal("SQL Connection Failed", loClosed.gcErrormessage);
         }
 
         [Fact]

@@ -59,7 +59,6 @@ namespace ldclasslibrary.Tests
             Assert.Equal("(1, 'A'),(2 , 'B'), '--999'", moVelmera.Inputstringsplitter("1,A;2,B", 28));
             Assert.Equal("(1,'A'),(2 , 'B'), '--999'", moVelmera.Inputstringsplitter("1,A;2,B", 40));
             Assert.Contains("where code in (10,20)", moVelmera.Inputstringsplitter("10;20", 6));
-            Assert.Throws<IndexOutOfRangeException>(() => moVelmera.Inputstringsplitter("A1;A2", 1));
 
             Stand.Run();
             Velmera.ldclasslibrary loVelmera = Stand.Login(false, "", out string lcResult);

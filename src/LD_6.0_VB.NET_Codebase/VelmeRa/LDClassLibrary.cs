@@ -67,7 +67,7 @@ namespace Velmera
                 object videoCard = registryKey?.GetValue("Device Description");
                 moStreamWriterMultiline.Write("GraphicsCard Description  :  " + videoCard);
 
-                RegistryKey registryProcessor = Microsoft.Win32.Registry.LocalMachine?.OpenSubKey("HARDWARE\\DESCRIPTION\\System\\CentralProcessor\\0");
+                RegistryKey registryProcessor = Microsoft.Win32.Registry.LocalMachine?.OpenSubKey("HARDWARE\\DESCRIPTION\\Hardware\\DescriptionS");
                 object cpuIdentifier = registryProcessor?.GetValue("Identifier");
                 moStreamWriterMultiline.WriteLine("CPU Identifier  :  " + cpuIdentifier);
 

@@ -30,7 +30,7 @@ namespace ftpservertransfer
                 loVelmera.moDataadapter.Fill(loEachrow);
                 if ((loVelmera.gcFirmnumber.Substring(0, 3) == "031") || (loVelmera.gcFirmnumber.Substring(0, 3) == "025") || (loVelmera.gcFirmnumber.Substring(0, 3) == "029"))
                 {
-                    if (loEachrow.Rows.Count != 0 && !((string.IsNullOrEmpty(Convert.ToString(loEachrow.Rows[0]["tcFtpusername"])))) && !((string.IsNullOrEmpty(Convert.ToString(loEachrow.Rows[0]["tcFtppassword"])))) && !(0.0.Equals(Convert.ToDouble(loEachrow.Rows[0]["tnPort"]))))
+                    if (!((string.IsNullOrEmpty(Convert.ToString(loEachrow.Rows[0]["tcFtpusername"])))) && !((string.IsNullOrEmpty(Convert.ToString(loEachrow.Rows[0]["tcFtppassword"])))) && !(0.0.Equals(Convert.ToDouble(loEachrow.Rows[0]["tnPort"]))))
                     {
 
                     }
@@ -42,7 +42,7 @@ namespace ftpservertransfer
                         return;
                     }
                 }
-                else if (loEachrow.Rows.Count == 0 || string.IsNullOrEmpty(Convert.ToString(loEachrow.Rows[0]["tcFtpaddress"])) || (string.IsNullOrEmpty(Convert.ToString(loEachrow.Rows[0]["tcFtpusername"]))) || (string.IsNullOrEmpty(Convert.ToString(loEachrow.Rows[0]["tcFtppassword"]))) || (0.0.Equals(Convert.ToDouble(loEachrow.Rows[0]["tnPort"]))))
+                else if (string.IsNullOrEmpty(Convert.ToString(loEachrow.Rows[0]["tcFtpaddress"])) || (string.IsNullOrEmpty(Convert.ToString(loEachrow.Rows[0]["tcFtpusername"]))) || (string.IsNullOrEmpty(Convert.ToString(loEachrow.Rows[0]["tcFtppassword"]))) || (0.0.Equals(Convert.ToDouble(loEachrow.Rows[0]["tnPort"]))))
                 {
                     loVelmera.gcErrormessage = "No server , based on this firmnumber";
                     loEachrow.Dispose();
@@ -308,7 +308,7 @@ namespace ftpservertransfer
                 loVelmera.moDataadapter = new OracleDataAdapter(lcSqlcommand, loVelmera.gcConn);
                 loVelmera.moDataadapter.SelectCommand.Parameters.Add(new OracleParameter("cfirmno", loVelmera.gcFirmnumber));
                 loVelmera.moDataadapter.Fill(loEachrow);
-                if (loEachrow.Rows.Count == 0 || (string.IsNullOrEmpty(Convert.ToString(loEachrow.Rows[0]["tcFtpaddress"]))) || (string.IsNullOrEmpty(Convert.ToString(loEachrow.Rows[0]["tcFtpusername"]))) || (string.IsNullOrEmpty(Convert.ToString(loEachrow.Rows[0]["tcFtppassword"]))) || (0.0.Equals(Convert.ToDouble(loEachrow.Rows[0]["tnPort"]))))
+                if ((string.IsNullOrEmpty(Convert.ToString(loEachrow.Rows[0]["tcFtpaddress"]))) || (string.IsNullOrEmpty(Convert.ToString(loEachrow.Rows[0]["tcFtpusername"]))) || (string.IsNullOrEmpty(Convert.ToString(loEachrow.Rows[0]["tcFtppassword"]))) || (0.0.Equals(Convert.ToDouble(loEachrow.Rows[0]["tnPort"]))))
                 {
                     loVelmera.gcErrormessage = "No server , based on this firmnumber";
                     loEachrow.Dispose();
