@@ -59,12 +59,13 @@ namespace ldclasslibrary.Tests
         [Fact]
         public void BillsummaryAngles2And4OfASubBranchLoginKeepToItsBranches()
         {
-            // a family login over branches 0001 and 0002, then a cross-dealer login of branch 0001 over dealers 0001 and 0002
+            // client C002 without ledger rows; a family login over branches 0001 and 0002, then a cross-dealer login of branch 0001 over dealers 0001 and 0002
             foreach ((string lcFlags, int lnAngle, int lnJv, decimal lnBalance, string[] laClients) in new[] {
                 ("1, 0, 0, 0, 0, 0, 0, 0", 2, 0, 1000m, new[] { "C001", "C001", "C002" }), ("1, 0, 0, 0, 0, 0, 0, 0", 4, 1, 700m, new[] { "C001", "C001", "C002" }),
                 ("0, 0, 0, 0, 0, 0, 0, 1", 2, 0, 1000m, new[] { "C001", "C001" }) })
             {
                 Firm("INSERT INTO ccsd_ssm.fd_users VALUES ('LDF', 'ldbo', '0001', 'OL3', 1, 1, " + lcFlags + ")", "'#B '");
+                Stand.Scalar("DELETE FROM ldledger WHERE acno = 'C002'");
                 Velmera.ldclasslibrary loVelmera = Stand.Login(true, "60001", out string lcResult);
                 Assert.True(lcResult == "Success", loVelmera.gcErrormessage);
                 DataTable loTable = Billsummary(loVelmera, lnAngle, lnJv, 1);
@@ -72,6 +73,7 @@ namespace ldclasslibrary.Tests
                 Assert.Equal("00:" + laClients.Length, loVelmera.gcErrormessage);
                 Assert.Equal(laClients, loTable.Rows.Cast<DataRow>().Select(r => (string)r["CLIENTID"]));
                 Assert.Equal(lnBalance, loTable.Rows[0]["GROUPAMOUNT"]);
+                Assert.All(loTable.Select("CLIENTID = 'C002'"), r => Assert.Equal(0m, r["GROUPAMOUNT"]));
             }
         }
 

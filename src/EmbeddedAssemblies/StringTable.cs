@@ -970,7 +970,7 @@ namespace EmbeddedAssemblies
             { 218888, "                                         " },
             { 218971, "                                              " },
             { 219064, "  FROM CL C JOIN LDBILLS B ON B.COMPANYID='" },
-            { 219151, " AND B.CLIENTCODE=C.CLIENTCODE JOIN LB ON ACNO=C.CLIENTCODE" },
+            { 219151, " AND B.CLIENTCODE=C.CLIENTCODE LEFT JOIN LB ON ACNO=C.CLIENTCODE" },
             { 219270, ", NVL(GROUPAMOUNT, 0) AS GROUPAMOUNT                                 " },
             { 219410, "               WHERE X.COMPANYID = '" },
             { 219483, " AND X.CLIENTCODE = C.CLIENTCODE)                    " },
