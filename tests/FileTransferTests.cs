@@ -27,24 +27,33 @@ namespace ldclasslibrary.Tests
             return lcFile;
         }
 
+        private static void OutFolder()
+        {
+            Directory.CreateDirectory(mcHome + "/out");
+            File.SetUnixFileMode(mcHome + "/out", (UnixFileMode)511);
+        }
+
+        // the sftp carriers: an upload into the folder asked for, a download by port 22 from the carrier's own server
         [Theory]
-        [InlineData("ftp", "FTP", "FTP")]
-        [InlineData("sftp", "22", "23")]
-        public void UploadThenDownloadKeepsABinaryFileWhole(string tcName, string tcUploadport, string tcDownloadport)
+        [InlineData("ftp", "FTP", "FTP", "")]
+        [InlineData("sftp", "22", "23", "")]
+        [InlineData("sftpout", "22", "22", "/out")]
+        public void UploadThenDownloadKeepsABinaryFileWhole(string tcName, string tcUploadport, string tcDownloadport, string tcOutputlocation)
         {
             string lcFilename = "ld" + tcName + ".bin", lcBack = Path.GetTempFileName();
             string lcSource = BinaryFile(out byte[] laBytes);
+            OutFolder();
             Stand.Run(Carrier(Stand.Firm, tcUploadport.Replace("FTP", mcFtpport)));
-            File.Delete(mcHome + "/" + lcFilename);
+            File.Delete(mcHome + tcOutputlocation + "/" + lcFilename);
 
             Velmera.ldclasslibrary loVelmera = Stand.Login(false, "", out _);
-            ftpservertransfer.WebRequestput.Serverfileupload("", lcSource, lcFilename, loVelmera);
+            ftpservertransfer.WebRequestput.Serverfileupload(tcOutputlocation, lcSource, lcFilename, loVelmera);
             Assert.Equal("OK", loVelmera.gcErrormessage);
-            Assert.Equal(laBytes, File.ReadAllBytes(mcHome + "/" + lcFilename));
+            Assert.Equal(laBytes, File.ReadAllBytes(mcHome + tcOutputlocation + "/" + lcFilename));
 
-            Stand.Run(Carrier(Stand.Firm, tcDownloadport.Replace("FTP", mcFtpport)));
+            Stand.Run(Carrier(Stand.Firm, tcDownloadport.Replace("FTP", mcFtpport)), "INSERT INTO saldconstants VALUES ('127.0.0.9', '', '', '', 0)");
             loVelmera = Stand.Login(false, "", out _);
-            ftpservertransfer.WebRequestput.Serverfiledownload("", lcFilename, "", lcBack, loVelmera);
+            ftpservertransfer.WebRequestput.Serverfiledownload("", (tcOutputlocation + "/" + lcFilename).TrimStart('/'), "", lcBack, loVelmera);
             Assert.Equal("OK", loVelmera.gcErrormessage);
             Assert.Equal(laBytes, File.ReadAllBytes(lcBack));
         }
@@ -52,9 +61,9 @@ namespace ldclasslibrary.Tests
         [Fact]
         public void AFirmOfTheConstantsUploadsToItsSecondServerToo()
         {
-            string lcSource = BinaryFile(out byte[] laBytes);
-            Directory.CreateDirectory(mcHome + "/out");
-            File.SetUnixFileMode(mcHome + "/out", (UnixFileMode)511);
+            string lcSource = BinaryFile(out byte[] laBytes), lcBack = Path.GetTempFileName();
+            OutFolder();
+            File.Delete(mcHome + "/out/ldsecond.bin");
             File.Delete(mcHome + "/ldsecond.bin");
             Stand.Run(Carrier("031001", mcFtpport), "INSERT INTO saldconstants VALUES ('0', '" + mcHost + "', '" + mcUser + "', '" + mcPassword + "', 999)");
             Velmera.ldclasslibrary loVelmera = Stand.Login(false, "", out _, null, "031001");
@@ -63,7 +72,13 @@ namespace ldclasslibrary.Tests
 
             Assert.Equal("OK", loVelmera.gcErrormessage);
             Assert.Equal(laBytes, File.ReadAllBytes(mcHome + "/out/ldsecond.bin"));
-            Assert.Equal(laBytes, File.ReadAllBytes(mcHome + "/ldsecond.bin"));
+            Assert.False(File.Exists(mcHome + "/ldsecond.bin"));
+
+            // its download by the carrier's plain FTP port goes by FTP
+            loVelmera = Stand.Login(false, "", out _, null, "031001");
+            ftpservertransfer.WebRequestput.Serverfiledownload("", "out/ldsecond.bin", "", lcBack, loVelmera);
+            Assert.Equal("OK", loVelmera.gcErrormessage);
+            Assert.Equal(laBytes, File.ReadAllBytes(lcBack));
         }
 
         [Fact]
@@ -77,8 +92,8 @@ namespace ldclasslibrary.Tests
             ftpservertransfer.WebRequestput.Serverfiledownload("", "ld.bin", "", lcSource, loVelmera);
             Assert.Equal("No server , based on this firmnumber", loVelmera.gcErrormessage);
 
-            Stand.Run(Carrier(Stand.Firm, "22"));
-            loVelmera = Stand.Login(false, "", out _);
+            Stand.Run(Carrier("031001", "22"));
+            loVelmera = Stand.Login(false, "", out _, null, "031001");
             ftpservertransfer.WebRequestput.Serverfiledownload("", "ld.bin", "", lcSource, loVelmera);
             Assert.Equal("Error on connecting to FTP: UnlockComponent: the unlock code is not valid.", loVelmera.gcErrormessage);
             ftpservertransfer.WebRequestput.CopyFileusingSFTP("", lcSource, "ld.bin", 22, mcHost, mcUser, mcPassword, loVelmera);

@@ -71,7 +71,7 @@ namespace ftpservertransfer
                 }
                 if ((lnPortnumber == 22) || (lnPortnumber == 999))
                 {
-                    WebRequestput.CopyFileusingSFTPClient(tcSourcefile, tcSourcefile, tcFilename, lnPortnumber, lcServer, lcUsername, lcPassword, loVelmera);
+                    WebRequestput.CopyFileusingSFTPClient(tcOutputlocation, tcSourcefile, tcFilename, lnPortnumber, lcServer, lcUsername, lcPassword, loVelmera);
                     if (loVelmera.gcErrormessage.Substring(0, 2).ToString() != "OK")
                     {
                         loVelmera.gcErrormessage = "Not Retrived Properly";
@@ -82,7 +82,7 @@ namespace ftpservertransfer
                 }
                 else if ((lnPortnumber == 23) || (lnPortnumber == 998))
                 {
-                    WebRequestput.CopyFileusingSFTPClient(tcSourcefile, tcSourcefile, tcFilename, lnPortnumber, lcServer, lcUsername, lcPassword, loVelmera);
+                    WebRequestput.CopyFileusingSFTPClient(tcOutputlocation, tcSourcefile, tcFilename, lnPortnumber, lcServer, lcUsername, lcPassword, loVelmera);
                     if (loVelmera.gcErrormessage.Substring(0, 2).ToString() != "OK")
                     {
                         loVelmera.gcErrormessage = "Not Retrived Properly";
@@ -120,7 +120,7 @@ namespace ftpservertransfer
                     loVelmera.gcErrormessage = "OK";
                 }
 
-                if (loEachrow.Columns.Contains("cfrdnoftptcp") && (!(string.IsNullOrEmpty(Convert.ToString(loEachrow.Rows[0]["cfrdnoftptcp"])))) && (!(string.IsNullOrEmpty(Convert.ToString(loEachrow.Rows[0]["cfrdnoftppwd"])))))
+                if (loEachrow.Columns.Contains("cfrdnoftptcp") && loEachrow.Rows.Count != 0 && (!(string.IsNullOrEmpty(Convert.ToString(loEachrow.Rows[0]["cfrdnoftptcp"])))) && (!(string.IsNullOrEmpty(Convert.ToString(loEachrow.Rows[0]["cfrdnoftppwd"])))))
                 {
                     lcServer = Convert.ToString(loEachrow.Rows[0]["cfrdnoftpaddress"]);
                     lcUsername = Convert.ToString(loEachrow.Rows[0]["cfrdnoftptcp"]).Trim();
@@ -143,7 +143,7 @@ namespace ftpservertransfer
                     }
                     if ((lnPortnumber == 22) || (lnPortnumber == 999))
                     {
-                        WebRequestput.CopyFileusingSFTPClient(tcSourcefile, tcSourcefile, tcFilename, lnPortnumber, lcServer, lcUsername, lcPassword, loVelmera);
+                        WebRequestput.CopyFileusingSFTPClient(tcOutputlocation, tcSourcefile, tcFilename, lnPortnumber, lcServer, lcUsername, lcPassword, loVelmera);
                         if (loVelmera.gcErrormessage.Substring(0, 2).ToString() != "OK")
                         {
                             loVelmera.gcErrormessage = "Not Retrived Properly";
@@ -154,7 +154,7 @@ namespace ftpservertransfer
                     }
                     else if ((lnPortnumber == 23) || (lnPortnumber == 998))
                     {
-                        WebRequestput.CopyFileusingSFTPClient(tcSourcefile, tcSourcefile, tcFilename, lnPortnumber, lcServer, lcUsername, lcPassword, loVelmera);
+                        WebRequestput.CopyFileusingSFTPClient(tcOutputlocation, tcSourcefile, tcFilename, lnPortnumber, lcServer, lcUsername, lcPassword, loVelmera);
                         if (loVelmera.gcErrormessage.Substring(0, 2).ToString() != "OK")
                         {
                             loVelmera.gcErrormessage = "Not Retrived Properly";
@@ -202,7 +202,7 @@ namespace ftpservertransfer
                 if (System.Text.RegularExpressions.Regex.IsMatch(ex.StackTrace, @":line (\d+)$"))
                 {
                     if (Microsoft.VisualBasic.Conversion.Val(System.Text.RegularExpressions.Regex.Match(ex.StackTrace, @":line (\d+)$").Index) > 0)
-                        lnLinenumber = Convert.ToInt32(ex.StackTrace.Substring(ex.StackTrace.IndexOf(@":line", 0) + 6));
+                        lnLinenumber = Convert.ToInt32(System.Text.RegularExpressions.Regex.Match(ex.StackTrace, @":line (\d+)").Groups[1].Value);
                 }
                 loVelmera.gcErrormessage = "Catch Error :" + ex.Message + System.Environment.NewLine + "Error In :" + MethodBase.GetCurrentMethod().Name + "Line Number :" + lnLinenumber.ToString();
                 if (loVelmera.gcConn.State == ConnectionState.Open)
@@ -278,7 +278,7 @@ namespace ftpservertransfer
                 if (System.Text.RegularExpressions.Regex.IsMatch(ex.StackTrace, @":line (\d+)$"))
                 {
                     if (Microsoft.VisualBasic.Conversion.Val(System.Text.RegularExpressions.Regex.Match(ex.StackTrace, @":line (\d+)$").Index) > 0)
-                        lnLinenumber = Convert.ToInt32(ex.StackTrace.Substring(ex.StackTrace.IndexOf(@":line", 0) + 6));
+                        lnLinenumber = Convert.ToInt32(System.Text.RegularExpressions.Regex.Match(ex.StackTrace, @":line (\d+)").Groups[1].Value);
                 }
                 loVelmera.gcErrormessage = "Catch Error :" + ex.Message + System.Environment.NewLine + "Error In :" + MethodBase.GetCurrentMethod().Name + "Line Number :" + lnLinenumber.ToString();
                 if (loVelmera.gcConn.State == ConnectionState.Open)
@@ -286,6 +286,11 @@ namespace ftpservertransfer
                     loVelmera.gcConn.Close();
                 }
                 loVelmera.WriteToErrorLog("Newly Added", ex.StackTrace, loVelmera.gcErrormessage, loVelmera.gcFirmnumber, loVelmera.gcUserid + loVelmera.gcLoginipaddress, "");
+            }
+            finally
+            {
+                if (cssftp != null)
+                    cssftp.Dispose();
             }
         }
 
@@ -321,7 +326,7 @@ namespace ftpservertransfer
                 string lcPassword = Convert.ToString(loEachrow.Rows[0]["tcFtppassword"]).Trim();
                 int lnPortnumber = Convert.ToInt32(loEachrow.Rows[0]["tnPort"]);
 
-                if (string.IsNullOrWhiteSpace(lcServer) || (loVelmera.gcFirmnumber.Substring(0, 3) == "031" || loVelmera.gcFirmnumber.Substring(0, 3) == "025" || loVelmera.gcFirmnumber.Substring(0, 3) == "029" || lnPortnumber == 22 || lnPortnumber == 999))
+                if (string.IsNullOrWhiteSpace(lcServer) || ((loVelmera.gcFirmnumber.Substring(0, 3) == "031" || loVelmera.gcFirmnumber.Substring(0, 3) == "025" || loVelmera.gcFirmnumber.Substring(0, 3) == "029") && (lnPortnumber == 22 || lnPortnumber == 999 || lnPortnumber == 23 || lnPortnumber == 998)))
                 {
                     loEachrow.Clear();
                     lcSqlcommand = "select * from saldconstants ";
@@ -379,7 +384,7 @@ namespace ftpservertransfer
                             {
                                 reader = new StreamWriter(tcWritefilename + tcFilename);
                             }
-                            responseStream.CopyTo(reader.BaseStream);
+                            using (reader) responseStream.CopyTo(reader.BaseStream);
                             reader.Close();
                             loVelmera.gcErrormessage = "OK";
                             response.Close();
@@ -400,7 +405,7 @@ namespace ftpservertransfer
                 if (System.Text.RegularExpressions.Regex.IsMatch(ex.StackTrace, @":line (\d+)$"))
                 {
                     if (Microsoft.VisualBasic.Conversion.Val(System.Text.RegularExpressions.Regex.Match(ex.StackTrace, @":line (\d+)$").Index) > 0)
-                        lnLinenumber = Convert.ToInt32(ex.StackTrace.Substring(ex.StackTrace.IndexOf(@":line", 0) + 6));
+                        lnLinenumber = Convert.ToInt32(System.Text.RegularExpressions.Regex.Match(ex.StackTrace, @":line (\d+)").Groups[1].Value);
                 }
                 loVelmera.gcErrormessage = "Catch Error :" + ex.Message + System.Environment.NewLine + "Error In :" + MethodBase.GetCurrentMethod().Name + "Line Number :" + lnLinenumber.ToString();
                 if (loVelmera.gcConn.State == ConnectionState.Open)
@@ -518,7 +523,7 @@ namespace ftpservertransfer
                 if (System.Text.RegularExpressions.Regex.IsMatch(ex.StackTrace, @":line (\d+)$"))
                 {
                     if (Microsoft.VisualBasic.Conversion.Val(System.Text.RegularExpressions.Regex.Match(ex.StackTrace, @":line (\d+)$").Index) > 0)
-                        lnLinenumber = Convert.ToInt32(ex.StackTrace.Substring(ex.StackTrace.IndexOf(@":line", 0) + 6));
+                        lnLinenumber = Convert.ToInt32(System.Text.RegularExpressions.Regex.Match(ex.StackTrace, @":line (\d+)").Groups[1].Value);
                 }
                 loVelmera.gcErrormessage = "Catch Error :" + ex.Message + System.Environment.NewLine + "Error In :" + MethodBase.GetCurrentMethod().Name + "Line Number :" + lnLinenumber.ToString();
                 if (loVelmera.gcConn.State == ConnectionState.Open)
@@ -553,7 +558,7 @@ namespace ftpservertransfer
                         using (var fileStream = new FileStream(lcSourceFile, FileMode.Open))
                         {
                             objSFTP.BufferSize = 1024;
-                            objSFTP.UploadFile(fileStream, System.IO.Path.GetFileName(lcTargetFile));
+                            objSFTP.UploadFile(fileStream, (tcOutputlocation.Trim() + "/" + System.IO.Path.GetFileName(lcTargetFile)).TrimStart('/'));
                         }
                     }
                     else
@@ -570,7 +575,7 @@ namespace ftpservertransfer
                 if (System.Text.RegularExpressions.Regex.IsMatch(ex.StackTrace, @":line (\d+)$"))
                 {
                     if (Microsoft.VisualBasic.Conversion.Val(System.Text.RegularExpressions.Regex.Match(ex.StackTrace, @":line (\d+)$").Index) > 0)
-                        lnLinenumber = Convert.ToInt32(ex.StackTrace.Substring(ex.StackTrace.IndexOf(@":line", 0) + 6));
+                        lnLinenumber = Convert.ToInt32(System.Text.RegularExpressions.Regex.Match(ex.StackTrace, @":line (\d+)").Groups[1].Value);
                 }
                 loVelmera.gcErrormessage = "Catch Error :" + ex.Message + System.Environment.NewLine + "Error In :" + MethodBase.GetCurrentMethod().Name + "Line Number :" + lnLinenumber.ToString();
                 if (loVelmera.gcConn.State == ConnectionState.Open)
@@ -623,7 +628,7 @@ namespace ftpservertransfer
                 if (System.Text.RegularExpressions.Regex.IsMatch(ex.StackTrace, @":line (\d+)$"))
                 {
                     if (Microsoft.VisualBasic.Conversion.Val(System.Text.RegularExpressions.Regex.Match(ex.StackTrace, @":line (\d+)$").Index) > 0)
-                        lnLinenumber = Convert.ToInt32(ex.StackTrace.Substring(ex.StackTrace.IndexOf(@":line", 0) + 6));
+                        lnLinenumber = Convert.ToInt32(System.Text.RegularExpressions.Regex.Match(ex.StackTrace, @":line (\d+)").Groups[1].Value);
                 }
                 loVelmera.gcErrormessage = "Catch Error :" + ex.Message + System.Environment.NewLine + "Error In :" + MethodBase.GetCurrentMethod().Name + "Line Number :" + lnLinenumber.ToString();
                 if (loVelmera.gcConn.State == ConnectionState.Open)
