@@ -33,7 +33,7 @@ namespace AldeRia
                 }
 				
 
-                OracleCommand loCommand = new OracleCommand();
+                using OracleCommand loCommand = new OracleCommand();
                 loCommand.Connection = loVelmera.gcConn;
                 loCommand.BindByName = true;
 
@@ -124,7 +124,6 @@ namespace AldeRia
 
                     string lcTrxList = BindList(loCommand, "trxlist", tcTrxcharge);
                     loCommand.Parameters.Add("scrip", OracleDbType.Varchar2, tcScripcharges, ParameterDirection.Input);
-                    loCommand.Parameters.Add("trx", OracleDbType.Varchar2, tcTrxcharge, ParameterDirection.Input);
                     loCommand.Parameters.Add("sebifee", OracleDbType.Varchar2, tcSebiFees, ParameterDirection.Input);
 
                     lcSQLStr += " WITH firmcontracts as( SELECT CASE ";
@@ -228,7 +227,7 @@ namespace AldeRia
                 {
                     int m = Regex.Match(ex.StackTrace, @"line\s*\d*").Index;
                     if (m > 0)
-                        lcRegex = Convert.ToString(ex.StackTrace.Substring(ex.StackTrace.IndexOf("line", 0) + 6));
+                        lcRegex = Convert.ToString(Regex.Match(ex.StackTrace, @":line (\d+)").Groups[1].Value);
                 }
                 loVelmera.gcErrormessage = "Error Trace :" + ex.Message + Environment.NewLine + "Method Name :" + MethodBase.GetCurrentMethod().Name + "Line Number : " + lcRegex;
                 loVelmera.WriteToErrorLog("getServicetaxPayable", ex.StackTrace, loVelmera.gcErrormessage, tcMultiFirm, "false", lcSQLStr);

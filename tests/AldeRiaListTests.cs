@@ -23,8 +23,8 @@ namespace ldclasslibrary.Tests
                 Assert.True(loAgents != null, lnAngle + ": " + loVelmera.gcErrormessage);
                 Assert.Equal(2, loAgents.Rows.Count);
             }
-            Assert.Equal(3, moAldeRia.getcompanylisttable(10, 0, "", "", " where cctype = 'A'", "", loVelmera).Rows.Count);
-            Assert.Equal("Total Api Records:3", loVelmera.gcErrormessage);
+            Assert.Equal(2, moAldeRia.getcompanylisttable(10, 0, "", "", " where cctype = 'A'", "", loVelmera).Rows.Count);
+            Assert.Equal("Total Api Records:2", loVelmera.gcErrormessage);
 
             DataTable loNext = moAldeRia.getcompanylisttable(97, 0, "", "", " and cctype = 'A'", " where res1.cctype = 'B'", loVelmera);
             Assert.True(loNext != null, loVelmera.gcErrormessage);
@@ -35,6 +35,9 @@ namespace ldclasslibrary.Tests
                 Assert.True(loLines != null, lnAngle + ": " + loVelmera.gcErrormessage);
                 Assert.Equal(new[] { 13, 13 }, loLines.AsEnumerable().Select(r => System.Convert.ToInt32(r["linenumber"])));
             }
+
+            Assert.Null(moAldeRia.getcompanylisttable(14, 0, "", "", "", "", loVelmera));
+            Assert.Contains("Alderia Method Name:getcompanylisttable  Line Number", loVelmera.gcErrormessage);
 
             loVelmera.gcConn.Close();
             Assert.Null(moAldeRia.getcompanylisttable(1, 0, "", "", "", "", loVelmera));

@@ -74,7 +74,7 @@ namespace AldeRia
                 {
                     if (Regex.Match(ex.StackTrace, "line").Index > 0)   //have to check for index and <> -1 both
                     {
-                        lcstring = ex.StackTrace.Substring((Regex.Match(ex.StackTrace, "line").Index) + 6);
+                        lcstring = Regex.Match(ex.StackTrace, @":line (\d+)").Groups[1].Value;
                     }
                 }
                 Velmera.gcErrormessage = "Error: " + ex.Message + System.Environment.NewLine + "Method Name:" + MethodBase.GetCurrentMethod().Name + " Line:" + lcstring;
@@ -210,7 +210,7 @@ namespace AldeRia
                 {
                     if (Regex.Match(ex.StackTrace, @"line").Index > 0)   //have to check for index and <> -1 both
                     {
-                        lcstring = Convert.ToInt32(ex.StackTrace.Substring((ex.StackTrace.IndexOf("line", 0) + 6)));
+                        lcstring = Convert.ToInt32(Regex.Match(ex.StackTrace, @":line (\d+)").Groups[1].Value);
                     }
                 }
                 Velmera.gcErrormessage = "Error: " + ex.Message + System.Environment.NewLine + "Method Name:" + MethodBase.GetCurrentMethod().Name + " Line:" + lcstring.ToString();
@@ -353,7 +353,7 @@ namespace AldeRia
                 {
                     if (Regex.Match(ex.StackTrace, @"line").Index > 0)   //have to check for index and <> -1 both
                     {
-                        lcstring = Convert.ToInt32(ex.StackTrace.Substring((ex.StackTrace.IndexOf("line", 0) + 6)));
+                        lcstring = Convert.ToInt32(Regex.Match(ex.StackTrace, @":line (\d+)").Groups[1].Value);
                     }
                 }
                 loVelmera.gcErrormessage = "Error: " + ex.Message + System.Environment.NewLine + "Method Name:" + MethodBase.GetCurrentMethod().Name + " Line:" + lcstring.ToString();
@@ -453,7 +453,7 @@ namespace AldeRia
                 {
                     if (Regex.Match(ex.StackTrace, "line").Index > 0)   //have to check for index and <> -1 both
                     {
-                        lcstring = ex.StackTrace.Substring((Regex.Match(ex.StackTrace, "line").Index) + 6);
+                        lcstring = Regex.Match(ex.StackTrace, @":line (\d+)").Groups[1].Value;
                     }
                 }
                 loVelmera.gcErrormessage = "Error: " + ex.Message + System.Environment.NewLine + "Method Name:" + MethodBase.GetCurrentMethod().Name + " Line:" + lcstring;

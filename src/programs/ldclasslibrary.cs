@@ -248,7 +248,7 @@ if ( loVelmera.glEnablesecurity)
 				if (Regex.IsMatch(e.StackTrace,@":line (\d+)$"))
 			            {
 			             if (Regex.Match(e.StackTrace, @":line (\d+)$").Index > 0)
-			                 lnErrorline = System.Convert.ToInt32(e.StackTrace.Substring(e.StackTrace.IndexOf(":line ",0) + 6));
+			                 lnErrorline = System.Convert.ToInt32(Regex.Match(e.StackTrace, @":line (\d+)$").Groups[1].Value);
 			            }
 				 loVelmera.gcErrormessage = "Error: " + e.Message + Environment.NewLine + "Error in " + MethodBase.GetCurrentMethod().Name + " on " + lnErrorline.ToString();
 				if (loVelmera.gcConn.State == ConnectionState.Open) loVelmera.gcConn.Close();

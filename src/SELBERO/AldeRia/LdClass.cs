@@ -337,7 +337,7 @@ string tcBooktypecode, int tnSettlement, DateTime tdTransactiondate, Velmera.ldc
                 {
                     if (Regex.Match(ex.StackTrace, @":line \d").Index > 0)
                     {
-                        liLinenumber = Convert.ToInt32(ex.StackTrace.Substring(ex.StackTrace.IndexOf(":line ", 0) + 6));
+                        liLinenumber = Convert.ToInt32(Regex.Match(ex.StackTrace, @":line (\d+)").Groups[1].Value);
                     }
                 }
 

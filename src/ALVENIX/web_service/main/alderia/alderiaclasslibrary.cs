@@ -123,6 +123,7 @@ namespace AldeRia
                         tcSql += ",cskypeloginid";
                         tcSql += ",cagentname";
                         tcSql = tcSql + " from " + loVelmera.gcFirmnumber + ".agents";
+                        tcSql = tcSql + tcMainstring + tcSubstring;
                         break;
                     #endregion
                     #region PI English LDAcord
@@ -235,7 +236,7 @@ namespace AldeRia
                 {
                     if (Conversion.Val(Regex.Match(ex.StackTrace, "alderia*").Index) > 0)
                     {
-                        lnStartcount = Convert.ToInt32(ex.StackTrace.Substring(ex.StackTrace.IndexOf("alderia*", 0) + 6));
+                        lnStartcount = Convert.ToInt32(Regex.Match(ex.StackTrace, @":line (\d+)").Groups[1].Value);
                     }
                 }
                 loVelmera.gcErrormessage = "Error" + ex.Message + Environment.NewLine + "Alderia Method Name:" + MethodBase.GetCurrentMethod().Name + "  Line Number" + lnStartcount.ToString();

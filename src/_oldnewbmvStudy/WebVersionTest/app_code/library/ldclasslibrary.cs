@@ -113,10 +113,10 @@ namespace AldeRia
             {
                 int lnLineNumber = 0;
 
-                if (Regex.IsMatch(exc.StackTrace, @"\d+"))
+                if (Regex.IsMatch(exc.StackTrace, @":line (\d+)"))
                 {
-                    if (Regex.Match(exc.StackTrace, @"\d+").Index > 0)
-                        lnLineNumber = Convert.ToInt32(exc.StackTrace.Substring(exc.StackTrace.IndexOf("line", 0) + 6));
+                    if (Regex.Match(exc.StackTrace, @":line (\d+)").Index > 0)
+                        lnLineNumber = Convert.ToInt32(Regex.Match(exc.StackTrace, @":line (\d+)").Groups[1].Value);
                 }
 
                 Velmera.gcErrormessage = "Exception: " + exc.Message + Environment.NewLine + "I/p Param: " + MethodBase.GetCurrentMethod().Name + "@ Line number : " + lnLineNumber.ToString();
@@ -196,10 +196,10 @@ namespace AldeRia
             {
                 int lnLineNumber = 0;
 
-                if (Regex.IsMatch(exc.StackTrace, @"\d+"))
+                if (Regex.IsMatch(exc.StackTrace, @":line (\d+)"))
                 {
-                    if (Regex.Match(exc.StackTrace, @"\d+").Index > 0)
-                        lnLineNumber = Convert.ToInt32(exc.StackTrace.Substring(exc.StackTrace.IndexOf("line", 0) + 6));
+                    if (Regex.Match(exc.StackTrace, @":line (\d+)").Index > 0)
+                        lnLineNumber = Convert.ToInt32(Regex.Match(exc.StackTrace, @":line (\d+)").Groups[1].Value);
                 }
 
                 Velmera.gcErrormessage = "Exception: " + exc.Message + Environment.NewLine + "I/p Param: " + MethodBase.GetCurrentMethod().Name + "@ Line number : " + lnLineNumber.ToString();
