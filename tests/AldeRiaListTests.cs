@@ -87,6 +87,14 @@ namespace ldclasslibrary.Tests
             Assert.Equal(("C2", "CDSL", System.DBNull.Value), (loHolding.Rows[1]["party_code"], loHolding.Rows[1]["dptype"], loHolding.Rows[1]["payment_type"]));
 
             Assert.Equal(new object[] { "C1" }, Holding("", 0, 0, 0, out loVelmera).AsEnumerable().Select(r => r["party_code"]));
+
+            // under a culture whose month names differ the dates still reach the database as Oracle reads them
+            System.Globalization.CultureInfo loCulture = System.Globalization.CultureInfo.CurrentCulture;
+            System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+            loHolding = Holding("", 1, 0, 0, out loVelmera);
+            System.Globalization.CultureInfo.CurrentCulture = loCulture;
+            Assert.True(loHolding != null, loVelmera.gcErrormessage);
+            Assert.Equal(2, loHolding.Rows.Count);
             foreach (int lnCrossdealer in new[] { 0, 1 })
             {
                 loHolding = Holding("U0001", 1, 1, lnCrossdealer, out loVelmera);
@@ -96,6 +104,13 @@ namespace ldclasslibrary.Tests
 
             Assert.Null(Holding("U0002", 1, 0, 0, out loVelmera));
             Assert.Equal("No Records Found .(25672)", loVelmera.gcErrormessage);
+
+            // the same session logged in again through CCMInitconnection (which sets no data adapter in place of the one that call
+            // dropped), its connection closed, is turned away
+            Assert.Equal("00:", loVelmera.CCMInitconnection(Stand.Source, Stand.User, Stand.Password, Stand.Firm, "2026-2027", "", "", 1, ldDate, "", false, "", 0));
+            loVelmera.gcConn.Close();
+            Assert.Null(moAldeRia.beneficiaryholding(0, 8, "", "", ldDate, "", "", "", 1, "'NSE'", "", 0, "", ldMarket, ldDate, loVelmera, 0));
+            Assert.Equal("Database Connection Not Found..(25080)", loVelmera.gcErrormessage);
         }
 
         [Fact]

@@ -54,6 +54,7 @@ namespace ldclasslibrary.Tests
             DataTable loRows = Billsummary(loDefault, 1, 0, 1);
             Assert.StartsWith("A/c: C001  // Last bill generated on : ", (string)loRows.Rows[0]["BILLREMARKS"]);
             Assert.EndsWith("Bill amount : 1000 Dr   // Ledger bal. : 1000 Dr   // ", (string)loRows.Rows[0]["BILLREMARKS"]);
+            Assert.StartsWith("A/c: C003  // Last bill generated on : ", (string)loRows.Rows[3]["BILLREMARKS"]);
         }
 
         [Fact]
@@ -83,6 +84,11 @@ namespace ldclasslibrary.Tests
             Firm("INSERT INTO ccsd_ssm.fd_users VALUES ('LDF', 'ldbo', '0001', 'OL3', 0, 1, 0, 0, 0, 0, 0, 0, 0, 0)", "NULL");
             Velmera.ldclasslibrary loVelmera = Stand.Login(false, "", out _);
 
+            Assert.Null(Billsummary(loVelmera, 1, 0, 0, ""));
+            Assert.Equal("Billsumfilter is empty", loVelmera.gcErrormessage);
+
+            // the same session logged in again through CCMInitconnection, which sets no data adapter in place of the one that call dropped
+            Assert.Equal("00:", loVelmera.CCMInitconnection(Stand.Source, Stand.User, Stand.Password, Stand.Firm, "2026-2027", "", "", 1, new DateTime(2026, 12, 11), "", false, "", 0));
             Assert.Null(Billsummary(loVelmera, 1, 0, 0, ""));
             Assert.Equal("Billsumfilter is empty", loVelmera.gcErrormessage);
         }

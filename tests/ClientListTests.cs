@@ -71,6 +71,11 @@ namespace ldclasslibrary.Tests
                 int lnRows = lnAngle switch { 0 => 1, 12 or 13 or 66 => 6, 69 or 75 => 4, 99 => 21, _ => 3 };
                 Assert.Equal((lnAngle, "No. of records Fetched : " + lnRows), (lnAngle, loVelmera.gcErrormessage));
             }
+
+            // a negative angle keeps its own case's filters; case 90 takes a missing order criteria as the other cases do
+            DataTable ldtNegative = new AldeRia.ldclasslibrary().getClientlisttable(-3, 0, "", "", "", " AND A.BRANCHCODE = '0001'", "", loVelmera);
+            Assert.Equal(new object[] { "C1" }, ldtNegative.Rows.Cast<DataRow>().Select(r => r["clientcode"]));
+            Assert.Equal(3, new AldeRia.ldclasslibrary().getClientlisttable(90, 0, "", null, "", "", "", loVelmera).Rows.Count);
         }
 
         [Fact]
@@ -83,6 +88,10 @@ namespace ldclasslibrary.Tests
             {
                 Assert.Equal("C1,C2", Clients(lnAngle, loVelmera));
             }
+
+            // angle 17 keeps to the branches that ldusersecurity grants the user, asked as -17 too
+            Stand.Scalar("DELETE FROM ldusersecurity WHERE branchcode = '0002'");
+            Assert.Equal(("C1", "C1"), (Clients(17, loVelmera), Clients(-17, loVelmera)));
 
             // more than 75 branches: the user's own branches of ldusersecurity
             loVelmera = Login("B0001", User("0001", 1), "DELETE FROM ldusersecurity WHERE branchcode = '0002'",

@@ -57,6 +57,15 @@ namespace ldclasslibrary.Tests
                 }
             }
 
+            // under a culture whose month names differ the dates still reach the database as Oracle reads them
+            Stand.Run(maCollaterals.Append("INSERT INTO ccsd_ssm.fd_users VALUES ('LDF', 'ldbo', '0001', 'OL3', 0, 1, 0, 0, 0, 0, 0, 0, 0, 0)").ToArray());
+            Velmera.ldclasslibrary loGerman = Stand.Login(false, "", out _);
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            DataTable loGermanTable = new AldeRia.ldclasslibrary().getCollateraldetails(2, "", "", "Received", 0, ldStart, ldEnd, loGerman);
+            CultureInfo.CurrentCulture = new CultureInfo("en-US");
+            Assert.True(loGermanTable != null, loGerman.gcErrormessage);
+            Assert.Equal(new[] { "A1", "C1" }, Agreements(loGermanTable));
+
             // a sub-HO family login sees its branches' collaterals; a branch login its relationship's
             Stand.Run(maCollaterals.Append("INSERT INTO ccsd_ssm.fd_users VALUES ('LDF', 'ldbo', '0001', 'OL3', 1, 1, 1, 0, 0, 0, 0, 0, 0, 0)").ToArray());
             string lcResult;
@@ -112,7 +121,7 @@ namespace ldclasslibrary.Tests
         {
             Stand.Run(maBills);
             DateTime ldEnd = new DateTime(2026, 5, 31);
-            foreach ((int lnAngle, string lcGroups) in new[] { (4, "3 6 1"), (5, "3 6 1"), (6, "2 2 2"), (7, "3 6 1") })
+            foreach ((int lnAngle, string lcGroups) in new[] { (4, "3 6 1"), (5, "3 6 1"), (6, "2 2 2"), (7, "3 6 1"), (3, "2 2 2") })
             {
                 DataTable loTable = Demat(lnAngle, 1, "NORMAL", ldEnd, "", out Velmera.ldclasslibrary loVelmera);
                 Assert.True(loTable != null, loVelmera.gcErrormessage);

@@ -635,13 +635,15 @@ namespace AldeRia
                         }
                     }
 
-                    if (TableResult.Rows.Count != 0)
+                    if (TableResult.Rows.Count != 0 && !string.IsNullOrEmpty(baseremarksstring))
                     {
                         exprremarks += Convert.ToString(btr.Rows[0][StringTable.Get(220181)])
                                 .Replace(StringTable.Get(220216), Convert.ToString(ramser.Rows[0][StringTable.Get(220223)]).Trim())
                                 .Replace(StringTable.Get(220267), Convert.ToDouble(TableResult.Rows[i - 1][StringTable.Get(220244)]) > 0
                                     ? Convert.ToString(TableResult.Rows[i - 1][StringTable.Get(220244)]).Trim() + StringTable.Get(220524)
-                                    : Convert.ToString(TableResult.Rows[i - 1][StringTable.Get(220244)]).Trim() + StringTable.Get(220517)
+                                    : Convert.ToDouble(TableResult.Rows[i - 1][StringTable.Get(220244)]) < 0
+                                    ? Convert.ToString(System.Math.Abs(Convert.ToDouble(TableResult.Rows[i - 1][StringTable.Get(220274)]))).Trim() + StringTable.Get(220517)
+                                    : StringTable.Get(220297)
                                 );
                         TableResult.Rows[i - 1][StringTable.Get(219710)] = exprremarks.Replace('~', '&');
                     }
@@ -671,7 +673,7 @@ namespace AldeRia
                 {
                     if (Regex.Match(loerr.StackTrace, StringTable.Get(1796)).Index > 0)
                     {
-                        stackInfo = loerr.StackTrace.Substring(Regex.Match(loerr.StackTrace, StringTable.Get(1796)).Index + 6);
+                        stackInfo = Regex.Match(loerr.StackTrace, StringTable.Get(1796) + @" (\d+)").Groups[1].Value;
                     }
                 }
                 loVelmera.gcErrormessage = "Error " + loerr.Message + System.Environment.NewLine + "Methodname " + MethodBase.GetCurrentMethod().Name + " \n\r" + stackInfo;
@@ -681,9 +683,9 @@ namespace AldeRia
             }
             finally
             {
-                loVelmera.moDataadapter.Dispose();
+                loVelmera.moDataadapter?.Dispose();
                 loVelmera.moDataadapter = null;
-                loVelmera.gcConn.Dispose();
+                loVelmera.gcConn?.Dispose();
                 loVelmera.gcConn = null;
             }
         }

@@ -137,19 +137,19 @@ namespace AldeRia
                 switch (tcCollateralstatus.Trim())
                 {
                     case "Received":
-                        querystring = "AND BL.RECDATE <=TO_DATE('" + tdEnddate.ToString("dd-MMM-yyyy") + "','DD-MON-YYYY') ";
-                        querystring += "AND BL.RECDATE >=TO_DATE('" + tdStartdate.ToString("dd-MMM-yyyy") + "','DD-MON-YYYY') ";
-                        querystring += "AND BL.RELEDATE <=TO_DATE('" + tdEnddate.ToString("dd-MMM-yyyy") + "','DD-MON-YYYY') ";
+                        querystring = "AND BL.RECDATE <=TO_DATE('" + tdEnddate.ToString("dd-MMM-yyyy", System.Globalization.CultureInfo.InvariantCulture) + "','DD-MON-YYYY') ";
+                        querystring += "AND BL.RECDATE >=TO_DATE('" + tdStartdate.ToString("dd-MMM-yyyy", System.Globalization.CultureInfo.InvariantCulture) + "','DD-MON-YYYY') ";
+                        querystring += "AND BL.RELEDATE <=TO_DATE('" + tdEnddate.ToString("dd-MMM-yyyy", System.Globalization.CultureInfo.InvariantCulture) + "','DD-MON-YYYY') ";
                         break;
                     case "Released":
-                        querystring += "AND BL.RELEDATE >=TO_DATE('" + tdStartdate.ToString("dd-MMM-yyyy") + "','DD-MON-YYYY') ";
-                        querystring += "AND BL.RELEDATE <=TO_DATE('" + tdEnddate.ToString("dd-MMM-yyyy") + "','DD-MON-YYYY') ";
+                        querystring += "AND BL.RELEDATE >=TO_DATE('" + tdStartdate.ToString("dd-MMM-yyyy", System.Globalization.CultureInfo.InvariantCulture) + "','DD-MON-YYYY') ";
+                        querystring += "AND BL.RELEDATE <=TO_DATE('" + tdEnddate.ToString("dd-MMM-yyyy", System.Globalization.CultureInfo.InvariantCulture) + "','DD-MON-YYYY') ";
                         break;
                     default:
                         if (tnEntiredates == 0)
                         {
-                            querystring += "AND BL.RECDATE >=TO_DATE('" + tdStartdate.ToString("dd-MMM-yyyy") + "','DD-MON-YYYY') ";
-                            querystring += "AND BL.RELEDATE <=TO_DATE('" + tdEnddate.ToString("dd-MMM-yyyy") + "','DD-MON-YYYY') ";
+                            querystring += "AND BL.RECDATE >=TO_DATE('" + tdStartdate.ToString("dd-MMM-yyyy", System.Globalization.CultureInfo.InvariantCulture) + "','DD-MON-YYYY') ";
+                            querystring += "AND BL.RELEDATE <=TO_DATE('" + tdEnddate.ToString("dd-MMM-yyyy", System.Globalization.CultureInfo.InvariantCulture) + "','DD-MON-YYYY') ";
                         }
                         break;
                 }
@@ -220,7 +220,7 @@ namespace AldeRia
                 {
                     if (Microsoft.VisualBasic.Conversion.Val(System.Text.RegularExpressions.Regex.Match(excep.StackTrace," line").Index)>0)
                     {
-                        error_lin = Convert.ToInt32(excep.StackTrace.Substring(excep.StackTrace.IndexOf("line", 0) + 6));
+                        error_lin = Convert.ToInt32(System.Text.RegularExpressions.Regex.Match(excep.StackTrace, "(?<= line )\\d+").Value);
                     }
                 }
 

@@ -293,12 +293,12 @@ namespace AldeRia
                         {
                             lcSql = StringTable.Get(106280);
                             lcSql += getQueryparts(106353, 106509, 87744, 106893, 106651, 106712);
-                            if (loVelmera.gnAccessControl == 1 && tnAngleselection == 17)
+                            if (loVelmera.gnAccessControl == 1 && System.Math.Abs(tnAngleselection) == 17)
                             {
                                 lcSql += StringTable.Get(106948);
                             }
                             lcSql = lcSql + StringTable.Get(106751) + loVelmera.gcFirmnumber + "'";
-                            if (loVelmera.gnAccessControl == 1 && tnAngleselection == 17)
+                            if (loVelmera.gnAccessControl == 1 && System.Math.Abs(tnAngleselection) == 17)
                             {
                                 lcSql += getQueryparts(107047, 107168);
                                 lcSql = lcSql + StringTable.Get(107285) + loVelmera.gcUserid + "'";
@@ -313,7 +313,7 @@ namespace AldeRia
                         break;
                     case 3:
                     case 6:
-                        if (tnAngleselection == 3)
+                        if (System.Math.Abs(tnAngleselection) == 3)
                         {
                             lcSql = StringTable.Get(105881);
                             lcSql += StringTable.Get(106011);
@@ -562,7 +562,7 @@ namespace AldeRia
                     case 35:
                     case 39:
                         lcSql += getQueryparts(106280, 122007, 111223, 111288, 122080, 111365, 122153, 122218, 122287, 122364, 122441, 106712, 107990, 108057, 108160);
-                        if (tnAngleselection != 35 && loVelmera.gnAccessControl == 1)
+                        if (System.Math.Abs(tnAngleselection) != 35 && loVelmera.gnAccessControl == 1)
                         {
                             lcSql += getQueryparts(120816, 120933, 107168);
                             lcSql = lcSql + StringTable.Get(107285) + loVelmera.gcUserid + "'";
@@ -627,7 +627,7 @@ namespace AldeRia
                         break;
                     case 49:
                     case 51:
-                        lcPmwhere = tnAngleselection == 49 ? StringTable.Get(124474) : "";
+                        lcPmwhere = System.Math.Abs(tnAngleselection) == 49 ? StringTable.Get(124474) : "";
                         lcSql += getQueryparts(105881, 123392, 124543);
                         lcSql = lcSql + StringTable.Get(106120) + loVelmera.gcFirmnumber + "'" + lcPmwhere + tcMainstring;
                         break;
@@ -635,7 +635,7 @@ namespace AldeRia
                     case 52:
                     case 55:
                     case 58:
-                        lcVmwhere = tnAngleselection == 50 ? StringTable.Get(124761) : "";
+                        lcVmwhere = System.Math.Abs(tnAngleselection) == 50 ? StringTable.Get(124761) : "";
                         lcSql += getQueryparts(105881, 123392, 124792, 125012, 125178);
                         lcSql = lcSql + StringTable.Get(106120) + loVelmera.gcFirmnumber + "'" + lcVmwhere + lcValuestring + tcMainstring + StringTable.Get(327);
                         break;
@@ -732,7 +732,7 @@ namespace AldeRia
                         break;
                     case 103:
                     case 106:
-                        if (tnAngleselection == 103)
+                        if (System.Math.Abs(tnAngleselection) == 103)
                         {
                             lcSql = StringTable.Get(105881);
                             lcSql += StringTable.Get(106011);
@@ -874,7 +874,7 @@ namespace AldeRia
                         lcSql += StringTable.Get(113412);
                         lcSql = lcSql + StringTable.Get(122672) + loVelmera.gcFirmnumber + StringTable.Get(3815);
                         lcSql += StringTable.Get(136336);
-                        if (tnAngleselection == 86)
+                        if (System.Math.Abs(tnAngleselection) == 86)
                         {
                             lcSql = lcSql + StringTable.Get(136556) + lcValuestring + tcMainstring;
                         }
@@ -917,11 +917,11 @@ namespace AldeRia
                         lcSql += getQueryparts(137700, 137803, 137898);
                         lcSql = lcSql + StringTable.Get(137993) + loVelmera.gnFinancialyear.ToString() + StringTable.Get(327);
                         lcSql += getQueryparts(27594, 137539, 137586, 27650);
-                        if (!String.IsNullOrWhiteSpace(tcOrdercriteria.Trim()))
+                        if (!String.IsNullOrWhiteSpace(tcOrdercriteria))
                         {
                             lcSql = lcSql + StringTable.Get(327) + tcOrdercriteria;
                         }
-                        else if (loVelmera.gcReportorder.Trim() == StringTable.Get(122581))
+                        else if (loVelmera.gcReportorder?.Trim() == StringTable.Get(122581))
                         {
                             lcSql += StringTable.Get(122598);
                         }
@@ -961,7 +961,7 @@ namespace AldeRia
                         break;
                 }
 
-                if (tnAngleselection != 35 && tnAngleselection != 39)
+                if (System.Math.Abs(tnAngleselection) != 35 && System.Math.Abs(tnAngleselection) != 39)
                 {
                     if (tcOrdercriteria == StringTable.Get(151689))
                     {

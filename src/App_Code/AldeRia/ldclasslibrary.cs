@@ -188,7 +188,7 @@ namespace AldeRia
                     lcstr = lcstr + " ORDER BY DEALER_CODE,SCRIP_CODE, YEARMONTH, YEAR,BILL_DATE,ACCOUNT_CODE,SUB_ACCOUNT_CODE,BILL_NUMBER, ACCESS_TIME, LAST_EDITED_ON, Groupfield,Buyer_seller,ACCOUNT_TYPE_CODE";
 
                 }
-                else if ((Math.Abs(tnAngleSelection) == 4) || (Math.Abs(tnAngleSelection) == 5) || (Math.Abs(tnAngleSelection) == 6))
+                else if ((Math.Abs(tnAngleSelection) == 3) || (Math.Abs(tnAngleSelection) == 4) || (Math.Abs(tnAngleSelection) == 5) || (Math.Abs(tnAngleSelection) == 6))
                 {
                     lcstr = "";
                     lcstr = lcstr + "SELECT   DECODE(DEBIT_OR_CREDIT,'C',2,2) Groupfield,EXCHANGE_CODE, SETTLEMENT_NUMBER, BILL_DATE,";
@@ -294,7 +294,7 @@ namespace AldeRia
                 {
                     if ((Regex.Match(excep.StackTrace, @":line (\d+)").Index > 0))
                     {
-                        lnerrorlineno = Convert.ToInt32(excep.StackTrace.Substring(excep.StackTrace.IndexOf(":line ", 0) + 6));
+                        lnerrorlineno = Convert.ToInt32(Regex.Match(excep.StackTrace, @":line (\d+)").Groups[1].Value);
                     }
                 }
 
@@ -308,9 +308,9 @@ namespace AldeRia
             }
             finally
             {
-                loVelmera.moDataadapter.Dispose();
+                loVelmera.moDataadapter?.Dispose();
                 loVelmera.moDataadapter = null;
-                loVelmera.gcConn.Dispose();
+                loVelmera.gcConn?.Dispose();
                 loVelmera.gcConn = null;
             }
         }

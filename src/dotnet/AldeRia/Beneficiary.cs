@@ -169,7 +169,7 @@ namespace AldeRia
 					lcSqlcmd=lcSqlcmd+" COUNT(A.BANKID) SLIPCOUNT, ";
 					lcSqlcmd=lcSqlcmd+" SUM(NVL(A.SLIPTOTAL,0)) SLIPTOTAL ";
 					lcSqlcmd=lcSqlcmd+" FROM H_BENIF_BANK_DET A, H_BANKMASTER B, H_BENIFBANKMASTER C, CBLLIST CL, BENIFTRSUMMARY M, H_BENDPDET CD, H_DPM_DETAILS D1, H_DPM_DETAILS D2, H_LINKMASTER E WHERE A.FIRMNUMBER='"+loVelmera.gcFirmnumber+"'";
-					lcSqlcmd=lcSqlcmd+" AND M.MARKETDATE(+)=TO_DATE('"+tdMarketdate.ToString("dd/MMM/yyyy")+"','DD/MM/YYYY') AND A.BENFCODE=M.DPID(+) ";
+					lcSqlcmd=lcSqlcmd+" AND M.MARKETDATE(+)=TO_DATE('"+tdMarketdate.ToString("dd/MMM/yyyy", System.Globalization.CultureInfo.InvariantCulture)+"','DD/MM/YYYY') AND A.BENFCODE=M.DPID(+) ";
 					lcSqlcmd=lcSqlcmd+" AND A.BANKID=B.ID ";
 					lcSqlcmd=lcSqlcmd+" AND CL.FIRMNUMBER='"+loVelmera.gcFirmnumber+"'"+lcExchangefilter;
 					lcSqlcmd=lcSqlcmd+" "+tcMainstring+" AND E.FIRMNUMBER='"+loVelmera.gcFirmnumber+"'";
@@ -177,7 +177,7 @@ namespace AldeRia
 					lcSqlcmd=lcSqlcmd+" AND A.SLIPTOTAL>1 ";
 					lcSqlcmd=lcSqlcmd+" AND A.BENFCODE=CL.PARTY_CODE ";
 					lcSqlcmd=lcSqlcmd+" AND A.BENFCODE=CD.DPID(+) ";
-					lcSqlcmd=lcSqlcmd+" AND A.TRANSDATE=TO_DATE('"+tdUptodate.ToString("dd/MMM/yyyy")+"','DD/MM/YYYY') ";
+					lcSqlcmd=lcSqlcmd+" AND A.TRANSDATE=TO_DATE('"+tdUptodate.ToString("dd/MMM/yyyy", System.Globalization.CultureInfo.InvariantCulture)+"','DD/MM/YYYY') ";
 					lcSqlcmd=lcSqlcmd+" AND A.BANKID=C.BANKID(+) ";
 					lcSqlcmd=lcSqlcmd+" AND CL.DPID=D1.NSDLDPID(+) ";
 					lcSqlcmd=lcSqlcmd+" AND CL.DPID=D2.CDSLDPID(+) ";
@@ -241,7 +241,7 @@ namespace AldeRia
 				{
 					if (Conversion.Val(System.Text.RegularExpressions.Regex.Match(e.StackTrace, " line ").Index) > 0)
 					{
-						modErrorLine = Convert.ToInt32(e.StackTrace.Substring(e.StackTrace.IndexOf(" line ", 0) + 6));
+						modErrorLine = Convert.ToInt32(System.Text.RegularExpressions.Regex.Match(e.StackTrace, "(?<= line )\\d+").Value);
 					}
 				}
 				loVelmera.gcErrormessage="Error While executing the query..("+e.Message+System.Environment.NewLine+"Method "+System.Reflection.MethodBase.GetCurrentMethod().Name+" Line "+modErrorLine.ToString();
@@ -254,9 +254,9 @@ namespace AldeRia
 			}
 			finally
 			{
-				loVelmera.moDataadapter.Dispose();
+				loVelmera.moDataadapter?.Dispose();
 				loVelmera.moDataadapter=null;
-				loVelmera.gcConn.Dispose();
+				loVelmera.gcConn?.Dispose();
 				loVelmera.gcConn=null;
 			}
 		}
