@@ -76,6 +76,12 @@ namespace ldclasslibrary.Tests
             loVelmera = Login("");
             Assert.False(new financialstatement.financestmt().Financialstatementnonencrypt(loVelmera, 1));
             Assert.Equal("No data found", loVelmera.gcErrormessage);
+
+            // a firm without the statement tables: false, with the line of the failure in the message
+            Stand.Run("INSERT INTO ccsd_ssm.ld_firm VALUES ('LDG', 'ldbo', 'D', 'Y', 'N', 'N', 'Y', 'A')", "INSERT INTO ccsd_ssm.fd_users VALUES ('LDG', 'ldbo', '0009', 'OL3', 0, 1, 0, 0, 0, 0, 0, 0, 0, 0)");
+            loVelmera = Stand.Login(false, "", out _, tcFirm: "LDG");
+            Assert.False(new financialstatement.financestmt().Financialstatementnonencrypt(loVelmera, 1));
+            Assert.Matches(@"\nFinancialstatementnonencrypt[1-9]\d*$", loVelmera.gcErrormessage);
         }
 
         [Fact]
@@ -87,10 +93,11 @@ namespace ldclasslibrary.Tests
                 "INSERT INTO gl.acct (firm_code, account_code, branch_code, branch_name, parent_code) VALUES ('LDF', 'A000000001', '0001', 'ONE', '0001'), ('LDF', 'A000000002', '0002', 'TWO', '0002'), ('LDF', 'A000000009', '0009', 'NINE', '0009')",
                 "INSERT INTO gl.logdet VALUES ('A000000001', 'ZED', '2026-05-01'), ('A000000002', 'ALPHA', '2026-05-01'), ('A000000009', 'MID', '2026-05-01')",
                 "INSERT INTO gl.acct_group VALUES ('A000000002', 'TWO', 50, 0)",
-                "INSERT INTO sett.custom_code VALUES ('LDF', 'A000000002', 'A000000001')",
+                "INSERT INTO sett.custom_code VALUES ('LDF', 'A000000002', 'A000000001'), ('LDF', 'A000000002', 'A000000003')",
                 "INSERT INTO gl.day_book (firm_code, financial_yr, tran_date, account_code, carry_ac, dp_account, x_source, dr_amount, cr_amount, br_code, branchcode, branch_code, acct_name, exg_sys_code) VALUES " +
                 "('LDF', '2026', '2026-05-01', 'A000000001', NULL, NULL, 'B', 100, 0, '0001', '0001', '0001', 'ONE', 'NSE'), ('LDF', '2026', '2026-05-02', 'A000000002', NULL, NULL, 'B', 0, 70, NULL, '0002', '0002', 'TWO', NULL), " +
-                "('LDF', '2026', '2026-05-03', 'A000000009', NULL, 'A000000009', 'B', 20, 0, '0009', '0009', '0009', 'NINE', 'BSE'), ('LDF', '2026', '2026-03-01', 'X', 'A000000001', NULL, 'K', 30, 0, '0001', '0001', '0001', 'ONE', 'NSE')"
+                "('LDF', '2026', '2026-05-03', 'A000000009', NULL, 'A000000009', 'B', 20, 0, '0009', '0009', '0009', 'NINE', 'BSE'), ('LDF', '2026', '2026-03-01', 'X', 'A000000001', NULL, 'K', 30, 0, '0001', '0001', '0001', 'ONE', 'NSE'), " +
+                "('LDF', '2026', '2026-05-04', 'A000000003', NULL, NULL, 'B', 40, 0, '0001', '0001', '0001', 'THREE', NULL)"
             };
             string lcPath = System.IO.Path.GetTempPath() + "ldi19" + System.Environment.ProcessId + "/";
             System.IO.Directory.CreateDirectory(lcPath);
@@ -114,10 +121,16 @@ namespace ldclasslibrary.Tests
             Assert.Equal(new[] { "Digitalmarginstatement31032027A000000001.pdf|File Not Found", "Digitalmarginstatement31032027A000000002.pdf|File Not Found" }, Files(Call("", 2, "", tnWithouttran: 0, tnExchange: 1)));
             Assert.Equal(new[] { "Digitalmargin_A000000002_31032027.pdf|File Not Found", "Digitalmargin_A000000002_31032027.pdf|File Not Found" }, Files(Call("00001", 3, "NSDL", "A000000002", 1)));
             Assert.Equal("Digitalmargin", Call("", 2, "NSDL", "A000000002", 1).Rows[0]["billtype"]);
+            // A000000003, merged into A000000002, has no client row of its own
+            Assert.Equal(new[] { "A000000001", "A000000002", "A000000003", "A000000009" }, Call("", 3, "NSDL").Rows.Cast<DataRow>().Select(r => r["billnumber"].ToString()));
 
             Velmera.ldclasslibrary loLogin = Login("");
             Assert.Null(new financialstatement.financestmt().Financedigitalclifilter(loLogin, "Z", 0, new System.DateTime(2026, 4, 1), new System.DateTime(2027, 3, 31), 0, 1, "", "NSDL", lcPath, null, 0, "", 0, 1, 0));
             Assert.Equal("No Data Found", loLogin.gcErrormessage);
+            // the same session logged in again, with a wrong password
+            Assert.Equal("Fail", loLogin.Initconnection(Stand.Source, Stand.User, "wrong", Stand.Firm, "2026-2027", "", "", 1, new System.DateTime(2026, 12, 11), "", false, "", 0));
+            Assert.Null(new financialstatement.financestmt().Financedigitalclifilter(loLogin, "", 0, new System.DateTime(2026, 4, 1), new System.DateTime(2027, 3, 31), 0, 1, "", "NSDL", lcPath, null, 0, "", 0, 1, 0));
+            Assert.Equal("Standard Connection not established. Unable to proceed", loLogin.gcErrormessage);
             System.IO.Directory.Delete(lcPath, true);
         }
     }

@@ -26,7 +26,7 @@ namespace ldclasslibrary.Tests
         [Fact]
         public void ClientPrintInformationListsTheClientsOfEachAngle()
         {
-            Stand.Run(maLogin.Concat(new[]
+            string[] laRows =
             {
                 "INSERT INTO clientmaster (firm_num, acct_cd, last_nm, branch_cd, sub_branch_cd, e_confirm, email1, acct_type, rel_last_nm, acct_status, prod_code) VALUES " +
                 "('LDF', 'C1', 'ZETA', '0001', '0001', 'Y', 'z@x.in', 'XREFPA', NULL, 'Y', 'EQTY'), ('LDF', 'C2', 'ALPHA', '0002', '0002', 'N', NULL, 'CLI', NULL, 'Y', 'EQTY'), " +
@@ -38,7 +38,8 @@ namespace ldclasslibrary.Tests
                 "INSERT INTO subbrokerleads (acct_cd, branch_cd, sub_branch_cd, rel_add3, rel_state_cd, org_unq_id_l, ls_indicator, org_exch) VALUES ('C2', '0002', '0002', 'NEAR PARK', 'DL', '1', '0', '1')",
                 "INSERT INTO instmaster VALUES ('C1', 'INE1', 'EQT')", "INSERT INTO usersscope VALUES ('LDF', 'ldbo', 'C1'), ('LDF', 'ldbo', 'C2'), ('LDF', 'ldbo', 'C4')",
                 "INSERT INTO exchinclude_p_t VALUES ('LDF', 2026, 'C1', '0001', '2026-05-01'), ('LDF', 2026, 'C2', '0002', '2026-06-01'), ('LDF', 2026, 'C3', '0009', '2026-06-01'), ('LDF', 2025, 'C4', '0001', '2025-06-01')"
-            }).ToArray());
+            };
+            Stand.Run(maLogin.Concat(laRows).ToArray());
             DateTime ldStart = new DateTime(2026, 4, 1), ldEnd = new DateTime(2027, 3, 31);
             DataTable Call(string tcBranchid, int tnAngle, string tcClients, int tnEconfirm = 0, int tnExchange = 0, int tnSort = 1, int tnWithouttran = 1)
             {
@@ -63,6 +64,11 @@ namespace ldclasslibrary.Tests
             Assert.Equal(new[] { "C1" }, Accounts(Call("*0001", 4, "")));
             Assert.Equal(new[] { "C2" }, Accounts(Call("*0001", 3, "", tnWithouttran: 0)));
             Assert.Equal(new[] { "C1" }, Accounts(Call("", 103, "'C1','C2'", tnEconfirm: 1)));
+
+            // a cross-dealer login of branch 0001 over 0001 and 0002: the clients of those sub-branches whose dealer is the same
+            Stand.Run(maLogin.Take(2).Concat(laRows).Concat(new[] { "INSERT INTO ccsd_ssm.ld_branchsetup VALUES ('0001', 'ldbo', 1, 1), ('0002', 'ldbo', 1, 1), ('0001', 'ldbo', 1, 0)",
+                "INSERT INTO ccsd_ssm.fd_users VALUES ('LDF', 'ldbo', '0001', 'OL3', 1, 1, 0, 0, 0, 0, 0, 0, 0, 1)", "UPDATE clientmaster SET dealer_cd = sub_branch_cd WHERE acct_cd = 'C1'" }).ToArray());
+            Assert.Equal(new[] { "C1" }, Accounts(Call("*0001", 1, "")));
 
             Velmera.ldclasslibrary loLogin = Stand.Login(false, "", out _);
             Assert.Null(new financialstatement.financestmt().getClientprintinformation(loLogin, "", 1, ldStart, ldEnd, 0, 7, "'EQTY%'", 0, "", 0, 1, 1));

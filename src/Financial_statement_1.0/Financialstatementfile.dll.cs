@@ -26,7 +26,7 @@ namespace financialstatement
                 string translated = null;
                 keyAlphabet = "cfowxyabdegijklptvhqsrmnux0123456789JMVSOGFLCEWNQKUDHXPBZIRTAY";
                 plainAlphabet = "ABCDEFGHIJKLMNOPQRSTUVWXYZ1234567890";
-                keyPosition = Strings.InStr(keyAlphabet, value.Substring(0, 1), CompareMethod.Binary);
+                keyPosition = Strings.InStr(keyAlphabet, Strings.Left(value, 1), CompareMethod.Binary);
                 keyAlphabet += keyAlphabet;
                 if (keyPosition > 0)
                 {
@@ -58,7 +58,7 @@ namespace financialstatement
                 {
                     if(Conversion.Val((System.Text.RegularExpressions.Regex.Match(ex.StackTrace,@":line \d{1,}")).Index)>0)
                     {
-                        ErrorLine = Convert.ToInt32(ex.StackTrace.Substring(ex.StackTrace.IndexOf(@":line \d{1,}", 0) + 6));
+                        ErrorLine = Convert.ToInt32(System.Text.RegularExpressions.Regex.Match(ex.StackTrace, @":line (\d{1,})").Groups[1].Value);
                     }
                     
                 }
@@ -235,7 +235,7 @@ namespace financialstatement
                 {
                     if(Conversion.Val((System.Text.RegularExpressions.Regex.Match(ex.StackTrace,@":line \d{1,}")).Index)>0)
                     {
-                        ErrorLine = Convert.ToInt32(ex.StackTrace.Substring(ex.StackTrace.IndexOf(@":line \d{1,}", 0) + 6));
+                        ErrorLine = Convert.ToInt32(System.Text.RegularExpressions.Regex.Match(ex.StackTrace, @":line (\d{1,})").Groups[1].Value);
                     }
                     
                 }
@@ -253,6 +253,7 @@ namespace financialstatement
             }
             finally
             {
+                OraCmd?.Dispose();
                 loVelmera.moDataadapter?.Dispose();
                 loVelmera.moDataadapter = null;
                 loVelmera.gcConn.Dispose();

@@ -456,7 +456,7 @@ namespace financialstatement
                 {
                     if (System.Text.RegularExpressions.Regex.Match(ex.StackTrace, @"(?<=lin)(.*)(?=column)").Index > 0)
                     {
-                        lnLine = Convert.ToInt32(ex.StackTrace.Substring(ex.StackTrace.IndexOf("line", 0) + 6));
+                        lnLine = Convert.ToInt32(System.Text.RegularExpressions.Regex.Match(ex.StackTrace, @"(?<=line )\d+").Value);
                     }
                 }
 

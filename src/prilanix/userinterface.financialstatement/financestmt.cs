@@ -134,8 +134,8 @@ namespace financialstatement
                                     }
                                     else if (loVelmera.gnCrossdealerfilter == 1)
                                     {
-                                        tcPassingexchange = (tcPassingexchange + ("'" + loVelmera.gaSubbranchcode[tnSubho_idx] + " '" + " AND "
-                                                    + " dealer_cd = '" + loVelmera.gaSubbranchcode[tnSubho_idx] + "'"));
+                                        tcPassingexchange = (tcPassingexchange + ("CASE WHEN cmf.dealer_cd = '" + loVelmera.gaSubbranchcode[tnSubho_idx] + "'"
+                                                    + " THEN '" + loVelmera.gaSubbranchcode[tnSubho_idx] + "' END"));
                                     }
                                     else if (loVelmera.gnTeamleaderfilter == 1)
                                     {
@@ -192,10 +192,19 @@ namespace financialstatement
                 }
 
                 tcParticularexchangefilter = string.Empty;
+                string[] laExchanges = new string[0];
                 if ((tnParticularexchange == 1))
                 {
-                    tcParticularexchangefilter = ("and ex.syst_exch_cd in (" + tcExchangecode.Replace("''", "','") + ") and uex.cli_grp_prod='EQTY'");
+                    laExchanges = tcExchangecode.Replace("''", "','").Split(',');
+                    tcParticularexchangefilter = ("and ex.syst_exch_cd in (" + string.Join(", ", laExchanges.Select((c, i) => ":exchange" + i)) + ") and uex.cli_grp_prod='EQTY'");
                 }
+
+                // the caller's clients, exchanges and product match go to the statement as binds
+                string[] laClients = string.IsNullOrEmpty(tcClientFilter) ? new string[0] : tcClientFilter.Split(',');
+                OracleParameter[] laBinds = laClients.Select((c, i) => new OracleParameter("client" + i, c.Trim().Trim('\''))).Concat(laExchanges.Select((c, i) => new OracleParameter("exchange" + i, c.Trim().Trim('\''))))
+                    .Append(new OracleParameter("mainstring", tcMainstring.Trim().Trim('\''))).ToArray();
+                tcClientFilter = string.Join(", ", laClients.Select((c, i) => ":client" + i));
+                tcMainstring = ":mainstring";
 
                 DataTable loTable = new DataTable();
                 switch (tnAngleselection)
@@ -699,6 +708,7 @@ namespace financialstatement
                             tcsqlstring = tcsqlstring + "AND cmf.rel_last_nm IN";
                             tcsqlstring = tcsqlstring + "(SELECT distinct ip.acct_cd FROM exchinclude_p_t ip ";
                             tcsqlstring = tcsqlstring + "WHERE ip.firm_num = '" + loVelmera.gcFirmnumber + "'    ";
+                            tcsqlstring = tcsqlstring + "AND ip.tran_date >= TO_DATE('" + tdStartdate.ToString("yyyy/MM/dd") + "', 'YYYY/MM/DD') ";
                             tcsqlstring = tcsqlstring + "AND ip.tran_date <= TO_DATE('" + tdEnddate.ToString("yyyy/MM/dd") + "', 'YYYY/MM/DD') " + (tcPassingsubbranch == "" ? "" : "AND ip.branch_cd IN " + tcPassingsubbranch) + ")";
                         }
 
@@ -744,6 +754,8 @@ namespace financialstatement
                 }
 
                 loVelmera.moDataadapter = new OracleDataAdapter(tcsqlstring, loVelmera.gcConn);
+                loVelmera.moDataadapter.SelectCommand.BindByName = true;
+                loVelmera.moDataadapter.SelectCommand.Parameters.AddRange(laBinds.Where(p => tcsqlstring.Contains(":" + p.ParameterName)).ToArray());
                 int getRow = loVelmera.moDataadapter.Fill(loTable);
                 loVelmera.gcErrormessage = "No of rows in fund flow For latest EOD is " + loTable.Rows.Count.ToString();
                 if (loVelmera.gcConn.State == ConnectionState.Open)
@@ -761,7 +773,7 @@ namespace financialstatement
                 {
                     if (Microsoft.VisualBasic.Conversion.Val(Regex.Match(lcerrorhandler.StackTrace, "line").Index) > 0)
                     {
-                        lnErrorline = (Convert.ToInt32(lcerrorhandler.StackTrace.Substring(lcerrorhandler.StackTrace.IndexOf(":line", 0) + 6)));
+                        lnErrorline = (Convert.ToInt32(Regex.Match(lcerrorhandler.StackTrace, @":line (\d+)").Groups[1].Value));
                     }
 
                 }

@@ -316,8 +316,8 @@ namespace financialstatement
                     cStmt += @" left join sett.client on client.client_code = dr_cr_sum.account_code
                                     left join (select distinct custom_prim_code as primary_code, custom_sec_code, custom_prim_code as prim_branch_name from sett.custom_code) mrgclient on mrgclient.custom_sec_code = dr_cr_sum.account_code ";
                     cStmt += " where (client.client_code is not null or mrgclient.primary_code is not null) ";
-                    cStmt = cStmt + " and client.firm_code = '" + loVelmera.gcFirmnumber + "'";
-                    cStmt = cStmt + " and client.client_code like '" + cClientfilter;
+                    cStmt = cStmt + " and (client.firm_code = '" + loVelmera.gcFirmnumber + "' or client.client_code is null)";
+                    cStmt = cStmt + " and dr_cr_sum.account_code like '" + cClientfilter;
                     cStmt = cStmt + "%'" + cSql1;
                     if (tnIgnoreinactiveclient == 1)
                     {
@@ -361,12 +361,12 @@ namespace financialstatement
                     cStmt += @" left join sett.client on client.client_code = dr_cr_sum.account_code
                                     left join (select distinct custom_prim_code as primary_code, custom_sec_code, custom_prim_code as prim_branch_name from sett.custom_code) mrgclient on mrgclient.custom_sec_code = dr_cr_sum.account_code ";
                     cStmt += " where (client.client_code is not null or mrgclient.primary_code is not null) ";
-                    cStmt = cStmt + " and client.firm_code = '" + loVelmera.gcFirmnumber + "'";
+                    cStmt = cStmt + " and (client.firm_code = '" + loVelmera.gcFirmnumber + "' or client.client_code is null)";
                     cStmt = cStmt + " and dr_cr_sum.account_code like '" + cClientfilter;
                     cStmt = cStmt + "%'" + cSql1;
                     if (tnOnlyclients == 1)
                     {
-                        cStmt += " and client.CLIENT_TYPE_1 not in ('CL') ";
+                        cStmt += " and (client.CLIENT_TYPE_1 not in ('CL') or mrgclient.primary_code is not null) ";
                     }
                     if (tnIgnoreinactiveclient == 1)
                     {
@@ -460,8 +460,8 @@ namespace financialstatement
                     cStmt += @" left join sett.client on client.client_code = dr_cr_sum.account_code
                                     left join (select distinct custom_prim_code as primary_code, custom_sec_code, custom_prim_code as prim_branch_name from sett.custom_code) mrgclient on mrgclient.custom_sec_code = dr_cr_sum.account_code ";
                     cStmt += " where (client.client_code is not null or mrgclient.primary_code is not null) ";
-                    cStmt = cStmt + " and client.firm_code = '" + loVelmera.gcFirmnumber + "'";
-                    cStmt = cStmt + " and client.client_code like '" + cClientfilter;
+                    cStmt = cStmt + " and (client.firm_code = '" + loVelmera.gcFirmnumber + "' or client.client_code is null)";
+                    cStmt = cStmt + " and dr_cr_sum.account_code like '" + cClientfilter;
                     cStmt = cStmt + "%'" + cSql1;
                     if (tnMergeclientmargin == 1)
                     {
@@ -608,7 +608,7 @@ namespace financialstatement
                 {
                     if (Regex.Match(ex.StackTrace, @"line \d+").Index > 0)
                     {
-                        cStackTraceError = Convert.ToString(ex.StackTrace.Substring(ex.StackTrace.IndexOf(@"line ", 0) + 6));
+                        cStackTraceError = Regex.Match(ex.StackTrace, @"(?<=line )\d+").Value;
                     }
                 }
                 loVelmera.gcErrormessage = "\nError Description    : " + ex.Message + Environment.NewLine +
@@ -624,7 +624,7 @@ namespace financialstatement
             }
             finally
             {
-                loVelmera.moDataadapter.Dispose();
+                loVelmera.moDataadapter?.Dispose();
                 loVelmera.moDataadapter = null;
                 loVelmera.gcConn.Dispose();
                 loVelmera.gcConn = null;

@@ -149,7 +149,7 @@ namespace financialstatement
                 {
                     if (Regex.Match(loException.StackTrace, "line").Index > 0)
                     {
-                        lcLinenumber = Convert.ToString(loException.StackTrace.Substring(loException.StackTrace.IndexOf("line", 0) + 6));
+                        lcLinenumber = Regex.Match(loException.StackTrace, "(?<=line )\\d+").Value;
                     }
                 }
                 loVelmera.gcErrormessage = " Error :" + loException.Message + Environment.NewLine + "Source Name :" + MethodBase.GetCurrentMethod().Name + " Linenumber" + lcLinenumber;
