@@ -65,7 +65,7 @@ namespace Velmera
         {
             string lcAngelstring = String.Empty;
             bool first = true;
-            foreach (string lcId in tcInputstring.Split(';'))
+            foreach (string lcId in tcInputstring.Replace("'", "''").Split(';'))
             {
                 if (!string.IsNullOrWhiteSpace(lcId))
                 {
@@ -281,7 +281,7 @@ namespace Velmera
                 return string.Format(@"
             select hold_code from [@THUNDER_TEMP103] 
             group by hold_code 
-            {0}
+            having hold_code in ({0})
             minus
             select hold_code from [@HOLD_ACCOUNTS] 
             where hold_type_p='M'

@@ -166,7 +166,7 @@ namespace Velmera
                 {
                     if (Conversion.Val(Regex.Match(ex.StackTrace, "line [0-9]+").Index) > 0)
                     {
-                        linenumber = Convert.ToInt32(ex.StackTrace.Substring((ex.StackTrace.IndexOf("line ", 0) + 6)));
+                        linenumber = Convert.ToInt32(Regex.Match(ex.StackTrace, "line ([0-9]+)").Groups[1].Value);
                     }
                 }
                 gcErrormessage = ("Error: " + ex.Message) + System.Environment.NewLine + "Method: " + MethodBase.GetCurrentMethod().Name + System.Environment.NewLine + "Linenumber: " + (linenumber.ToString());
@@ -305,7 +305,7 @@ namespace Velmera
                 {
                     if (Regex.Match(ex.StackTrace, "line [0-9]+").Index > 0)
                     {
-                        linenumber = Convert.ToInt32(ex.StackTrace.Substring((ex.StackTrace.IndexOf("line ", 0) + 6)));
+                        linenumber = Convert.ToInt32(Regex.Match(ex.StackTrace, "line ([0-9]+)").Groups[1].Value);
                     }
                 }
                 gcErrormessage = ("Error: " + ex.Message) + System.Environment.NewLine + "Method: " + MethodBase.GetCurrentMethod().Name + System.Environment.NewLine + "Linenumber: " + (linenumber.ToString());

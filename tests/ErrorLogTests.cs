@@ -19,7 +19,8 @@ namespace ldclasslibrary.Tests
 
             Assert.StartsWith("Source_Line:ORA-00904: invalid identifier", loVelmera.gcErrormessage);
             string lcEntry = File.ReadAllText(lcLog);
-            Assert.Equal(1, lcEntry.Split("--------------------------------------------------").Length - 1);
+            Assert.Equal(2, lcEntry.Split("--------------------------------------------------").Length - 1);
+            Assert.Contains("CurrentDateTime  : ", lcEntry);
             Assert.Contains("Error Title : " + loVelmera.gcErrormessage, lcEntry);
             Assert.Contains("Error Message : LD_DATATABLE", lcEntry);
             Assert.Contains("Stack Trace :    at ", lcEntry);

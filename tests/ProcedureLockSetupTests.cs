@@ -23,6 +23,8 @@ namespace ldclasslibrary.Tests
 
             Assert.Equal("01Saved", loVelmera.LD_ExecProcedure("ld_savebill", laBill, 1, new OracleCommand(), loTransaction, loVelmera));
             Assert.Equal("LDF/42|31-03-2026", loVelmera.LD_ExecProcedure("ld_billref", laRef, 1, new OracleCommand(), loTransaction, loVelmera));
+            ArrayList laFirst = new ArrayList { "P_FIRM|1|VARCHAR2|LDF", "P_DT|1|DATE|2026-03-01", "P_NO|2", "P_DATE|2" };
+            Assert.Equal("LDF/42|01-03-2026", loVelmera.LD_ExecProcedure("ld_billref", laFirst, 1, new OracleCommand(), loTransaction, loVelmera));
             Assert.Equal("LDF/4231-03-2026", loVelmera.LD_ExecProcedure("ld_billref", laRef, 0, new OracleCommand(), loTransaction, loVelmera));
             Assert.Equal("LDF", loVelmera.LD_ExecProcedure("ld_billref", laRef, 2, new OracleCommand(), loTransaction, loVelmera));
             loTransaction.Commit();
@@ -51,6 +53,10 @@ namespace ldclasslibrary.Tests
 
             Assert.Equal(0, loVelmera.checklockstatus("CASHLOCK from calock --", "NSE", "CASH", 5, "", new DateTime(2026, 7, 1), true));
             Assert.Equal("Invalid field name", loVelmera.gcErrormessage);
+
+            // a field that calock lacks fails in the database: 0 comes back with the error
+            Assert.Equal(0, loVelmera.checklockstatus("BANKLOCK", "NSE", "CASH", 5, "", new DateTime(2026, 7, 1), true));
+            Assert.StartsWith("Error: ORA-00904", loVelmera.gcErrormessage);
         }
 
         [Fact]

@@ -84,12 +84,14 @@ namespace ldclasslibrary.Tests
                 Assert.Equal(laExpected[lnLevel - 1], Column(loFields, "AUTHFIELDS"));
             }
 
-            // masking runs on a table whose first column has a MaxLength: its empty values are masked
+            // masking hides the restricted field in every row and leaves the other columns
             DataTable loMasked = new DataTable();
-            loMasked.Columns.Add("name", typeof(string)).MaxLength = 5;
-            loMasked.Rows.Add("");
-            loVelmera.ClientSecurity(loMasked, 0, 2, "", 0, "salary", false, 2, "");
-            Assert.Equal("~~~~~", loMasked.Rows[0][0]);
+            loMasked.Columns.Add("name", typeof(string));
+            loMasked.Columns.Add("SALARY", typeof(string));
+            loMasked.Rows.Add("Ravi", "50000");
+            loMasked.Rows.Add("", "42000");
+            Assert.NotNull(loVelmera.ClientSecurity(loMasked, 0, 2, "", 0, "salary", false, 2, ""));
+            Assert.Equal(new object[] { "Ravi", "~~~~~", "", "~~~~~" }, loMasked.Rows.Cast<DataRow>().SelectMany(r => r.ItemArray));
 
             // rows read from the database are deleted for a restricted field and kept for another
             DataTable loRows = new DataTable();

@@ -35,6 +35,12 @@ namespace ldclasslibrary.Tests
             Assert.Equal(7, moVelmera.Qtytounitconversion(7, "KG", "KG", 0.5, "N"));
             Assert.Equal(0, moVelmera.Qtytounitconversion(10, "B", "KG", 5, "N"));
             Assert.Equal(0, moVelmera.UnittoQtyconversion(10, "QTL", "B", 5, "N"));
+
+            // a missing unit is an error: 0 comes back with the message
+            Assert.Equal(0, moVelmera.Qtytounitconversion(10, null, "B", 5, "N"));
+            Assert.StartsWith("ERROR - Object reference not set", moVelmera.gcErrormessage);
+            Assert.Equal(0, moVelmera.UnittoQtyconversion(10, "B", null, 5, "N"));
+            Assert.StartsWith("ERROR - Object reference not set", moVelmera.gcErrormessage);
         }
 
         [Fact]
@@ -59,6 +65,8 @@ namespace ldclasslibrary.Tests
             Assert.Equal("(1, 'A'),(2 , 'B'), '--999'", moVelmera.Inputstringsplitter("1,A;2,B", 28));
             Assert.Equal("(1,'A'),(2 , 'B'), '--999'", moVelmera.Inputstringsplitter("1,A;2,B", 40));
             Assert.Contains("where code in (10,20)", moVelmera.Inputstringsplitter("10;20", 6));
+            Assert.Contains("where (code in (('O''NEIL'),('D''SOUZA')))", moVelmera.Inputstringsplitter("O'NEIL;D'SOUZA", 5));
+            Assert.Contains("having hold_code in ('A1','A2')", moVelmera.Inputstringsplitter("A1;A2", 7));
 
             Stand.Run();
             Velmera.ldclasslibrary loVelmera = Stand.Login(false, "", out string lcResult);

@@ -126,7 +126,7 @@ namespace Velmera
                                     Param = true;
                                 }
 
-                                lcOutputParam += ObjCmd.Parameters[laIntOut[liParctr]].Value.ToString();
+                                lcOutputParam += ObjCmd.Parameters[laIntOut[liParctr]].Value.ToString() + "|";
                             }
                             else if ((ObjCmd.Parameters[(laIntOut[liParctr])]).Value.ToString().Substring(0, 2) == "99")
                             {
@@ -137,7 +137,7 @@ namespace Velmera
                                         Param = true;
                                     }
 
-                                    lcOutputParam += ObjCmd.Parameters[laIntOut[liParctr]].Value.ToString();
+                                    lcOutputParam += ObjCmd.Parameters[laIntOut[liParctr]].Value.ToString() + "|";
                                 }
                                 else
                                 {
@@ -146,7 +146,7 @@ namespace Velmera
                                         Param = true;
                                     }
 
-                                    lcOutputParam += ObjCmd.Parameters[laIntOut[liParctr]].Value.ToString();
+                                    lcOutputParam += ObjCmd.Parameters[laIntOut[liParctr]].Value.ToString() + "|";
                                 }
                             }
                             else
@@ -187,7 +187,7 @@ namespace Velmera
                 String lcStrLineNo = string.Empty;
                 if (Regex.IsMatch(ex.StackTrace, "[:]line[ ][0-9]+"))
                 {
-                    if (Regex.Match(ex.StackTrace, "[:]line[ ][0-9]+").Index > 0) lcStrLineNo = Convert.ToString(ex.StackTrace.Substring(ex.StackTrace.IndexOf("line", 0) + 6));
+                    if (Regex.Match(ex.StackTrace, "[:]line[ ][0-9]+").Index > 0) lcStrLineNo = Regex.Match(ex.StackTrace, "[:]line[ ]([0-9]+)").Groups[1].Value;
                 }
 
                 loVelmera.gcErrormessage = "Error Message: " + ex.Message + Environment.NewLine + "Referenced Function: " + System.Reflection.MethodBase.GetCurrentMethod().Name + " " + lcStrLineNo;

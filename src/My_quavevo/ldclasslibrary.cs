@@ -632,7 +632,7 @@ namespace Velmera
                 {
                     if (Regex.Match(ex.StackTrace, @":line (\d+)$").Index > 0)
                     {
-                        pnErrorLine = Convert.ToInt32(ex.StackTrace.Substring(ex.StackTrace.IndexOf(":line", 0) + 6));
+                        pnErrorLine = Convert.ToInt32(Regex.Match(ex.StackTrace, @":line (\d+)").Groups[1].Value);
                     }
                 }
 

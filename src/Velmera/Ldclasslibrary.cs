@@ -132,7 +132,7 @@ namespace Velmera
                     if (tlOleclass == true && String.IsNullOrWhiteSpace(tcBranchid) == true)
                     {
                         gcErrormessage = Literals.StringTable.Get(167);
-
+                        if (gcConn.State == System.Data.ConnectionState.Open) gcConn.Close();
                         return Literals.StringTable.Get(250);
                     }
                     else if (String.IsNullOrWhiteSpace(tcBranchid) == false)
@@ -167,11 +167,12 @@ namespace Velmera
                 }
                 catch (Oracle.ManagedDataAccess.Client.OracleException oe)
                 {
+                    gcErrormessage = string.Empty;
                     if (oe.Number == 19)
                         gcErrormessage += Literals.StringTable.Get(588);
                     else if (oe.Number == 1005)
                         gcErrormessage += Literals.StringTable.Get(681);
-                    else if (oe.Number == 1014 || oe.ErrorCode == 1090)
+                    else if (oe.Number == 1014 || oe.Number == 1090)
                         gcErrormessage += Literals.StringTable.Get(746);
                     else if (oe.Number == 1017)
                         gcErrormessage += Literals.StringTable.Get(855);
@@ -193,7 +194,7 @@ namespace Velmera
                         gcErrormessage += Literals.StringTable.Get(1554);
                     else
                         gcErrormessage = gcErrormessage + Literals.StringTable.Get(1633) + oe.Message;
-
+                    if (gcConn.State == System.Data.ConnectionState.Open) gcConn.Close();
                     return Literals.StringTable.Get(1640);
 
                 }
@@ -204,11 +205,11 @@ namespace Velmera
                     if (System.Text.RegularExpressions.Regex.IsMatch(ex.StackTrace, Literals.StringTable.Get(1796)))
                     {
                         if (System.Text.RegularExpressions.Regex.Match(ex.StackTrace, Literals.StringTable.Get(1796)).Index > 0)
-                            lnLinno = Convert.ToInt32(ex.StackTrace.Substring(ex.StackTrace.IndexOf(Literals.StringTable.Get(1807), 0) + 6));
+                            lnLinno = Convert.ToInt32(System.Text.RegularExpressions.Regex.Match(ex.StackTrace, Literals.StringTable.Get(1807) + "(\\d+)").Groups[1].Value);
                     }
 
                     gcErrormessage = Literals.StringTable.Get(1820) + ex.Message + Environment.NewLine + Literals.StringTable.Get(1867) + System.Reflection.MethodBase.GetCurrentMethod().Name + Literals.StringTable.Get(1886) + lnLinno.ToString();
-
+                    if (gcConn.State == System.Data.ConnectionState.Open) gcConn.Close();
                     return null;
                 }
         }

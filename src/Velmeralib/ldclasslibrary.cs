@@ -340,10 +340,10 @@ exists
                         {
                             for (int lnC = 0; lnC <= tcCurdbfalias.Columns.Count - 1; lnC = lnC + 1)
                             {
-                                if (Convert.ToString(tcCurdbfalias.Rows[lnR][0]) == string.Empty)
+                                if (tcCurdbfalias.Columns.IndexOf(lcfield) == lnC)
                                 {
                                     string mask = null;
-                                    mask = new string('~', tcCurdbfalias.Columns[0].MaxLength);
+                                    mask = new string('~', Math.Max(tcCurdbfalias.Columns[lnC].MaxLength, Convert.ToString(tcCurdbfalias.Rows[lnR][lnC]).Length));
                                     tcCurdbfalias.Rows[lnR][lnC] = mask;
                                 }
                             }

@@ -65,7 +65,7 @@ namespace Velmera
 
                 RegistryKey registryKey = Microsoft.Win32.Registry.LocalMachine?.OpenSubKey("HARDWARE\\DEVICEMAP\\VIDEO");
                 object videoCard = registryKey?.GetValue("Device Description");
-                moStreamWriterMultiline.Write("GraphicsCard Description  :  " + videoCard);
+                moStreamWriterMultiline.WriteLine("GraphicsCard Description  :  " + videoCard);
 
                 RegistryKey registryProcessor = Microsoft.Win32.Registry.LocalMachine?.OpenSubKey("HARDWARE\\DESCRIPTION\\Hardware\\DescriptionS");
                 object cpuIdentifier = registryProcessor?.GetValue("Identifier");
@@ -89,7 +89,7 @@ namespace Velmera
                     object systemPaging = registryArchitecture2.GetValue("PagingFiles");
                     if (systemPaging != null)
                     {
-                        moStreamWriterMultiline.Write("SystemPaging  :  " + systemPaging);
+                        moStreamWriterMultiline.WriteLine("SystemPaging  :  " + systemPaging);
                     }
                 }
 
@@ -102,10 +102,10 @@ namespace Velmera
                     if (heapOverFlowSize != null)
                     {
                         moStreamWriterMultiline.WriteLine("HeapDeCommitFreeBlockThreshold  :  " + heapOverFlowSize);
-                        moStreamWriterMultiline.WriteLine("CurrentDateTime  : " + DateTime.Now.ToString());
-                        moStreamWriterMultiline.WriteLine("--------------------------------------------------");
                     }
                 }
+                moStreamWriterMultiline.WriteLine("CurrentDateTime  : " + DateTime.Now.ToString());
+                moStreamWriterMultiline.WriteLine("--------------------------------------------------");
 
                 moStreamWriterMultiline.Close();
                 fstreamMultiline.Close();
@@ -131,7 +131,7 @@ namespace Velmera
                 {           // the "silver bullet"
                     if (Regex.Match(ex.StackTrace, "(?<= line )\\d+").Index > 0)
                     {   // it looks for the "line" preceding the integer portion -- it won't match any integer found in the rest of the string (eg. filename)
-                        lcLineno = Convert.ToString(ex.StackTrace.Substring(ex.StackTrace.IndexOf("line", 0) + 6));
+                        lcLineno = Regex.Match(ex.StackTrace, "(?<= line )\\d+").Value;
                     }
                 }
 

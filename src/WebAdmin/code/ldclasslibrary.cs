@@ -298,7 +298,7 @@ namespace Velmera
                 {
                     if (Microsoft.VisualBasic.Conversion.Val(System.Text.RegularExpressions.Regex.Match(err.StackTrace, @"\b[.]cs:line..").Index) > 0)
                     {
-                        lnLineNo = Convert.ToInt32(err.StackTrace.Substring(err.StackTrace.IndexOf("[.]cs:line..", 0) + 6));
+                        lnLineNo = Convert.ToInt32(System.Text.RegularExpressions.Regex.Match(err.StackTrace, @"\b[.]cs:line (\d+)").Groups[1].Value);
                     }
                 }
                 gcErrormessage = "ERROR - " + err.Message + System.Environment.NewLine + "FUNCTION#: " + System.Reflection.MethodBase.GetCurrentMethod().Name + " LINENO#: " + lnLineNo.ToString();
@@ -430,7 +430,7 @@ namespace Velmera
                 {
                     if (Microsoft.VisualBasic.Conversion.Val(System.Text.RegularExpressions.Regex.Match(err.StackTrace, @"\b[.]cs:line..").Index) > 0)
                     {
-                        lnLineNo = Convert.ToInt32(err.StackTrace.Substring(err.StackTrace.IndexOf("[.]cs:line..", 0) + 6));
+                        lnLineNo = Convert.ToInt32(System.Text.RegularExpressions.Regex.Match(err.StackTrace, @"\b[.]cs:line (\d+)").Groups[1].Value);
                     }
                 }
                 gcErrormessage = "ERROR - " + err.Message + System.Environment.NewLine + "FUNCTION#: " + System.Reflection.MethodBase.GetCurrentMethod().Name + " LINENO#: " + lnLineNo.ToString();

@@ -31,6 +31,7 @@ namespace Velmera
                     if (string.IsNullOrEmpty(tcBranchid.Trim()) == true)
                     {
                         gcErrormessage = "BranchId cannot be null while login";
+                        if (gcConn.State == ConnectionState.Open) { gcConn.Close(); }
                         return "Fail";
                     }
 
@@ -39,12 +40,14 @@ namespace Velmera
                 if (tcFirmnumber.Length > 10)
                 {
                     gcErrormessage = "920001: " + tcFirmnumber;
+                    if (gcConn.State == ConnectionState.Open) { gcConn.Close(); }
                     return "Fail";
                 }
 
                 if ((tcSqluser != null && tcSqluser.Contains("'")) || tcFirmnumber.Contains("'"))
                 {
                     gcErrormessage = "Invalid user or firm number";
+                    if (gcConn.State == ConnectionState.Open) { gcConn.Close(); }
                     return "Fail";
                 }
 
@@ -1674,6 +1677,7 @@ namespace Velmera
             catch (OracleException e)
             {
                 {
+                    gcErrormessage = "";
                     if (e.Number == 19)
                     {
                         gcErrormessage = gcErrormessage + "030: SSM Service Not Running. Please Contact L&D IT";
@@ -1682,7 +1686,7 @@ namespace Velmera
                     {
                         gcErrormessage = gcErrormessage + "032: Password is Null. Please re-enter Password";
                     }
-                    else if (e.Number == 1014 || e.ErrorCode == 1090)
+                    else if (e.Number == 1014 || e.Number == 1090)
                     {
                         gcErrormessage = gcErrormessage + "034: Please shutdown the console other administrator. Please contact L&D IT";
                     }
@@ -1727,6 +1731,7 @@ namespace Velmera
                         gcErrormessage = gcErrormessage + "054: Please check the Oracle Section in Settings menu. " + e.Message;
                     }
                 }
+                if (gcConn.State == ConnectionState.Open) { gcConn.Close(); }
                 return "Fail";
             }
 
@@ -1741,12 +1746,13 @@ namespace Velmera
                     if (Regex.Match(ex.StackTrace, "line").Index > 0)
                     {
 
-                        lnErrorLineNumber = Convert.ToInt32(ex.StackTrace.Substring(ex.StackTrace.IndexOf("line", 0) + 6));
+                        lnErrorLineNumber = Convert.ToInt32(Regex.Match(ex.StackTrace, ":line (\\d+)").Groups[1].Value);
                     }
                 }
 
                 gcErrormessage = "An Error Occurred Message: '" + ex.Message + Environment.NewLine + "' Module: '" + System.Reflection.MethodBase.GetCurrentMethod().Name + "', Line NO2: " + lnErrorLineNumber.ToString();
                 WriteToErrorLog("SCRIPTS\\Storefront\\lib.cs", ex.StackTrace, gcErrormessage, gcFirmnumber, gcUserid + gcLoginipaddress, lcSql2);
+                if (gcConn.State == ConnectionState.Open) { gcConn.Close(); }
                 return null;
             }
         }
