@@ -54,9 +54,11 @@ namespace ldclasslibrary.Tests
             Assert.Equal(0, loVelmera.checklockstatus("CASHLOCK from calock --", "NSE", "CASH", 5, "", new DateTime(2026, 7, 1), true));
             Assert.Equal("Invalid field name", loVelmera.gcErrormessage);
 
-            // a field that calock lacks fails in the database: 0 comes back with the error
+            // a field that calock lacks fails in the database: 0 comes back with the error and the line of the trace that the log holds
             Assert.Equal(0, loVelmera.checklockstatus("BANKLOCK", "NSE", "CASH", 5, "", new DateTime(2026, 7, 1), true));
             Assert.StartsWith("Error: ORA-00904", loVelmera.gcErrormessage);
+            string lcLog = System.IO.File.ReadAllText(AppDomain.CurrentDomain.BaseDirectory + "/LOGFILES/ErrorLOG.txt");
+            Assert.EndsWith("Linenumber: " + System.Text.RegularExpressions.Regex.Matches(lcLog, @"prilanix\.cs:line (\d+)").Last().Groups[1].Value, loVelmera.gcErrormessage);
         }
 
         [Fact]
