@@ -91,22 +91,15 @@ namespace ldclasslibrary.Tests
         [Fact]
         public void AnAngleWithoutAStatementIsRefused()
         {
-            // the message names the line of the error log entry's stack trace
-            void AssertLoggedLine(string tcMessage)
-            {
-                string lcLog = System.IO.File.ReadAllText(System.AppDomain.CurrentDomain.BaseDirectory + "/LOGFILES/ErrorLOG.txt");
-                Assert.Contains(":line " + System.Text.RegularExpressions.Regex.Match(tcMessage, @"\d+$").Value + System.Environment.NewLine, lcLog.Substring(lcLog.LastIndexOf("Stack Trace : ")));
-            }
-
             Velmera.ldclasslibrary loVelmera = Login("");
             Assert.Null(new AldeRia.ldclasslibrary().getAccountlisttable(5, 0, "", "", "", "", loVelmera));
             Assert.StartsWith("Error: ", loVelmera.gcErrormessage);
-            AssertLoggedLine(loVelmera.gcErrormessage);
+            Stand.AssertLoggedLine(loVelmera.gcErrormessage);
 
             loVelmera = Login("");
             Assert.Null(new AldeRia.ldclasslibrary().getActualdeliverydetails(1, "", 1, "", 0, 0, 5, 0, "", "", "", loVelmera));
             Assert.StartsWith("Error: ", loVelmera.gcErrormessage);
-            AssertLoggedLine(loVelmera.gcErrormessage);
+            Stand.AssertLoggedLine(loVelmera.gcErrormessage);
         }
     }
 }

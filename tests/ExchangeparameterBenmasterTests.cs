@@ -1,8 +1,6 @@
 using System;
 using System.Data;
-using System.IO;
 using System.Linq;
-using System.Text.RegularExpressions;
 using Xunit;
 
 namespace ldclasslibrary.Tests
@@ -15,13 +13,6 @@ namespace ldclasslibrary.Tests
                 "INSERT INTO ccsd_ssm.sy_branch VALUES ('LDF', '0001', 1, 'NORTH', 'DELHI')", "INSERT INTO ccsd_ssm.ld_branchsetup VALUES ('0001', 'ldbo', 1, 1)",
                 "INSERT INTO ccsd_ssm.fd_users VALUES ('LDF', 'ldbo', '0001', 'OL3', 0, 1, 0, 0, 0, 0, 0, 0, 0, 0)" }.Concat(taRows).ToArray());
             return Stand.Login(false, "", out _);
-        }
-
-        // a failed job's message names the line of its error log entry's stack trace
-        private static void AssertLoggedLine(string tcMessage)
-        {
-            string lcLog = File.ReadAllText(AppDomain.CurrentDomain.BaseDirectory + "/LOGFILES/ErrorLOG.txt");
-            Assert.Contains(":line " + Regex.Match(tcMessage, @"\d+$").Value + Environment.NewLine, lcLog.Substring(lcLog.LastIndexOf("Stack Trace : ")));
         }
 
         // NSE with two approved rows, BSE with a row the checker has not approved, two currencies of the type 'local currency'
@@ -102,7 +93,7 @@ namespace ldclasslibrary.Tests
 
             Velmera.ldclasslibrary loFailed = Login();
             Assert.Null(new AldeRia.ldclasslibrary().getBenmaster(2, 0, "", " AND B.NOSUCHCOLUMN = 1", "", "", loFailed));
-            AssertLoggedLine(loFailed.gcErrormessage);
+            Stand.AssertLoggedLine(loFailed.gcErrormessage);
         }
 
         [Fact]
@@ -118,7 +109,7 @@ namespace ldclasslibrary.Tests
 
             loVelmera = Login();
             Assert.Null(new AldeRia.ldclasslibrary().getScripchgexception(0, 0, "", " AND E.NOSUCHCOLUMN = 1", "", loVelmera));
-            AssertLoggedLine(loVelmera.gcErrormessage);
+            Stand.AssertLoggedLine(loVelmera.gcErrormessage);
         }
     }
 }

@@ -35,6 +35,13 @@ namespace ldclasslibrary.Tests
             return new NpgsqlCommand(tcSql, loConn).ExecuteScalar();
         }
 
+        // a failed job's message names the line of its error log entry's stack trace
+        internal static void AssertLoggedLine(string tcMessage)
+        {
+            string lcLog = System.IO.File.ReadAllText(AppDomain.CurrentDomain.BaseDirectory + "/LOGFILES/ErrorLOG.txt");
+            Assert.Contains(":line " + System.Text.RegularExpressions.Regex.Match(tcMessage, @"\d+$").Value + Environment.NewLine, lcLog.Substring(lcLog.LastIndexOf("Stack Trace : ")));
+        }
+
         internal static Velmera.ldclasslibrary Login(bool tlOleclass, string tcBranchid, out string tcResult, string tcPassword = null, string tcFirm = Firm)
         {
             Velmera.ldclasslibrary loVelmera = new Velmera.ldclasslibrary();
