@@ -16,9 +16,9 @@ namespace financialstatement
         public DataTable getClientlisttable(int tnAngleselection, int tnDatasessionid, string tcDbfalias, string tcOrdercriteria, string tcMainstring, string tcSubstring, string tcBackend, ldclasslibrary loVelmera)
         {
             string lcSql = string.Empty;
-            DataTable loQ_Retunresult;
-            string lcAdd;
-            string lcAdd1;
+            DataTable loResult;
+            string lcSubbranchfilter;
+            string lcFamilyfilter;
             int lnLoop;
 
             try
@@ -44,12 +44,12 @@ namespace financialstatement
 
 
 
-                loQ_Retunresult = new DataTable();
-                lcAdd = "";
-                lcAdd1 = "";
+                loResult = new DataTable();
+                lcSubbranchfilter = "";
+                lcFamilyfilter = "";
                 lnLoop = 0;
 
-                lcAdd = "";
+                lcSubbranchfilter = "";
 
                 if (loVelmera.gcBranchid.Substring(0, 1) == "G")
                 {
@@ -62,7 +62,7 @@ namespace financialstatement
 
                             if (loVelmera.gaSubbranchho.Length <= 75 || loVelmera.gnIndividuallogin == 1)
                             {
-                                lcAdd = "  And exists (select w.* from memod_logistics_view  W , MONKYC M where W.fc_firm_code = A.fc_firm_code  and M.MO_KYCCODE(+)=W.FC_firm_code and M.MO_G11(+)='K' and (";
+                                lcSubbranchfilter = "  And exists (select w.* from memod_logistics_view  W , MONKYC M where W.fc_firm_code = A.fc_firm_code  and M.MO_KYCCODE(+)=W.FC_firm_code and M.MO_G11(+)='K' and (";
 
                                 for (lnLoop = 0; lnLoop <= (loVelmera.gaSubbranchho.Length - 1); lnLoop++)
                                 {
@@ -72,12 +72,12 @@ namespace financialstatement
                                         case 88:
                                         case 118:
                                             {
-                                                lcAdd = lcAdd + "   w.fc_firm_code = '" + SqlValue(loVelmera.gaSubbranchho[lnLoop]) + "' ";
+                                                lcSubbranchfilter = lcSubbranchfilter + "   w.fc_firm_code = '" + EscapeSqlLiteral(loVelmera.gaSubbranchho[lnLoop]) + "' ";
                                                 break;
                                             }
                                         default:
                                             {
-                                                lcAdd = lcAdd + "   w.fc_introducerbranch = '" + SqlValue(loVelmera.gaSubbranchho[lnLoop]) + "' ";
+                                                lcSubbranchfilter = lcSubbranchfilter + "   w.fc_introducerbranch = '" + EscapeSqlLiteral(loVelmera.gaSubbranchho[lnLoop]) + "' ";
                                                 break;
                                             }
                                     }
@@ -86,11 +86,11 @@ namespace financialstatement
                                     {
                                         if (loVelmera.gaSubbranchho[lnLoop + 1].Trim() != string.Empty)
                                         {
-                                            lcAdd += " Or ";
+                                            lcSubbranchfilter += " Or ";
                                         }
                                         else
                                         {
-                                            lcAdd += " )) ";
+                                            lcSubbranchfilter += " )) ";
                                             break;
                                         }
                                     }
@@ -104,73 +104,73 @@ namespace financialstatement
                                     case 88:
                                     case 118:
                                         {
-                                            lcAdd = " And exists (select fc_firm_code  from sysfirm where fc_firm_code = A.fc_firm_code and fc_firm_code in ((Select BankCode From SSO_BankUser Where BankUser = user And BankType = 'CL')))";
+                                            lcSubbranchfilter = " And exists (select fc_firm_code  from sysfirm where fc_firm_code = A.fc_firm_code and fc_firm_code in ((Select BankCode From SSO_BankUser Where BankUser = user And BankType = 'CL')))";
 
                                            break;
                                         }
                                   default:
                                         {
-                                            lcAdd = " And exists (select fc_firm_code  from sysfirm where fc_firm_code = A.fc_firm_code )";
+                                            lcSubbranchfilter = " And exists (select fc_firm_code  from sysfirm where fc_firm_code = A.fc_firm_code )";
                                             break;
                                         }
                                 }
                                 
-                                lcAdd = lcAdd + "and exists (select user_firm,user_userid from sysususer where user_firm=A.fc_introducerbranch and fc_groupcode = '" + SqlValue(loVelmera.gcFirmnumber) + "' and user_userid='" + SqlValue(loVelmera.gcUserid) + "' ";
-                                lcAdd += ")";
+                                lcSubbranchfilter = lcSubbranchfilter + "and exists (select user_firm,user_userid from sysususer where user_firm=A.fc_introducerbranch and fc_groupcode = '" + EscapeSqlLiteral(loVelmera.gcFirmnumber) + "' and user_userid='" + EscapeSqlLiteral(loVelmera.gcUserid) + "' ";
+                                lcSubbranchfilter += ")";
                             }
 
                             if (loVelmera.gnFamilyfilter == 1 || loVelmera.gnSubFamilyfilter == 1 || loVelmera.gnDealerfilter == 1 || loVelmera.gnTeamleaderfilter == 1 || loVelmera.gnIntroducerfilter == 1 || loVelmera.gnRelationshipfilter == 1 || loVelmera.gnCurDealerfilter == 1 || loVelmera.gnCrossdealerfilter == 1)
                             {
                                 lnLoop = 0;
-                                lcAdd1 += "  And exists (select w.* from memod_logistics_view  W , MONKYC M where W.fc_firm_code = A.fc_firm_code  and M.MO_KYCCODE(+)=W.FC_firm_code and M.MO_G11(+)='K' and (";
+                                lcFamilyfilter += "  And exists (select w.* from memod_logistics_view  W , MONKYC M where W.fc_firm_code = A.fc_firm_code  and M.MO_KYCCODE(+)=W.FC_firm_code and M.MO_G11(+)='K' and (";
 
                                 for (lnLoop = 0; lnLoop <= (loVelmera.gaSubbranchcode.Length - 1); lnLoop++)
                                 {
                                     if (loVelmera.gnFamilyfilter == 1)
                                     {
-                                        lcAdd1 = lcAdd1 + "   w.fc_formulaforsubcat = '" + SqlValue(loVelmera.gaSubbranchcode[lnLoop]) + "' ";
+                                        lcFamilyfilter = lcFamilyfilter + "   w.fc_formulaforsubcat = '" + EscapeSqlLiteral(loVelmera.gaSubbranchcode[lnLoop]) + "' ";
                                     }
                                     else if (loVelmera.gnSubFamilyfilter == 1)
                                     {
-                                        lcAdd1 = lcAdd1 + "   w.fc_subfamilyformula = '" + SqlValue(loVelmera.gaSubbranchcode[lnLoop]) + "' ";
+                                        lcFamilyfilter = lcFamilyfilter + "   w.fc_subfamilyformula = '" + EscapeSqlLiteral(loVelmera.gaSubbranchcode[lnLoop]) + "' ";
                                     }
                                     else if (loVelmera.gnDealerfilter == 1)
                                     {
-                                        lcAdd1 = lcAdd1 + "   w.fc_dealerbranch = '" + SqlValue(loVelmera.gaSubbranchcode[lnLoop]) + "' ";
+                                        lcFamilyfilter = lcFamilyfilter + "   w.fc_dealerbranch = '" + EscapeSqlLiteral(loVelmera.gaSubbranchcode[lnLoop]) + "' ";
 
                                     }
                                     else if (loVelmera.gnCurDealerfilter == 1)
                                     {
-                                        lcAdd1 = lcAdd1 + "   W.DATASESSIONID in(Select DATASESSIONID from finfirm_data where FC_PREBUYERBRANCH = '" + SqlValue(loVelmera.gaSubbranchcode[lnLoop]) + "') ";
+                                        lcFamilyfilter = lcFamilyfilter + "   W.DATASESSIONID in(Select DATASESSIONID from finfirm_data where FC_PREBUYERBRANCH = '" + EscapeSqlLiteral(loVelmera.gaSubbranchcode[lnLoop]) + "') ";
 
                                     }
                                     else if (loVelmera.gnCrossdealerfilter == 1)
                                     {
-                                        lcAdd1 = lcAdd1 + "   w.fc_dealerbranch = '" + SqlValue(loVelmera.gaSubbranchcode[lnLoop]) + "' And w.fc_introducerbranch != '" + SqlValue(loVelmera.gaSubbranchcode[lnLoop]) + "' ";
+                                        lcFamilyfilter = lcFamilyfilter + "   w.fc_dealerbranch = '" + EscapeSqlLiteral(loVelmera.gaSubbranchcode[lnLoop]) + "' And w.fc_introducerbranch != '" + EscapeSqlLiteral(loVelmera.gaSubbranchcode[lnLoop]) + "' ";
                                     
                                     }
                                     else if (loVelmera.gnTeamleaderfilter == 1)
                                     {
-                                        lcAdd1 = lcAdd1 + "   M.MO_TLBCODE = '" + SqlValue(loVelmera.gaSubbranchcode[lnLoop]) + "' ";
+                                        lcFamilyfilter = lcFamilyfilter + "   M.MO_TLBCODE = '" + EscapeSqlLiteral(loVelmera.gaSubbranchcode[lnLoop]) + "' ";
                                     }
                                     else if (loVelmera.gnIntroducerfilter == 1)
                                     {
-                                        lcAdd1 = lcAdd1 + "   M.MO_INRBCODE = '" + SqlValue(loVelmera.gaSubbranchcode[lnLoop]) + "' ";
+                                        lcFamilyfilter = lcFamilyfilter + "   M.MO_INRBCODE = '" + EscapeSqlLiteral(loVelmera.gaSubbranchcode[lnLoop]) + "' ";
                                     }
                                     else
                                     {
-                                        lcAdd1 = lcAdd1 + "   w.fc_firm_code = '" + SqlValue(loVelmera.gaSubbranchcode[lnLoop]) + "' ";
+                                        lcFamilyfilter = lcFamilyfilter + "   w.fc_firm_code = '" + EscapeSqlLiteral(loVelmera.gaSubbranchcode[lnLoop]) + "' ";
                                     }
 
                                     if (lnLoop + 1 <= (loVelmera.gaSubbranchcode.Length - 1))
                                     {
                                         if (loVelmera.gaSubbranchcode[lnLoop + 1].Trim() != string.Empty)
                                         {
-                                            lcAdd1 += " Or ";
+                                            lcFamilyfilter += " Or ";
                                         }
                                         else
                                         {
-                                            lcAdd1 += " )) ";
+                                            lcFamilyfilter += " )) ";
                                             break;
                                         }
                                     }
@@ -186,12 +186,12 @@ namespace financialstatement
                                 case 88:
                                 case 118:
                                     {
-                                        lcAdd = lcAdd + "And exists (select * from memod_logistics_view_1 where fc_firm_code = A.fc_firm_code and fc_brancode = '" + SqlValue(loVelmera.gcBranchcode) + "') ";
+                                        lcSubbranchfilter = lcSubbranchfilter + "And exists (select * from memod_logistics_view_1 where fc_firm_code = A.fc_firm_code and fc_brancode = '" + EscapeSqlLiteral(loVelmera.gcBranchcode) + "') ";
                                         break;
                                     }
                                 default:
                                     {
-                                        lcAdd = "And exists (select * from memod_logistics_view_1 where fc_firm_code = A.fc_firm_code and fc_brancode = '" + SqlValue(loVelmera.gcBranchcode) + "') ";
+                                        lcSubbranchfilter = "And exists (select * from memod_logistics_view_1 where fc_firm_code = A.fc_firm_code and fc_brancode = '" + EscapeSqlLiteral(loVelmera.gcBranchcode) + "') ";
                                         break;
                                     }
                             }
@@ -218,13 +218,13 @@ namespace financialstatement
                             lcSql = lcSql + " and A.fc_firm_code = Mlgm.fc_firm_code and A.datasessionid = Mlgm.datasessionid and C.FC_BRANDCODE = D.FC_BRANDCODE";
                             lcSql = lcSql + " and A.DATASESSIONID = xmemod.DATASESSIONID and xmemod.DATASESSIONID = MOR.DATASESSIONID";
                             lcSql = lcSql + " and MOR.fc_firm_code = XFIRM.fc_firm_code";
-                            lcSql = lcSql + " and A.fc_groupcode = '" + SqlValue(loVelmera.gcFirmnumber) + "' ";
+                            lcSql = lcSql + " and A.fc_groupcode = '" + EscapeSqlLiteral(loVelmera.gcFirmnumber) + "' ";
 
                             if (loVelmera.glEnablesecurity == true)
                             {
                                 lcSql = lcSql + " and (br_firm IN (select fc_branchcode from uvi_userbranch ";
-                                lcSql = lcSql + "where fc_firm_code = '" + SqlValue(loVelmera.gcFirmnumber) + "' ";
-                                lcSql = lcSql + "And fc_userid = '" + SqlValue(loVelmera.gcUserid) + "' ";
+                                lcSql = lcSql + "where fc_firm_code = '" + EscapeSqlLiteral(loVelmera.gcFirmnumber) + "' ";
+                                lcSql = lcSql + "And fc_userid = '" + EscapeSqlLiteral(loVelmera.gcUserid) + "' ";
                                 lcSql = lcSql + ") or br_firm = '000')";
                             }
 
@@ -233,17 +233,17 @@ namespace financialstatement
                                 lcSql = lcSql + "AND A.FC_SRATTERTIVEREP in (select HL_SRALREP from finsls_uaccess ";
                                 lcSql = lcSql + "where emp_id = user) ";
                                 lcSql = lcSql + "AND A.FC_INRDSA in (select HL_INTCODE from finint_uaccess where emp_id = user) ";
-                                lcSql = lcSql + "AND user = '" + SqlValue(loVelmera.gcUserid) + "' ";
+                                lcSql = lcSql + "AND user = '" + EscapeSqlLiteral(loVelmera.gcUserid) + "' ";
                             }
                            
-                            lcSql = lcSql + " and br_groupcode = '" + SqlValue(loVelmera.gcFirmnumber) + "' ";
+                            lcSql = lcSql + " and br_groupcode = '" + EscapeSqlLiteral(loVelmera.gcFirmnumber) + "' ";
                            
                             if (tnAngleselection == 88)
                             {
                                 lcSql = lcSql + "-- and memo.fc_accstatus in ('CA','CR','FC','FE','FV','PA')  " + Environment.NewLine;
                             }
 
-                            lcSql = lcSql + tcMainstring + tcSubstring + lcAdd + lcAdd1;
+                            lcSql = lcSql + tcMainstring + tcSubstring + lcSubbranchfilter + lcFamilyfilter;
 
                             lcSql = lcSql + " order by ";
 
@@ -280,9 +280,9 @@ namespace financialstatement
 
                             lcSql = lcSql + " from memo A, memmm  B, sysbrand C , MODELGRP_VIEW_2 D , MEMOD_VIEW MOR , Sysfirm XFIRM ";
                             lcSql = lcSql + " where A.MEMO_FB_F3C = 0 and A.fc_firm_code = B.FC_FIRM_CODE and MOR.xmodel = C.fc_modelcode";
-                            lcSql = lcSql + " and br_groupcode = '" + SqlValue(loVelmera.gcFirmnumber) + "'";
+                            lcSql = lcSql + " and br_groupcode = '" + EscapeSqlLiteral(loVelmera.gcFirmnumber) + "'";
                             lcSql = lcSql + " and C.FC_BRANDCODE = D.FC_BRANDCODE";
-                            lcSql = lcSql + " and A.fc_groupcode = '" + SqlValue(loVelmera.gcFirmnumber) + "'";
+                            lcSql = lcSql + " and A.fc_groupcode = '" + EscapeSqlLiteral(loVelmera.gcFirmnumber) + "'";
                             lcSql = lcSql + " and A.DATASESSIONID = MOR.DATASESSIONID";
                             lcSql = lcSql + " and MOR.fc_firm_code = XFIRM.fc_firm_code";
 
@@ -291,7 +291,7 @@ namespace financialstatement
                                 lcSql = lcSql + "-- and memo.fc_accstatus in ('CA','CR','FC','FE','FV','PA')  " + Environment.NewLine;
                             }
 
-                            lcSql = lcSql + tcMainstring + tcSubstring + lcAdd + lcAdd1;
+                            lcSql = lcSql + tcMainstring + tcSubstring + lcSubbranchfilter + lcFamilyfilter;
 
                             lcSql = lcSql + " order by ";
 
@@ -327,11 +327,11 @@ namespace financialstatement
 
                         lcSql = lcSql + "  Sysfirm XFIRM  where A.DATASESSIONID = xmemod.DATASESSIONID ";
                         lcSql = lcSql + " and A.fc_firm_code = B.FC_FIRM_CODE and xmemod.xmodel = C.fc_modelcode";
-                        lcSql = lcSql + " and A.fc_groupcode = '" + SqlValue(loVelmera.gcFirmnumber) + "' ";
+                        lcSql = lcSql + " and A.fc_groupcode = '" + EscapeSqlLiteral(loVelmera.gcFirmnumber) + "' ";
                         lcSql = lcSql + " and A.fc_firm_code = Mlgm.fc_firm_code and A.datasessionid = Mlgm.datasessionid and C.FC_BRANDCODE = D.FC_BRANDCODE";
                         lcSql = lcSql + " and A.DATASESSIONID = xmemod.DATASESSIONID ";
                         lcSql = lcSql + " and A.fc_firm_code = XFIRM.fc_firm_code";
-                        lcSql = lcSql + " and B.br_groupcode = '" + SqlValue(loVelmera.gcFirmnumber) + "' " + tcMainstring;
+                        lcSql = lcSql + " and B.br_groupcode = '" + EscapeSqlLiteral(loVelmera.gcFirmnumber) + "' " + tcMainstring;
 
                         lcSql = lcSql + " order by ";
 
@@ -351,7 +351,7 @@ namespace financialstatement
                         break;
 
                     case 50:
-                        string lctop = tnAngleselection == 50 ? " fetch first 5 rows only" : "";
+                        string lcRowlimit = tnAngleselection == 50 ? " fetch first 5 rows only" : "";
                         lcSql = lcSql + " Select   distinct  fc_loandocumentno,A.fc_firmname,A.fc_nric,A.fc_firm_code,B.br_address,xmemod.fc_OTRPRICE,D.fc_BrandDesc,";
                         lcSql = lcSql + " C.Fc_Modeldesc,A.fc_newic,xmemod.FC_PLATENO,trunc(xmemod.fc_deliveryorderdate) as fc_deliveryorderdate,A.datasessionid as datasessionid ";
                         lcSql = lcSql + " , nvl(xmemod.fc_accountstartdate, xmemod.Fc_Firstinstalment) as fc_accountstartdate , xmemod.fc_firstinstalment , xmemod.fc_endinstalment,nvl(br_area,' ') br_area  ";
@@ -373,12 +373,12 @@ namespace financialstatement
                             lcSql = lcSql + " AND A.FC_SRATTERTIVEREP in (select HL_SRALREP from finsls_uaccess ";
                             lcSql = lcSql + "where emp_id = user) ";
                             lcSql = lcSql + "AND A.FC_INRDSA in (select HL_INTCODE from finint_uaccess where emp_id = user) ";
-                            lcSql = lcSql + "AND user = '" + SqlValue(loVelmera.gcUserid) + "' ";
+                            lcSql = lcSql + "AND user = '" + EscapeSqlLiteral(loVelmera.gcUserid) + "' ";
                         }
 
-                        lcSql = lcSql + " and br_groupcode = '" + SqlValue(loVelmera.gcFirmnumber) + "' ";
+                        lcSql = lcSql + " and br_groupcode = '" + EscapeSqlLiteral(loVelmera.gcFirmnumber) + "' ";
 
-                        lcSql = lcSql + tcMainstring + lcAdd + lcAdd1;
+                        lcSql = lcSql + tcMainstring + lcSubbranchfilter + lcFamilyfilter;
 
                         lcSql = lcSql + " order by ";
 
@@ -394,7 +394,7 @@ namespace financialstatement
                                 lcSql = lcSql + "   a.fc_firmname";
                                 break;
                         }
-                        lcSql = lcSql + lctop;
+                        lcSql = lcSql + lcRowlimit;
                         
                         break;
 
@@ -409,11 +409,11 @@ namespace financialstatement
                         lcSql = lcSql + "  from memod_view where rowid=(select min(rowid) from memod_view c where memod_view.DATASESSIONID=c.DATASESSIONID) ";
                         lcSql = lcSql + ")         xmemod ,   Sysfirm XFIRM   where A.DATASESSIONID = xmemod.DATASESSIONID ";
 
-                        lcSql = lcSql + " and A.fc_groupcode = '" + SqlValue(loVelmera.gcFirmnumber) + "'";
+                        lcSql = lcSql + " and A.fc_groupcode = '" + EscapeSqlLiteral(loVelmera.gcFirmnumber) + "'";
                         lcSql = lcSql + " and A.fc_firm_code = B.FC_FIRM_CODE and xmemod.xmodel = C.fc_modelcode";
                         lcSql = lcSql + " and A.fc_firm_code = XFIRM.fc_firm_code";
                         lcSql = lcSql + " and C.FC_BRANDCODE = D.FC_BRANDCODE";
-                        lcSql = lcSql + " " + lcAdd + tcMainstring + lcAdd1;
+                        lcSql = lcSql + " " + lcSubbranchfilter + tcMainstring + lcFamilyfilter;
 
                         lcSql = lcSql + " order by ";
 
@@ -437,7 +437,7 @@ namespace financialstatement
 
 
                 loVelmera.moDataadapter = new OracleDataAdapter(lcSql, loVelmera.gcConn);
-                loVelmera.moDataadapter.Fill(loQ_Retunresult);
+                loVelmera.moDataadapter.Fill(loResult);
 
 
                 if (loVelmera.gcConn.State == System.Data.ConnectionState.Open)
@@ -445,9 +445,9 @@ namespace financialstatement
                     loVelmera.gcConn.Close();
                 }
 
-                loVelmera.gcErrormessage = "Successful. Total no of records :" + loQ_Retunresult.Rows.Count;
+                loVelmera.gcErrormessage = "Successful. Total no of records :" + loResult.Rows.Count;
                 lcSql = null;
-                return loQ_Retunresult;
+                return loResult;
             }
             catch (Exception ex)
             {
@@ -488,11 +488,6 @@ namespace financialstatement
                 loVelmera.gcConn = null;
 
             }
-        }
-
-        private static string SqlValue(string tcValue)
-        {
-            return tcValue == null ? null : tcValue.Replace("'", "''");
         }
     }
 

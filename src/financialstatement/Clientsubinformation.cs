@@ -33,8 +33,8 @@ namespace financialstatement
                     return null;
                 }
                 var loDatatable = default(DataTable);
-                string lcSqlsubhoconstring = "";
-                string lcSqlbranchoconstring = "";
+                string lcSubbranchfilter = "";
+                string lcFamilyfilter = "";
                 if (loVelmera.gcBranchid.Substring(0, 1) == "2")
                 {
                     if (loVelmera.gcBranchid != "2290016E")
@@ -42,19 +42,19 @@ namespace financialstatement
                         if (loVelmera.gnSubho == 1)
                         {
                             int i = 0;
-                            lcSqlsubhoconstring = " AND (";
+                            lcSubbranchfilter = " AND (";
                             for (i = 0; i <= loVelmera.gaSubbranchho.Length - 1; i++)
                             {
-                                lcSqlsubhoconstring = lcSqlsubhoconstring + " INSTR(subho,'" + EscapeSqlLiteral(loVelmera.gaSubbranchho[i]) + "')>0";
+                                lcSubbranchfilter = lcSubbranchfilter + " INSTR(subho,'" + EscapeSqlLiteral(loVelmera.gaSubbranchho[i]) + "')>0";
                                 if ((i + 1) <= loVelmera.gaSubbranchho.Length - 1)
                                 {
                                     if (loVelmera.gaSubbranchho[i + 1].Trim() != string.Empty)
                                     {
-                                        lcSqlsubhoconstring = lcSqlsubhoconstring + " OR";
+                                        lcSubbranchfilter = lcSubbranchfilter + " OR";
                                     }
                                     else
                                     {
-                                        lcSqlsubhoconstring = lcSqlsubhoconstring + " )";
+                                        lcSubbranchfilter = lcSubbranchfilter + " )";
                                         break;
                                     }
                                 }
@@ -62,50 +62,50 @@ namespace financialstatement
                             if (loVelmera.gnFamilyfilter == 1 | loVelmera.gnSubFamilyfilter == 1 | loVelmera.gnDealerfilter == 1 | loVelmera.gnTeamleaderfilter == 1 | loVelmera.gnIntroducerfilter == 1 | loVelmera.gnRelationshipfilter == 1 | loVelmera.gnCurDealerfilter == 1 | loVelmera.gnCrossdealerfilter == 1)
                             {
                                 i = 0;
-                                lcSqlbranchoconstring += " AND (";
+                                lcFamilyfilter += " AND (";
                                 for (i = 0; i <= loVelmera.gaSubbranchcode.Length - 1; i++)
                                 {
                                     if (loVelmera.gnFamilyfilter == 1)
                                     {
-                                        lcSqlbranchoconstring = lcSqlbranchoconstring + " INSTR(familycode,'" + EscapeSqlLiteral(loVelmera.gaSubbranchcode[i]) + "')>0";
+                                        lcFamilyfilter = lcFamilyfilter + " INSTR(familycode,'" + EscapeSqlLiteral(loVelmera.gaSubbranchcode[i]) + "')>0";
                                     }
                                     else if (loVelmera.gnSubFamilyfilter == 1)
                                     {
-                                        lcSqlbranchoconstring = lcSqlbranchoconstring + " INSTR(subfamcode,'" + EscapeSqlLiteral(loVelmera.gaSubbranchcode[i]) + "')>0";
+                                        lcFamilyfilter = lcFamilyfilter + " INSTR(subfamcode,'" + EscapeSqlLiteral(loVelmera.gaSubbranchcode[i]) + "')>0";
                                     }
                                     else if (loVelmera.gnDealerfilter == 1)
                                     {
-                                        lcSqlbranchoconstring = lcSqlbranchoconstring + " INSTR(dealer,'" + EscapeSqlLiteral(loVelmera.gaSubbranchcode[i]) + "')>0";
+                                        lcFamilyfilter = lcFamilyfilter + " INSTR(dealer,'" + EscapeSqlLiteral(loVelmera.gaSubbranchcode[i]) + "')>0";
                                     }
                                     else if (loVelmera.gnCurDealerfilter == 1)
                                     {
-                                        lcSqlbranchoconstring = lcSqlbranchoconstring + " INSTR(branch,'" + EscapeSqlLiteral(loVelmera.gaSubbranchcode[i]) + "')>0";
+                                        lcFamilyfilter = lcFamilyfilter + " INSTR(branch,'" + EscapeSqlLiteral(loVelmera.gaSubbranchcode[i]) + "')>0";
                                     }
                                     else if (loVelmera.gnCrossdealerfilter == 1)
                                     {
-                                        lcSqlbranchoconstring = lcSqlbranchoconstring + " INSTR(dealer,'" + EscapeSqlLiteral(loVelmera.gaSubbranchcode[i]) + "')>0 or  INSTR(branch,'" + EscapeSqlLiteral(loVelmera.gaSubbranchcode[i]) + "')>0";
+                                        lcFamilyfilter = lcFamilyfilter + " INSTR(dealer,'" + EscapeSqlLiteral(loVelmera.gaSubbranchcode[i]) + "')>0 or  INSTR(branch,'" + EscapeSqlLiteral(loVelmera.gaSubbranchcode[i]) + "')>0";
                                     }
                                     else if (loVelmera.gnTeamleaderfilter == 1)
                                     {
-                                        lcSqlbranchoconstring = lcSqlbranchoconstring + " INSTR(teamleader,'" + EscapeSqlLiteral(loVelmera.gaSubbranchcode[i]) + "')>0";
+                                        lcFamilyfilter = lcFamilyfilter + " INSTR(teamleader,'" + EscapeSqlLiteral(loVelmera.gaSubbranchcode[i]) + "')>0";
                                     }
                                     else if (loVelmera.gnIntroducerfilter == 1)
                                     {
-                                        lcSqlbranchoconstring = lcSqlbranchoconstring + " INSTR(introducer,'" + EscapeSqlLiteral(loVelmera.gaSubbranchcode[i]) + "')>0";
+                                        lcFamilyfilter = lcFamilyfilter + " INSTR(introducer,'" + EscapeSqlLiteral(loVelmera.gaSubbranchcode[i]) + "')>0";
                                     }
                                     else
                                     {
-                                        lcSqlbranchoconstring = lcSqlbranchoconstring + " INSTR(RELATION,'" + EscapeSqlLiteral(loVelmera.gaSubbranchcode[i]) + "')>0";
+                                        lcFamilyfilter = lcFamilyfilter + " INSTR(RELATION,'" + EscapeSqlLiteral(loVelmera.gaSubbranchcode[i]) + "')>0";
                                     }
                                     if ((i + 1) <= loVelmera.gaSubbranchcode.Length - 1)
                                     {
                                         if (loVelmera.gaSubbranchcode[i + 1].Trim() != string.Empty)
                                         {
-                                            lcSqlbranchoconstring = lcSqlbranchoconstring + " OR";
+                                            lcFamilyfilter = lcFamilyfilter + " OR";
                                         }
                                         else
                                         {
-                                            lcSqlbranchoconstring = lcSqlbranchoconstring + " )";
+                                            lcFamilyfilter = lcFamilyfilter + " )";
                                             break;
                                         }
                                     }
@@ -114,12 +114,12 @@ namespace financialstatement
                         }
                         else
                         {
-                            lcSqlsubhoconstring = " AND ( INSTR(dealer,'" + EscapeSqlLiteral(loVelmera.gcBranchcode) + "')>0 or INSTR(branch,'" + EscapeSqlLiteral(loVelmera.gcBranchcode) + "')>0)";
+                            lcSubbranchfilter = " AND ( INSTR(dealer,'" + EscapeSqlLiteral(loVelmera.gcBranchcode) + "')>0 or INSTR(branch,'" + EscapeSqlLiteral(loVelmera.gcBranchcode) + "')>0)";
                         }
                     }
                 }
                 loDatatable = new DataTable();
-                if (Convert.ToInt32(tnAngleselection) == 6)
+                if (tnAngleselection == 6)
                 {
                     lcSql += " Select distinct a.cltcode,a.banking ";
                     lcSql += " FROM  STANDTBL a ";
@@ -129,7 +129,7 @@ namespace financialstatement
                     lcSql += "camsipmf cmf where INSTR(upper(pan),'PAN AWAITED')=0 and nvl(trim(pan),'!')<>'!' ) ";
                     lcSql = lcSql + " And IntrylName in (select comp.isin from " + loVelmera.gcFirmnumber + "_";
                     lcSql += "camscompanymaster comp where INSTR(upper(isin),'XX')=0 and nvl(trim(comp.isin),'!')<>'!' )";
-                    lcSql = lcSql + tcMainstring + lcSqlsubhoconstring + lcSqlbranchoconstring;
+                    lcSql = lcSql + tcMainstring + lcSubbranchfilter + lcFamilyfilter;
                 }
 
                 loVelmera.moDataadapter = new OracleDataAdapter(lcSql, loVelmera.gcConn);
