@@ -11,7 +11,7 @@ namespace financialstatement
 {
     public partial class financestmt :BllDisposable
     {
-        private string TranslateName(string value, int datasession, Velmera.ldclasslibrary loVelmera)
+        private string TranslateName(string tcValue, int tnDatasessionid, Velmera.ldclasslibrary loVelmera)
         {
             try
             {
@@ -26,17 +26,17 @@ namespace financialstatement
                 string translated = null;
                 keyAlphabet = "cfowxyabdegijklptvhqsrmnux0123456789JMVSOGFLCEWNQKUDHXPBZIRTAY";
                 plainAlphabet = "ABCDEFGHIJKLMNOPQRSTUVWXYZ1234567890";
-                keyPosition = Strings.InStr(keyAlphabet, Strings.Left(value, 1), CompareMethod.Binary);
+                keyPosition = Strings.InStr(keyAlphabet, Strings.Left(tcValue, 1), CompareMethod.Binary);
                 keyAlphabet += keyAlphabet;
                 if (keyPosition > 0)
                 {
                     keyAlphabet = keyAlphabet.Substring(keyPosition - 1, 59);
                 }
                 result = "";
-                lastIndex = (Strings.Len(value) - 1);
+                lastIndex = (Strings.Len(tcValue) - 1);
                 for (index = 1; index <= lastIndex; index++)
                 {
-                    character = Strings.UCase(value.Substring(index, 1));
+                    character = Strings.UCase(tcValue.Substring(index, 1));
                     position = Strings.InStr(plainAlphabet, character, CompareMethod.Binary);
                     if (position != 0)
                     {
@@ -56,7 +56,7 @@ namespace financialstatement
                 int ErrorLine = 0;
                 if (System.Text.RegularExpressions.Regex.IsMatch(ex.StackTrace, @":line \d{1,}"))
                 {
-                    if(Conversion.Val((System.Text.RegularExpressions.Regex.Match(ex.StackTrace,@":line \d{1,}")).Index)>0)
+                    if(System.Text.RegularExpressions.Regex.Match(ex.StackTrace,@":line \d{1,}").Index>0)
                     {
                         ErrorLine = Convert.ToInt32(System.Text.RegularExpressions.Regex.Match(ex.StackTrace, @":line (\d{1,})").Groups[1].Value);
                     }
@@ -78,7 +78,7 @@ namespace financialstatement
             DataTable loDs = new DataTable();
             OracleCommand OraCmd = loVelmera.gcConn.CreateCommand();
             OracleTransaction transaction = null;
-            List<string> dataencrytionid = new List<string>();
+            List<string> dataencryptionid = new List<string>();
             List<string> folderpath = new List<string>();
             List<string> destfolder = new List<string>();
             List<string> newslnofoldername = new List<string>();
@@ -113,7 +113,7 @@ namespace financialstatement
                 sql = sql + "left join glheader" + loVelmera.gnFinancialyear + " b on b.lcyearstatementdata=a.lcdataency ";
 
                 loVelmera.moDataadapter = new OracleDataAdapter(sql, loVelmera.gcConn);
-                int olnorecs = loVelmera.moDataadapter.Fill(loDs);
+                loVelmera.moDataadapter.Fill(loDs);
 
                 if (loDs.Rows.Count == 0)
                 {
@@ -132,16 +132,16 @@ namespace financialstatement
                 for (int rw = 0; rw <= loDs.Rows.Count - 1; rw++)
                 {
                     //encrypt the values
-                    var enccolpath = TranslateName(loDs.Rows[rw]["lcdataency"].ToString(), tnDatasessionid, loVelmera);
-                    var encposition = TranslateName(loDs.Rows[rw]["lcdatapath"].ToString(), tnDatasessionid, loVelmera);
-                    var encposition1 = TranslateName(loDs.Rows[rw]["lcdecpath"].ToString(), tnDatasessionid, loVelmera);
-                    var encexcelname = TranslateName(loDs.Rows[rw]["lcsessionid"].ToString(), tnDatasessionid, loVelmera);
+                    var encdataency = TranslateName(loDs.Rows[rw]["lcdataency"].ToString(), tnDatasessionid, loVelmera);
+                    var encdatapath = TranslateName(loDs.Rows[rw]["lcdatapath"].ToString(), tnDatasessionid, loVelmera);
+                    var encdecpath = TranslateName(loDs.Rows[rw]["lcdecpath"].ToString(), tnDatasessionid, loVelmera);
+                    var encsessionid = TranslateName(loDs.Rows[rw]["lcsessionid"].ToString(), tnDatasessionid, loVelmera);
 
                     //add the encrypt the values in the list
-                    dataencrytionid.Add(enccolpath);
-                    folderpath.Add(encposition);
-                    destfolder.Add(encposition1);
-                    newslnofoldername.Add(encexcelname);
+                    dataencryptionid.Add(encdataency);
+                    folderpath.Add(encdatapath);
+                    destfolder.Add(encdecpath);
+                    newslnofoldername.Add(encsessionid);
                     slnonew.Add(Convert.ToString(loDs.Rows[rw]["lcslnonewfoldername"]));
                     slnoold.Add(Convert.ToString(loDs.Rows[rw]["lcslnooldfoldername"]));
                     stmtp.Add(Convert.ToString(loDs.Rows[rw]["lcstmtid"]));
@@ -152,9 +152,9 @@ namespace financialstatement
                 if (Enumerable.Count(slnoold) != 0)
                 {
                     OracleParameter name = new OracleParameter("name", OracleDbType.Char);
-                    OracleParameter position1 = new OracleParameter("slnooldfoldername", OracleDbType.Char);
-                    OracleParameter position2 = new OracleParameter("eltfilename", OracleDbType.Char);
-                    OracleParameter oldfolderp = new OracleParameter("slnonewfoldername", OracleDbType.Char);
+                    OracleParameter oldfoldername = new OracleParameter("slnooldfoldername", OracleDbType.Char);
+                    OracleParameter eltfilename = new OracleParameter("eltfilename", OracleDbType.Char);
+                    OracleParameter newfoldername = new OracleParameter("slnonewfoldername", OracleDbType.Char);
                     OracleParameter excelname = new OracleParameter("excelname", OracleDbType.Char);
                     OracleParameter datacol = new OracleParameter("datacol", OracleDbType.Char);
                     OracleParameter stmtstage = new OracleParameter("stmtstage", OracleDbType.Char);
@@ -167,20 +167,20 @@ namespace financialstatement
                     OraCmd.CommandText = sql;
                     OraCmd.CommandType = CommandType.Text;
                     OraCmd.BindByName = true;
-                    OraCmd.ArrayBindCount = Convert.ToInt32(Enumerable.Count(slnoold));
+                    OraCmd.ArrayBindCount = Enumerable.Count(slnoold);
 
-                    name.Value = dataencrytionid.ToArray();
-                    position1.Value = folderpath.ToArray();
-                    position2.Value = destfolder.ToArray();
-                    oldfolderp.Value = newslnofoldername.ToArray();
+                    name.Value = dataencryptionid.ToArray();
+                    oldfoldername.Value = folderpath.ToArray();
+                    eltfilename.Value = destfolder.ToArray();
+                    newfoldername.Value = newslnofoldername.ToArray();
                     excelname.Value = slnoold.ToArray();
                     datacol.Value = loDs.Rows.Cast<DataRow>().Select(r => r["lcdataency"].ToString()).ToArray();
                     stmtstage.Value = stmtp.ToArray();
                     OraCmd.Parameters.Clear();
-                    var oposition1 = OraCmd.Parameters.Add(position1);
-                    var oposition2 = OraCmd.Parameters.Add(position2);
-                    var ooldfolderp = OraCmd.Parameters.Add(oldfolderp);
-                    var odatacol = OraCmd.Parameters.Add(datacol);
+                    OraCmd.Parameters.Add(oldfoldername);
+                    OraCmd.Parameters.Add(eltfilename);
+                    OraCmd.Parameters.Add(newfoldername);
+                    OraCmd.Parameters.Add(datacol);
                     OraCmd.Parameters.Add(stmtstage);
 
 
@@ -192,16 +192,16 @@ namespace financialstatement
 
                     sql = null;
                     name?.Dispose();
-                    position1?.Dispose();
-                    position2?.Dispose();
-                    oldfolderp?.Dispose();
+                    oldfoldername?.Dispose();
+                    eltfilename?.Dispose();
+                    newfoldername?.Dispose();
                     excelname?.Dispose();
                     datacol?.Dispose();
                     stmtstage?.Dispose();
                     name = null;
-                    position1 = null;
-                    position2 = null;
-                    oldfolderp = null;
+                    oldfoldername = null;
+                    eltfilename = null;
+                    newfoldername = null;
                     excelname = null;
                     datacol = null;
                     stmtstage = null;
@@ -212,7 +212,7 @@ namespace financialstatement
                 {
                     loVelmera.gcConn.Close();
                 }
-                dataencrytionid?.Clear();
+                dataencryptionid?.Clear();
                 folderpath?.Clear();
                 destfolder?.Clear();
                 newslnofoldername?.Clear();
@@ -233,7 +233,7 @@ namespace financialstatement
                 int ErrorLine = 0;
                 if (System.Text.RegularExpressions.Regex.IsMatch(ex.StackTrace, @":line \d{1,}"))
                 {
-                    if(Conversion.Val((System.Text.RegularExpressions.Regex.Match(ex.StackTrace,@":line \d{1,}")).Index)>0)
+                    if(System.Text.RegularExpressions.Regex.Match(ex.StackTrace,@":line \d{1,}").Index>0)
                     {
                         ErrorLine = Convert.ToInt32(System.Text.RegularExpressions.Regex.Match(ex.StackTrace, @":line (\d{1,})").Groups[1].Value);
                     }
