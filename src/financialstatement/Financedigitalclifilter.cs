@@ -55,13 +55,10 @@ namespace financialstatement
                 }
 
 
-                DataTable finalresult = new DataTable();
-
                 string cSubbranchfilter = "";
                 string cFamilyfilter = "";
-                string cErrormsg1 = "";
+                string cDpbranchfilter = "";
                 string cParticularexchange = "";
-                string cSql1 = "";
                 string cAcctfilter = "";
 
                 if (loVelmera.gcBranchid.Substring(0, 1) == "0")
@@ -74,25 +71,25 @@ namespace financialstatement
 
                             cSubbranchfilter = " and (1=2 ";
                             cAcctfilter = " and (1=2 ";
-                            cErrormsg1 = " and (1=2 ";
+                            cDpbranchfilter = " and (1=2 ";
 
                             for (lnCounter = 0; lnCounter < loVelmera.gaSubbranchho.Length - 1; lnCounter++)
                             {
                                 cSubbranchfilter = cSubbranchfilter + " or branch_code = '" + loVelmera.gaSubbranchho[lnCounter] + "'";
                                 cAcctfilter = cAcctfilter + " or branchcode = '" + loVelmera.gaSubbranchho[lnCounter] + "'";
-                                cErrormsg1 = cErrormsg1 + " or branch_code = '" + loVelmera.gaSubbranchho[lnCounter] + "'";
+                                cDpbranchfilter = cDpbranchfilter + " or branch_code = '" + loVelmera.gaSubbranchho[lnCounter] + "'";
 
                                 if (lnCounter + 1 <= loVelmera.gaSubbranchho.Length - 1 && loVelmera.gaSubbranchho[lnCounter + 1].Trim() != string.Empty)
                                 {
                                     cSubbranchfilter = cSubbranchfilter + " or 1=2 ";
                                     cAcctfilter = cAcctfilter + " or 1=2 ";
-                                    cErrormsg1 = cErrormsg1 + " or 1=2 ";
+                                    cDpbranchfilter = cDpbranchfilter + " or 1=2 ";
                                 }
                                 else
                                 {
                                     cSubbranchfilter = cSubbranchfilter + " or 1=2) ";
                                     cAcctfilter = cAcctfilter + " or 1=2) ";
-                                    cErrormsg1 = cErrormsg1 + " or 1=2) ";
+                                    cDpbranchfilter = cDpbranchfilter + " or 1=2) ";
                                     break;
                                 }
                             }
@@ -157,7 +154,7 @@ namespace financialstatement
                         {
                             cSubbranchfilter = " and branch_code = '" + loVelmera.gcBranchcode + "' ";
                             cAcctfilter = " and branchcode = '" + loVelmera.gcBranchcode + "'";
-                            cErrormsg1 = " and branch_code = '" + loVelmera.gcBranchcode + "'";
+                            cDpbranchfilter = " and branch_code = '" + loVelmera.gcBranchcode + "'";
                         }
                     }
                 }
@@ -219,7 +216,7 @@ namespace financialstatement
                     cStmt += " where client.client_code is not null ";
                     cStmt = cStmt + " and client.firm_code = '" + loVelmera.gcFirmnumber + "'";
                     cStmt = cStmt + " and client.client_code like '" + cClientfilter;
-                    cStmt = cStmt + "%'" + cSql1;
+                    cStmt = cStmt + "%'";
                     if (tnIgnoreinactiveclient == 1)
                     {
                         cStmt += " and nvl(client.inactive,0) = 0 ";
@@ -318,7 +315,7 @@ namespace financialstatement
                     cStmt += " where (client.client_code is not null or mrgclient.primary_code is not null) ";
                     cStmt = cStmt + " and (client.firm_code = '" + loVelmera.gcFirmnumber + "' or client.client_code is null)";
                     cStmt = cStmt + " and dr_cr_sum.account_code like '" + cClientfilter;
-                    cStmt = cStmt + "%'" + cSql1;
+                    cStmt = cStmt + "%'";
                     if (tnIgnoreinactiveclient == 1)
                     {
                         cStmt += " and nvl(client.inactive,0) = 0 ";
@@ -350,7 +347,7 @@ namespace financialstatement
                         cStmt += " select inar.dp_account as account_code, inar.dr_amount, inar.cr_amount, inar.br_code, inar.acct_name, inar.exg_sys_code from gl.day_book inar ";
                         cStmt = cStmt + " where inar.firm_code = '" + loVelmera.gcFirmnumber + "'";
                         cStmt = cStmt + " and trunc(inar.tran_date) >= to_date('" + tdStartdate.ToString("dd/MM/yyyy") + "','dd/MM/yyyy')";
-                        cStmt = cStmt + " and trunc(inar.tran_date) <= to_date('" + tdEnddate.ToString("dd/MM/yyyy") + "','dd/MM/yyyy')" + cErrormsg1 + " " + cParticularexchange + " and inar.dp_account is not null ";
+                        cStmt = cStmt + " and trunc(inar.tran_date) <= to_date('" + tdEnddate.ToString("dd/MM/yyyy") + "','dd/MM/yyyy')" + cDpbranchfilter + " " + cParticularexchange + " and inar.dp_account is not null ";
                     }
                     cStmt = cStmt + @" ) report group by account_code, br_code, acct_name, exg_sys_code ) dr_cr_sum
                                     left join ( select account_code, branch_code, branch_name, parent_code from gl.acct where firm_code = '" + loVelmera.gcFirmnumber + "'";
@@ -363,7 +360,7 @@ namespace financialstatement
                     cStmt += " where (client.client_code is not null or mrgclient.primary_code is not null) ";
                     cStmt = cStmt + " and (client.firm_code = '" + loVelmera.gcFirmnumber + "' or client.client_code is null)";
                     cStmt = cStmt + " and dr_cr_sum.account_code like '" + cClientfilter;
-                    cStmt = cStmt + "%'" + cSql1;
+                    cStmt = cStmt + "%'";
                     if (tnOnlyclients == 1)
                     {
                         cStmt += " and (client.CLIENT_TYPE_1 not in ('CL') or mrgclient.primary_code is not null) ";
@@ -462,7 +459,7 @@ namespace financialstatement
                     cStmt += " where (client.client_code is not null or mrgclient.primary_code is not null) ";
                     cStmt = cStmt + " and (client.firm_code = '" + loVelmera.gcFirmnumber + "' or client.client_code is null)";
                     cStmt = cStmt + " and dr_cr_sum.account_code like '" + cClientfilter;
-                    cStmt = cStmt + "%'" + cSql1;
+                    cStmt = cStmt + "%'";
                     if (tnMergeclientmargin == 1)
                     {
                         cStmt += " and (mrgclient.primary_code is null ";
@@ -490,7 +487,7 @@ namespace financialstatement
                     }
                 }
                 loVelmera.moDataadapter = new OracleDataAdapter(cStmt, loVelmera.gcConn);
-                int floydaa1 = loVelmera.moDataadapter.Fill(tbBillgendoc);
+                loVelmera.moDataadapter.Fill(tbBillgendoc);
                 if (tbBillgendoc.Rows.Count == 0)
                 {
                     loVelmera.gcErrormessage = "No Data Found";
@@ -500,7 +497,6 @@ namespace financialstatement
                     }
 
                     tbBillgendoc?.Dispose();
-                    finalresult?.Dispose();
                     return null;
                 }
 
@@ -513,7 +509,7 @@ namespace financialstatement
                              from dual where 1=2";
 
                 loVelmera.moDataadapter = new OracleDataAdapter(cStmt, loVelmera.gcConn);
-                int floydaa2 = loVelmera.moDataadapter.Fill(Digitalclient);
+                loVelmera.moDataadapter.Fill(Digitalclient);
 
                 for (int lnRow = 0; lnRow <= tbBillgendoc.Rows.Count - 1; lnRow++)
                 {
@@ -595,25 +591,23 @@ namespace financialstatement
                 }
                 cStmt = null;
                 tbBillgendoc?.Dispose();
-                finalresult?.Dispose();
                 tbBillgendoc = null;
-                finalresult = null;
                 return Digitalclient.DefaultView.ToTable();
             }
             catch (Exception ex)
             {
-                string cStackTraceError = string.Empty;
+                string cErrorline = string.Empty;
 
                 if (Regex.IsMatch(ex.StackTrace, @"line \d+"))
                 {
                     if (Regex.Match(ex.StackTrace, @"line \d+").Index > 0)
                     {
-                        cStackTraceError = Regex.Match(ex.StackTrace, @"(?<=line )\d+").Value;
+                        cErrorline = Regex.Match(ex.StackTrace, @"(?<=line )\d+").Value;
                     }
                 }
                 loVelmera.gcErrormessage = "\nError Description    : " + ex.Message + Environment.NewLine +
                      "Error Source        : " + MethodBase.GetCurrentMethod().Name +
-                                           "\nError Line number    : " + cStackTraceError;
+                                           "\nError Line number    : " + cErrorline;
                 loVelmera.WriteToErrorLog(MethodBase.GetCurrentMethod().Name, ex.StackTrace, loVelmera.gcErrormessage,
                 "", "0", cStmt);
                 if (loVelmera.gcConn.State == ConnectionState.Open)
