@@ -21,22 +21,20 @@ namespace Velmera
         {
             int[] laIntOut = null;
             var lcExecProcedure = String.Empty;
-            String[] loLstring;
+            String[] laParamparts;
 
             try
             {
-                OracleCommand ObjCmd = toOraclecommand;
-                ObjCmd.Connection = loVelmera.gcConn;
-                ObjCmd.Transaction = toOracleTransaction;
-                ObjCmd.CommandText = tcStoredProcedurename;
-                ObjCmd.CommandType = CommandType.StoredProcedure;
+                toOraclecommand.Connection = loVelmera.gcConn;
+                toOraclecommand.Transaction = toOracleTransaction;
+                toOraclecommand.CommandText = tcStoredProcedurename;
+                toOraclecommand.CommandType = CommandType.StoredProcedure;
 
                 for (int i = 0, loopTo = p_Parameter.Count - 1; i <= loopTo; i++)
                 {
-                    loLstring = null;
-                    loLstring = p_Parameter[i].ToString().Split(new[] { "|" }, System.StringSplitOptions.None);
+                    laParamparts = p_Parameter[i].ToString().Split(new[] { "|" }, System.StringSplitOptions.None);
 
-                    if (loLstring[1] == "2")
+                    if (laParamparts[1] == "2")
                     {
                         if (laIntOut == null)
                         {
@@ -48,24 +46,24 @@ namespace Velmera
                         }
 
                         laIntOut[laIntOut.Length - 1] = i;
-                        ObjCmd.Parameters.Add(loLstring[0], OracleDbType.Char, 5000).Direction = 
+                        toOraclecommand.Parameters.Add(laParamparts[0], OracleDbType.Char, 5000).Direction = 
                             ParameterDirection.Output;
                     }
-                    else if (loLstring[2].ToString() == "NUMBER")
+                    else if (laParamparts[2] == "NUMBER")
                     {
-                        ObjCmd.Parameters.Add(loLstring[0], OracleDbType.Decimal).Value = loLstring[3];
+                        toOraclecommand.Parameters.Add(laParamparts[0], OracleDbType.Decimal).Value = laParamparts[3];
                     }
-                    else if (loLstring[2].ToString() == "DATE")
+                    else if (laParamparts[2] == "DATE")
                     {
-                        ObjCmd.Parameters.Add(loLstring[0], OracleDbType.Date).Value = Convert.ToDateTime(loLstring[3]);
+                        toOraclecommand.Parameters.Add(laParamparts[0], OracleDbType.Date).Value = Convert.ToDateTime(laParamparts[3]);
                     }
                     else
                     {
-                        ObjCmd.Parameters.Add(loLstring[0], OracleDbType.Char).Value = loLstring[3];
+                        toOraclecommand.Parameters.Add(laParamparts[0], OracleDbType.Char).Value = laParamparts[3];
                     }
                 }
 
-                int lnRowsAffected = ObjCmd.ExecuteNonQuery();
+                int lnRowsAffected = toOraclecommand.ExecuteNonQuery();
 
                 if((tnCallingprocedure == 0))
                 {
@@ -79,7 +77,7 @@ namespace Velmera
                         var lcOutputParam = string.Empty;
                         for (int liParctr = 0; liParctr <= laIntOut.Length - 1; liParctr++)
                         {
-                            lcOutputParam += ObjCmd.Parameters[laIntOut[liParctr]].Value.ToString();
+                            lcOutputParam += toOraclecommand.Parameters[laIntOut[liParctr]].Value.ToString();
                         }
 
                         lcExecProcedure = lcOutputParam;
@@ -90,73 +88,73 @@ namespace Velmera
                     //Checking Process
                     if(laIntOut.Length==1)
                     {
-                    if (ObjCmd.Parameters[laIntOut[0]] != null)
+                    if (toOraclecommand.Parameters[laIntOut[0]] != null)
                     {
-                            if ((((OracleParameter)ObjCmd.Parameters[(laIntOut[0])]).Value.ToString().Substring(0, 2) == "01") | (((OracleParameter)ObjCmd.Parameters[(laIntOut[0])]).Value.ToString().Substring(0, 2) == "02") | (((OracleParameter)ObjCmd.Parameters[(laIntOut[0])]).Value.ToString().Substring(0, 2) == "03") | (((OracleParameter)ObjCmd.Parameters[(laIntOut[0])]).Value.ToString().Substring(0, 2) == "04"))
+                            if ((toOraclecommand.Parameters[laIntOut[0]].Value.ToString().Substring(0, 2) == "01") | (toOraclecommand.Parameters[laIntOut[0]].Value.ToString().Substring(0, 2) == "02") | (toOraclecommand.Parameters[laIntOut[0]].Value.ToString().Substring(0, 2) == "03") | (toOraclecommand.Parameters[laIntOut[0]].Value.ToString().Substring(0, 2) == "04"))
                             {
-                                lcExecProcedure = ObjCmd.Parameters[laIntOut[0]].Value.ToString();
+                                lcExecProcedure = toOraclecommand.Parameters[laIntOut[0]].Value.ToString();
                             }
-                            else if ((ObjCmd.Parameters[(laIntOut[0])]).Value.ToString().Substring(0, 2) == "99")
+                            else if ((toOraclecommand.Parameters[(laIntOut[0])]).Value.ToString().Substring(0, 2) == "99")
                             {
-                                if (ObjCmd.Parameters[laIntOut[0]].Value.ToString().Substring(2, 5) == "00000")
+                                if (toOraclecommand.Parameters[laIntOut[0]].Value.ToString().Substring(2, 5) == "00000")
                                 {
-                                    lcExecProcedure = ObjCmd.Parameters[laIntOut[0]].Value.ToString();
+                                    lcExecProcedure = toOraclecommand.Parameters[laIntOut[0]].Value.ToString();
                                 }
                                 else
                                 {
-                                    lcExecProcedure = ObjCmd.Parameters[laIntOut[0]].Value.ToString();
+                                    lcExecProcedure = toOraclecommand.Parameters[laIntOut[0]].Value.ToString();
                                 }
                             }
                             else
-                                lcExecProcedure = ObjCmd.Parameters[laIntOut[0]].Value.ToString();
+                                lcExecProcedure = toOraclecommand.Parameters[laIntOut[0]].Value.ToString();
                         }
                         else
-                            lcExecProcedure = ObjCmd.Parameters[laIntOut[0]].Value.ToString();
+                            lcExecProcedure = toOraclecommand.Parameters[laIntOut[0]].Value.ToString();
                     }
                     else
                     {
                         var lcOutputParam = string.Empty;
-                        bool Param = false;
+                        bool llOutputadded = false;
                         for (int liParctr = 0; liParctr <= laIntOut.Length - 1; liParctr++)
                         {
-                            if ((((OracleParameter)ObjCmd.Parameters[(laIntOut[liParctr])]).Value.ToString().Substring(0, 2) == "01") | (((OracleParameter)ObjCmd.Parameters[(laIntOut[liParctr])]).Value.ToString().Substring(0, 2) == "02") | (((OracleParameter)ObjCmd.Parameters[(laIntOut[liParctr])]).Value.ToString().Substring(0, 2) == "03") | (((OracleParameter)ObjCmd.Parameters[(laIntOut[liParctr])]).Value.ToString().Substring(0, 2) == "04"))
+                            if ((toOraclecommand.Parameters[laIntOut[liParctr]].Value.ToString().Substring(0, 2) == "01") | (toOraclecommand.Parameters[laIntOut[liParctr]].Value.ToString().Substring(0, 2) == "02") | (toOraclecommand.Parameters[laIntOut[liParctr]].Value.ToString().Substring(0, 2) == "03") | (toOraclecommand.Parameters[laIntOut[liParctr]].Value.ToString().Substring(0, 2) == "04"))
                             {
-                                if (Param == false)
+                                if (llOutputadded == false)
                                 {
-                                    Param = true;
+                                    llOutputadded = true;
                                 }
 
-                                lcOutputParam += ObjCmd.Parameters[laIntOut[liParctr]].Value.ToString() + "|";
+                                lcOutputParam += toOraclecommand.Parameters[laIntOut[liParctr]].Value.ToString() + "|";
                             }
-                            else if ((ObjCmd.Parameters[(laIntOut[liParctr])]).Value.ToString().Substring(0, 2) == "99")
+                            else if ((toOraclecommand.Parameters[(laIntOut[liParctr])]).Value.ToString().Substring(0, 2) == "99")
                             {
-                                if (ObjCmd.Parameters[laIntOut[liParctr]].Value.ToString().Substring(2, 5) == "00000")
+                                if (toOraclecommand.Parameters[laIntOut[liParctr]].Value.ToString().Substring(2, 5) == "00000")
                                 {
-                                    if (Param == false)
+                                    if (llOutputadded == false)
                                     {
-                                        Param = true;
+                                        llOutputadded = true;
                                     }
 
-                                    lcOutputParam += ObjCmd.Parameters[laIntOut[liParctr]].Value.ToString() + "|";
+                                    lcOutputParam += toOraclecommand.Parameters[laIntOut[liParctr]].Value.ToString() + "|";
                                 }
                                 else
                                 {
-                                    if (Param == false)
+                                    if (llOutputadded == false)
                                     {
-                                        Param = true;
+                                        llOutputadded = true;
                                     }
 
-                                    lcOutputParam += ObjCmd.Parameters[laIntOut[liParctr]].Value.ToString() + "|";
+                                    lcOutputParam += toOraclecommand.Parameters[laIntOut[liParctr]].Value.ToString() + "|";
                                 }
                             }
                             else
                             {
-                                if (Param == false)
+                                if (llOutputadded == false)
                                 {
-                                    Param = true;
+                                    llOutputadded = true;
                                 }
 
-                                lcOutputParam = lcOutputParam + ObjCmd.Parameters[laIntOut[liParctr]].Value.ToString().Trim() + "|";
+                                lcOutputParam = lcOutputParam + toOraclecommand.Parameters[laIntOut[liParctr]].Value.ToString().Trim() + "|";
                             }
                         }
 
@@ -170,8 +168,8 @@ namespace Velmera
                 }
                 else if(tnCallingprocedure == 2)
                 {
-                    var llTruOff = ((OracleParameter)ObjCmd.Parameters[(0)]).Value.ToString().Substring(0, 2).ToUpper() == "OK";
-                    lcExecProcedure = ObjCmd.Parameters[0].Value.ToString();
+                    var llStatusok = toOraclecommand.Parameters[0].Value.ToString().Substring(0, 2).ToUpper() == "OK";
+                    lcExecProcedure = toOraclecommand.Parameters[0].Value.ToString();
                 }
                 else
                 {
