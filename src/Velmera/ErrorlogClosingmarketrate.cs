@@ -82,26 +82,26 @@ namespace Velmera
                     }
                 }
 
-                RegistryKey registryArchitecture2 = Microsoft.Win32.Registry.LocalMachine;
-                registryArchitecture2 = registryArchitecture2?.OpenSubKey("SYSTEM\\ControlSet001\\Control\\Session Manager\\Memory Management");
-                if (registryArchitecture2 != null)
+                RegistryKey registryPaging = Microsoft.Win32.Registry.LocalMachine;
+                registryPaging = registryPaging?.OpenSubKey("SYSTEM\\ControlSet001\\Control\\Session Manager\\Memory Management");
+                if (registryPaging != null)
                 {
-                    object systemPaging = registryArchitecture2.GetValue("PagingFiles");
+                    object systemPaging = registryPaging.GetValue("PagingFiles");
                     if (systemPaging != null)
                     {
                         moStreamWriterMultiline.WriteLine("SystemPaging  :  " + systemPaging);
                     }
                 }
 
-                RegistryKey registryArchitecture3 = Microsoft.Win32.Registry.LocalMachine;
-                registryArchitecture3 = registryArchitecture3?.OpenSubKey("SYSTEM\\ControlSet001\\Control\\Session Manager\\Memory Management");
-                if (registryArchitecture3 != null)
+                RegistryKey registryHeap = Microsoft.Win32.Registry.LocalMachine;
+                registryHeap = registryHeap?.OpenSubKey("SYSTEM\\ControlSet001\\Control\\Session Manager\\Memory Management");
+                if (registryHeap != null)
                 {
-                    object heapOverFlowSize = registryArchitecture3.GetValue("HeapDeCommitFreeBlockThreshold");
+                    object heapDecommitThreshold = registryHeap.GetValue("HeapDeCommitFreeBlockThreshold");
 
-                    if (heapOverFlowSize != null)
+                    if (heapDecommitThreshold != null)
                     {
-                        moStreamWriterMultiline.WriteLine("HeapDeCommitFreeBlockThreshold  :  " + heapOverFlowSize);
+                        moStreamWriterMultiline.WriteLine("HeapDeCommitFreeBlockThreshold  :  " + heapDecommitThreshold);
                     }
                 }
                 moStreamWriterMultiline.WriteLine("CurrentDateTime  : " + DateTime.Now.ToString());
@@ -117,8 +117,8 @@ namespace Velmera
                 moStreamWriter.Dispose();
                 fstream.Dispose();
 
-                registryArchitecture3?.Dispose();
-                registryArchitecture2?.Dispose();
+                registryHeap?.Dispose();
+                registryPaging?.Dispose();
                 registryArchitecture?.Dispose();
                 registryProcessor?.Dispose();
                 registryKey?.Dispose();
@@ -144,7 +144,7 @@ namespace Velmera
         // </remarks>
         public DataTable Closingmarketrate(int tndatasessionid, bool tlDerivatives, int tnAngleselection)
         {
-            string m_Custom_Sql = "";
+            string lcSql = "";
 
             try
             {
@@ -173,7 +173,7 @@ namespace Velmera
                     if (tlDerivatives == false)
                     {
                         #region INRATE Retrieval
-                        m_Custom_Sql = "SELECT Inrate.FirmNumber , Inrate.IntCode  , INTFACE.IntDescA , INTFACE.QuoteBasis , INTFACE.IntBasis , Inrate.IntRate , Inrate.IntRound , "
+                        lcSql = "SELECT Inrate.FirmNumber , Inrate.IntCode  , INTFACE.IntDescA , INTFACE.QuoteBasis , INTFACE.IntBasis , Inrate.IntRate , Inrate.IntRound , "
                               +
     "\n" + " INRATE.IntAngle, INRATE.DataSessionId , INRATE.CAdddt , INRATE.LAdddt , INRATE.CAdduser , INRATE.LAdduser , INRATE.CChgdt , INRATE.LChgdt , INRATE.CChguser , INRATE.LChguser , "
                               +
@@ -191,7 +191,7 @@ namespace Velmera
                     else
                     {       // Derivatives = .T.
                         #region Derivatives INRATE Retrieval
-                        m_Custom_Sql = "Select DISTINCT Inrate.FirmNumber, Der.DerCode , Inrate.IntRate , Inrate.IntRound  , Der.DeriveFlag , Der.CurrCode , Der.DeriveA2 , Inrate.IntAngle  , Der.Bid1 , Der.Ask1, "
+                        lcSql = "Select DISTINCT Inrate.FirmNumber, Der.DerCode , Inrate.IntRate , Inrate.IntRound  , Der.DeriveFlag , Der.CurrCode , Der.DeriveA2 , Inrate.IntAngle  , Der.Bid1 , Der.Ask1, "
                             +
     "\n" + " INRATE.DataSessionId , INRATE.CAdddt , INRATE.LAdddt , INRATE.CAdduser , INRATE.LAdduser , INRATE.CChgdt , INRATE.LChgdt , INRATE.CChguser , INRATE.LChguser "
                             +
@@ -206,7 +206,7 @@ namespace Velmera
                     if (tlDerivatives == false)
                     {
                         #region INRATE Retrieval Technical
-                        m_Custom_Sql = "SELECT Inrate.FirmNumber , Inrate.IntCode , INTFACE.IntDescA , INTFACE.QuoteBasis, INTFACE.IntBasis, Inrate.IntRate , Inrate.IntRound , "
+                        lcSql = "SELECT Inrate.FirmNumber , Inrate.IntCode , INTFACE.IntDescA , INTFACE.QuoteBasis, INTFACE.IntBasis, Inrate.IntRate , Inrate.IntRound , "
                               +
         "\n" + " INRATE.IntAngle, INRATE.DataSessionId , INRATE.CAdddt , INRATE.LAdddt , INRATE.CAdduser , INRATE.LAdduser , INRATE.CChgdt , INRATE.LChgdt , INRATE.CChguser , INRATE.LChguser , "
                               +
@@ -226,7 +226,7 @@ namespace Velmera
                     else
                     {
                         #region Derivatives INRATE Retrieval
-                        m_Custom_Sql = "Select DISTINCT Inrate.FirmNumber, Der.DerCode , Inrate.IntRate , Inrate.IntRound  , Der.DeriveFlag , Der.CurrCode , Der.DeriveA2 , Inrate.IntAngle  , Der.Bid1, "
+                        lcSql = "Select DISTINCT Inrate.FirmNumber, Der.DerCode , Inrate.IntRate , Inrate.IntRound  , Der.DeriveFlag , Der.CurrCode , Der.DeriveA2 , Inrate.IntAngle  , Der.Bid1, "
                             +
     "\n" + " INRATE.DataSessionId , INRATE.CAdddt , INRATE.LAdddt , INRATE.CAdduser , INRATE.LAdduser , INRATE.CChgdt , INRATE.LChgdt , INRATE.CChguser , INRATE.LChguser "
                             +
@@ -237,7 +237,7 @@ namespace Velmera
                     }
                 }
 
-                moDataadapter = new OracleDataAdapter(m_Custom_Sql, gcConn);
+                moDataadapter = new OracleDataAdapter(lcSql, gcConn);
                 if (tnAngleselection != 1)
                 {
                     moDataadapter.SelectCommand.Parameters.Add(new OracleParameter("firmnumber", (object)gcFirmnumber ?? DBNull.Value));
@@ -267,7 +267,7 @@ namespace Velmera
                     }
                 }
                 gcErrormessage = "Error : " + ex.Message + Environment.NewLine + "Error Occurred Location:" + MethodBase.GetCurrentMethod().Name + ", Line No." + lnLineno.ToString();
-                WriteToErrorLog("ErrorInvoicing", ex.StackTrace, gcErrormessage, gcFirmnumber, "", m_Custom_Sql);
+                WriteToErrorLog("ErrorInvoicing", ex.StackTrace, gcErrormessage, gcFirmnumber, "", lcSql);
                 if (gcConn.State == ConnectionState.Open)
                 {
                     gcConn.Close();

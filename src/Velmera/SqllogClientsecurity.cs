@@ -62,12 +62,12 @@ namespace Velmera
                 msgWriter.WriteLine("SQL Query: " + tcSqlquery);
                 msgWriter.WriteLine("Memory Consumed by the current process: " + memoryConsumed.ToString());
 
-                RegistryKey rk2 = Registry.LocalMachine?.OpenSubKey(@"SOFTWARE\Microsoft\Windows NT\CurrentVersion");
+                RegistryKey versionKey = Registry.LocalMachine?.OpenSubKey(@"SOFTWARE\Microsoft\Windows NT\CurrentVersion");
 
 
-                object pn = rk2?.GetValue("CurrentBuild");
+                object currentBuild = versionKey?.GetValue("CurrentBuild");
 
-                msgWriter.WriteLine(@"CurrentBuild " + pn);
+                msgWriter.WriteLine(@"CurrentBuild " + currentBuild);
 
 
                 string keyPathedition2 = @"SOFTWARE\Microsoft\Windows NT\CurrentVersion";
@@ -125,9 +125,9 @@ namespace Velmera
                     tempFileStream.Dispose();
                 }
 
-                if (rk2 != null)
+                if (versionKey != null)
                 {
-                    rk2.Dispose();
+                    versionKey.Dispose();
                 }
 
             }
@@ -393,18 +393,18 @@ exists
                     return null;
                 }
 
-                DataTable R;
-                R = new DataTable();
+                DataTable loDatatable;
+                loDatatable = new DataTable();
 
                 moDataadapter = new OracleDataAdapter(tcSqlstring, gcConn);
-                moDataadapter.Fill(R);
-                gcErrormessage = "Total Records in the Table: " + R.Rows.Count.ToString();
+                moDataadapter.Fill(loDatatable);
+                gcErrormessage = "Total Records in the Table: " + loDatatable.Rows.Count.ToString();
 
                 if (gcConn.State == ConnectionState.Open)
                 {
                     gcConn.Close();
                 }
-                return R.DefaultView.ToTable();
+                return loDatatable.DefaultView.ToTable();
             }
 
             catch (Exception loError)
