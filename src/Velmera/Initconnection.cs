@@ -1652,20 +1652,20 @@ namespace Velmera
                     }
                 }
 
-                OracleCommand lcmd = gcConn.CreateCommand();
-                lcmd.CommandType = CommandType.Text;
+                OracleCommand loCommand = gcConn.CreateCommand();
+                loCommand.CommandType = CommandType.Text;
                 objTran = gcConn.BeginTransaction();
-                lcmd.Transaction = objTran;
-                lcmd.CommandText = "INSERT INTO CCSD_SSM.sy_dummy(spid,firmnumber,useriD) ";
-                lcmd.CommandText = lcmd.CommandText + "SELECT " + ":1002, " + ":1003, " + ":1004 FROM dual";
-                OracleParameter OraPara1002 = lcmd.Parameters.Add(":1002", lnSpid);
-                OracleParameter OraPara1003 = lcmd.Parameters.Add(":1003", gcFirmnumber);
-                OracleParameter OraPara1004 = lcmd.Parameters.Add(":1004", tcSqluser);
-                _ = lcmd.ExecuteNonQuery();
+                loCommand.Transaction = objTran;
+                loCommand.CommandText = "INSERT INTO CCSD_SSM.sy_dummy(spid,firmnumber,useriD) ";
+                loCommand.CommandText = loCommand.CommandText + "SELECT " + ":1002, " + ":1003, " + ":1004 FROM dual";
+                loCommand.Parameters.Add(":1002", lnSpid);
+                loCommand.Parameters.Add(":1003", gcFirmnumber);
+                loCommand.Parameters.Add(":1004", tcSqluser);
+                _ = loCommand.ExecuteNonQuery();
                 objTran.Commit();
-                lcmd.Parameters.Clear();
+                loCommand.Parameters.Clear();
 
-                if (lcmd != null) lcmd.Dispose(); if (objTran != null) objTran.Dispose(); objTran = null;
+                if (loCommand != null) loCommand.Dispose(); if (objTran != null) objTran.Dispose(); objTran = null;
                 if (dt4 != null) dt4.Dispose(); if (dt != null) dt.Dispose(); if (dtpath != null) dtpath.Dispose(); if (dt2 != null) dt2.Dispose(); if (dt1 != null) dt1.Dispose(); if (dt3 != null) dt3.Dispose();
                 dt4 = null; dt = null; dtpath = null; dt2 = null; dt1 = null; dt3 = null;
 

@@ -107,12 +107,12 @@ namespace Velmera
         {
                 try
                 {
-                    string lcPath;
+                    string lcConnstring;
 
-                    lcPath = Literals.StringTable.Get(1) + tcSqlsource + Literals.StringTable.Get(26) + tcSqluser + Literals.StringTable.Get(45) + tcSQlpassword + Literals.StringTable.Get(66);
+                    lcConnstring = Literals.StringTable.Get(1) + tcSqlsource + Literals.StringTable.Get(26) + tcSqluser + Literals.StringTable.Get(45) + tcSQlpassword + Literals.StringTable.Get(66);
 
 
-                    gcConn = new Oracle.ManagedDataAccess.Client.OracleConnection(lcPath);
+                    gcConn = new Oracle.ManagedDataAccess.Client.OracleConnection(lcConnstring);
 
                     gcConn.Open();
 
