@@ -164,7 +164,7 @@ namespace Velmera
                 int linenumber = 0;
                 if (Regex.IsMatch(ex.StackTrace, "line [0-9]+"))
                 {
-                    if (Conversion.Val(Regex.Match(ex.StackTrace, "line [0-9]+").Index) > 0)
+                    if (Regex.Match(ex.StackTrace, "line [0-9]+").Index > 0)
                     {
                         linenumber = Convert.ToInt32(Regex.Match(ex.StackTrace, "line ([0-9]+)").Groups[1].Value);
                     }

@@ -25,13 +25,13 @@ namespace Velmera
                         lcFiltercondition = llAndcondition ? " AND ( " : " ( ";
                         if (gaSubbranchho.Length <= 75 || gnIndividuallogin == 1)
                         {
-                            for (int _i = 0; (_i <= (gaSubbranchho.Length - 1)); _i++)
+                            for (int i = 0; (i <= (gaSubbranchho.Length - 1)); i++)
                             {
-                                lcFiltercondition = lcFiltercondition + "UPPER(" + tcTablename + "." + tcFieldname + ") = " + SqlQuote(gaSubbranchho[_i].Trim());
+                                lcFiltercondition = lcFiltercondition + "UPPER(" + tcTablename + "." + tcFieldname + ") = " + SqlQuote(gaSubbranchho[i].Trim());
 
-                                if (_i + 1 <= (gaSubbranchho.Length - 1))
+                                if (i + 1 <= (gaSubbranchho.Length - 1))
                                 {
-                                    if (gaSubbranchho[_i + 1].Trim() != string.Empty)
+                                    if (gaSubbranchho[i + 1].Trim() != string.Empty)
                                     {
                                         lcFiltercondition = lcFiltercondition + " OR ";
                                     }
@@ -186,7 +186,6 @@ namespace Velmera
             try
             {
                 double lnUnitconversion = 0;
-                lnUnitconversion = 0;
 
                 switch (tcUnitofTrading.Trim())
                 {
@@ -296,7 +295,7 @@ namespace Velmera
 
                 if (System.Text.RegularExpressions.Regex.IsMatch(err.StackTrace, @"\b[.]cs:line.."))
                 {
-                    if (Microsoft.VisualBasic.Conversion.Val(System.Text.RegularExpressions.Regex.Match(err.StackTrace, @"\b[.]cs:line..").Index) > 0)
+                    if (System.Text.RegularExpressions.Regex.Match(err.StackTrace, @"\b[.]cs:line..").Index > 0)
                     {
                         lnLineNo = Convert.ToInt32(System.Text.RegularExpressions.Regex.Match(err.StackTrace, @"\b[.]cs:line (\d+)").Groups[1].Value);
                     }
@@ -318,7 +317,6 @@ namespace Velmera
             try
             {
                 double lnUnitconversion = 0;
-                lnUnitconversion = 0;
 
                 switch (tcUnitofTrading.Trim())
                 {
@@ -428,7 +426,7 @@ namespace Velmera
 
                 if (System.Text.RegularExpressions.Regex.IsMatch(err.StackTrace, @"\b[.]cs:line.."))
                 {
-                    if (Microsoft.VisualBasic.Conversion.Val(System.Text.RegularExpressions.Regex.Match(err.StackTrace, @"\b[.]cs:line..").Index) > 0)
+                    if (System.Text.RegularExpressions.Regex.Match(err.StackTrace, @"\b[.]cs:line..").Index > 0)
                     {
                         lnLineNo = Convert.ToInt32(System.Text.RegularExpressions.Regex.Match(err.StackTrace, @"\b[.]cs:line (\d+)").Groups[1].Value);
                     }
