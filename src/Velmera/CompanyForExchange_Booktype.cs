@@ -330,18 +330,17 @@ namespace Velmera
                             }
                         }
 
-                        string lcOraAccessclass2 = string.Empty;
+                        string lcTmptranfilter = string.Empty;
 
-                        lcOraAccessclass2 = string.Empty;
-                        lcOraAccessclass2 = lcOraAccessclass2 + "and vw_fullstk.to_exchange = '" + tcExchangecode + "' ";
-                        lcOraAccessclass2 = lcOraAccessclass2 + Environment.NewLine; 
-                        lcOraAccessclass2 = lcOraAccessclass2 + "and vw_fullstk.book_type = '" + tcBooktypecode + "'  "; 
-                        lcOraAccessclass2 = lcOraAccessclass2 + Environment.NewLine; 
-                        lcOraAccessclass2 = lcOraAccessclass2 + "and vw_fullstk.book_type = tmp_tran.booktype "; 
-                        lcOraAccessclass2 = lcOraAccessclass2 + Environment.NewLine; 
-                        lcOraAccessclass2 = lcOraAccessclass2 + "and vw_fullstk.to_exchange = tmp_tran.exchange_code "; 
-                        lcOraAccessclass2 = lcOraAccessclass2 + Environment.NewLine; 
-                        lcOraAccessclass2 = lcOraAccessclass2 + "and vw_fullstk.sys_comp_code = tmp_tran.sys_comp_code ";
+                        lcTmptranfilter = lcTmptranfilter + "and vw_fullstk.to_exchange = '" + tcExchangecode + "' ";
+                        lcTmptranfilter = lcTmptranfilter + Environment.NewLine; 
+                        lcTmptranfilter = lcTmptranfilter + "and vw_fullstk.book_type = '" + tcBooktypecode + "'  "; 
+                        lcTmptranfilter = lcTmptranfilter + Environment.NewLine; 
+                        lcTmptranfilter = lcTmptranfilter + "and vw_fullstk.book_type = tmp_tran.booktype "; 
+                        lcTmptranfilter = lcTmptranfilter + Environment.NewLine; 
+                        lcTmptranfilter = lcTmptranfilter + "and vw_fullstk.to_exchange = tmp_tran.exchange_code "; 
+                        lcTmptranfilter = lcTmptranfilter + Environment.NewLine; 
+                        lcTmptranfilter = lcTmptranfilter + "and vw_fullstk.sys_comp_code = tmp_tran.sys_comp_code ";
 
 
 
@@ -382,7 +381,7 @@ namespace Velmera
                         lcSql = lcSql + "" + Environment.NewLine;
                         lcSql = lcSql + "  and (vw_fullstk.book_type = vw_seltype.booktype) and (vw_fullstk.booksize = vw_seltype.booksize)" + Environment.NewLine;
                         lcSql = lcSql + "" + Environment.NewLine;
-                        lcSql = lcSql + "  and  vw_fullstk.sys_comp_code = " + gcFirmnumber + " " + lcOraAccessclass2 + Environment.NewLine;
+                        lcSql = lcSql + "  and  vw_fullstk.sys_comp_code = " + gcFirmnumber + " " + lcTmptranfilter + Environment.NewLine;
 
                         lcSql = lcSql + tcMainstring + Environment.NewLine;
 

@@ -384,15 +384,15 @@ namespace Velmera
             }
             catch (Exception ex)
             {
-                Int32 lnSatirbul = 0;
+                Int32 lnLineno = 0;
                 if (Regex.IsMatch(ex.StackTrace, @" [inline: ][0-9]+[,]"))
                 {
                     if (Regex.Match(ex.StackTrace, @" [inline: ][0-9]+[,]").Index > 0)
                     {
-                        lnSatirbul = Convert.ToInt32(ex.StackTrace.Substring(ex.StackTrace.IndexOf("inline", 0) + 6));
+                        lnLineno = Convert.ToInt32(ex.StackTrace.Substring(ex.StackTrace.IndexOf("inline", 0) + 6));
                     }
                 }
-                gcErrormessage = "errornumber:" + ex.Message + Environment.NewLine + " --> at " + MethodInfo.GetCurrentMethod().Name + "  row : " + lnSatirbul.ToString();
+                gcErrormessage = "errornumber:" + ex.Message + Environment.NewLine + " --> at " + MethodInfo.GetCurrentMethod().Name + "  row : " + lnLineno.ToString();
                 if (gcConn.State == ConnectionState.Open)
                 {
                     gcConn.Close();
