@@ -15,7 +15,7 @@ namespace ftpservertransfer
             try
             {
                 string lcServer = string.Empty;
-                DataTable loEachrow = new DataTable();
+                DataTable loFtpdetails = new DataTable();
                 string lcSqlcommand = string.Empty;
 
                 lcSqlcommand = "Select";
@@ -27,44 +27,44 @@ namespace ftpservertransfer
                 lcSqlcommand = lcSqlcommand + " where cfirmno = :cfirmno";
                 loVelmera.moDataadapter = new OracleDataAdapter(lcSqlcommand, loVelmera.gcConn);
                 loVelmera.moDataadapter.SelectCommand.Parameters.Add(new OracleParameter("cfirmno", loVelmera.gcFirmnumber));
-                loVelmera.moDataadapter.Fill(loEachrow);
+                loVelmera.moDataadapter.Fill(loFtpdetails);
                 if ((loVelmera.gcFirmnumber.Substring(0, 3) == "031") || (loVelmera.gcFirmnumber.Substring(0, 3) == "025") || (loVelmera.gcFirmnumber.Substring(0, 3) == "029"))
                 {
-                    if (!((string.IsNullOrEmpty(Convert.ToString(loEachrow.Rows[0]["tcFtpusername"])))) && !((string.IsNullOrEmpty(Convert.ToString(loEachrow.Rows[0]["tcFtppassword"])))) && !(0.0.Equals(Convert.ToDouble(loEachrow.Rows[0]["tnPort"]))))
+                    if (!((string.IsNullOrEmpty(Convert.ToString(loFtpdetails.Rows[0]["tcFtpusername"])))) && !((string.IsNullOrEmpty(Convert.ToString(loFtpdetails.Rows[0]["tcFtppassword"])))) && !(0.0.Equals(Convert.ToDouble(loFtpdetails.Rows[0]["tnPort"]))))
                     {
 
                     }
                     else
                     {
                         loVelmera.gcErrormessage = "No server , based on this firmnumber";
-                        loEachrow.Dispose();
-                        loEachrow = null;
+                        loFtpdetails.Dispose();
+                        loFtpdetails = null;
                         return;
                     }
                 }
-                else if (string.IsNullOrEmpty(Convert.ToString(loEachrow.Rows[0]["tcFtpaddress"])) || (string.IsNullOrEmpty(Convert.ToString(loEachrow.Rows[0]["tcFtpusername"]))) || (string.IsNullOrEmpty(Convert.ToString(loEachrow.Rows[0]["tcFtppassword"]))) || (0.0.Equals(Convert.ToDouble(loEachrow.Rows[0]["tnPort"]))))
+                else if (string.IsNullOrEmpty(Convert.ToString(loFtpdetails.Rows[0]["tcFtpaddress"])) || (string.IsNullOrEmpty(Convert.ToString(loFtpdetails.Rows[0]["tcFtpusername"]))) || (string.IsNullOrEmpty(Convert.ToString(loFtpdetails.Rows[0]["tcFtppassword"]))) || (0.0.Equals(Convert.ToDouble(loFtpdetails.Rows[0]["tnPort"]))))
                 {
                     loVelmera.gcErrormessage = "No server , based on this firmnumber";
-                    loEachrow.Dispose();
-                    loEachrow = null;
+                    loFtpdetails.Dispose();
+                    loFtpdetails = null;
                     return;
                 }
-                lcServer = Convert.ToString(loEachrow.Rows[0]["tcFtpaddress"]);
-                string lcUsername = Convert.ToString(loEachrow.Rows[0]["tcFtpusername"]).Trim();
-                string lcPassword = Convert.ToString(loEachrow.Rows[0]["tcFtppassword"]).Trim();
-                int lnPortnumber = Convert.ToInt32(loEachrow.Rows[0]["tnPort"]);
+                lcServer = Convert.ToString(loFtpdetails.Rows[0]["tcFtpaddress"]);
+                string lcUsername = Convert.ToString(loFtpdetails.Rows[0]["tcFtpusername"]).Trim();
+                string lcPassword = Convert.ToString(loFtpdetails.Rows[0]["tcFtppassword"]).Trim();
+                int lnPortnumber = Convert.ToInt32(loFtpdetails.Rows[0]["tnPort"]);
 
                 if (loVelmera.gcFirmnumber.Substring(0, 3) == "031" || loVelmera.gcFirmnumber.Substring(0, 3) == "025" || loVelmera.gcFirmnumber.Substring(0, 3) == "029")
                 {
-                    loEachrow.Clear();
+                    loFtpdetails.Clear();
                     lcSqlcommand = "select * from saldconstants ";
                     loVelmera.moDataadapter = new OracleDataAdapter(lcSqlcommand, loVelmera.gcConn);
-                    loVelmera.moDataadapter.Fill(loEachrow);
-                    if (loEachrow.Rows.Count != 0)
+                    loVelmera.moDataadapter.Fill(loFtpdetails);
+                    if (loFtpdetails.Rows.Count != 0)
                     {
-                        if ((Convert.ToString(loEachrow.Rows[0]["tcFtpaddress"])).Trim() != "0")
+                        if ((Convert.ToString(loFtpdetails.Rows[0]["tcFtpaddress"])).Trim() != "0")
                         {
-                            lcServer = Convert.ToString(loEachrow.Rows[0]["tcFtpaddress"]);
+                            lcServer = Convert.ToString(loFtpdetails.Rows[0]["tcFtpaddress"]);
                         }
                     }
 
@@ -75,8 +75,8 @@ namespace ftpservertransfer
                     if (loVelmera.gcErrormessage.Substring(0, 2).ToString() != "OK")
                     {
                         loVelmera.gcErrormessage = "Not Retrived Properly";
-                        loEachrow.Dispose();
-                        loEachrow = null;
+                        loFtpdetails.Dispose();
+                        loFtpdetails = null;
                         return;
                     }
                 }
@@ -86,8 +86,8 @@ namespace ftpservertransfer
                     if (loVelmera.gcErrormessage.Substring(0, 2).ToString() != "OK")
                     {
                         loVelmera.gcErrormessage = "Not Retrived Properly";
-                        loEachrow.Dispose();
-                        loEachrow = null;
+                        loFtpdetails.Dispose();
+                        loFtpdetails = null;
                         return;
                     }
 
@@ -120,23 +120,23 @@ namespace ftpservertransfer
                     loVelmera.gcErrormessage = "OK";
                 }
 
-                if (loEachrow.Columns.Contains("cfrdnoftptcp") && loEachrow.Rows.Count != 0 && (!(string.IsNullOrEmpty(Convert.ToString(loEachrow.Rows[0]["cfrdnoftptcp"])))) && (!(string.IsNullOrEmpty(Convert.ToString(loEachrow.Rows[0]["cfrdnoftppwd"])))))
+                if (loFtpdetails.Columns.Contains("cfrdnoftptcp") && loFtpdetails.Rows.Count != 0 && (!(string.IsNullOrEmpty(Convert.ToString(loFtpdetails.Rows[0]["cfrdnoftptcp"])))) && (!(string.IsNullOrEmpty(Convert.ToString(loFtpdetails.Rows[0]["cfrdnoftppwd"])))))
                 {
-                    lcServer = Convert.ToString(loEachrow.Rows[0]["cfrdnoftpaddress"]);
-                    lcUsername = Convert.ToString(loEachrow.Rows[0]["cfrdnoftptcp"]).Trim();
-                    lcPassword = Convert.ToString(loEachrow.Rows[0]["cfrdnoftppwd"]).Trim();
-                    lnPortnumber = Convert.ToInt32(loEachrow.Rows[0]["nfrdnoftpporttp"]);
+                    lcServer = Convert.ToString(loFtpdetails.Rows[0]["cfrdnoftpaddress"]);
+                    lcUsername = Convert.ToString(loFtpdetails.Rows[0]["cfrdnoftptcp"]).Trim();
+                    lcPassword = Convert.ToString(loFtpdetails.Rows[0]["cfrdnoftppwd"]).Trim();
+                    lnPortnumber = Convert.ToInt32(loFtpdetails.Rows[0]["nfrdnoftpporttp"]);
                     if (loVelmera.gcFirmnumber.Substring(0, 3) == "031" || loVelmera.gcFirmnumber.Substring(0, 3) == "025" || loVelmera.gcFirmnumber.Substring(0, 3) == "029")
                     {
-                        loEachrow.Clear();
+                        loFtpdetails.Clear();
                         lcSqlcommand = "select * from saldconstants ";
                         loVelmera.moDataadapter = new OracleDataAdapter(lcSqlcommand, loVelmera.gcConn);
-                        loVelmera.moDataadapter.Fill(loEachrow);
-                        if (loEachrow.Rows.Count != 0)
+                        loVelmera.moDataadapter.Fill(loFtpdetails);
+                        if (loFtpdetails.Rows.Count != 0)
                         {
-                            if ((Convert.ToString(loEachrow.Rows[0]["tcFtpaddress"])).Trim() != "0")
+                            if ((Convert.ToString(loFtpdetails.Rows[0]["tcFtpaddress"])).Trim() != "0")
                             {
-                                lcServer = Convert.ToString(loEachrow.Rows[0]["cfrdnoftpaddress"]);
+                                lcServer = Convert.ToString(loFtpdetails.Rows[0]["cfrdnoftpaddress"]);
                             }
                         }
 
@@ -147,8 +147,8 @@ namespace ftpservertransfer
                         if (loVelmera.gcErrormessage.Substring(0, 2).ToString() != "OK")
                         {
                             loVelmera.gcErrormessage = "Not Retrived Properly";
-                            loEachrow.Dispose();
-                            loEachrow = null;
+                            loFtpdetails.Dispose();
+                            loFtpdetails = null;
                             return;
                         }
                     }
@@ -158,8 +158,8 @@ namespace ftpservertransfer
                         if (loVelmera.gcErrormessage.Substring(0, 2).ToString() != "OK")
                         {
                             loVelmera.gcErrormessage = "Not Retrived Properly";
-                            loEachrow.Dispose();
-                            loEachrow = null;
+                            loFtpdetails.Dispose();
+                            loFtpdetails = null;
                             return;
                         }
 
@@ -192,8 +192,8 @@ namespace ftpservertransfer
 
                         loVelmera.gcErrormessage = "OK";
                     }
-                    loEachrow.Dispose();
-                    loEachrow = null;
+                    loFtpdetails.Dispose();
+                    loFtpdetails = null;
                 }
             }
             catch (Exception ex)
@@ -213,24 +213,24 @@ namespace ftpservertransfer
             }
         }
 
-        private static void Copyusingsftpclientdownload(string lcRemotefilename, string writefilename, string tcFtpaddress, int lcFtpPort, string lcUsername, string lcPassword, Velmera.ldclasslibrary loVelmera)
+        private static void Copyusingsftpclientdownload(string tcRemotefilename, string tcWritefilename, string tcFtpaddress, int tnFtpport, string tcUsername, string tcPassword, Velmera.ldclasslibrary loVelmera)
         {
-            Chilkat.SFtp cssftp = new Chilkat.SFtp();
+            Chilkat.SFtp loSftp = new Chilkat.SFtp();
             try
             {
 
                 bool success;
 
-                success = cssftp.UnlockComponent("");
+                success = loSftp.UnlockComponent("");
                 if (success != true)
                 {
-                    loVelmera.gcErrormessage = "Error on connecting to FTP: " + cssftp.LastErrorText;
+                    loVelmera.gcErrormessage = "Error on connecting to FTP: " + loSftp.LastErrorText;
                     return;
                 }
 
                 //  Set some timeouts, in milliseconds:
-                cssftp.ConnectTimeoutMs = 500000;
-                cssftp.IdleTimeoutMs = 1000000;
+                loSftp.ConnectTimeoutMs = 500000;
+                loSftp.IdleTimeoutMs = 1000000;
 
                 if (string.IsNullOrEmpty(tcFtpaddress))
                 {
@@ -238,39 +238,39 @@ namespace ftpservertransfer
                     return;
                 }
 
-                success = cssftp.Connect(tcFtpaddress, lcFtpPort);
+                success = loSftp.Connect(tcFtpaddress, tnFtpport);
                 if (success != true)
                 {
-                    loVelmera.gcErrormessage = "Error on connecting to FTP: " + cssftp.LastErrorText;
+                    loVelmera.gcErrormessage = "Error on connecting to FTP: " + loSftp.LastErrorText;
                     return;
                 }
 
                 //  Authenticate with the SSH server.
-                success = cssftp.AuthenticatePw(lcUsername, lcPassword);
+                success = loSftp.AuthenticatePw(tcUsername, tcPassword);
 
                 if (success != true)
                 {
-                    loVelmera.gcErrormessage = "Error on connecting to FTP: " + cssftp.LastErrorText;
+                    loVelmera.gcErrormessage = "Error on connecting to FTP: " + loSftp.LastErrorText;
                     return;
                 }
 
                 //  After authenticating, the SFTP subsystem must be initialized:
-                success = cssftp.InitializeSftp();
+                success = loSftp.InitializeSftp();
 
                 if (success != true)
                 {
-                    loVelmera.gcErrormessage = "Error on connecting to FTP: " + cssftp.LastErrorText;
+                    loVelmera.gcErrormessage = "Error on connecting to FTP: " + loSftp.LastErrorText;
                     return;
                 }
-                success = cssftp.DownloadFileByName(lcRemotefilename, writefilename);
+                success = loSftp.DownloadFileByName(tcRemotefilename, tcWritefilename);
                 if (success != true)
                 {
-                    loVelmera.gcErrormessage = "Error on connecting to FTP: " + cssftp.LastErrorText;
+                    loVelmera.gcErrormessage = "Error on connecting to FTP: " + loSftp.LastErrorText;
                     return;
                 }
                 loVelmera.gcErrormessage = "OK";
-                cssftp.Dispose();
-                cssftp = null;
+                loSftp.Dispose();
+                loSftp = null;
             }
             catch (Exception ex)
             {
@@ -289,8 +289,8 @@ namespace ftpservertransfer
             }
             finally
             {
-                if (cssftp != null)
-                    cssftp.Dispose();
+                if (loSftp != null)
+                    loSftp.Dispose();
             }
         }
 
@@ -300,7 +300,7 @@ namespace ftpservertransfer
             try
             {
                 string lcServer = string.Empty;
-                DataTable loEachrow = new DataTable();
+                DataTable loFtpdetails = new DataTable();
                 string lcSqlcommand = string.Empty;
 
                 lcSqlcommand = "Select";
@@ -312,31 +312,31 @@ namespace ftpservertransfer
                 lcSqlcommand = lcSqlcommand + " where cfirmno = :cfirmno";
                 loVelmera.moDataadapter = new OracleDataAdapter(lcSqlcommand, loVelmera.gcConn);
                 loVelmera.moDataadapter.SelectCommand.Parameters.Add(new OracleParameter("cfirmno", loVelmera.gcFirmnumber));
-                loVelmera.moDataadapter.Fill(loEachrow);
-                if ((string.IsNullOrEmpty(Convert.ToString(loEachrow.Rows[0]["tcFtpaddress"]))) || (string.IsNullOrEmpty(Convert.ToString(loEachrow.Rows[0]["tcFtpusername"]))) || (string.IsNullOrEmpty(Convert.ToString(loEachrow.Rows[0]["tcFtppassword"]))) || (0.0.Equals(Convert.ToDouble(loEachrow.Rows[0]["tnPort"]))))
+                loVelmera.moDataadapter.Fill(loFtpdetails);
+                if ((string.IsNullOrEmpty(Convert.ToString(loFtpdetails.Rows[0]["tcFtpaddress"]))) || (string.IsNullOrEmpty(Convert.ToString(loFtpdetails.Rows[0]["tcFtpusername"]))) || (string.IsNullOrEmpty(Convert.ToString(loFtpdetails.Rows[0]["tcFtppassword"]))) || (0.0.Equals(Convert.ToDouble(loFtpdetails.Rows[0]["tnPort"]))))
                 {
                     loVelmera.gcErrormessage = "No server , based on this firmnumber";
-                    loEachrow.Dispose();
-                    loEachrow = null;
+                    loFtpdetails.Dispose();
+                    loFtpdetails = null;
                     return;
                 }
 
-                lcServer = Convert.ToString(loEachrow.Rows[0]["tcFtpaddress"]);
-                string lcUsername = Convert.ToString(loEachrow.Rows[0]["tcFtpusername"]).Trim();
-                string lcPassword = Convert.ToString(loEachrow.Rows[0]["tcFtppassword"]).Trim();
-                int lnPortnumber = Convert.ToInt32(loEachrow.Rows[0]["tnPort"]);
+                lcServer = Convert.ToString(loFtpdetails.Rows[0]["tcFtpaddress"]);
+                string lcUsername = Convert.ToString(loFtpdetails.Rows[0]["tcFtpusername"]).Trim();
+                string lcPassword = Convert.ToString(loFtpdetails.Rows[0]["tcFtppassword"]).Trim();
+                int lnPortnumber = Convert.ToInt32(loFtpdetails.Rows[0]["tnPort"]);
 
                 if (string.IsNullOrWhiteSpace(lcServer) || ((loVelmera.gcFirmnumber.Substring(0, 3) == "031" || loVelmera.gcFirmnumber.Substring(0, 3) == "025" || loVelmera.gcFirmnumber.Substring(0, 3) == "029") && (lnPortnumber == 22 || lnPortnumber == 999 || lnPortnumber == 23 || lnPortnumber == 998)))
                 {
-                    loEachrow.Clear();
+                    loFtpdetails.Clear();
                     lcSqlcommand = "select * from saldconstants ";
                     loVelmera.moDataadapter = new OracleDataAdapter(lcSqlcommand, loVelmera.gcConn);
-                    loVelmera.moDataadapter.Fill(loEachrow);
-                    if (loEachrow.Rows.Count != 0)
+                    loVelmera.moDataadapter.Fill(loFtpdetails);
+                    if (loFtpdetails.Rows.Count != 0)
                     {
-                        if ((Convert.ToString(loEachrow.Rows[0]["tcFtpaddress"])).Trim() != "0")
+                        if ((Convert.ToString(loFtpdetails.Rows[0]["tcFtpaddress"])).Trim() != "0")
                         {
-                            lcServer = Convert.ToString(loEachrow.Rows[0]["tcFtpaddress"]);
+                            lcServer = Convert.ToString(loFtpdetails.Rows[0]["tcFtpaddress"]);
                         }
                     }
                     Copyusingsftpclientdownload(tcFilename, tcWritefilename, lcServer, lnPortnumber, lcUsername, lcPassword, loVelmera);
@@ -349,8 +349,8 @@ namespace ftpservertransfer
                         if (loVelmera.gcErrormessage.Substring(0, 2).ToString() != "OK")
                         {
                             loVelmera.gcErrormessage = "Not Retrived Properly";
-                            loEachrow.Dispose();
-                            loEachrow = null;
+                            loFtpdetails.Dispose();
+                            loFtpdetails = null;
                             return;
                         }
                     }
@@ -360,8 +360,8 @@ namespace ftpservertransfer
                         if (loVelmera.gcErrormessage.Substring(0, 2).ToString() != "OK")
                         {
                             loVelmera.gcErrormessage = "Not Retrived Properly";
-                            loEachrow.Dispose();
-                            loEachrow = null;
+                            loFtpdetails.Dispose();
+                            loFtpdetails = null;
                             return;
                         }
 
@@ -370,7 +370,7 @@ namespace ftpservertransfer
                     {
                         FtpWebRequest request = (FtpWebRequest)WebRequest.Create("ftp://" + lcServer.Trim() + ":" + (lnPortnumber).ToString() + "/" + tcFilename);
                         request.Method = WebRequestMethods.Ftp.DownloadFile;
-                        System.IO.StreamWriter reader = null;
+                        System.IO.StreamWriter writer = null;
                         request.Credentials = new NetworkCredential(lcUsername, lcPassword);
                         request.UseBinary = true;
                         using (FtpWebResponse response = (FtpWebResponse)request.GetResponse())
@@ -378,25 +378,25 @@ namespace ftpservertransfer
                             System.IO.Stream responseStream = response.GetResponseStream();
                             if (!string.IsNullOrWhiteSpace(tcWritefilename))
                             {
-                                reader = new StreamWriter(tcWritefilename);
+                                writer = new StreamWriter(tcWritefilename);
                             }
                             else
                             {
-                                reader = new StreamWriter(tcWritefilename + tcFilename);
+                                writer = new StreamWriter(tcWritefilename + tcFilename);
                             }
-                            using (reader) responseStream.CopyTo(reader.BaseStream);
-                            reader.Close();
+                            using (writer) responseStream.CopyTo(writer.BaseStream);
+                            writer.Close();
                             loVelmera.gcErrormessage = "OK";
                             response.Close();
-                            reader.Dispose();
-                            reader = null;
+                            writer.Dispose();
+                            writer = null;
                             if (!(responseStream == null))
                                 responseStream.Dispose();
                         }
                     }
                 }
-                loEachrow.Dispose();
-                loEachrow = null;
+                loFtpdetails.Dispose();
+                loFtpdetails = null;
 
             }
             catch (Exception ex)
@@ -418,103 +418,103 @@ namespace ftpservertransfer
 
         public static void CopyFileusingSFTP(string tcOutputlocation, string tcSourceFile, string tcTargetFile, int tnPortnumber, string tcServeripaddress, string tcUsername, string tcPassword, Velmera.ldclasslibrary loVelmera)
         {
-            Chilkat.SFtp csftp = new Chilkat.SFtp();
+            Chilkat.SFtp loSftp = new Chilkat.SFtp();
             try
             {
 
                 bool success;
 
-                success = csftp.UnlockComponent("");
+                success = loSftp.UnlockComponent("");
                 if (success != true)
                 {
-                    loVelmera.WriteToErrorLog("0", csftp.LastErrorText, csftp.LastErrorText, loVelmera.gcFirmnumber, loVelmera.gcUserid + loVelmera.gcLoginipaddress, "");
+                    loVelmera.WriteToErrorLog("0", loSftp.LastErrorText, loSftp.LastErrorText, loVelmera.gcFirmnumber, loVelmera.gcUserid + loVelmera.gcLoginipaddress, "");
                     loVelmera.gcErrormessage = "could connect to SFTP";
-                    csftp.Dispose();
-                    csftp = null;
+                    loSftp.Dispose();
+                    loSftp = null;
                     return;
                 }
 
                 //  Set some timeouts, in milliseconds:
-                csftp.ConnectTimeoutMs = 500000;
-                csftp.IdleTimeoutMs = 1000000;
+                loSftp.ConnectTimeoutMs = 500000;
+                loSftp.IdleTimeoutMs = 1000000;
 
                 if (string.IsNullOrEmpty(tcServeripaddress))
                 {
                     loVelmera.gcErrormessage = "No Address";
-                    csftp.Dispose();
-                    csftp = null;
+                    loSftp.Dispose();
+                    loSftp = null;
                     return;
                 }
 
                 //  Connect to the SSH server.
-                success = csftp.Connect(tcServeripaddress, tnPortnumber);
+                success = loSftp.Connect(tcServeripaddress, tnPortnumber);
                 if (success != true)
                 {
-                    loVelmera.WriteToErrorLog("0", csftp.LastErrorText, csftp.LastErrorText, loVelmera.gcFirmnumber, loVelmera.gcUserid + loVelmera.gcLoginipaddress, "");
+                    loVelmera.WriteToErrorLog("0", loSftp.LastErrorText, loSftp.LastErrorText, loVelmera.gcFirmnumber, loVelmera.gcUserid + loVelmera.gcLoginipaddress, "");
                     loVelmera.gcErrormessage = "could connect to SFTP";
-                    csftp.Dispose();
-                    csftp = null;
+                    loSftp.Dispose();
+                    loSftp = null;
                     return;
                 }
 
                 //  Authenticate with the SSH server.
-                success = csftp.AuthenticatePw(tcUsername, tcPassword);
+                success = loSftp.AuthenticatePw(tcUsername, tcPassword);
 
                 if (success != true)
                 {
-                    loVelmera.WriteToErrorLog("0", csftp.LastErrorText, csftp.LastErrorText, loVelmera.gcFirmnumber, loVelmera.gcUserid + loVelmera.gcLoginipaddress, "");
+                    loVelmera.WriteToErrorLog("0", loSftp.LastErrorText, loSftp.LastErrorText, loVelmera.gcFirmnumber, loVelmera.gcUserid + loVelmera.gcLoginipaddress, "");
                     loVelmera.gcErrormessage = "could connect to SFTP";
-                    csftp.Dispose();
-                    csftp = null;
+                    loSftp.Dispose();
+                    loSftp = null;
                     return;
                 }
 
                 //  After authenticating, the SFTP subsystem must be initialized:
-                success = csftp.InitializeSftp();
+                success = loSftp.InitializeSftp();
 
                 if (success != true)
                 {
-                    loVelmera.WriteToErrorLog("0", csftp.LastErrorText, csftp.LastErrorText, loVelmera.gcFirmnumber, loVelmera.gcUserid + loVelmera.gcLoginipaddress, "");
+                    loVelmera.WriteToErrorLog("0", loSftp.LastErrorText, loSftp.LastErrorText, loVelmera.gcFirmnumber, loVelmera.gcUserid + loVelmera.gcLoginipaddress, "");
                     loVelmera.gcErrormessage = "could connect to SFTP";
-                    csftp.Dispose();
-                    csftp = null;
+                    loSftp.Dispose();
+                    loSftp = null;
                     return;
                 }
 
                 //  Open a file on the server for writing.
-                string handle = csftp.OpenFile(tcTargetFile, "writeOnly", "createTruncate");
+                string handle = loSftp.OpenFile(tcTargetFile, "writeOnly", "createTruncate");
                 if (handle == null)
                 {
-                    loVelmera.WriteToErrorLog("0", csftp.LastErrorText, csftp.LastErrorText, loVelmera.gcFirmnumber, loVelmera.gcUserid + loVelmera.gcLoginipaddress, "");
+                    loVelmera.WriteToErrorLog("0", loSftp.LastErrorText, loSftp.LastErrorText, loVelmera.gcFirmnumber, loVelmera.gcUserid + loVelmera.gcLoginipaddress, "");
                     loVelmera.gcErrormessage = "Could not Open File";
-                    csftp.Dispose();
-                    csftp = null;
+                    loSftp.Dispose();
+                    loSftp = null;
                     return;
                 }
 
                 //  Upload from the local file to the SSH server.
-                success = csftp.UploadFile(handle, tcSourceFile);
+                success = loSftp.UploadFile(handle, tcSourceFile);
                 if (success != true)
                 {
-                    loVelmera.WriteToErrorLog("0", csftp.LastErrorText, csftp.LastErrorText, loVelmera.gcFirmnumber, loVelmera.gcUserid + loVelmera.gcLoginipaddress, "");
+                    loVelmera.WriteToErrorLog("0", loSftp.LastErrorText, loSftp.LastErrorText, loVelmera.gcFirmnumber, loVelmera.gcUserid + loVelmera.gcLoginipaddress, "");
                     loVelmera.gcErrormessage = "Could not put file";
-                    csftp.Dispose();
-                    csftp = null;
+                    loSftp.Dispose();
+                    loSftp = null;
                     return;
                 }
 
-                success = csftp.CloseHandle(handle);
+                success = loSftp.CloseHandle(handle);
 
                 if (success != true)
                 {
-                    loVelmera.WriteToErrorLog("0", csftp.LastErrorText, csftp.LastErrorText, loVelmera.gcFirmnumber, loVelmera.gcUserid + loVelmera.gcLoginipaddress, "");
+                    loVelmera.WriteToErrorLog("0", loSftp.LastErrorText, loSftp.LastErrorText, loVelmera.gcFirmnumber, loVelmera.gcUserid + loVelmera.gcLoginipaddress, "");
                     loVelmera.gcErrormessage = "Could not close file";
-                    csftp.Dispose();
-                    csftp = null;
+                    loSftp.Dispose();
+                    loSftp = null;
                     return;
                 }
-                csftp.Dispose();
-                csftp = null;
+                loSftp.Dispose();
+                loSftp = null;
                 loVelmera.gcErrormessage = "OK";
             }
             catch (Exception ex)
@@ -535,7 +535,7 @@ namespace ftpservertransfer
         }
         public static void CopyFileusingSFTPClient(string tcOutputlocation, string lcSourceFile, string lcTargetFile, int tnPortnumber, string tcServeripaddress, string tcUsername, string tcPassword, Velmera.ldclasslibrary loVelmera)
         {
-            string tcPath = "sftp://" + tcServeripaddress.Trim() + ":" + (tnPortnumber).ToString() + tcOutputlocation.Trim() + "/";
+            string lcPath = "sftp://" + tcServeripaddress.Trim() + ":" + (tnPortnumber).ToString() + tcOutputlocation.Trim() + "/";
             try
             {
                 if (string.IsNullOrEmpty(tcServeripaddress))
