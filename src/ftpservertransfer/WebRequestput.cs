@@ -72,7 +72,7 @@ namespace ftpservertransfer
                 if ((lnPortnumber == 22) || (lnPortnumber == 999))
                 {
                     WebRequestput.CopyFileusingSFTPClient(tcOutputlocation, tcSourcefile, tcFilename, lnPortnumber, lcServer, lcUsername, lcPassword, loVelmera);
-                    if (loVelmera.gcErrormessage.Substring(0, 2).ToString() != "OK")
+                    if (loVelmera.gcErrormessage.Substring(0, 2) != "OK")
                     {
                         loVelmera.gcErrormessage = "Not Retrived Properly";
                         loFtpdetails.Dispose();
@@ -83,7 +83,7 @@ namespace ftpservertransfer
                 else if ((lnPortnumber == 23) || (lnPortnumber == 998))
                 {
                     WebRequestput.CopyFileusingSFTPClient(tcOutputlocation, tcSourcefile, tcFilename, lnPortnumber, lcServer, lcUsername, lcPassword, loVelmera);
-                    if (loVelmera.gcErrormessage.Substring(0, 2).ToString() != "OK")
+                    if (loVelmera.gcErrormessage.Substring(0, 2) != "OK")
                     {
                         loVelmera.gcErrormessage = "Not Retrived Properly";
                         loFtpdetails.Dispose();
@@ -144,7 +144,7 @@ namespace ftpservertransfer
                     if ((lnPortnumber == 22) || (lnPortnumber == 999))
                     {
                         WebRequestput.CopyFileusingSFTPClient(tcOutputlocation, tcSourcefile, tcFilename, lnPortnumber, lcServer, lcUsername, lcPassword, loVelmera);
-                        if (loVelmera.gcErrormessage.Substring(0, 2).ToString() != "OK")
+                        if (loVelmera.gcErrormessage.Substring(0, 2) != "OK")
                         {
                             loVelmera.gcErrormessage = "Not Retrived Properly";
                             loFtpdetails.Dispose();
@@ -155,7 +155,7 @@ namespace ftpservertransfer
                     else if ((lnPortnumber == 23) || (lnPortnumber == 998))
                     {
                         WebRequestput.CopyFileusingSFTPClient(tcOutputlocation, tcSourcefile, tcFilename, lnPortnumber, lcServer, lcUsername, lcPassword, loVelmera);
-                        if (loVelmera.gcErrormessage.Substring(0, 2).ToString() != "OK")
+                        if (loVelmera.gcErrormessage.Substring(0, 2) != "OK")
                         {
                             loVelmera.gcErrormessage = "Not Retrived Properly";
                             loFtpdetails.Dispose();
@@ -346,7 +346,7 @@ namespace ftpservertransfer
                     if ((lnPortnumber == 22) || (lnPortnumber == 999))
                     {
                         WebRequestput.CopyFileusingSFTPClientDownload(tcFilename, tcWritefilename, lcServer, lnPortnumber, lcUsername, lcPassword, loVelmera);
-                        if (loVelmera.gcErrormessage.Substring(0, 2).ToString() != "OK")
+                        if (loVelmera.gcErrormessage.Substring(0, 2) != "OK")
                         {
                             loVelmera.gcErrormessage = "Not Retrived Properly";
                             loFtpdetails.Dispose();
@@ -357,7 +357,7 @@ namespace ftpservertransfer
                     else if ((lnPortnumber == 23) || (lnPortnumber == 998))
                     {
                         WebRequestput.CopyFileusingSFTPClientDownload(tcFilename, tcWritefilename, lcServer, lnPortnumber, lcUsername, lcPassword, loVelmera);
-                        if (loVelmera.gcErrormessage.Substring(0, 2).ToString() != "OK")
+                        if (loVelmera.gcErrormessage.Substring(0, 2) != "OK")
                         {
                             loVelmera.gcErrormessage = "Not Retrived Properly";
                             loFtpdetails.Dispose();
@@ -551,8 +551,7 @@ namespace ftpservertransfer
                         loVelmera.gcErrormessage = "Exception: " + e.Exception.Message;
                         loVelmera.WriteToErrorLog("Newly Added", "", loVelmera.gcErrormessage, loVelmera.gcFirmnumber, loVelmera.gcUserid + loVelmera.gcLoginipaddress, "");
                     };
-                    System.TimeSpan newSet = new System.TimeSpan(500000);
-                    objSFTP.KeepAliveInterval = newSet;
+                    objSFTP.KeepAliveInterval = new System.TimeSpan(500000);
                     if (objSFTP.IsConnected)
                     {
                         using (var fileStream = new FileStream(lcSourceFile, FileMode.Open))
@@ -605,8 +604,7 @@ namespace ftpservertransfer
                         loVelmera.gcErrormessage = "Exception: " + e.Exception.Message;
                         loVelmera.WriteToErrorLog("Newly Added", "", loVelmera.gcErrormessage, loVelmera.gcFirmnumber, loVelmera.gcUserid + loVelmera.gcLoginipaddress, "");
                     };
-                    System.TimeSpan newSet = new System.TimeSpan(500000);
-                    objSFTP.KeepAliveInterval = newSet;
+                    objSFTP.KeepAliveInterval = new System.TimeSpan(500000);
                     if (objSFTP.IsConnected)
                     {
                         using (var fileStream = System.IO.File.Create(tcLocalFilePath))
