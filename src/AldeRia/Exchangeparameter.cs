@@ -6,11 +6,6 @@ namespace AldeRia
 {
 	public partial class ldclasslibrary : BLL.BllDisposable
 	{
-		private static string EscapeSqlLiteral(string tcValue)
-		{
-			return tcValue == null ? null : tcValue.Replace("'", "''");
-		}
-
 		public DataTable getExchangeparameter(int tnAngleselection, int tnDatasessionid, string tcMainstring, string tcSubstring, string tcBackend,
 											  string tcDbfalias, string tcExchangecode, string tcOperation, Velmera.ldclasslibrary loVelmera)
 		{

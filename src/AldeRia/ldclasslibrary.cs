@@ -124,7 +124,7 @@ namespace AldeRia
                             for (y = 0; y <= Velmera.gaSubbranchho.Length - 1; y++)
                             {
                                 if (Math.Abs(tnAngleselection) == 17)
-                                    lcbranchstring = lcbranchstring + "a.branchcode = '" + getSqlliteral(Velmera.gaSubbranchho[y]) + "'";
+                                    lcbranchstring = lcbranchstring + "a.branchcode = '" + EscapeSqlLiteral(Velmera.gaSubbranchho[y]) + "'";
 
                                 if (y + 1 <= Velmera.gaSubbranchho.Length - 1)
                                 {
@@ -149,7 +149,7 @@ namespace AldeRia
                                 for (y = 0; y <= Velmera.gaSubbranchclient.Length - 1; y++)
                                 {
                                     if (Math.Abs(tnAngleselection) == 17)
-                                        lcbranchstring = lcbranchstring + "a.branchcode = '" + getSqlliteral(Velmera.gaSubbranchclient[y]) + "'";
+                                        lcbranchstring = lcbranchstring + "a.branchcode = '" + EscapeSqlLiteral(Velmera.gaSubbranchclient[y]) + "'";
 
                                     if (y + 1 <= Velmera.gaSubbranchclient.Length - 1)
                                     {
@@ -170,7 +170,7 @@ namespace AldeRia
                         else
                         {
                             if (Math.Abs(tnAngleselection) == 17)
-                                lcbranchstring = " and a.branchcode = '" + getSqlliteral(Velmera.gcBranchcode) + "'";
+                                lcbranchstring = " and a.branchcode = '" + EscapeSqlLiteral(Velmera.gcBranchcode) + "'";
                         }
                     }
                 }
@@ -190,7 +190,7 @@ namespace AldeRia
                     lcSql = lcSql + "nvl(a.statecode,'') as statecode, ";
                     lcSql = lcSql + "Nvl(a.citycode,'') as CityCode, ";
                     lcSql = lcSql + "Nvl(a.branchcode,'') as branchcode ";
-                    lcSql = lcSql + "From cr.account a where a.firmnumber = '" + getSqlliteral(Velmera.gcFirmnumber) + "'";
+                    lcSql = lcSql + "From cr.account a where a.firmnumber = '" + EscapeSqlLiteral(Velmera.gcFirmnumber) + "'";
                     lcSql = lcSql + lcbranchstring + tcMainstring + tcSubstring;
                 }
 
@@ -284,7 +284,7 @@ namespace AldeRia
                                 lcbranchstring = " and several3.branchcode in ( ";
                                 for (y = 0; y <= loVelmera.gaSubbranchho.Length - 1; y++)
                                 {
-                                    lcbranchstring = lcbranchstring + "'" + getSqlliteral(loVelmera.gaSubbranchho[y]) + "'";
+                                    lcbranchstring = lcbranchstring + "'" + EscapeSqlLiteral(loVelmera.gaSubbranchho[y]) + "'";
 
                                     if (y + 1 <= loVelmera.gaSubbranchho.Length - 1)
                                     {
@@ -303,14 +303,14 @@ namespace AldeRia
                             else
                             {
                                 lcbranchstring = " and several3.branchcode in ( ";
-                                lcbranchstring = lcbranchstring + " select c.branchcode from cr.clientbranch c where c.firmnumber = '" + getSqlliteral(loVelmera.gcFirmnumber) + "'" + " and c.clientcode = '" + getSqlliteral(loVelmera.gcUserid) + "'";
+                                lcbranchstring = lcbranchstring + " select c.branchcode from cr.clientbranch c where c.firmnumber = '" + EscapeSqlLiteral(loVelmera.gcFirmnumber) + "'" + " and c.clientcode = '" + EscapeSqlLiteral(loVelmera.gcUserid) + "'";
                                 lcbranchstring += ")";
                             }
                         }
                         else
                         {
 
-                            lcbranchstring = " and several3.branchcode = '" + getSqlliteral(loVelmera.gcBranchcode) + "'";
+                            lcbranchstring = " and several3.branchcode = '" + EscapeSqlLiteral(loVelmera.gcBranchcode) + "'";
                         }
                     }
                 }
@@ -330,7 +330,7 @@ namespace AldeRia
                     lcSql += "\r";
                     lcSql += "from lad.history several3 ";
                     lcSql += "\r";
-                    lcSql = lcSql + "where several3.firmnumber = '" + getSqlliteral(loVelmera.gcFirmnumber) + "'";
+                    lcSql = lcSql + "where several3.firmnumber = '" + EscapeSqlLiteral(loVelmera.gcFirmnumber) + "'";
                     lcSql = lcSql + "\r" + lcwherestring + lcbranchstring;
                 }
 
@@ -408,7 +408,7 @@ namespace AldeRia
                     lcSql = lcSql + "Select fr.firmnumber,fr.clientcode,fr.firmrightscode ,nvl(fir.firmname,' ') AS firmname ";
                     lcSql = lcSql + "from cr.clientfirmrights fr ";
                     lcSql = lcSql + "LEFT OUTER JOIN cr.firm FIR ON FR.firmnumber = FIR.firmnumber ";
-                    lcSql = lcSql + "AND fir.firmstatusactive=1 where fr.clientcode = '" + getSqlliteral(loVelmera.gcUserid) + "'";
+                    lcSql = lcSql + "AND fir.firmstatusactive=1 where fr.clientcode = '" + EscapeSqlLiteral(loVelmera.gcUserid) + "'";
                     lcSql = lcSql + "\r";
                     lcSql = lcSql + "order by fir.nodename";
                 }
@@ -424,7 +424,7 @@ namespace AldeRia
                     lcSql = lcSql + "from hr.PRF_USER adm ";
                     lcSql = lcSql + "left outer join cr.clientfirmrights nanm on nanm.clientcode = adm.username ";
                     lcSql = lcSql + "LEFT OUTER JOIN cr.firm FIR ON NANM.firmnumber = FIR.firmnumber ";
-                    lcSql = lcSql + "where adm.userid = '" + getSqlliteral(tcOperator) + "'";
+                    lcSql = lcSql + "where adm.userid = '" + EscapeSqlLiteral(tcOperator) + "'";
                     lcSql = lcSql + "\r";
                     lcSql = lcSql + "order by FIR.firmname";
                 }
@@ -483,7 +483,7 @@ namespace AldeRia
         #endregion
         #region sql literal helper
 
-        private static string getSqlliteral(string tcValue)
+        private static string EscapeSqlLiteral(string tcValue)
         {
             if (tcValue == null)
                 return null;
