@@ -10,13 +10,6 @@ namespace AldeRia
 {
     public partial class ldclasslibrary : BLL.BllDisposable
     {
-        private static string JoinLiterals(params int[] ids)
-        {
-            StringBuilder sb = new StringBuilder();
-            foreach (int id in ids) sb.Append(StringTable.Get(id));
-            return sb.ToString();
-        }
-
         public DataTable Billsummary(string tcBackend, int tnDatasessionid, string tcDbfalias, int tnIncludejv, int tnAngleselection, string tcBillsumfilter, string tcLedgersumfilter, DateTime tdLedgerdate, Velmera.ldclasslibrary loVelmera, int tnClearbalance, DateTime tdTransactiondate)
         {
             DataTable TableResult = new DataTable();

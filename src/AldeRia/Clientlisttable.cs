@@ -13,14 +13,14 @@ namespace AldeRia
 {
     public partial class ldclasslibrary : BllDisposable
     {
-        private static string getQueryparts(params int[] tnIds)
+        private static string JoinLiterals(params int[] tnIds)
         {
-            StringBuilder lcParts = new StringBuilder();
+            StringBuilder loParts = new StringBuilder();
             foreach (int lnId in tnIds)
             {
-                lcParts.Append(StringTable.Get(lnId));
+                loParts.Append(StringTable.Get(lnId));
             }
-            return lcParts.ToString();
+            return loParts.ToString();
         }
 
         public DataTable getClientlisttable(int tnAngleselection, int tnDatasessionid, string tcDbfalias, String tcOrdercriteria, string tcMainstring, string tcSubstring, string tcBackend, Velmera.ldclasslibrary loVelmera)
@@ -285,14 +285,14 @@ namespace AldeRia
                         if (System.Math.Abs(tnAngleselection) == 1)
                         {
                             lcSql = StringTable.Get(106280);
-                            lcSql += getQueryparts(106353, 106436, 106509, 87744, 106572, 106651, 106712);
+                            lcSql += JoinLiterals(106353, 106436, 106509, 87744, 106572, 106651, 106712);
                             lcSql = lcSql + StringTable.Get(106751) + loVelmera.gcFirmnumber + "'";
                             lcSql = lcSql + StringTable.Get(106812) + tcMainstring + lcValuestring;
                         }
                         else
                         {
                             lcSql = StringTable.Get(106280);
-                            lcSql += getQueryparts(106353, 106509, 87744, 106893, 106651, 106712);
+                            lcSql += JoinLiterals(106353, 106509, 87744, 106893, 106651, 106712);
                             if (loVelmera.gnAccessControl == 1 && System.Math.Abs(tnAngleselection) == 17)
                             {
                                 lcSql += StringTable.Get(106948);
@@ -300,7 +300,7 @@ namespace AldeRia
                             lcSql = lcSql + StringTable.Get(106751) + loVelmera.gcFirmnumber + "'";
                             if (loVelmera.gnAccessControl == 1 && System.Math.Abs(tnAngleselection) == 17)
                             {
-                                lcSql += getQueryparts(107047, 107168);
+                                lcSql += JoinLiterals(107047, 107168);
                                 lcSql = lcSql + StringTable.Get(107285) + loVelmera.gcUserid + "'";
                             }
                             lcSql = lcSql + StringTable.Get(106812) + tcMainstring + lcValuestring;
@@ -329,7 +329,7 @@ namespace AldeRia
                         break;
                     case 300:
                         lcSql = StringTable.Get(106280);
-                        lcSql += getQueryparts(107828, 106509, 87744, 107899, 106712, 107990, 108057, 108160);
+                        lcSql += JoinLiterals(107828, 106509, 87744, 107899, 106712, 107990, 108057, 108160);
                         lcSql = lcSql + StringTable.Get(106751) + loVelmera.gcFirmnumber + "'";
                         lcSql += StringTable.Get(108255);
                         lcSql = lcSql + tcMainstring + tcSubstring;
@@ -342,33 +342,33 @@ namespace AldeRia
                         break;
                     case 5:
                         lcSql = StringTable.Get(11108);
-                        lcSql += getQueryparts(108793, 107828, 106509, 87744, 106572, 108864, 87965, 88048, 88147, 108927, 109046, 109161, 109276);
+                        lcSql += JoinLiterals(108793, 107828, 106509, 87744, 106572, 108864, 87965, 88048, 88147, 108927, 109046, 109161, 109276);
                         lcSql = lcSql + StringTable.Get(106751) + loVelmera.gcFirmnumber + "'";
-                        lcSql += getQueryparts(109403, 109512, 109613);
+                        lcSql += JoinLiterals(109403, 109512, 109613);
                         lcSql = lcSql + StringTable.Get(109712) + tcMainstring + lcValuestring + StringTable.Get(327);
                         lcSql += StringTable.Get(14311);
-                        lcSql += getQueryparts(11108, 108793, 107828, 106509, 87744, 106572, 108864, 87965, 88048, 88147, 108927, 109046, 109161, 109801);
+                        lcSql += JoinLiterals(11108, 108793, 107828, 106509, 87744, 106572, 108864, 87965, 88048, 88147, 108927, 109046, 109161, 109801);
                         lcSql = lcSql + StringTable.Get(106751) + loVelmera.gcFirmnumber + "'";
-                        lcSql += getQueryparts(109403, 109512, 109979);
+                        lcSql += JoinLiterals(109403, 109512, 109979);
                         lcSql = lcSql + StringTable.Get(110104) + tcSubstring + lcValuestring + StringTable.Get(327);
                         lcSql += StringTable.Get(14311);
-                        lcSql += getQueryparts(11108, 108793, 107828, 106509, 87744, 106572, 108864, 87965, 88048, 88147, 108927, 109046, 109161, 110223);
+                        lcSql += JoinLiterals(11108, 108793, 107828, 106509, 87744, 106572, 108864, 87965, 88048, 88147, 108927, 109046, 109161, 110223);
                         lcSql = lcSql + StringTable.Get(106751) + loVelmera.gcFirmnumber + "'";
-                        lcSql += getQueryparts(109403, 109512, 110417);
+                        lcSql += JoinLiterals(109403, 109512, 110417);
                         lcSql = lcSql + StringTable.Get(110551) + tcSubstring.Replace(StringTable.Get(110678), StringTable.Get(110717)) + lcValuestring + StringTable.Get(327);
                         break;
                     case 500:
                         lcSql = StringTable.Get(11108);
-                        lcSql += getQueryparts(108793, 107828, 106509, 87744, 106572, 108864, 87965, 88048, 88147, 108927, 109046, 109161, 110764);
+                        lcSql += JoinLiterals(108793, 107828, 106509, 87744, 106572, 108864, 87965, 88048, 88147, 108927, 109046, 109161, 110764);
                         lcSql = lcSql + StringTable.Get(106751) + loVelmera.gcFirmnumber + "'";
-                        lcSql += getQueryparts(109403, 109512);
+                        lcSql += JoinLiterals(109403, 109512);
                         lcSql = lcSql + StringTable.Get(110932) + tcMainstring + tcSubstring + lcValuestring + StringTable.Get(327);
                         break;
                     case 501:
                         lcSql = StringTable.Get(111047);
-                        lcSql += getQueryparts(111138, 111223, 111288, 111365, 111422, 111485, 111526, 111579, 111666);
+                        lcSql += JoinLiterals(111138, 111223, 111288, 111365, 111422, 111485, 111526, 111579, 111666);
                         lcSql = lcSql + StringTable.Get(111761) + loVelmera.gcFirmnumber + "'";
-                        lcSql += getQueryparts(111818, 111899);
+                        lcSql += JoinLiterals(111818, 111899);
                         lcSql = lcSql + tcMainstring + tcSubstring + lcValuestring + StringTable.Get(327);
                         lcSql += StringTable.Get(111972);
                         break;
@@ -380,7 +380,7 @@ namespace AldeRia
                         break;
                     case 8:
                         lcSql = StringTable.Get(112037);
-                        lcSql += getQueryparts(112424, 112592, 112760, 112879, 113059, 113128);
+                        lcSql += JoinLiterals(112424, 112592, 112760, 112879, 113059, 113128);
                         if (loVelmera.gnAccessControl == 1)
                         {
                             lcSql += StringTable.Get(106948);
@@ -389,7 +389,7 @@ namespace AldeRia
                         lcSql = lcSql + StringTable.Get(113268) + loVelmera.gcFirmnumber + StringTable.Get(113319) + tcMainstring + lcValuestring;
                         if (loVelmera.gnAccessControl == 1)
                         {
-                            lcSql += getQueryparts(107047, 107168);
+                            lcSql += JoinLiterals(107047, 107168);
                             lcSql = lcSql + StringTable.Get(107285) + loVelmera.gcUserid + "'";
                         }
                         break;
@@ -402,7 +402,7 @@ namespace AldeRia
                     case 34:
                     case 37:
                         lcSql = StringTable.Get(105881);
-                        lcSql += getQueryparts(113618, 113830);
+                        lcSql += JoinLiterals(113618, 113830);
                         lcSql = lcSql + StringTable.Get(106120) + loVelmera.gcFirmnumber + StringTable.Get(107518) + tcMainstring + lcValuestring;
                         break;
                     case 11:
@@ -414,7 +414,7 @@ namespace AldeRia
                         lcSql += StringTable.Get(114214);
                         lcSql = lcSql + StringTable.Get(114418) + loVelmera.gcFirmnumber + StringTable.Get(114493);
                         lcSql = lcSql + StringTable.Get(114568) + loVelmera.gcFirmnumber + "'" + tcMainstring + lcValuestring + StringTable.Get(114613);
-                        lcSql += getQueryparts(14311, 114620, 114830);
+                        lcSql += JoinLiterals(14311, 114620, 114830);
                         lcSql = lcSql + StringTable.Get(114990) + loVelmera.gcFirmnumber + StringTable.Get(112298);
                         lcSql = lcSql + StringTable.Get(112379) + loVelmera.gcFirmnumber + "'" + tcSubstring + lcValuestring + StringTable.Get(114613);
                         break;
@@ -423,7 +423,7 @@ namespace AldeRia
                         lcSql += StringTable.Get(114214);
                         lcSql = lcSql + StringTable.Get(115029) + loVelmera.gcFirmnumber + StringTable.Get(115112);
                         lcSql = lcSql + StringTable.Get(115191) + loVelmera.gcFirmnumber + "'" + tcMainstring + StringTable.Get(114613);
-                        lcSql += getQueryparts(14311, 115240, 115418);
+                        lcSql += JoinLiterals(14311, 115240, 115418);
                         lcSql = lcSql + StringTable.Get(115574) + loVelmera.gcFirmnumber + StringTable.Get(112298);
                         lcSql = lcSql + StringTable.Get(112379) + loVelmera.gcFirmnumber + "'" + tcSubstring + StringTable.Get(114613);
                         break;
@@ -444,7 +444,7 @@ namespace AldeRia
                         lcSql += StringTable.Get(106011);
                         lcSql = lcSql + StringTable.Get(115883) + loVelmera.gcFirmnumber + StringTable.Get(116008);
                         lcSql = lcSql + StringTable.Get(116087) + loVelmera.gcFirmnumber + "'" + tcMainstring + tcSubstring;
-                        lcSql += getQueryparts(14311, 112037, 106011);
+                        lcSql += JoinLiterals(14311, 112037, 106011);
                         lcSql = lcSql + StringTable.Get(115883) + loVelmera.gcFirmnumber + StringTable.Get(116138);
                         lcSql = lcSql + StringTable.Get(116087) + loVelmera.gcFirmnumber + "'" + tcMainstring + tcSubstring;
                         break;
@@ -465,15 +465,15 @@ namespace AldeRia
                         break;
                     case 21:
                         lcSql = StringTable.Get(11108);
-                        lcSql += getQueryparts(108793, 107828, 106893, 116633, 116704, 116787, 116866);
+                        lcSql += JoinLiterals(108793, 107828, 106893, 116633, 116704, 116787, 116866);
                         lcSql = lcSql + StringTable.Get(117090) + loVelmera.gcFirmnumber + "'";
                         lcSql += StringTable.Get(117153);
                         lcSql = lcSql + StringTable.Get(117258) + loVelmera.gcFirmnumber + "'";
-                        lcSql += getQueryparts(117333, 117458, 117575, 117682);
+                        lcSql += JoinLiterals(117333, 117458, 117575, 117682);
                         lcSql = lcSql + StringTable.Get(117781) + tcMainstring + tcSubstring + lcValuestring;
                         if (String.IsNullOrWhiteSpace(tcOrdercriteria))
                         {
-                            lcSql += getQueryparts(27650, 117870);
+                            lcSql += JoinLiterals(27650, 117870);
                         }
                         break;
                     case 22:
@@ -483,88 +483,88 @@ namespace AldeRia
                         break;
                     case 23:
                         lcSql = StringTable.Get(106280);
-                        lcSql += getQueryparts(107828, 106509, 108864, 118101, 118168, 87744, 118243, 106893, 118288, 106712);
+                        lcSql += JoinLiterals(107828, 106509, 108864, 118101, 118168, 87744, 118243, 106893, 118288, 106712);
                         lcSql = lcSql + StringTable.Get(106751) + loVelmera.gcFirmnumber + "'";
                         lcSql = lcSql + StringTable.Get(118365) + tcMainstring + lcValuestring1 + lcValuestring;
                         if (String.IsNullOrWhiteSpace(tcOrdercriteria))
                         {
-                            lcSql += getQueryparts(118446, 118469);
+                            lcSql += JoinLiterals(118446, 118469);
                         }
                         break;
                     case 24:
                         lcSql = StringTable.Get(105881);
-                        lcSql += getQueryparts(118518, 118726);
+                        lcSql += JoinLiterals(118518, 118726);
                         lcSql = lcSql + StringTable.Get(106120) + loVelmera.gcFirmnumber + "'";
                         lcSql = lcSql + StringTable.Get(118948) + loVelmera.gcFirmnumber + StringTable.Get(108659);
                         lcSql = lcSql + StringTable.Get(327) + tcMainstring + StringTable.Get(119144) + tcSubstring;
                         break;
                     case 25:
                         lcSql = StringTable.Get(105881);
-                        lcSql += getQueryparts(118518, 118726);
+                        lcSql += JoinLiterals(118518, 118726);
                         lcSql = lcSql + StringTable.Get(106120) + loVelmera.gcFirmnumber + "'";
                         lcSql = lcSql + StringTable.Get(119155) + loVelmera.gcFirmnumber + StringTable.Get(108659);
                         lcSql = lcSql + StringTable.Get(327) + tcMainstring + StringTable.Get(108788);
-                        lcSql += getQueryparts(14311, 105881, 118518, 118726);
+                        lcSql += JoinLiterals(14311, 105881, 118518, 118726);
                         lcSql = lcSql + StringTable.Get(106120) + loVelmera.gcFirmnumber + "'";
                         lcSql = lcSql + StringTable.Get(119365) + loVelmera.gcFirmnumber + StringTable.Get(108659);
                         lcSql = lcSql + StringTable.Get(119575) + tcMainstring + StringTable.Get(108788);
-                        lcSql += getQueryparts(14311, 105881, 118518, 118726);
+                        lcSql += JoinLiterals(14311, 105881, 118518, 118726);
                         lcSql = lcSql + StringTable.Get(106120) + loVelmera.gcFirmnumber + "'";
                         lcSql = lcSql + StringTable.Get(119608) + loVelmera.gcFirmnumber + StringTable.Get(108659);
                         lcSql = lcSql + StringTable.Get(119575) + tcMainstring + StringTable.Get(108788);
-                        lcSql += getQueryparts(14311, 105881, 118518, 118726);
+                        lcSql += JoinLiterals(14311, 105881, 118518, 118726);
                         lcSql = lcSql + StringTable.Get(106120) + loVelmera.gcFirmnumber + StringTable.Get(3815) + tcSubstring;
                         break;
                     case 26:
                         lcSql = StringTable.Get(105881);
-                        lcSql += getQueryparts(118518, 118726);
+                        lcSql += JoinLiterals(118518, 118726);
                         lcSql = lcSql + StringTable.Get(106120) + loVelmera.gcFirmnumber + "'";
                         lcSql = lcSql + StringTable.Get(119818) + loVelmera.gcFirmnumber + StringTable.Get(108659);
                         lcSql = lcSql + StringTable.Get(327) + tcMainstring + lcValuestring + StringTable.Get(108788);
                         break;
                     case 27:
                         lcSql = StringTable.Get(105881);
-                        lcSql += getQueryparts(118518, 118726);
+                        lcSql += JoinLiterals(118518, 118726);
                         lcSql = lcSql + StringTable.Get(106120) + loVelmera.gcFirmnumber + "'";
                         lcSql = lcSql + StringTable.Get(119155) + loVelmera.gcFirmnumber + StringTable.Get(108659);
                         lcSql = lcSql + StringTable.Get(327) + tcMainstring + tcSubstring + lcValuestring + StringTable.Get(108788);
                         break;
                     case 28:
-                        lcSql += getQueryparts(105881, 118518, 118726);
+                        lcSql += JoinLiterals(105881, 118518, 118726);
                         lcSql = lcSql + StringTable.Get(106120) + loVelmera.gcFirmnumber + StringTable.Get(116562) + tcMainstring;
                         break;
                     case 29:
-                        lcSql += getQueryparts(112037, 113618);
+                        lcSql += JoinLiterals(112037, 113618);
                         lcSql = lcSql + StringTable.Get(120012) + loVelmera.gcFirmnumber + StringTable.Get(3815);
                         lcSql = lcSql + StringTable.Get(120274) + loVelmera.gcFirmnumber + StringTable.Get(113319) + tcMainstring + lcValuestring;
                         break;
                     case 30:
-                        lcSql += getQueryparts(105881, 113618);
+                        lcSql += JoinLiterals(105881, 113618);
                         lcSql = lcSql + StringTable.Get(120325) + loVelmera.gcFirmnumber + "'" + tcMainstring + lcValuestring;
                         break;
                     case 31:
                     case 33:
                     case 36:
-                        lcSql += getQueryparts(105881, 120479, 120691, 106712);
+                        lcSql += JoinLiterals(105881, 120479, 120691, 106712);
                         if (loVelmera.gnAccessControl == 1)
                         {
-                            lcSql += getQueryparts(120816, 120933, 107168);
+                            lcSql += JoinLiterals(120816, 120933, 107168);
                             lcSql = lcSql + StringTable.Get(107285) + loVelmera.gcUserid + "'";
                         }
                         lcSql = lcSql + StringTable.Get(113215) + loVelmera.gcFirmnumber + StringTable.Get(121054);
                         lcSql = lcSql + StringTable.Get(121105) + loVelmera.gcFirmnumber + StringTable.Get(16823) + tcMainstring;
                         break;
                     case 32:
-                        lcSql += getQueryparts(121327, 121475);
+                        lcSql += JoinLiterals(121327, 121475);
                         lcSql = lcSql + StringTable.Get(121685) + loVelmera.gcFirmnumber + StringTable.Get(3815);
                         lcSql = lcSql + StringTable.Get(121843) + loVelmera.gcFirmnumber + StringTable.Get(121904) + tcMainstring;
                         break;
                     case 35:
                     case 39:
-                        lcSql += getQueryparts(106280, 122007, 111223, 111288, 122080, 111365, 122153, 122218, 122287, 122364, 122441, 106712, 107990, 108057, 108160);
+                        lcSql += JoinLiterals(106280, 122007, 111223, 111288, 122080, 111365, 122153, 122218, 122287, 122364, 122441, 106712, 107990, 108057, 108160);
                         if (System.Math.Abs(tnAngleselection) != 35 && loVelmera.gnAccessControl == 1)
                         {
-                            lcSql += getQueryparts(120816, 120933, 107168);
+                            lcSql += JoinLiterals(120816, 120933, 107168);
                             lcSql = lcSql + StringTable.Get(107285) + loVelmera.gcUserid + "'";
                         }
                         lcSql = lcSql + StringTable.Get(106751) + loVelmera.gcFirmnumber + "'" + tcMainstring + tcSubstring;
@@ -583,42 +583,42 @@ namespace AldeRia
                         }
                         break;
                     case 38:
-                        lcSql += getQueryparts(105881, 113618, 113830);
+                        lcSql += JoinLiterals(105881, 113618, 113830);
                         lcSql = lcSql + StringTable.Get(122672) + loVelmera.gcFirmnumber + StringTable.Get(122797);
                         lcSql = lcSql + StringTable.Get(122878) + loVelmera.gcFirmnumber + StringTable.Get(122921);
                         lcSql = lcSql + StringTable.Get(123053) + tcMainstring + lcValuestring;
                         break;
                     case 40:
-                        lcSql += getQueryparts(105881, 118518, 118726);
+                        lcSql += JoinLiterals(105881, 118518, 118726);
                         lcSql = lcSql + StringTable.Get(106120) + loVelmera.gcFirmnumber + "'";
                         lcSql = lcSql + StringTable.Get(123158) + loVelmera.gcFirmnumber + StringTable.Get(108659);
                         lcSql = lcSql + StringTable.Get(327) + tcMainstring + StringTable.Get(108788);
                         break;
                     case 41:
-                        lcSql += getQueryparts(105881, 123392, 123604);
+                        lcSql += JoinLiterals(105881, 123392, 123604);
                         lcSql = lcSql + StringTable.Get(106120) + loVelmera.gcFirmnumber + StringTable.Get(123736) + lcValuestring + tcMainstring;
                         if (String.IsNullOrWhiteSpace(tcOrdercriteria))
                         {
-                            lcSql += getQueryparts(122560, 123874);
+                            lcSql += JoinLiterals(122560, 123874);
                         }
                         break;
                     case 42:
                     case 46:
-                        lcSql += getQueryparts(105881, 118518, 118726);
+                        lcSql += JoinLiterals(105881, 118518, 118726);
                         lcSql = lcSql + StringTable.Get(106120) + loVelmera.gcFirmnumber + "'";
                         lcSql = lcSql + StringTable.Get(123921) + loVelmera.gcFirmnumber + StringTable.Get(108659);
                         lcSql = lcSql + StringTable.Get(327) + tcMainstring + StringTable.Get(119144) + tcSubstring;
                         break;
                     case 43:
-                        lcSql += getQueryparts(105881, 113412);
+                        lcSql += JoinLiterals(105881, 113412);
                         lcSql = lcSql + StringTable.Get(106120) + loVelmera.gcFirmnumber + StringTable.Get(116562) + lcValuestring + tcMainstring;
                         break;
                     case 44:
-                        lcSql += getQueryparts(105881, 123392, 123604);
+                        lcSql += JoinLiterals(105881, 123392, 123604);
                         lcSql = lcSql + StringTable.Get(106120) + loVelmera.gcFirmnumber + StringTable.Get(116562) + tcMainstring;
                         break;
                     case 45:
-                        lcSql += getQueryparts(124133, 124254);
+                        lcSql += JoinLiterals(124133, 124254);
                         lcSql = lcSql + StringTable.Get(106120) + loVelmera.gcFirmnumber + StringTable.Get(116562) + tcMainstring;
                         break;
                     case 47:
@@ -628,7 +628,7 @@ namespace AldeRia
                     case 49:
                     case 51:
                         lcPmwhere = System.Math.Abs(tnAngleselection) == 49 ? StringTable.Get(124474) : "";
-                        lcSql += getQueryparts(105881, 123392, 124543);
+                        lcSql += JoinLiterals(105881, 123392, 124543);
                         lcSql = lcSql + StringTable.Get(106120) + loVelmera.gcFirmnumber + "'" + lcPmwhere + tcMainstring;
                         break;
                     case 50:
@@ -636,7 +636,7 @@ namespace AldeRia
                     case 55:
                     case 58:
                         lcVmwhere = System.Math.Abs(tnAngleselection) == 50 ? StringTable.Get(124761) : "";
-                        lcSql += getQueryparts(105881, 123392, 124792, 125012, 125178);
+                        lcSql += JoinLiterals(105881, 123392, 124792, 125012, 125178);
                         lcSql = lcSql + StringTable.Get(106120) + loVelmera.gcFirmnumber + "'" + lcVmwhere + lcValuestring + tcMainstring + StringTable.Get(327);
                         break;
                     case 53:
@@ -649,34 +649,34 @@ namespace AldeRia
                         string lcValue7 = StringTable.Get(24390);
                         string lcValue8 = StringTable.Get(24306);
                         string lcValue9 = StringTable.Get(24096);
-                        lcSql += getQueryparts(105881, 123392, 125356);
+                        lcSql += JoinLiterals(105881, 123392, 125356);
                         lcSql = lcSql + StringTable.Get(106120) + loVelmera.gcFirmnumber + StringTable.Get(125604) + lcValue1 + StringTable.Get(125653);
                         lcSql = lcSql + StringTable.Get(125664) + lcValue2 + StringTable.Get(125699) + lcValue3 + StringTable.Get(125699) + lcValue5 + StringTable.Get(125653);
                         lcSql = lcSql + StringTable.Get(125664) + lcValue4 + StringTable.Get(125699) + lcValue6 + StringTable.Get(125699) + lcValue7 + StringTable.Get(125653);
                         lcSql = lcSql + StringTable.Get(125664) + lcValue8 + StringTable.Get(125699) + lcValue9 + StringTable.Get(16823) + tcMainstring;
                         break;
                     case 54:
-                        lcSql += getQueryparts(112037, 106011);
+                        lcSql += JoinLiterals(112037, 106011);
                         lcSql = lcSql + StringTable.Get(125744) + loVelmera.gcFirmnumber + StringTable.Get(3815);
                         lcSql = lcSql + StringTable.Get(125874) + loVelmera.gcFirmnumber + StringTable.Get(125919) + tcMainstring;
                         break;
                     case 56:
-                        lcSql += getQueryparts(105881, 123392, 123604);
+                        lcSql += JoinLiterals(105881, 123392, 123604);
                         lcSql = lcSql + StringTable.Get(106120) + loVelmera.gcFirmnumber + StringTable.Get(126002);
                         lcSql = lcSql + StringTable.Get(126081) + tcMainstring;
                         break;
                     case 57:
-                        lcSql += getQueryparts(114620, 114830);
+                        lcSql += JoinLiterals(114620, 114830);
                         lcSql = lcSql + StringTable.Get(114990) + loVelmera.gcFirmnumber + StringTable.Get(112298);
                         lcSql = lcSql + StringTable.Get(112379) + loVelmera.gcFirmnumber + "'" + tcMainstring + tcSubstring + StringTable.Get(114613);
                         break;
                     case 59:
                         lcVmwhere = "";
-                        lcSql += getQueryparts(105881, 123392, 124792, 126204);
+                        lcSql += JoinLiterals(105881, 123392, 124792, 126204);
                         lcSql = lcSql + StringTable.Get(106120) + loVelmera.gcFirmnumber + StringTable.Get(107591) + lcVmwhere + tcMainstring;
                         break;
                     case 60:
-                        lcSql += getQueryparts(105881, 106011, 126392);
+                        lcSql += JoinLiterals(105881, 106011, 126392);
                         lcSql = lcSql + StringTable.Get(126604) + loVelmera.gcFirmnumber + StringTable.Get(126653) + loVelmera.gcFirmnumber + "'";
                         lcSql = lcSql + StringTable.Get(126708) + loVelmera.gcFirmnumber + "'";
                         lcSql += StringTable.Get(126769);
@@ -684,7 +684,7 @@ namespace AldeRia
                         break;
                     case 61:
                         lcVmwhere = "";
-                        lcSql += getQueryparts(105881, 123392, 124792, 127080);
+                        lcSql += JoinLiterals(105881, 123392, 124792, 127080);
                         lcSql = lcSql + StringTable.Get(106120) + loVelmera.gcFirmnumber + StringTable.Get(107591) + lcVmwhere + tcMainstring;
                         break;
                     case 64:
@@ -705,7 +705,7 @@ namespace AldeRia
                         lcSql = lcSql + StringTable.Get(108336) + loVelmera.gcFirmnumber + "'";
                         lcSql += StringTable.Get(127436);
                         lcSql = lcSql + StringTable.Get(127559) + loVelmera.gcFirmnumber + "'" + tcMainstring + StringTable.Get(114613);
-                        lcSql += getQueryparts(15996, 114620);
+                        lcSql += JoinLiterals(15996, 114620);
                         lcSql = lcSql + StringTable.Get(127632) + loVelmera.gcFirmnumber + StringTable.Get(127747);
                         lcSql = lcSql + StringTable.Get(127800) + loVelmera.gcFirmnumber + "'" + tcSubstring + StringTable.Get(114613);
                         break;
@@ -717,7 +717,7 @@ namespace AldeRia
                     case 68:
                         lnOption = 1;
                         lcSql = StringTable.Get(105881);
-                        lcSql += getQueryparts(123392, 123604, 127956);
+                        lcSql += JoinLiterals(123392, 123604, 127956);
                         lcSql = lcSql + StringTable.Get(128088) + loVelmera.gcFirmnumber + StringTable.Get(126653) + loVelmera.gcFirmnumber + "'";
                         lcSql += StringTable.Get(128139);
                         lcSql = lcSql + StringTable.Get(128305) + loVelmera.gcFirmnumber + StringTable.Get(128358) + lnOption.ToString();
@@ -748,24 +748,24 @@ namespace AldeRia
                         break;
                     case 123:
                         lcSql = StringTable.Get(105881);
-                        lcSql += getQueryparts(123392, 123604);
+                        lcSql += JoinLiterals(123392, 123604);
                         lcSql = lcSql + StringTable.Get(106120) + loVelmera.gcFirmnumber + StringTable.Get(116562) + tcMainstring;
                         break;
                     case 69:
                         lcPmwhere = "";
                         lcOptimizsationTable = StringTable.Get(128672);
-                        lcSql += getQueryparts(105881, 123392, 124543);
+                        lcSql += JoinLiterals(105881, 123392, 124543);
                         lcSql = lcSql + StringTable.Get(128693) + lcOptimizsationTable + "'" + lcPmwhere + tcMainstring;
                         break;
                     case 70:
                         lcSql = StringTable.Get(105881);
-                        lcSql += getQueryparts(123392, 123604);
+                        lcSql += JoinLiterals(123392, 123604);
                         lcSql = lcSql + StringTable.Get(122672) + loVelmera.gcFirmnumber + StringTable.Get(126653) + loVelmera.gcFirmnumber + "'";
                         lcSql = lcSql + StringTable.Get(128784) + tcMainstring;
                         break;
                     case 71:
                         lcSql = StringTable.Get(105881);
-                        lcSql += getQueryparts(118518, 118726);
+                        lcSql += JoinLiterals(118518, 118726);
                         lcSql = lcSql + StringTable.Get(122672) + loVelmera.gcFirmnumber + StringTable.Get(129016);
                         lcSql += StringTable.Get(129105);
                         lcSql = lcSql + StringTable.Get(129469) + loVelmera.gcFirmnumber + StringTable.Get(129544);
@@ -775,17 +775,17 @@ namespace AldeRia
                         break;
                     case 72:
                         lcSql = StringTable.Get(105881);
-                        lcSql += getQueryparts(123392, 130090);
+                        lcSql += JoinLiterals(123392, 130090);
                         lcSql = lcSql + StringTable.Get(130270) + loVelmera.gcFirmnumber + "'";
                         lcSql = lcSql + StringTable.Get(130444) + loVelmera.gcFirmnumber + StringTable.Get(130519);
                         lcSql = lcSql + StringTable.Get(327) + tcMainstring + StringTable.Get(14311);
-                        lcSql += getQueryparts(105881, 123392, 123604);
+                        lcSql += JoinLiterals(105881, 123392, 123604);
                         lcSql = lcSql + StringTable.Get(106120) + loVelmera.gcFirmnumber + StringTable.Get(130624) + tcMainstring;
                         break;
                     case 73:
                     case 74:
                         lcSql = StringTable.Get(105881);
-                        lcSql += getQueryparts(118518, 130693, 130917);
+                        lcSql += JoinLiterals(118518, 130693, 130917);
                         lcSql = lcSql + StringTable.Get(130270) + loVelmera.gcFirmnumber + "'";
                         lcSql = lcSql + StringTable.Get(130998) + loVelmera.gcFirmnumber + StringTable.Get(130519);
                         lcSql += StringTable.Get(131073);
@@ -795,48 +795,48 @@ namespace AldeRia
                     case 75:
                         lcVmwhere = "";
                         lcSql = StringTable.Get(105881);
-                        lcSql += getQueryparts(123392, 124792, 131440);
+                        lcSql += JoinLiterals(123392, 124792, 131440);
                         lcSql = lcSql + StringTable.Get(106712) + lcVmwhere + tcMainstring;
                         break;
                     case 76:
                         lcSql = StringTable.Get(112037);
-                        lcSql += getQueryparts(131688, 118726);
+                        lcSql += JoinLiterals(131688, 118726);
                         lcSql = lcSql + StringTable.Get(131896) + loVelmera.gcFirmnumber + StringTable.Get(114493);
                         lcSql = lcSql + StringTable.Get(114568) + loVelmera.gcFirmnumber + StringTable.Get(132046);
                         lcSql = lcSql + StringTable.Get(132212) + tcMainstring + tcSubstring;
                         break;
                     case 77:
                         lcSql = StringTable.Get(112037);
-                        lcSql += getQueryparts(131688, 118726);
+                        lcSql += JoinLiterals(131688, 118726);
                         lcSql = lcSql + StringTable.Get(132368) + loVelmera.gcFirmnumber + StringTable.Get(115112);
                         lcSql = lcSql + StringTable.Get(115191) + loVelmera.gcFirmnumber + StringTable.Get(132046);
                         lcSql = lcSql + StringTable.Get(132212) + tcMainstring + tcSubstring;
                         break;
                     case 78:
                         lcSql = StringTable.Get(105881);
-                        lcSql += getQueryparts(113618, 113830);
+                        lcSql += JoinLiterals(113618, 113830);
                         lcSql = lcSql + StringTable.Get(122672) + loVelmera.gcFirmnumber + StringTable.Get(122797);
                         lcSql = lcSql + StringTable.Get(122878) + loVelmera.gcFirmnumber + StringTable.Get(132526);
                         lcSql = lcSql + StringTable.Get(327) + tcMainstring + lcValuestring;
                         break;
                     case 79:
                         lcSql = StringTable.Get(105881);
-                        lcSql += getQueryparts(132664, 132888);
+                        lcSql += JoinLiterals(132664, 132888);
                         lcSql = lcSql + StringTable.Get(133044) + loVelmera.gcFirmnumber + StringTable.Get(3815);
-                        lcSql += getQueryparts(133180, 133356);
+                        lcSql += JoinLiterals(133180, 133356);
                         lcSql = lcSql + StringTable.Get(327) + tcMainstring;
                         break;
                     case 80:
                         lcSql = StringTable.Get(11108);
-                        lcSql += getQueryparts(108793, 107828, 106509, 108864, 118101, 118168, 87744, 133451, 133504);
+                        lcSql += JoinLiterals(108793, 107828, 106509, 108864, 118101, 118168, 87744, 133451, 133504);
                         lcSql = lcSql + StringTable.Get(106751) + loVelmera.gcFirmnumber + "'";
                         lcSql += StringTable.Get(133563);
                         lcSql = lcSql + StringTable.Get(133654) + tcMainstring;
-                        lcSql += getQueryparts(133721, 133798);
+                        lcSql += JoinLiterals(133721, 133798);
                         break;
                     case 81:
                         lcSql = StringTable.Get(105881);
-                        lcSql += getQueryparts(106011, 133875);
+                        lcSql += JoinLiterals(106011, 133875);
                         lcSql = lcSql + StringTable.Get(126604) + loVelmera.gcFirmnumber + StringTable.Get(126653) + loVelmera.gcFirmnumber + "'";
                         lcSql += StringTable.Get(134031);
                         lcSql = lcSql + StringTable.Get(127009) + tcMainstring + lcValuestring + StringTable.Get(108788);
@@ -850,7 +850,7 @@ namespace AldeRia
                         break;
                     case 83:
                         lcSql = StringTable.Get(105881);
-                        lcSql += getQueryparts(118518, 118726, 134935);
+                        lcSql += JoinLiterals(118518, 118726, 134935);
                         lcSql = lcSql + StringTable.Get(135099) + loVelmera.gcFirmnumber + StringTable.Get(126653) + loVelmera.gcFirmnumber + "'";
                         lcSql += StringTable.Get(135152);
                         lcSql = lcSql + StringTable.Get(135296) + tcMainstring + lcValuestring + StringTable.Get(108788);
@@ -863,7 +863,7 @@ namespace AldeRia
                         break;
                     case 85:
                         lcSql = StringTable.Get(135849);
-                        lcSql += getQueryparts(123392, 123604);
+                        lcSql += JoinLiterals(123392, 123604);
                         lcSql = lcSql + StringTable.Get(135970) + loVelmera.gcFirmnumber + StringTable.Get(3815);
                         lcSql += StringTable.Get(136079);
                         lcSql = lcSql + StringTable.Get(136281) + tcMainstring;
@@ -885,18 +885,18 @@ namespace AldeRia
                         break;
                     case 88:
                         lcSql = StringTable.Get(105881);
-                        lcSql += getQueryparts(118518, 118726);
+                        lcSql += JoinLiterals(118518, 118726);
                         lcSql = lcSql + StringTable.Get(106120) + loVelmera.gcFirmnumber + "'";
                         lcSql += StringTable.Get(136718);
                         lcSql = lcSql + StringTable.Get(129469) + loVelmera.gcFirmnumber + StringTable.Get(136942) + tcMainstring + lcValuestring + StringTable.Get(108788);
                         break;
                     case 89:
                         lcSql = StringTable.Get(106280);
-                        lcSql += getQueryparts(107828, 137094, 137159);
+                        lcSql += JoinLiterals(107828, 137094, 137159);
                         lcSql = lcSql + StringTable.Get(106751) + loVelmera.gcFirmnumber + "'" + tcMainstring + tcSubstring;
-                        lcSql += getQueryparts(137242, 137353);
+                        lcSql += JoinLiterals(137242, 137353);
                         lcSql = lcSql + StringTable.Get(137460) + loVelmera.gnFinancialyear.ToString() + StringTable.Get(327);
-                        lcSql += getQueryparts(27594, 137539, 137586, 27650);
+                        lcSql += JoinLiterals(27594, 137539, 137586, 27650);
                         if (String.IsNullOrWhiteSpace(loVelmera.gcReportorder))
                         {
                             lcSql += StringTable.Get(117870);
@@ -912,11 +912,11 @@ namespace AldeRia
                         break;
                     case 90:
                         lcSql = StringTable.Get(106280);
-                        lcSql += getQueryparts(107828, 137094, 137633);
+                        lcSql += JoinLiterals(107828, 137094, 137633);
                         lcSql = lcSql + StringTable.Get(106751) + loVelmera.gcFirmnumber + "'" + tcMainstring + tcSubstring;
-                        lcSql += getQueryparts(137700, 137803, 137898);
+                        lcSql += JoinLiterals(137700, 137803, 137898);
                         lcSql = lcSql + StringTable.Get(137993) + loVelmera.gnFinancialyear.ToString() + StringTable.Get(327);
-                        lcSql += getQueryparts(27594, 137539, 137586, 27650);
+                        lcSql += JoinLiterals(27594, 137539, 137586, 27650);
                         if (!String.IsNullOrWhiteSpace(tcOrdercriteria))
                         {
                             lcSql = lcSql + StringTable.Get(327) + tcOrdercriteria;
@@ -931,33 +931,33 @@ namespace AldeRia
                         }
                         break;
                     case 99:
-                        lcSql += getQueryparts(138064, 138143, 138234, 138299, 138354, 138401, 138454, 138509, 138564, 138619, 138686, 138743, 138794);
+                        lcSql += JoinLiterals(138064, 138143, 138234, 138299, 138354, 138401, 138454, 138509, 138564, 138619, 138686, 138743, 138794);
                         lcSql = lcSql + StringTable.Get(138968) + loVelmera.gcFirmnumber + "'";
-                        lcSql += getQueryparts(139033, 139130, 139223, 139324, 139417, 139482);
+                        lcSql += JoinLiterals(139033, 139130, 139223, 139324, 139417, 139482);
                         lcSql = lcSql + StringTable.Get(139593) + tcMainstring;
-                        lcSql += getQueryparts(139698, 139789, 139900, 139921, 140006, 140103, 140176, 140237, 140290, 140349, 140410, 140471, 140532, 140605, 140668, 140725);
+                        lcSql += JoinLiterals(139698, 139789, 139900, 139921, 140006, 140103, 140176, 140237, 140290, 140349, 140410, 140471, 140532, 140605, 140668, 140725);
                         lcSql = lcSql + StringTable.Get(140901) + loVelmera.gcFirmnumber + "'";
-                        lcSql += getQueryparts(140974, 141077, 141166, 141269, 141364, 141431);
+                        lcSql += JoinLiterals(140974, 141077, 141166, 141269, 141364, 141431);
                         lcSql = lcSql + StringTable.Get(141544) + tcMainstring;
-                        lcSql += getQueryparts(141651, 141746, 139900, 141861, 141954, 142047, 142128, 142191, 142246, 142307, 142370, 142433, 142496, 142571, 142636, 142695);
+                        lcSql += JoinLiterals(141651, 141746, 139900, 141861, 141954, 142047, 142128, 142191, 142246, 142307, 142370, 142433, 142496, 142571, 142636, 142695);
                         lcSql = lcSql + StringTable.Get(142887) + loVelmera.gcFirmnumber + "'";
-                        lcSql += getQueryparts(142970, 143087, 143198, 143313, 143420, 143499);
+                        lcSql += JoinLiterals(142970, 143087, 143198, 143313, 143420, 143499);
                         lcSql = lcSql + StringTable.Get(143624) + tcMainstring;
-                        lcSql += getQueryparts(143743, 143848, 139900, 143963, 144054, 144157, 142128, 142191, 142246, 142307, 142370, 142433, 142496, 142571, 142636, 144232);
+                        lcSql += JoinLiterals(143743, 143848, 139900, 143963, 144054, 144157, 142128, 142191, 142246, 142307, 142370, 142433, 142496, 142571, 142636, 144232);
                         lcSql = lcSql + StringTable.Get(144416) + loVelmera.gcFirmnumber + "'";
-                        lcSql += getQueryparts(144495, 144606, 143198, 143313, 143420, 144709);
+                        lcSql += JoinLiterals(144495, 144606, 143198, 143313, 143420, 144709);
                         lcSql = lcSql + StringTable.Get(144828) + tcMainstring;
-                        lcSql += getQueryparts(144941, 145042, 139900, 145165, 145268, 145383, 142128, 142191, 142246, 142307, 142370, 142433, 142496, 142571, 142636, 145458);
+                        lcSql += JoinLiterals(144941, 145042, 139900, 145165, 145268, 145383, 142128, 142191, 142246, 142307, 142370, 142433, 142496, 142571, 142636, 145458);
                         lcSql = lcSql + StringTable.Get(145706) + loVelmera.gcFirmnumber + "'";
-                        lcSql += getQueryparts(145805, 145918, 146029, 146126, 146231, 146340, 146441, 144709);
+                        lcSql += JoinLiterals(145805, 145918, 146029, 146126, 146231, 146340, 146441, 144709);
                         lcSql = lcSql + StringTable.Get(144828) + tcMainstring;
-                        lcSql += getQueryparts(146514, 146613, 139900, 146763, 146864, 146977, 142128, 142191, 142246, 142307, 142370, 142433, 142496, 142571, 142636, 147048, 147222);
+                        lcSql += JoinLiterals(146514, 146613, 139900, 146763, 146864, 146977, 142128, 142191, 142246, 142307, 142370, 142433, 142496, 142571, 142636, 147048, 147222);
                         lcSql = lcSql + StringTable.Get(147382) + loVelmera.gcFirmnumber + "'";
-                        lcSql += getQueryparts(147477, 147623, 147753, 147880, 147993, 148092, 148199, 148310, 148413, 148488);
+                        lcSql += JoinLiterals(147477, 147623, 147753, 147880, 147993, 148092, 148199, 148310, 148413, 148488);
                         lcSql = lcSql + StringTable.Get(148609) + tcMainstring;
-                        lcSql += getQueryparts(148724, 148825, 139900, 148971, 149088, 149175, 149276, 149351, 149442, 149517, 149604, 149687, 149780, 149881, 149998, 150085, 150184, 150297, 150453, 150578, 150703);
+                        lcSql += JoinLiterals(148724, 148825, 139900, 148971, 149088, 149175, 149276, 149351, 149442, 149517, 149604, 149687, 149780, 149881, 149998, 150085, 150184, 150297, 150453, 150578, 150703);
                         lcSql = lcSql + StringTable.Get(150812) + loVelmera.gcFirmnumber + "'" + tcMainstring;
-                        lcSql += getQueryparts(150897, 151016, 151127, 151210, 151325, 151461, 151568);
+                        lcSql += JoinLiterals(150897, 151016, 151127, 151210, 151325, 151461, 151568);
                         break;
                 }
 
