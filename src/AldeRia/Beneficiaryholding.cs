@@ -38,7 +38,7 @@ namespace AldeRia
 					loVelmera.gcErrormessage="Database Connection Not Found..(25080)";
 					return null;
 				}
-				var loDataset=new DataTable();
+				var loDatatable=new DataTable();
 				string lcSubcodefilter=string.Empty;
 				if(loVelmera.gcBranchid.Substring(0,1)=="U")
 				{
@@ -215,36 +215,36 @@ namespace AldeRia
 					lcSqlcmd=lcSqlcmd+" B.BANK_CODE ";
 				}
 				loVelmera.moDataadapter=new OracleDataAdapter(lcSqlcmd,loVelmera.gcConn);
-				loVelmera.moDataadapter.Fill(loDataset);
-				if(loDataset.Rows.Count==0)
+				loVelmera.moDataadapter.Fill(loDatatable);
+				if(loDatatable.Rows.Count==0)
 				{
 					loVelmera.gcErrormessage="No Records Found .(25672)";
 					if(loVelmera.gcConn.State==ConnectionState.Open)
 					{
 						loVelmera.gcConn.Close();
 					}
-					loDataset?.Dispose();
-					loDataset=null;
+					loDatatable?.Dispose();
+					loDatatable=null;
 					return null;
 				}
-				loVelmera.gcErrormessage="Successfully Completed.."+loDataset.Rows.Count.ToString();
+				loVelmera.gcErrormessage="Successfully Completed.."+loDatatable.Rows.Count.ToString();
 				if(loVelmera.gcConn.State==ConnectionState.Open)
 				{
 					loVelmera.gcConn.Close();
 				}
-				return loDataset;
+				return loDatatable;
 			}
 			catch(Exception e)
 			{
-				int modErrorLine=0;
+				int lnLinenumber=0;
 				if (System.Text.RegularExpressions.Regex.IsMatch(e.StackTrace, " line "))
 				{
 					if (Conversion.Val(System.Text.RegularExpressions.Regex.Match(e.StackTrace, " line ").Index) > 0)
 					{
-						modErrorLine = Convert.ToInt32(System.Text.RegularExpressions.Regex.Match(e.StackTrace, "(?<= line )\\d+").Value);
+						lnLinenumber = Convert.ToInt32(System.Text.RegularExpressions.Regex.Match(e.StackTrace, "(?<= line )\\d+").Value);
 					}
 				}
-				loVelmera.gcErrormessage="Error While executing the query..("+e.Message+System.Environment.NewLine+"Method "+System.Reflection.MethodBase.GetCurrentMethod().Name+" Line "+modErrorLine.ToString();
+				loVelmera.gcErrormessage="Error While executing the query..("+e.Message+System.Environment.NewLine+"Method "+System.Reflection.MethodBase.GetCurrentMethod().Name+" Line "+lnLinenumber.ToString();
 				if(loVelmera.gcConn.State==ConnectionState.Open)
 				{
 					loVelmera.gcConn.Close();

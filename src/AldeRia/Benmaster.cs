@@ -134,7 +134,7 @@ namespace AldeRia
 
         public DataTable getScripchgexception(int tnAngleselection, int tnDatasessionid, string tcDbfalias, string tcMainstring, string tcSubstring, Velmera.ldclasslibrary Velmera)
         {
-            string _gcQuery = string.Empty;
+            string lcQuery = string.Empty;
 
             try
             {
@@ -161,7 +161,7 @@ namespace AldeRia
 
                 DataTable dt = new DataTable();
 
-                _gcQuery = StringTable.Get(103333) +
+                lcQuery = StringTable.Get(103333) +
                            StringTable.Get(103432) +
                            StringTable.Get(103533) +
                            StringTable.Get(103636) +
@@ -171,18 +171,18 @@ namespace AldeRia
                            StringTable.Get(104012) +
                            StringTable.Get(104111);
 
-                _gcQuery = _gcQuery + StringTable.Get(104226) + Velmera.gcFirmnumber + StringTable.Get(3899);
+                lcQuery = lcQuery + StringTable.Get(104226) + Velmera.gcFirmnumber + StringTable.Get(3899);
 
-                _gcQuery = _gcQuery + StringTable.Get(104311) +
+                lcQuery = lcQuery + StringTable.Get(104311) +
                                       StringTable.Get(104432);
 
-                _gcQuery = _gcQuery + tcMainstring + StringTable.Get(327) + tcSubstring;
+                lcQuery = lcQuery + tcMainstring + StringTable.Get(327) + tcSubstring;
 
-                _gcQuery = _gcQuery + StringTable.Get(27650) +
+                lcQuery = lcQuery + StringTable.Get(27650) +
                                       StringTable.Get(104547) +
                                       StringTable.Get(104618);
 
-                Velmera.moDataadapter = new OracleDataAdapter(_gcQuery, Velmera.gcConn);
+                Velmera.moDataadapter = new OracleDataAdapter(lcQuery, Velmera.gcConn);
 
                 int lnRows = 0;
                 lnRows = Velmera.moDataadapter.Fill(dt);
@@ -209,7 +209,7 @@ namespace AldeRia
                     Velmera.gcConn.Close();
                 }
 
-                Velmera.WriteToErrorLog("getScripchgexception", exc.StackTrace, Velmera.gcErrormessage, Velmera.gcFirmnumber, Velmera.gcUserid + Velmera.gcLoginipaddress, _gcQuery);
+                Velmera.WriteToErrorLog("getScripchgexception", exc.StackTrace, Velmera.gcErrormessage, Velmera.gcFirmnumber, Velmera.gcUserid + Velmera.gcLoginipaddress, lcQuery);
 
                 return null;
             }

@@ -15,7 +15,7 @@ namespace AldeRia
             DataTable TableResult = new DataTable();
             string FinalSql = string.Empty;
             string actSubbranchHoFilter, actSubbranchFilter, qcSubbranchFilter;
-            DataTable ramser, btr;
+            DataTable loSender, loBillremarks;
 
             try
             {
@@ -168,30 +168,30 @@ namespace AldeRia
 
                 }
 
-                #region ramser
-                ramser = new DataTable();
+                #region Remarks
+                loSender = new DataTable();
                 FinalSql = StringTable.Get(189439);
                 FinalSql += StringTable.Get(189536);
                 FinalSql = FinalSql + StringTable.Get(189623) + loVelmera.gcFirmnumber + StringTable.Get(3899);
                 loVelmera.moDataadapter = new OracleDataAdapter(FinalSql, loVelmera.gcConn);
-                loVelmera.moDataadapter.Fill(ramser);
+                loVelmera.moDataadapter.Fill(loSender);
 
-                btr = new DataTable();
+                loBillremarks = new DataTable();
                 FinalSql = StringTable.Get(189698);
                 FinalSql += JoinLiterals(189809, 189943, 190077, 190200, 190303, 190435, 190480);
                 FinalSql = FinalSql + StringTable.Get(190561) + loVelmera.gcFirmnumber + StringTable.Get(3899);
                 FinalSql = FinalSql + StringTable.Get(190638) + loVelmera.gcFinancialyear + StringTable.Get(3899);
                 loVelmera.moDataadapter = new OracleDataAdapter(FinalSql, loVelmera.gcConn);
-                loVelmera.moDataadapter.Fill(btr);
+                loVelmera.moDataadapter.Fill(loBillremarks);
 
-                if (btr.Rows.Count == 0)
+                if (loBillremarks.Rows.Count == 0)
                 {
                     loVelmera.gcErrormessage = "No Data";
                     if (loVelmera.gcConn.State == ConnectionState.Open) loVelmera.gcConn.Close();
 
-                    btr?.Dispose(); btr = null;
-                    ramser?.Dispose();
-                    ramser = null;
+                    loBillremarks?.Dispose(); loBillremarks = null;
+                    loSender?.Dispose();
+                    loSender = null;
 
                     TableResult?.Dispose();
                     TableResult = null;
@@ -199,33 +199,33 @@ namespace AldeRia
                 }
 
 
-                #endregion ramser
+                #endregion Remarks
 
-                string remarksdummy = string.Empty;
-                uint cnt_remarks = Convert.ToUInt32(btr.Rows[0]["COUNT(COMPANYID)"]);
+                string lcRemarksseparator = string.Empty;
+                uint cnt_remarks = Convert.ToUInt32(loBillremarks.Rows[0]["COUNT(COMPANYID)"]);
 
                 switch (cnt_remarks)
                 {
                     case 5:
 
-                        remarksdummy = StringTable.Get(190813);
+                        lcRemarksseparator = StringTable.Get(190813);
 
                         break;
                     case 6:
                     case 10:
                     case 11:
-                        remarksdummy = StringTable.Get(190816);
+                        lcRemarksseparator = StringTable.Get(190816);
 
                         break;
                     case 2:
-                        remarksdummy = StringTable.Get(190816);
+                        lcRemarksseparator = StringTable.Get(190816);
 
                         break;
                     case 7:
-                        remarksdummy = StringTable.Get(190816); break;
+                        lcRemarksseparator = StringTable.Get(190816); break;
 
                     default:
-                        remarksdummy = StringTable.Get(190823);
+                        lcRemarksseparator = StringTable.Get(190823);
 
                         break;
                 }
@@ -528,15 +528,15 @@ namespace AldeRia
 
                         if (string.IsNullOrEmpty(Convert.ToString(TableResult.Rows[i][StringTable.Get(219695)])) == false)
                         {
-                            if (btr.Rows.Count == 0 || (string.IsNullOrWhiteSpace(Convert.ToString(btr.Rows[0][StringTable.Get(219710)]))))
+                            if (loBillremarks.Rows.Count == 0 || (string.IsNullOrWhiteSpace(Convert.ToString(loBillremarks.Rows[0][StringTable.Get(219710)]))))
                             {
-                                TableResult.Rows[i][StringTable.Get(219710)] = (StringTable.Get(219733) + Convert.ToString(TableResult.Rows[i][StringTable.Get(219744)]) + StringTable.Get(327) + remarksdummy
-                                    + StringTable.Get(219761) + Convert.ToString(TableResult.Rows[i][StringTable.Get(219812)]) + remarksdummy
-                                    + StringTable.Get(219841) + Convert.ToString(TableResult.Rows[i][StringTable.Get(219870)]).Trim() + StringTable.Get(327) + remarksdummy
-                                    + StringTable.Get(219889) + Convert.ToString(TableResult.Rows[i][StringTable.Get(219918)]).Trim() + StringTable.Get(327) + remarksdummy
-                                    + StringTable.Get(219937) + Convert.ToString(TableResult.Rows[i][StringTable.Get(219966)]).Trim() + StringTable.Get(327) + remarksdummy
-                                    + StringTable.Get(219989) + (Convert.ToDouble(TableResult.Rows[i][StringTable.Get(220018)]) > 0 ? Convert.ToString(Convert.ToDouble(TableResult.Rows[i][StringTable.Get(220018)])) + StringTable.Get(220073) : Convert.ToString(Convert.ToDouble(TableResult.Rows[i][StringTable.Get(220041)])) + StringTable.Get(220064)) + StringTable.Get(327) + remarksdummy
-                                    + StringTable.Get(220082) + (Convert.ToDouble(TableResult.Rows[i][StringTable.Get(220111)]) > 0 ? Convert.ToString(Convert.ToDouble(TableResult.Rows[i][StringTable.Get(220111)])) + StringTable.Get(220073) : Convert.ToString(Convert.ToDouble(TableResult.Rows[i][StringTable.Get(220128)])) + StringTable.Get(220064)) + StringTable.Get(327) + remarksdummy)
+                                TableResult.Rows[i][StringTable.Get(219710)] = (StringTable.Get(219733) + Convert.ToString(TableResult.Rows[i][StringTable.Get(219744)]) + StringTable.Get(327) + lcRemarksseparator
+                                    + StringTable.Get(219761) + Convert.ToString(TableResult.Rows[i][StringTable.Get(219812)]) + lcRemarksseparator
+                                    + StringTable.Get(219841) + Convert.ToString(TableResult.Rows[i][StringTable.Get(219870)]).Trim() + StringTable.Get(327) + lcRemarksseparator
+                                    + StringTable.Get(219889) + Convert.ToString(TableResult.Rows[i][StringTable.Get(219918)]).Trim() + StringTable.Get(327) + lcRemarksseparator
+                                    + StringTable.Get(219937) + Convert.ToString(TableResult.Rows[i][StringTable.Get(219966)]).Trim() + StringTable.Get(327) + lcRemarksseparator
+                                    + StringTable.Get(219989) + (Convert.ToDouble(TableResult.Rows[i][StringTable.Get(220018)]) > 0 ? Convert.ToString(Convert.ToDouble(TableResult.Rows[i][StringTable.Get(220018)])) + StringTable.Get(220073) : Convert.ToString(Convert.ToDouble(TableResult.Rows[i][StringTable.Get(220041)])) + StringTable.Get(220064)) + StringTable.Get(327) + lcRemarksseparator
+                                    + StringTable.Get(220082) + (Convert.ToDouble(TableResult.Rows[i][StringTable.Get(220111)]) > 0 ? Convert.ToString(Convert.ToDouble(TableResult.Rows[i][StringTable.Get(220111)])) + StringTable.Get(220073) : Convert.ToString(Convert.ToDouble(TableResult.Rows[i][StringTable.Get(220128)])) + StringTable.Get(220064)) + StringTable.Get(327) + lcRemarksseparator)
                                     .Replace(StringTable.Get(220145), StringTable.Get(220148))
                                     .Replace(StringTable.Get(220157), StringTable.Get(220160))
                                     .Replace(StringTable.Get(220169), StringTable.Get(220172));
@@ -549,7 +549,7 @@ namespace AldeRia
                                     if (!string.IsNullOrEmpty(baseremarksstring))
                                     {
 
-                                        exprremarks += Convert.ToString(btr.Rows[0][StringTable.Get(220181)]).Replace(StringTable.Get(220216), Convert.ToString(ramser.Rows[0][StringTable.Get(220223)]).Trim());
+                                        exprremarks += Convert.ToString(loBillremarks.Rows[0][StringTable.Get(220181)]).Replace(StringTable.Get(220216), Convert.ToString(loSender.Rows[0][StringTable.Get(220223)]).Trim());
 
                                         if (Convert.ToDouble(TableResult.Rows[i - 1][StringTable.Get(220244)]) > 0) exprremarks = exprremarks.Replace(StringTable.Get(220267), Convert.ToString(TableResult.Rows[i - 1][StringTable.Get(220244)]).Trim() + StringTable.Get(220073));
                                         else if (Convert.ToDouble(TableResult.Rows[i - 1][StringTable.Get(220244)]) < 0) exprremarks = exprremarks.Replace(StringTable.Get(220267), Convert.ToString(System.Math.Abs(Convert.ToDouble(TableResult.Rows[i - 1][StringTable.Get(220274)]))).Trim() + StringTable.Get(220064));
@@ -561,16 +561,16 @@ namespace AldeRia
 
 
 
-                                    if (btr.Rows[0][StringTable.Get(220300)].ToString().IndexOf(StringTable.Get(220335)) >= 0)
+                                    if (loBillremarks.Rows[0][StringTable.Get(220300)].ToString().IndexOf(StringTable.Get(220335)) >= 0)
                                     {
-                                        exprremarks = Convert.ToString(btr.Rows[0][StringTable.Get(220300)]).Replace(StringTable.Get(220335), Convert.ToString(TableResult.Rows[i][StringTable.Get(220342)]).Trim());
+                                        exprremarks = Convert.ToString(loBillremarks.Rows[0][StringTable.Get(220300)]).Replace(StringTable.Get(220335), Convert.ToString(TableResult.Rows[i][StringTable.Get(220342)]).Trim());
                                     }
                                     else
                                     {
-                                        exprremarks = Convert.ToString(btr.Rows[0][StringTable.Get(220300)]).Replace(StringTable.Get(220359), Convert.ToString(TableResult.Rows[i][StringTable.Get(219744)]).Trim());
+                                        exprremarks = Convert.ToString(loBillremarks.Rows[0][StringTable.Get(220300)]).Replace(StringTable.Get(220359), Convert.ToString(TableResult.Rows[i][StringTable.Get(219744)]).Trim());
                                     }
 
-                                    exprremarks = (exprremarks.Replace(StringTable.Get(220364), Convert.ToString(TableResult.Rows[i][StringTable.Get(220369)]).Trim()) + remarksdummy)
+                                    exprremarks = (exprremarks.Replace(StringTable.Get(220364), Convert.ToString(TableResult.Rows[i][StringTable.Get(220369)]).Trim()) + lcRemarksseparator)
                                             .Replace(StringTable.Get(220145), StringTable.Get(220148))
                                             .Replace(StringTable.Get(220157), StringTable.Get(220160))
                                             .Replace(StringTable.Get(220169), StringTable.Get(220172));
@@ -578,7 +578,7 @@ namespace AldeRia
                                     baseremarksstring = Convert.ToString(TableResult.Rows[i][StringTable.Get(219744)]);
                                 }
 
-                                exprremarks += Convert.ToString(btr.Rows[0][StringTable.Get(219710)]);
+                                exprremarks += Convert.ToString(loBillremarks.Rows[0][StringTable.Get(219710)]);
 
 
                                 if (Convert.ToDouble(TableResult.Rows[i][StringTable.Get(220244)]) > 0)
@@ -594,7 +594,7 @@ namespace AldeRia
                                     exprremarks = exprremarks.Replace(StringTable.Get(220267), StringTable.Get(220297));
                                 }
 
-                                exprremarks = exprremarks.Replace(StringTable.Get(220216), Convert.ToString(ramser.Rows[0][StringTable.Get(220223)]));
+                                exprremarks = exprremarks.Replace(StringTable.Get(220216), Convert.ToString(loSender.Rows[0][StringTable.Get(220223)]));
 
                                 exprremarks = exprremarks.Replace(StringTable.Get(220388), Convert.ToString(TableResult.Rows[i][StringTable.Get(220395)]).Trim());
 
@@ -630,8 +630,8 @@ namespace AldeRia
 
                     if (TableResult.Rows.Count != 0 && !string.IsNullOrEmpty(baseremarksstring))
                     {
-                        exprremarks += Convert.ToString(btr.Rows[0][StringTable.Get(220181)])
-                                .Replace(StringTable.Get(220216), Convert.ToString(ramser.Rows[0][StringTable.Get(220223)]).Trim())
+                        exprremarks += Convert.ToString(loBillremarks.Rows[0][StringTable.Get(220181)])
+                                .Replace(StringTable.Get(220216), Convert.ToString(loSender.Rows[0][StringTable.Get(220223)]).Trim())
                                 .Replace(StringTable.Get(220267), Convert.ToDouble(TableResult.Rows[i - 1][StringTable.Get(220244)]) > 0
                                     ? Convert.ToString(TableResult.Rows[i - 1][StringTable.Get(220244)]).Trim() + StringTable.Get(220524)
                                     : Convert.ToDouble(TableResult.Rows[i - 1][StringTable.Get(220244)]) < 0
@@ -648,10 +648,10 @@ namespace AldeRia
                 if (loVelmera.gcConn.State == ConnectionState.Open) loVelmera.gcConn.Close();
 
 
-                ramser?.Dispose();
-                ramser = null;
-                btr?.Dispose();
-                btr = null;
+                loSender?.Dispose();
+                loSender = null;
+                loBillremarks?.Dispose();
+                loBillremarks = null;
 
                 return TableResult;
 
@@ -661,15 +661,15 @@ namespace AldeRia
             }
             catch (Exception loerr)
             {
-                string stackInfo = string.Empty;
+                string lcLinenumber = string.Empty;
                 if (Regex.IsMatch(loerr.StackTrace, StringTable.Get(1796)))
                 {
                     if (Regex.Match(loerr.StackTrace, StringTable.Get(1796)).Index > 0)
                     {
-                        stackInfo = Regex.Match(loerr.StackTrace, StringTable.Get(1796) + @" (\d+)").Groups[1].Value;
+                        lcLinenumber = Regex.Match(loerr.StackTrace, StringTable.Get(1796) + @" (\d+)").Groups[1].Value;
                     }
                 }
-                loVelmera.gcErrormessage = "Error " + loerr.Message + System.Environment.NewLine + "Methodname " + MethodBase.GetCurrentMethod().Name + " \n\r" + stackInfo;
+                loVelmera.gcErrormessage = "Error " + loerr.Message + System.Environment.NewLine + "Methodname " + MethodBase.GetCurrentMethod().Name + " \n\r" + lcLinenumber;
                 if (loVelmera.gcConn.State == ConnectionState.Open) loVelmera.gcConn.Close();
                 loVelmera.WriteToErrorLog(MethodBase.GetCurrentMethod().Name, loerr.StackTrace, loVelmera.gcErrormessage, loVelmera.gcFirmnumber, loVelmera.gcUserid + loVelmera.gcLoginipaddress, FinalSql);
                 return null;

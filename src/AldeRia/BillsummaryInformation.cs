@@ -35,30 +35,30 @@ namespace AldeRia
 			     loVelmera.gcErrormessage = "Database connection is not open." ;
 			     return (null);
 			     }
-			string lcWhere ;
-			string lcExchange ;
-			string lcAngle ;
-			DataTable loTemp = new DataTable();
-			string lcbitSubho ;
+			string lcExchangefilter ;
+			string lcDialnumberfilter ;
+			string lcStationfilter ;
+			DataTable loDatatable = new DataTable();
+			string lcBranchfilter ;
 
-			 lcbitSubho = "" ;
+			 lcBranchfilter = "" ;
 			if (  loVelmera.gcBranchid.Substring(0,1) == "S"  &&  loVelmera.gcBranchid != "0000-Allfirms" ) 
 				{
 				if ( Math.Abs(tnAngleselection) == 1  ||  Math.Abs(tnAngleselection) == 4  ||  tnAngleselection == 9  ||  Math.Abs(tnAngleselection) == 6  ||  Math.Abs(tnAngleselection) == 7  ||  tnAngleselection == 12 )
 					{
 					if (loVelmera.gnSubho == 1) 
 						{
-						lcbitSubho = " and (ho=" ;
+						lcBranchfilter = " and (ho=" ;
 						for (int  i = 0; i < loVelmera.gaSubbranchho.Length; i++)
 							{
-							lcbitSubho = lcbitSubho + "'"+EscapeSqlLiteral(loVelmera.gaSubbranchho[i])+"'";
+							lcBranchfilter = lcBranchfilter + "'"+EscapeSqlLiteral(loVelmera.gaSubbranchho[i])+"'";
 						   if ((i +1 ) <=  loVelmera.gaSubbranchho.Length - 1)
 						       {
 						       if (loVelmera.gaSubbranchho[i+1].Trim() != String.Empty)
-						           lcbitSubho = lcbitSubho + " or ho=" ;
+						           lcBranchfilter = lcBranchfilter + " or ho=" ;
 						       else
 						           {
-						           lcbitSubho = lcbitSubho + ") ";
+						           lcBranchfilter = lcBranchfilter + ") ";
 						           break;
 						           }
 						       }
@@ -66,7 +66,7 @@ namespace AldeRia
 						}
 					else
 						{
-						lcbitSubho = " and ho='" + EscapeSqlLiteral(loVelmera.gcBranchcode) + "'" ;
+						lcBranchfilter = " and ho='" + EscapeSqlLiteral(loVelmera.gcBranchcode) + "'" ;
 						}
 
 					}
@@ -74,17 +74,17 @@ namespace AldeRia
 					{
 					if (loVelmera.gnSubho == 1) 
 						{
-						lcbitSubho = " and (branch=" ;
+						lcBranchfilter = " and (branch=" ;
 						for (int  i = 0; i < loVelmera.gaSubbranchho.Length; i++)
 							{
-							lcbitSubho = lcbitSubho + "'"+EscapeSqlLiteral(loVelmera.gaSubbranchho[i])+"'";
+							lcBranchfilter = lcBranchfilter + "'"+EscapeSqlLiteral(loVelmera.gaSubbranchho[i])+"'";
 						   if ((i +1 ) <=  loVelmera.gaSubbranchho.Length - 1)
 						       {
 						       if (loVelmera.gaSubbranchho[i+1].Trim() != String.Empty)
-						           lcbitSubho = lcbitSubho + " or branch=" ;
+						           lcBranchfilter = lcBranchfilter + " or branch=" ;
 						       else
 						           {
-						           lcbitSubho = lcbitSubho + ") ";
+						           lcBranchfilter = lcBranchfilter + ") ";
 						           break;
 						           }
 						       }
@@ -92,27 +92,27 @@ namespace AldeRia
 						}
 					else
 						{
-				                                    lcbitSubho = " and branch='" + EscapeSqlLiteral(loVelmera.gcBranchcode) + "'" ;                    
+				                                    lcBranchfilter = " and branch='" + EscapeSqlLiteral(loVelmera.gcBranchcode) + "'" ;                    
 						}
 					}
 				}
-			lcWhere = tnEntireexchange == 0 ? " and exchange=" +"'" + EscapeSqlLiteral(tcExchangecode) + "'" : "" ;
+			lcExchangefilter = tnEntireexchange == 0 ? " and exchange=" +"'" + EscapeSqlLiteral(tcExchangecode) + "'" : "" ;
 			
-			lcAngle = ((tnEntireexchange != 0  ||  tnEntirebooktype != 0)  &&  Math.Abs(tnAngleselection) != 7) ? "" : " and station=" +"'" + EscapeSqlLiteral(tcBooktypecode) + "'";
+			lcStationfilter = ((tnEntireexchange != 0  ||  tnEntirebooktype != 0)  &&  Math.Abs(tnAngleselection) != 7) ? "" : " and station=" +"'" + EscapeSqlLiteral(tcBooktypecode) + "'";
 
 			if (Math.Abs(tnAngleselection) == 6 )
 				{
 				if ((tnEntireexchange == 1  || tnEntirebooktype == 1)) 
-    					lcAngle = " station='99'";
+    					lcStationfilter = " station='99'";
 				}
 
-			lcExchange = "" ;
+			lcDialnumberfilter = "" ;
 			if ((tnEntireexchange == 0  &&  (tnStartvallan != 0  &&  tnEndvallan != 0))  ||  Math.Abs(tnAngleselection) == 7 ) 
 				{
 				if (tnStartvallan == tnEndvallan)
-				    lcExchange =  " and TO_NUMBER(dial_number)= " + tnStartvallan.ToString() + "";
+				    lcDialnumberfilter =  " and TO_NUMBER(dial_number)= " + tnStartvallan.ToString() + "";
 				else
-				    lcExchange =  " and TO_NUMBER(dial_number) between " + tnStartvallan.ToString() + " and " + tnEndvallan.ToString() + "";
+				    lcDialnumberfilter =  " and TO_NUMBER(dial_number) between " + tnStartvallan.ToString() + " and " + tnEndvallan.ToString() + "";
 				}
 			switch (Math.Abs(tnAngleselection))
 			{
@@ -177,8 +177,8 @@ if ( loVelmera.glEnablesecurity)
 }
 				 lcSql += " FROM BILLS_";
 				 lcSql += " a ";
-				 lcSql = lcSql + " where 1=1" + lcbitSubho;
-				 lcSql = lcSql + lcWhere + lcAngle + lcExchange + tcMainstring + "  and useroom = 'T'  ";
+				 lcSql = lcSql + " where 1=1" + lcBranchfilter;
+				 lcSql = lcSql + lcExchangefilter + lcStationfilter + lcDialnumberfilter + tcMainstring + "  and useroom = 'T'  ";
 				break;
 			case 12 :
 				 lcSql = "SELECT a.firm_number as Firm,a.bill_cycle_code, NULL as image_id,a.reference  as Reference, ";
@@ -230,17 +230,17 @@ if ( loVelmera.glEnablesecurity)
 				 lcSql = lcSql + " , " + "'" +tdEnddate.ToString("MM/dd/yy") + "'" + " as end_date";
 				 lcSql += " FROM BILLS_";
 				 lcSql += " a ";
-				 lcSql = lcSql + " where 1=1" + lcbitSubho;
-				 lcSql = lcSql + lcWhere + lcAngle + lcExchange + tcMainstring + "  and useroom = 'T'  ";
+				 lcSql = lcSql + " where 1=1" + lcBranchfilter;
+				 lcSql = lcSql + lcExchangefilter + lcStationfilter + lcDialnumberfilter + tcMainstring + "  and useroom = 'T'  ";
 				break;
 			}
 					
 			loVelmera.moDataadapter = new OracleDataAdapter( lcSql, loVelmera.gcConn);     
-			loVelmera.moDataadapter.Fill( loTemp  );  
+			loVelmera.moDataadapter.Fill( loDatatable  );  
 
-			loVelmera.gcErrormessage = "Records found in main- " + loTemp.Rows.Count.ToString();      
+			loVelmera.gcErrormessage = "Records found in main- " + loDatatable.Rows.Count.ToString();      
 			if (loVelmera.gcConn.State == ConnectionState.Open) loVelmera.gcConn.Close();
-		       return (loTemp);  
+		       return (loDatatable);  
 			}
 			catch (Exception e)
 			{

@@ -35,7 +35,7 @@ namespace AldeRia
             )
         {
             DataTable dt = new DataTable();
-            string loSql = string.Empty;
+            string lcSql = string.Empty;
 
             try
             {
@@ -67,36 +67,36 @@ namespace AldeRia
                 {
                     case 1:
                         // Branch //
-                        loSql = "select ' ' as addr1,";
-                        loSql += "' ' as addr2,";
-                        loSql += "' ' as addr3,";
-                        loSql += "' ' as addressfax,";
-                        loSql += "' ' as branchcode,";
-                        loSql += "' ' as branchdesc,";
-                        loSql += "' ' as branchmail,";
-                        loSql += "' ' as branchphone,";
-                        loSql += "' ' as city,";
-                        loSql += "' ' as country,";
-                        loSql += "' ' as pincode from dual";
-                        loSql += "\n union all select addr1,addr2,addr3,addressfax,branchcode,branchdesc,branchmail,branchphone,city,country,pincode from branchmaster";
-                        loSql += " where firmnumber='" + loVelmera.gcFirmnumber + "'";
-                        loSql += " and branchcode != ' '" + lcBranchfilter;
-                        loSql += " order by branchdesc";
+                        lcSql = "select ' ' as addr1,";
+                        lcSql += "' ' as addr2,";
+                        lcSql += "' ' as addr3,";
+                        lcSql += "' ' as addressfax,";
+                        lcSql += "' ' as branchcode,";
+                        lcSql += "' ' as branchdesc,";
+                        lcSql += "' ' as branchmail,";
+                        lcSql += "' ' as branchphone,";
+                        lcSql += "' ' as city,";
+                        lcSql += "' ' as country,";
+                        lcSql += "' ' as pincode from dual";
+                        lcSql += "\n union all select addr1,addr2,addr3,addressfax,branchcode,branchdesc,branchmail,branchphone,city,country,pincode from branchmaster";
+                        lcSql += " where firmnumber='" + loVelmera.gcFirmnumber + "'";
+                        lcSql += " and branchcode != ' '" + lcBranchfilter;
+                        lcSql += " order by branchdesc";
                         break;
 
                     case 2:
                         // Table Combined with Filter formula //
-                        loSql = "SELECT * FROM (";
-                        loSql += " select foldername from firmmaster where firmnumber='" + loVelmera.gcFirmnumber + "'";
-                        loSql += " )b";
-                        loSql += " left join";
-                        loSql += " (";
-                        loSql += " select rtrim(addr1) as addr1,rtrim(addr2) as addr2,rtrim(addr3) as addr3,rtrim(addressfax) as addressfax,rtrim(branchcode) as branchcode,rtrim(branchdesc) as branchdesc,rtrim(branchmail) as branchmail,rtrim(branchphone) as branchphone,rtrim(city) as city,rtrim(country) as country,rtrim(pincode) as pincode";
-                        loSql += " from branchmaster";
-                        loSql += " where " + "firmnumber='" + loVelmera.gcFirmnumber + "'" + lcBranchfilter + " ";
-                        loSql += " order by addr1";
-                        loSql += " )z on 1=1";
-                        loSql += " order by branchdesc";
+                        lcSql = "SELECT * FROM (";
+                        lcSql += " select foldername from firmmaster where firmnumber='" + loVelmera.gcFirmnumber + "'";
+                        lcSql += " )b";
+                        lcSql += " left join";
+                        lcSql += " (";
+                        lcSql += " select rtrim(addr1) as addr1,rtrim(addr2) as addr2,rtrim(addr3) as addr3,rtrim(addressfax) as addressfax,rtrim(branchcode) as branchcode,rtrim(branchdesc) as branchdesc,rtrim(branchmail) as branchmail,rtrim(branchphone) as branchphone,rtrim(city) as city,rtrim(country) as country,rtrim(pincode) as pincode";
+                        lcSql += " from branchmaster";
+                        lcSql += " where " + "firmnumber='" + loVelmera.gcFirmnumber + "'" + lcBranchfilter + " ";
+                        lcSql += " order by addr1";
+                        lcSql += " )z on 1=1";
+                        lcSql += " order by branchdesc";
                         break;
 
                     case 3:
@@ -104,24 +104,24 @@ namespace AldeRia
                     case 5:
                     case 6:
                     case 7:
-                        loSql = "select addr1,addr2,addr3,addressfax,branchcode,branchdesc,branchmail,branchphone,city,country,pincode from branchmaster where firmnumber='";
-                        loSql = loSql + loVelmera.gcFirmnumber + "'" + lcBranchfilter + " order by branchdesc";
+                        lcSql = "select addr1,addr2,addr3,addressfax,branchcode,branchdesc,branchmail,branchphone,city,country,pincode from branchmaster where firmnumber='";
+                        lcSql = lcSql + loVelmera.gcFirmnumber + "'" + lcBranchfilter + " order by branchdesc";
                         break;
 
                     case 8:
                         // Blank Row //
-                        loSql = "Select 'x' as a, ' ' as addr1,' ' as addr2,' ' as addr3,' ' as addressfax,' ' as branchcode,' ' as branchdesc,' ' as branchmail,' ' as branchphone,' ' as city,' ' as country,' ' as pincode from dual";
-                        loSql += "\n union all select ' ',addr1,addr2,addr3,addressfax,branchcode,branchdesc,branchmail,branchphone,city,country,pincode from branchmaster";
-                        loSql += " Where firmnumber='" + loVelmera.gcFirmnumber + "' and branchcode != ' '";
-                        loSql += lcBranchfilter;
-                        loSql += " ORDER BY branchdesc";
+                        lcSql = "Select 'x' as a, ' ' as addr1,' ' as addr2,' ' as addr3,' ' as addressfax,' ' as branchcode,' ' as branchdesc,' ' as branchmail,' ' as branchphone,' ' as city,' ' as country,' ' as pincode from dual";
+                        lcSql += "\n union all select ' ',addr1,addr2,addr3,addressfax,branchcode,branchdesc,branchmail,branchphone,city,country,pincode from branchmaster";
+                        lcSql += " Where firmnumber='" + loVelmera.gcFirmnumber + "' and branchcode != ' '";
+                        lcSql += lcBranchfilter;
+                        lcSql += " ORDER BY branchdesc";
                         break;
 
                     default:
                         break;
                 }
 
-                loVelmera.moDataadapter = new OracleDataAdapter(loSql, loVelmera.gcConn);
+                loVelmera.moDataadapter = new OracleDataAdapter(lcSql, loVelmera.gcConn);
                 loVelmera.moDataadapter.Fill(dt);
 
                 if (loVelmera.gcConn.State == ConnectionState.Open)
@@ -143,7 +143,7 @@ namespace AldeRia
                     }
                 }
                 loVelmera.gcErrormessage = "Error Message: " + loEx.Message + Environment.NewLine + "Method Name: " + MethodBase.GetCurrentMethod().Name + " " + lcMethodName;
-                loVelmera.WriteToErrorLog("getBranchmaster", loEx.StackTrace, loVelmera.gcErrormessage, loVelmera.gcFirmnumber, "", loSql);
+                loVelmera.WriteToErrorLog("getBranchmaster", loEx.StackTrace, loVelmera.gcErrormessage, loVelmera.gcFirmnumber, "", lcSql);
 
                 if (loVelmera.gcConn.State == ConnectionState.Open)
                 {

@@ -179,16 +179,16 @@ namespace AldeRia
             catch (Exception ex)
             {
 
-                string szline = string.Empty;
+                string lcLinenumber = string.Empty;
 
                 if (Regex.IsMatch(ex.StackTrace, "line"))
                 {
                     if (Regex.Match(ex.StackTrace, "line").Index > 0)
                     {
-                        szline = Convert.ToString(ex.StackTrace.Substring(ex.StackTrace.IndexOf("line", 0) + 6));
+                        lcLinenumber = Convert.ToString(ex.StackTrace.Substring(ex.StackTrace.IndexOf("line", 0) + 6));
                     }
                 }
-                loVelmera.gcErrormessage = "Error Found: " + ex.Message + Environment.NewLine + "Error in :" + MethodBase.GetCurrentMethod().Name + "Error on: " + szline;
+                loVelmera.gcErrormessage = "Error Found: " + ex.Message + Environment.NewLine + "Error in :" + MethodBase.GetCurrentMethod().Name + "Error on: " + lcLinenumber;
                 loVelmera.WriteToErrorLog(MethodBase.GetCurrentMethod().Name, ex.StackTrace, loVelmera.gcErrormessage, "", "Line", lcSqlStatement);
                 if (loVelmera.gcConn.State == ConnectionState.Open)
                 {

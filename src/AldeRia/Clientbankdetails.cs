@@ -15,7 +15,7 @@ namespace AldeRia
 	{
 		public System.Data.DataTable getClientbankdetails(int tnAngleselection, int tnDatasessionid, string tcDbfalias, string tcMainstring, string tcSubstring, Velmera.ldclasslibrary loVelmera)
 		{
-			string strmesql = String.Empty;
+			string lcSql = String.Empty;
 
 			try
 			{
@@ -40,7 +40,7 @@ namespace AldeRia
 
 				var loDatatable = new DataTable();
 
-				string strsubbranches = string.Empty;
+				string lcSubbranchfilter = string.Empty;
 
 				//Sub Branch Control
 				if ((((loVelmera.gcBranchid.Substring(0, 1) == "S"))))
@@ -49,71 +49,71 @@ namespace AldeRia
 					{
 						if ((((loVelmera.gnSubho == 1))))
 						{
-							int loSubho = 0;
-							strsubbranches = " AND (A.SUBHO IN (";
-							for (loSubho = 0; loSubho <= loVelmera.gaSubbranchho.Length - 1; loSubho++)
+							int lnIndex = 0;
+							lcSubbranchfilter = " AND (A.SUBHO IN (";
+							for (lnIndex = 0; lnIndex <= loVelmera.gaSubbranchho.Length - 1; lnIndex++)
 							{
-								strsubbranches = strsubbranches + " '" + loVelmera.gaSubbranchho[loSubho] + "'";
-								if ((((loSubho + 1) <= loVelmera.gaSubbranchho.Length - 1)))
+								lcSubbranchfilter = lcSubbranchfilter + " '" + loVelmera.gaSubbranchho[lnIndex] + "'";
+								if ((((lnIndex + 1) <= loVelmera.gaSubbranchho.Length - 1)))
 								{
-									if ((((loVelmera.gaSubbranchho[loSubho + 1].Trim() != string.Empty))))
+									if ((((loVelmera.gaSubbranchho[lnIndex + 1].Trim() != string.Empty))))
 									{
-										strsubbranches += ",";
+										lcSubbranchfilter += ",";
 									}
 									else
 									{
-										strsubbranches += "))";
+										lcSubbranchfilter += "))";
 										break;
 									}
 								}
 							}
 							if ((((loVelmera.gnFamilyfilter == 1 || loVelmera.gnSubFamilyfilter == 1 || loVelmera.gnDealerfilter == 1 || loVelmera.gnTeamleaderfilter == 1 || loVelmera.gnIntroducerfilter == 1 || loVelmera.gnRelationshipfilter == 1 || loVelmera.gnCurDealerfilter == 1 || loVelmera.gnCrossdealerfilter == 1))))
 							{
-								loSubho = 0;
-								strsubbranches += " AND (A.SUBHO IN (";
-								for (loSubho = 0; loSubho <= loVelmera.gaSubbranchcode.Length - 1; loSubho++)
+								lnIndex = 0;
+								lcSubbranchfilter += " AND (A.SUBHO IN (";
+								for (lnIndex = 0; lnIndex <= loVelmera.gaSubbranchcode.Length - 1; lnIndex++)
 								{
 									if ((((loVelmera.gnFamilyfilter == 1))))
 									{
-										strsubbranches = strsubbranches + " '" + loVelmera.gaSubbranchcode[loSubho] + "'";
+										lcSubbranchfilter = lcSubbranchfilter + " '" + loVelmera.gaSubbranchcode[lnIndex] + "'";
 									}
 									else if ((((loVelmera.gnSubFamilyfilter == 1))))
 									{
-										strsubbranches = strsubbranches + " '" + loVelmera.gaSubbranchcode[loSubho] + "'";
+										lcSubbranchfilter = lcSubbranchfilter + " '" + loVelmera.gaSubbranchcode[lnIndex] + "'";
 									}
 									else if ((((loVelmera.gnDealerfilter == 1))))
 									{
-										strsubbranches = strsubbranches + " '" + loVelmera.gaSubbranchcode[loSubho] + "'";
+										lcSubbranchfilter = lcSubbranchfilter + " '" + loVelmera.gaSubbranchcode[lnIndex] + "'";
 									}
 									else if ((((loVelmera.gnCurDealerfilter == 1))))
 									{
-										strsubbranches = strsubbranches + " '" + loVelmera.gaSubbranchcode[loSubho] + "'";
+										lcSubbranchfilter = lcSubbranchfilter + " '" + loVelmera.gaSubbranchcode[lnIndex] + "'";
 									}
 									else if ((((loVelmera.gnCrossdealerfilter == 1))))
 									{
-										strsubbranches = strsubbranches + " '" + loVelmera.gaSubbranchcode[loSubho] + "','" + loVelmera.gaSubbranchcode[loSubho] + "'";
+										lcSubbranchfilter = lcSubbranchfilter + " '" + loVelmera.gaSubbranchcode[lnIndex] + "','" + loVelmera.gaSubbranchcode[lnIndex] + "'";
 									}
 									else if ((((loVelmera.gnTeamleaderfilter == 1))))
 									{
-										strsubbranches = strsubbranches + " '" + loVelmera.gaSubbranchcode[loSubho] + "'";
+										lcSubbranchfilter = lcSubbranchfilter + " '" + loVelmera.gaSubbranchcode[lnIndex] + "'";
 									}
 									else if ((((loVelmera.gnIntroducerfilter == 1))))
 									{
-										strsubbranches = strsubbranches + " '" + loVelmera.gaSubbranchcode[loSubho] + "'";
+										lcSubbranchfilter = lcSubbranchfilter + " '" + loVelmera.gaSubbranchcode[lnIndex] + "'";
 									}
 									else
 									{
-										strsubbranches = strsubbranches + " '" + loVelmera.gaSubbranchcode[loSubho] + "'";
+										lcSubbranchfilter = lcSubbranchfilter + " '" + loVelmera.gaSubbranchcode[lnIndex] + "'";
 									}
-									if ((((loSubho + 1) <= loVelmera.gaSubbranchcode.Length - 1)))
+									if ((((lnIndex + 1) <= loVelmera.gaSubbranchcode.Length - 1)))
 									{
-										if ((((loVelmera.gaSubbranchcode[loSubho + 1].Trim() != string.Empty))))
+										if ((((loVelmera.gaSubbranchcode[lnIndex + 1].Trim() != string.Empty))))
 										{
-											strsubbranches += ",";
+											lcSubbranchfilter += ",";
 										}
 										else
 										{
-											strsubbranches += "))";
+											lcSubbranchfilter += "))";
 											break;
 										}
 									}
@@ -122,7 +122,7 @@ namespace AldeRia
 						}
 						else
 						{
-							strsubbranches = " AND A.SUBHO = '" + loVelmera.gcBranchcode + "'";
+							lcSubbranchfilter = " AND A.SUBHO = '" + loVelmera.gcBranchcode + "'";
 						}
 					}
 				}
@@ -138,41 +138,41 @@ namespace AldeRia
 						}
 						return null;
 					}
-					strmesql = "select a.cari_sira_no, a.cari_cins || to_char(a.cari_kod) as Hesap_Kodu";
-					strmesql += " , Cari_ack as Hesap_Adi";
-					strmesql += " , Cari_vdaire_adi as Vergi_Dairesi";
-					strmesql += " , Cari_vdaire_no as Vergi_Numarasi";
-					strmesql += " , Cari_ulke_kod as Ulke_Kodu";
-					strmesql += " , Ulke_adi as Ulke_Adi";
-					strmesql += " , Cari_sehir as Sehir";
-					strmesql += " , Cari_ilce as Ilce";
-					strmesql += " , Cari_adres_no as Adres_No";
-					strmesql += " , Cari_wwwadr as Web_Adresi";
-					strmesql += " , Cari_EMAIL as ePosta_Adresi";
-					strmesql += " , Cari_per_adi as Yetkili_Kisi";
-					strmesql += " , Cari_per_soyadi as Yetkili_Soyadi";
-					strmesql += " , Cari_telefonu1 as Telefon_1";
-					strmesql += " , Cari_telefonu2 as Telefon_2";
-					strmesql += " , Cari_fax_numarasi as Faks_Numarasi";
-					strmesql += " , Cari_aciklama as Aciklama";
-					strmesql += " , 0 as Diger";
-					strmesql += " , Cari_VNO_Efatura_bada as E_Fatura_Ft_Adresi";
-					strmesql += " , Cari_banka_tanitim1 as BankaVarsayilan_Tanim1";
-					strmesql += " , case When Cari_banka_hesap_no1 is Null Then 0 Else Cari_banka_hesap_no1 End As BankaVarsayilan_HesapNumarasi1";
-					strmesql += " , Cari_banka_Iban1 as BankaVarsayilan_IbanNo1";
-					strmesql += " , Cari_banka_tanitim2 as BankaVarsayilan_Tanim2";
-					strmesql += " , case When Cari_banka_hesap_no2 is Null Then 0 Else Cari_banka_hesap_no2 End As BankaVarsayilan_HesapNumarasi2";
-					strmesql += " , Cari_banka_Iban2 as BankaVarsayilan_IbanNo2";
-					strmesql += " , Cari_banka_tanitim3 as BankaVarsayilan_Tanim3";
-					strmesql += " , case When Cari_banka_hesap_no3 is Null Then 0 Else Cari_banka_hesap_no3 End As BankaVarsayilan_HesapNumarasi3";
-					strmesql += " , Cari_banka_Iban3 as BankaVarsayilan_IbanNo3";
-					strmesql = strmesql + " from CARI a LEFT OUTER JOIN TBLULKELER S ON a.Cari_ulke_kod = S.ULKE_KODU where a.FIRMA_NO = '" + loVelmera.gcFirmnumber + "'" + tcMainstring;
-					strmesql = strmesql + " " + strsubbranches;
-					strmesql += " and 1=1";
-					strmesql += " order by a.cari_kod";
+					lcSql = "select a.cari_sira_no, a.cari_cins || to_char(a.cari_kod) as Hesap_Kodu";
+					lcSql += " , Cari_ack as Hesap_Adi";
+					lcSql += " , Cari_vdaire_adi as Vergi_Dairesi";
+					lcSql += " , Cari_vdaire_no as Vergi_Numarasi";
+					lcSql += " , Cari_ulke_kod as Ulke_Kodu";
+					lcSql += " , Ulke_adi as Ulke_Adi";
+					lcSql += " , Cari_sehir as Sehir";
+					lcSql += " , Cari_ilce as Ilce";
+					lcSql += " , Cari_adres_no as Adres_No";
+					lcSql += " , Cari_wwwadr as Web_Adresi";
+					lcSql += " , Cari_EMAIL as ePosta_Adresi";
+					lcSql += " , Cari_per_adi as Yetkili_Kisi";
+					lcSql += " , Cari_per_soyadi as Yetkili_Soyadi";
+					lcSql += " , Cari_telefonu1 as Telefon_1";
+					lcSql += " , Cari_telefonu2 as Telefon_2";
+					lcSql += " , Cari_fax_numarasi as Faks_Numarasi";
+					lcSql += " , Cari_aciklama as Aciklama";
+					lcSql += " , 0 as Diger";
+					lcSql += " , Cari_VNO_Efatura_bada as E_Fatura_Ft_Adresi";
+					lcSql += " , Cari_banka_tanitim1 as BankaVarsayilan_Tanim1";
+					lcSql += " , case When Cari_banka_hesap_no1 is Null Then 0 Else Cari_banka_hesap_no1 End As BankaVarsayilan_HesapNumarasi1";
+					lcSql += " , Cari_banka_Iban1 as BankaVarsayilan_IbanNo1";
+					lcSql += " , Cari_banka_tanitim2 as BankaVarsayilan_Tanim2";
+					lcSql += " , case When Cari_banka_hesap_no2 is Null Then 0 Else Cari_banka_hesap_no2 End As BankaVarsayilan_HesapNumarasi2";
+					lcSql += " , Cari_banka_Iban2 as BankaVarsayilan_IbanNo2";
+					lcSql += " , Cari_banka_tanitim3 as BankaVarsayilan_Tanim3";
+					lcSql += " , case When Cari_banka_hesap_no3 is Null Then 0 Else Cari_banka_hesap_no3 End As BankaVarsayilan_HesapNumarasi3";
+					lcSql += " , Cari_banka_Iban3 as BankaVarsayilan_IbanNo3";
+					lcSql = lcSql + " from CARI a LEFT OUTER JOIN TBLULKELER S ON a.Cari_ulke_kod = S.ULKE_KODU where a.FIRMA_NO = '" + loVelmera.gcFirmnumber + "'" + tcMainstring;
+					lcSql = lcSql + " " + lcSubbranchfilter;
+					lcSql += " and 1=1";
+					lcSql += " order by a.cari_kod";
 				}
 
-				loVelmera.moDataadapter = new OracleDataAdapter(strmesql, loVelmera.gcConn);
+				loVelmera.moDataadapter = new OracleDataAdapter(lcSql, loVelmera.gcConn);
 				var lnRowcount = loVelmera.moDataadapter.Fill(loDatatable);
 				if ((((loDatatable.Rows.Count == 0 && tnAngleselection != 1))))
 				{
@@ -206,7 +206,7 @@ namespace AldeRia
 				{
 					loVelmera.gcConn.Close();
 				}
-				loVelmera.WriteToErrorLog("Inventory getClientbankdetails", ex.StackTrace, loVelmera.gcErrormessage, loVelmera.gcFirmnumber, loVelmera.gcUserid + loVelmera.gcLoginipaddress, strmesql);
+				loVelmera.WriteToErrorLog("Inventory getClientbankdetails", ex.StackTrace, loVelmera.gcErrormessage, loVelmera.gcFirmnumber, loVelmera.gcUserid + loVelmera.gcLoginipaddress, lcSql);
 				return null;
 			}
 		}
