@@ -63,7 +63,7 @@ namespace AldeRia
                 string lcPmwhere = "";
                 string lcVmwhere = "";
                 int lnOption = 0;
-                string lcOptimizsationTable = "";
+                string lcExcludedstatus = "";
 
                 lcValuestring = "";
 
@@ -753,9 +753,9 @@ namespace AldeRia
                         break;
                     case 69:
                         lcPmwhere = "";
-                        lcOptimizsationTable = StringTable.Get(128672);
+                        lcExcludedstatus = StringTable.Get(128672);
                         lcSql += JoinLiterals(105881, 123392, 124543);
-                        lcSql = lcSql + StringTable.Get(128693) + lcOptimizsationTable + "'" + lcPmwhere + tcMainstring;
+                        lcSql = lcSql + StringTable.Get(128693) + lcExcludedstatus + "'" + lcPmwhere + tcMainstring;
                         break;
                     case 70:
                         lcSql = StringTable.Get(105881);
@@ -978,21 +978,21 @@ namespace AldeRia
                 }
 
                 loVelmera.moDataadapter = new OracleDataAdapter(lcSql, loVelmera.gcConn);
-                int nOwed = loVelmera.moDataadapter.Fill(dt);
+                int lnRows = loVelmera.moDataadapter.Fill(dt);
                 loVelmera.gcErrormessage = "No. of records Fetched : " + dt.Rows.Count;
                 return dt;
             }
 
             catch (Exception ex)
             {
-                int loffset = 0;
+                int lnLinenumber = 0;
                 if (System.Text.RegularExpressions.Regex.IsMatch(ex.StackTrace, "line"))
                 { if (System.Text.RegularExpressions.Regex.Match(ex.StackTrace, "line").Index > 0)
-                        loffset = Convert.ToInt32(System.Text.RegularExpressions.Regex.Match(ex.StackTrace.Substring((ex.StackTrace.IndexOf("line", 0) + 5)), "[0-9]+").Value);
+                        lnLinenumber = Convert.ToInt32(System.Text.RegularExpressions.Regex.Match(ex.StackTrace.Substring((ex.StackTrace.IndexOf("line", 0) + 5)), "[0-9]+").Value);
                 }
 
 
-                loVelmera.gcErrormessage = @"Error Stack: " + ex.Message + System.Environment.NewLine + "Method Name: " + System.Reflection.MethodBase.GetCurrentMethod().Name + System.Environment.NewLine + "Line Number: " + loffset;
+                loVelmera.gcErrormessage = @"Error Stack: " + ex.Message + System.Environment.NewLine + "Method Name: " + System.Reflection.MethodBase.GetCurrentMethod().Name + System.Environment.NewLine + "Line Number: " + lnLinenumber;
 
                 if (loVelmera.gcConn.State == ConnectionState.Open)
                 {

@@ -38,7 +38,7 @@ namespace AldeRia
                     return null;
                 }
 
-                string branchquery = string.Empty;
+                string lcBranchfilter = string.Empty;
                 System.Collections.Generic.List<OracleParameter> loBranchparams = new System.Collections.Generic.List<OracleParameter>();
                 if (loVelmera.gcBranchid.Substring(0, 1) == "H")
                 {
@@ -46,20 +46,20 @@ namespace AldeRia
                     {
                         if (loVelmera.gnSubho == 1)
                         {
-                            branchquery = "AND (";
+                            lcBranchfilter = "AND (";
                             for (i = 0; i <= loVelmera.gaSubbranchho.Length - 1; i++)
                             {
                                 loBranchparams.Add(new OracleParameter("SUBHO" + i, (object)loVelmera.gaSubbranchho[i] ?? DBNull.Value));
-                                branchquery = branchquery + " SOOV.THEQACOD = :SUBHO" + i;
+                                lcBranchfilter = lcBranchfilter + " SOOV.THEQACOD = :SUBHO" + i;
                                 if (i + 1 <= loVelmera.gaSubbranchho.Length - 1)
                                 {
                                     if (loVelmera.gaSubbranchho[i + 1].Trim() != string.Empty)
                                     {
-                                        branchquery = branchquery + " OR ";
+                                        lcBranchfilter = lcBranchfilter + " OR ";
                                     }
                                     else
                                     {
-                                        branchquery = branchquery + ") ";
+                                        lcBranchfilter = lcBranchfilter + ") ";
                                         break;
                                     }
                                 }
@@ -69,52 +69,52 @@ namespace AldeRia
                                 || loVelmera.gnTeamleaderfilter == 1 || loVelmera.gnIntroducerfilter == 1 ||
                                 loVelmera.gnRelationshipfilter == 1 || loVelmera.gnCurDealerfilter == 1 || loVelmera.gnCrossdealerfilter==1)
                             {
-                                branchquery = branchquery + "AND (";
+                                lcBranchfilter = lcBranchfilter + "AND (";
                                 for (i = 0; i <= loVelmera.gaSubbranchcode.Length - 1; i++)
                                 {
                                     loBranchparams.Add(new OracleParameter("SUBBR" + i, (object)loVelmera.gaSubbranchcode[i] ?? DBNull.Value));
                                     if (loVelmera.gnFamilyfilter == 1)
                                     {
-                                        branchquery = branchquery + " CUSTOMER.INTRODUCERBRANCH =:SUBBR" + i;
+                                        lcBranchfilter = lcBranchfilter + " CUSTOMER.INTRODUCERBRANCH =:SUBBR" + i;
                                     }
                                     else if(loVelmera.gnSubFamilyfilter==1)
                                     {
 
-                                        branchquery = branchquery + " SOOV.FAMILYCODE =:SUBBR" + i;
+                                        lcBranchfilter = lcBranchfilter + " SOOV.FAMILYCODE =:SUBBR" + i;
                                     }
                                     else if (loVelmera.gnDealerfilter == 1)
                                     {
-                                        branchquery = branchquery + "  SALES1.BRANCHCODE =:SUBBR" + i;
+                                        lcBranchfilter = lcBranchfilter + "  SALES1.BRANCHCODE =:SUBBR" + i;
                                     }
                                     else if (loVelmera.gnCurDealerfilter == 1)
                                     {
-                                        branchquery = branchquery + "  DEALER.BRANCHCODE =:SUBBR" + i;
+                                        lcBranchfilter = lcBranchfilter + "  DEALER.BRANCHCODE =:SUBBR" + i;
                                     }
                                     else if (loVelmera.gnCrossdealerfilter == 1)
                                     {
-                                        branchquery = branchquery + "  SALES1.BRANCHCODE =:SUBBR" + i + " AND CUSTOMER.CROSSDEALERBRANCH =:SUBBR" + i;
+                                        lcBranchfilter = lcBranchfilter + "  SALES1.BRANCHCODE =:SUBBR" + i + " AND CUSTOMER.CROSSDEALERBRANCH =:SUBBR" + i;
                                     }
                                     else if (loVelmera.gnTeamleaderfilter == 1)
                                     {
-                                        branchquery = branchquery + "  SALESTEAM.TEAMLEADER =:SUBBR" + i;
+                                        lcBranchfilter = lcBranchfilter + "  SALESTEAM.TEAMLEADER =:SUBBR" + i;
                                     }
                                     else if (loVelmera.gnIntroducerfilter == 1)
                                     {
-                                        branchquery = branchquery + "  INTRODUCER.BRANCHCODE =:SUBBR" + i;
+                                        lcBranchfilter = lcBranchfilter + "  INTRODUCER.BRANCHCODE =:SUBBR" + i;
                                     }
                                     else
                                     {
-                                        branchquery = branchquery + "  RELATIONSHIP.BRANCHCODE =:SUBBR" + i;
+                                        lcBranchfilter = lcBranchfilter + "  RELATIONSHIP.BRANCHCODE =:SUBBR" + i;
                                     }
                                     if (i + 1 <= loVelmera.gaSubbranchcode.Length - 1)
                                     {
                                         if (loVelmera.gaSubbranchcode[i + 1].Trim() != string.Empty)
                                         {
-                                            branchquery = branchquery + " OR ";
+                                            lcBranchfilter = lcBranchfilter + " OR ";
                                         }
                                         else
                                         {
-                                            branchquery = branchquery + ") ";
+                                            lcBranchfilter = lcBranchfilter + ") ";
                                             break;
                                         }
                                     }
@@ -124,32 +124,32 @@ namespace AldeRia
                         else
                         {
                             loBranchparams.Add(new OracleParameter("BRANCHCODE", (object)loVelmera.gcBranchcode ?? DBNull.Value));
-                            branchquery = "AND CUSTOMER.RELATIONSHIPCODE =:BRANCHCODE ";
+                            lcBranchfilter = "AND CUSTOMER.RELATIONSHIPCODE =:BRANCHCODE ";
                         }
                     }
                 }
 
-                System.Data.DataTable outdataset = new System.Data.DataTable();
-                string querystring = string.Empty;
+                System.Data.DataTable loDatatable = new System.Data.DataTable();
+                string lcDatefilter = string.Empty;
 
 
                
                 switch (tcCollateralstatus.Trim())
                 {
                     case "Received":
-                        querystring = "AND BL.RECDATE <=TO_DATE('" + tdEnddate.ToString("dd-MMM-yyyy", System.Globalization.CultureInfo.InvariantCulture) + "','DD-MON-YYYY') ";
-                        querystring += "AND BL.RECDATE >=TO_DATE('" + tdStartdate.ToString("dd-MMM-yyyy", System.Globalization.CultureInfo.InvariantCulture) + "','DD-MON-YYYY') ";
-                        querystring += "AND BL.RELEDATE <=TO_DATE('" + tdEnddate.ToString("dd-MMM-yyyy", System.Globalization.CultureInfo.InvariantCulture) + "','DD-MON-YYYY') ";
+                        lcDatefilter = "AND BL.RECDATE <=TO_DATE('" + tdEnddate.ToString("dd-MMM-yyyy", System.Globalization.CultureInfo.InvariantCulture) + "','DD-MON-YYYY') ";
+                        lcDatefilter += "AND BL.RECDATE >=TO_DATE('" + tdStartdate.ToString("dd-MMM-yyyy", System.Globalization.CultureInfo.InvariantCulture) + "','DD-MON-YYYY') ";
+                        lcDatefilter += "AND BL.RELEDATE <=TO_DATE('" + tdEnddate.ToString("dd-MMM-yyyy", System.Globalization.CultureInfo.InvariantCulture) + "','DD-MON-YYYY') ";
                         break;
                     case "Released":
-                        querystring += "AND BL.RELEDATE >=TO_DATE('" + tdStartdate.ToString("dd-MMM-yyyy", System.Globalization.CultureInfo.InvariantCulture) + "','DD-MON-YYYY') ";
-                        querystring += "AND BL.RELEDATE <=TO_DATE('" + tdEnddate.ToString("dd-MMM-yyyy", System.Globalization.CultureInfo.InvariantCulture) + "','DD-MON-YYYY') ";
+                        lcDatefilter += "AND BL.RELEDATE >=TO_DATE('" + tdStartdate.ToString("dd-MMM-yyyy", System.Globalization.CultureInfo.InvariantCulture) + "','DD-MON-YYYY') ";
+                        lcDatefilter += "AND BL.RELEDATE <=TO_DATE('" + tdEnddate.ToString("dd-MMM-yyyy", System.Globalization.CultureInfo.InvariantCulture) + "','DD-MON-YYYY') ";
                         break;
                     default:
                         if (tnEntiredates == 0)
                         {
-                            querystring += "AND BL.RECDATE >=TO_DATE('" + tdStartdate.ToString("dd-MMM-yyyy", System.Globalization.CultureInfo.InvariantCulture) + "','DD-MON-YYYY') ";
-                            querystring += "AND BL.RELEDATE <=TO_DATE('" + tdEnddate.ToString("dd-MMM-yyyy", System.Globalization.CultureInfo.InvariantCulture) + "','DD-MON-YYYY') ";
+                            lcDatefilter += "AND BL.RECDATE >=TO_DATE('" + tdStartdate.ToString("dd-MMM-yyyy", System.Globalization.CultureInfo.InvariantCulture) + "','DD-MON-YYYY') ";
+                            lcDatefilter += "AND BL.RELEDATE <=TO_DATE('" + tdEnddate.ToString("dd-MMM-yyyy", System.Globalization.CultureInfo.InvariantCulture) + "','DD-MON-YYYY') ";
                         }
                         break;
                 }
@@ -168,7 +168,7 @@ namespace AldeRia
                     lcSelectstring = lcSelectstring + " JOIN  ASSETACTIVEVIEW AV ON AV.AGREEMENTNUMBER=SOOV.AGREEMENTNUMBER  LEFT JOIN ASSETUSAGE USG ON SOOV.AUAGECODE=USG.ASSETUSAGECODE,CUSTOMERVIEW CUST ,NATIONALITY N  WHERE 1=1   AND CUST.CUSTOMERCODE=SOOV.CUSTOMERCODE AND N.CODE=CUST.NATIONALITY ";
                     lcSelectstring = lcSelectstring + " AND FIRMNUMBER =:FIRMNUMBER";
                     lcSelectstring += " AND (BLACKLISTEDFLAG IS  NULL OR BLACKLISTEDFLAG=0)";
-                    lcSelectstring = lcSelectstring + " " + branchquery.Replace("CUSTOMER.", "CUST.") + querystring;
+                    lcSelectstring = lcSelectstring + " " + lcBranchfilter.Replace("CUSTOMER.", "CUST.") + lcDatefilter;
                 }
                 else
                 {
@@ -186,7 +186,7 @@ namespace AldeRia
                     lcSelectstring = lcSelectstring + " LEFT JOIN PMCOUNTERFOIL1PF PCS ON CU.AGREEMENTNUMBER=PCS.AGREEMENTNUMBER JOIN MAKE AM ON AM.CODE=AV.QBERCD JOIN VEHCATEGORY V ON V.VEHICLETYPE = AM.VEHICLETYPE   WHERE AV.PLATETYPE<>'LIC01'";
                     lcSelectstring = lcSelectstring + " AND FIRMNUMBER =:FIRMNUMBER";
                     lcSelectstring += " AND CU.AGREEMENTSTATUS NOT IN('BLANK','NEW')   AND (CU.BLACKLISTEDFLAG IS NULL OR BLACKLISTEDFLAG=0) ";
-                    lcSelectstring = lcSelectstring + " " + branchquery.Replace("CUSTOMER.", "CU.").Replace("SOOV.THEQACOD", "CU.RELATIONSHIPCODE").Replace("SOOV.FAMILYCODE", "CU.INTRODUCERCODE") + querystring;
+                    lcSelectstring = lcSelectstring + " " + lcBranchfilter.Replace("CUSTOMER.", "CU.").Replace("SOOV.THEQACOD", "CU.RELATIONSHIPCODE").Replace("SOOV.FAMILYCODE", "CU.INTRODUCERCODE") + lcDatefilter;
 
                 }
                
@@ -204,28 +204,28 @@ namespace AldeRia
                     loVelmera.moDataadapter.SelectCommand.Parameters.Add(loBranchparam);
                 }
 
-                int i1 = loVelmera.moDataadapter.Fill(outdataset);
+                int lnRows = loVelmera.moDataadapter.Fill(loDatatable);
 
                 if (loVelmera.gcConn.State == System.Data.ConnectionState.Open)
                 {
                     loVelmera.gcConn.Close();
                 }
-                return outdataset;
+                return loDatatable;
             }
 
             catch (System.Exception excep)
             {
-                int error_lin=0;
+                int lnLinenumber=0;
                 if (System.Text.RegularExpressions.Regex.IsMatch(excep.StackTrace, " line"))
                 {
                     if (Microsoft.VisualBasic.Conversion.Val(System.Text.RegularExpressions.Regex.Match(excep.StackTrace," line").Index)>0)
                     {
-                        error_lin = Convert.ToInt32(System.Text.RegularExpressions.Regex.Match(excep.StackTrace, "(?<= line )\\d+").Value);
+                        lnLinenumber = Convert.ToInt32(System.Text.RegularExpressions.Regex.Match(excep.StackTrace, "(?<= line )\\d+").Value);
                     }
                 }
 
                
-                loVelmera.gcErrormessage="7.1_ERR_OCC" + excep.Message+ System.Environment.NewLine + "7.1_ERR_METH" + MethodBase.GetCurrentMethod().Name+ "7.1_ERR_LNUM"+ error_lin.ToString();
+                loVelmera.gcErrormessage="7.1_ERR_OCC" + excep.Message+ System.Environment.NewLine + "7.1_ERR_METH" + MethodBase.GetCurrentMethod().Name+ "7.1_ERR_LNUM"+ lnLinenumber.ToString();
                 if (loVelmera.gcConn.State == System.Data.ConnectionState.Open)
                 {
                     loVelmera.gcConn.Close();

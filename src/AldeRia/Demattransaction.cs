@@ -18,7 +18,7 @@ namespace AldeRia
                                           System.DateTime tdStartDate, System.DateTime tdEnddate,
                                           string tcDatacriteria, int tnIncludebendetails, Velmera.ldclasslibrary loVelmera)
         {
-            string lcstr = string.Empty;
+            string lcSql = string.Empty;
             try
             {
                 string lcExchangefilter = ""; string lcBooktypefilter = ""; string lcSettlementfilter = ""; string lcDatefilter = ""; string lcExcludytypefilter = ""; string lcDataselectioncriteria = ""; string lcExcludeaccountfilter="";
@@ -61,7 +61,7 @@ namespace AldeRia
                         lcDatefilter = " AND transaction_date BETWEEN  to_date('" + tdStartDate.ToString("yyyyMMdd") + "','yyyymmdd') and to_date('" + tdEnddate.ToString("yyyyMMdd") + "','yyyymmdd') ";
                     }
                 }
-                string lcStr = "";
+                string lcBranchfilter = "";
                 string lcPartyfilter="";
                 if (loVelmera.gcBranchid.Substring(0, 1) == "9")
                 {
@@ -70,19 +70,19 @@ namespace AldeRia
                         if (loVelmera.gnSubho == 1)
                         {
                             int lnNo;
-                            lcStr = " AND (";
+                            lcBranchfilter = " AND (";
                             for (lnNo = 0; lnNo <= loVelmera.gaSubbranchho.Length - 1; lnNo++)
                             {
-                                lcStr = lcStr + " BRANCH_CODE = " + loVelmera.gaSubbranchho[lnNo] + " ";
+                                lcBranchfilter = lcBranchfilter + " BRANCH_CODE = " + loVelmera.gaSubbranchho[lnNo] + " ";
                                 if (lnNo + 1 <= loVelmera.gaSubbranchho.Length - 1)
                                 {
                                     if (loVelmera.gaSubbranchho[lnNo + 1].Trim() != string.Empty && loVelmera.gaSubbranchho[lnNo + 1] != "X0000")
                                     {
-                                        lcStr += " OR ";
+                                        lcBranchfilter += " OR ";
                                     }
                                     else
                                     {
-                                        lcStr += " ) ";
+                                        lcBranchfilter += " ) ";
                                         break;
                                     }
                                 }
@@ -144,7 +144,7 @@ namespace AldeRia
                         }
                         else
                         {
-                            lcStr = " AND (BRANCH_CODE = " + loVelmera.gcBranchcode + ") ";
+                            lcBranchfilter = " AND (BRANCH_CODE = " + loVelmera.gcBranchcode + ") ";
                         }
                     }
                 }
@@ -167,51 +167,51 @@ namespace AldeRia
 
                 if ((Math.Abs(tnAngleSelection) == 7) || (Math.Abs(tnAngleSelection) == 8))
                 {
-                    lcstr = "";
-                    lcstr = lcstr + "SELECT   DECODE(DEBIT_OR_CREDIT,'C',2,2) Groupfield,EXCHANGE_CODE, SETTLEMENT_NUMBER, BILL_DATE,";
-                    lcstr = lcstr + "SCRIP_CODE, BILL_NUMBER, BILL_EDIT_NUMBER,BOOK_TYPE_CODE,";
-                    lcstr = lcstr + "ACCOUNT_CODE,DEBIT_OR_CREDIT, SERVICE_TAX_AMOUNT,";
-                    lcstr = lcstr + "CMBP_ID ,UCC_CODE UCC_REF_NUMBER,TO_NUMBER(TO_CHAR(BILL_DATE,'yyyyMM')) YEARMONTH,TO_CHAR(BILL_DATE,'yyyy') YEARVALUE, TO_CHAR(ACCESS_TIME,'HH24:MI:SS') ACCESS_TIME,TO_CHAR(LAST_EDITED_ON,'HH24:MI:SS') LAST_EDITED_ON, ";
-                    lcstr = lcstr + "DP_TYPE_CODE , ";
-                    lcstr = lcstr + "BUYER_SELLER , ";
-                    lcstr = lcstr + "ORG_CP_ID , ";
-                    lcstr = lcstr + "CONTRACT_NUMBER,EXCHANGE_ORDER_NUMBER,EXCHANGE_TRADE_NUMBER,PROJECT_CODE,";
-                    lcstr = lcstr + "(SELECT DECODE(DEALER_CODE,'0000',SUB_BROKER_CODE,DEALER_CODE) Dealer_code FROM VIEW_FTD_FIRM X WHERE  FIRM_NUMBER_=" + loVelmera.gcFirmnumber + " ) DEALER_CODE,";
-                    lcstr = lcstr + " DEALER_NAME,PAN_NUMBER,ACCOUNT_TYPE_CODE,SST_ON_TURNOVER,SERVICE_TAX_ADVALOREM_RATE ";
-                    lcstr = lcstr + "FROM ( SELECT * FROM VIEW_FTD_BILL ";
-                    lcstr = lcstr + " where (1 = 1) " + lcExchangefilter + lcBooktypefilter + lcSettlementfilter + lcDatefilter;
-                    lcstr = lcstr + tcMainString + tcSubString + lcStr + lcPartyfilter + "       AND " + lcDataselectioncriteria + "";
-                    lcstr = lcstr + "       AND SCRIP_CODE = ACTUAL_SCRIP_CODE " + lcExcludytypefilter + "";
-                    lcstr = lcstr + "       AND (FIRM_NUMBER = " + loVelmera.gcFirmnumber + ") ";
-                    lcstr = lcstr + "       AND (1 = 1) ";
-                    lcstr = lcstr + ")";
-                    lcstr = lcstr + " ORDER BY DEALER_CODE,SCRIP_CODE, YEARMONTH, YEAR,BILL_DATE,ACCOUNT_CODE,SUB_ACCOUNT_CODE,BILL_NUMBER, ACCESS_TIME, LAST_EDITED_ON, Groupfield,Buyer_seller,ACCOUNT_TYPE_CODE";
+                    lcSql = "";
+                    lcSql = lcSql + "SELECT   DECODE(DEBIT_OR_CREDIT,'C',2,2) Groupfield,EXCHANGE_CODE, SETTLEMENT_NUMBER, BILL_DATE,";
+                    lcSql = lcSql + "SCRIP_CODE, BILL_NUMBER, BILL_EDIT_NUMBER,BOOK_TYPE_CODE,";
+                    lcSql = lcSql + "ACCOUNT_CODE,DEBIT_OR_CREDIT, SERVICE_TAX_AMOUNT,";
+                    lcSql = lcSql + "CMBP_ID ,UCC_CODE UCC_REF_NUMBER,TO_NUMBER(TO_CHAR(BILL_DATE,'yyyyMM')) YEARMONTH,TO_CHAR(BILL_DATE,'yyyy') YEARVALUE, TO_CHAR(ACCESS_TIME,'HH24:MI:SS') ACCESS_TIME,TO_CHAR(LAST_EDITED_ON,'HH24:MI:SS') LAST_EDITED_ON, ";
+                    lcSql = lcSql + "DP_TYPE_CODE , ";
+                    lcSql = lcSql + "BUYER_SELLER , ";
+                    lcSql = lcSql + "ORG_CP_ID , ";
+                    lcSql = lcSql + "CONTRACT_NUMBER,EXCHANGE_ORDER_NUMBER,EXCHANGE_TRADE_NUMBER,PROJECT_CODE,";
+                    lcSql = lcSql + "(SELECT DECODE(DEALER_CODE,'0000',SUB_BROKER_CODE,DEALER_CODE) Dealer_code FROM VIEW_FTD_FIRM X WHERE  FIRM_NUMBER_=" + loVelmera.gcFirmnumber + " ) DEALER_CODE,";
+                    lcSql = lcSql + " DEALER_NAME,PAN_NUMBER,ACCOUNT_TYPE_CODE,SST_ON_TURNOVER,SERVICE_TAX_ADVALOREM_RATE ";
+                    lcSql = lcSql + "FROM ( SELECT * FROM VIEW_FTD_BILL ";
+                    lcSql = lcSql + " where (1 = 1) " + lcExchangefilter + lcBooktypefilter + lcSettlementfilter + lcDatefilter;
+                    lcSql = lcSql + tcMainString + tcSubString + lcBranchfilter + lcPartyfilter + "       AND " + lcDataselectioncriteria + "";
+                    lcSql = lcSql + "       AND SCRIP_CODE = ACTUAL_SCRIP_CODE " + lcExcludytypefilter + "";
+                    lcSql = lcSql + "       AND (FIRM_NUMBER = " + loVelmera.gcFirmnumber + ") ";
+                    lcSql = lcSql + "       AND (1 = 1) ";
+                    lcSql = lcSql + ")";
+                    lcSql = lcSql + " ORDER BY DEALER_CODE,SCRIP_CODE, YEARMONTH, YEAR,BILL_DATE,ACCOUNT_CODE,SUB_ACCOUNT_CODE,BILL_NUMBER, ACCESS_TIME, LAST_EDITED_ON, Groupfield,Buyer_seller,ACCOUNT_TYPE_CODE";
 
                 }
                 else if ((Math.Abs(tnAngleSelection) == 3) || (Math.Abs(tnAngleSelection) == 4) || (Math.Abs(tnAngleSelection) == 5) || (Math.Abs(tnAngleSelection) == 6))
                 {
-                    lcstr = "";
-                    lcstr = lcstr + "SELECT   DECODE(DEBIT_OR_CREDIT,'C',2,2) Groupfield,EXCHANGE_CODE, SETTLEMENT_NUMBER, BILL_DATE,";
-                    lcstr = lcstr + "SCRIP_CODE, BILL_NUMBER, BILL_EDIT_NUMBER,BOOK_TYPE_CODE,";
-                    lcstr = lcstr + "ACCOUNT_CODE,DEBIT_OR_CREDIT, SERVICE_TAX_AMOUNT,";
-                    lcstr = lcstr + "CMBP_ID ,UCC_REF_NUMBER,TO_NUMBER(TO_CHAR(BILL_DATE,'yyyyMM')) YEARMONTH,TO_CHAR(BILL_DATE,'yyyy') YEARVALUE,TO_CHAR(ACCESS_TIME,'HH24:MI:SS') ACCESS_TIME,TO_CHAR(LAST_EDITED_ON,'HH24:MI:SS') LAST_EDITED_ON,";
-                    lcstr = lcstr + "DP_TYPE_CODE , ";
-                    lcstr = lcstr + "BUYER_SELLER , ";
-                    lcstr = lcstr + "ORG_CP_ID , ";
-                    lcstr = lcstr + "CONTRACT_NUMBER,EXCHANGE_ORDER_NUMBER,EXCHANGE_TRADE_NUMBER,PROJECT_CODE,";
-                    lcstr = lcstr + "(SELECT DECODE(DEALER_CODE,'0000',SUB_BROKER_CODE,DEALER_CODE) Dealer_code FROM VIEW_FTD_FIRM X WHERE  FIRM_NUMBER_=" + loVelmera.gcFirmnumber + " ) DEALER_CODE,";
-                    lcstr = lcstr + " DEALER_NAME,PAN_NUMBER,ACCOUNT_TYPE_CODE,SST_ON_TURNOVER,SERVICE_TAX_ADVALOREM_RATE ";
-                    lcstr = lcstr + "FROM ( SELECT * FROM VIEW_FTD_BILL ";
-                    lcstr = lcstr + " where (1 = 1) " + lcExchangefilter + lcBooktypefilter + lcSettlementfilter + lcDatefilter;
-                    lcstr = lcstr + tcMainString + tcSubString + lcStr + lcPartyfilter + "       AND " + lcDataselectioncriteria + "";
-                    lcstr = lcstr + "       AND SCRIP_CODE = ACTUAL_SCRIP_CODE " + lcExcludytypefilter + "";
-                    lcstr = lcstr + "       AND (FIRM_NUMBER = " + loVelmera.gcFirmnumber + ") ";
-                    lcstr = lcstr + "       AND (1 = 1) ";
-                    lcstr = lcstr + ")";
-                    lcstr = lcstr + " ORDER BY DEALER_CODE,SCRIP_CODE, YEARMONTH, YEAR,BILL_DATE,ACCOUNT_CODE,SUB_ACCOUNT_CODE,BILL_NUMBER, ACCESS_TIME, LAST_EDITED_ON, Groupfield,Buyer_seller,ACCOUNT_TYPE_CODE";
+                    lcSql = "";
+                    lcSql = lcSql + "SELECT   DECODE(DEBIT_OR_CREDIT,'C',2,2) Groupfield,EXCHANGE_CODE, SETTLEMENT_NUMBER, BILL_DATE,";
+                    lcSql = lcSql + "SCRIP_CODE, BILL_NUMBER, BILL_EDIT_NUMBER,BOOK_TYPE_CODE,";
+                    lcSql = lcSql + "ACCOUNT_CODE,DEBIT_OR_CREDIT, SERVICE_TAX_AMOUNT,";
+                    lcSql = lcSql + "CMBP_ID ,UCC_REF_NUMBER,TO_NUMBER(TO_CHAR(BILL_DATE,'yyyyMM')) YEARMONTH,TO_CHAR(BILL_DATE,'yyyy') YEARVALUE,TO_CHAR(ACCESS_TIME,'HH24:MI:SS') ACCESS_TIME,TO_CHAR(LAST_EDITED_ON,'HH24:MI:SS') LAST_EDITED_ON,";
+                    lcSql = lcSql + "DP_TYPE_CODE , ";
+                    lcSql = lcSql + "BUYER_SELLER , ";
+                    lcSql = lcSql + "ORG_CP_ID , ";
+                    lcSql = lcSql + "CONTRACT_NUMBER,EXCHANGE_ORDER_NUMBER,EXCHANGE_TRADE_NUMBER,PROJECT_CODE,";
+                    lcSql = lcSql + "(SELECT DECODE(DEALER_CODE,'0000',SUB_BROKER_CODE,DEALER_CODE) Dealer_code FROM VIEW_FTD_FIRM X WHERE  FIRM_NUMBER_=" + loVelmera.gcFirmnumber + " ) DEALER_CODE,";
+                    lcSql = lcSql + " DEALER_NAME,PAN_NUMBER,ACCOUNT_TYPE_CODE,SST_ON_TURNOVER,SERVICE_TAX_ADVALOREM_RATE ";
+                    lcSql = lcSql + "FROM ( SELECT * FROM VIEW_FTD_BILL ";
+                    lcSql = lcSql + " where (1 = 1) " + lcExchangefilter + lcBooktypefilter + lcSettlementfilter + lcDatefilter;
+                    lcSql = lcSql + tcMainString + tcSubString + lcBranchfilter + lcPartyfilter + "       AND " + lcDataselectioncriteria + "";
+                    lcSql = lcSql + "       AND SCRIP_CODE = ACTUAL_SCRIP_CODE " + lcExcludytypefilter + "";
+                    lcSql = lcSql + "       AND (FIRM_NUMBER = " + loVelmera.gcFirmnumber + ") ";
+                    lcSql = lcSql + "       AND (1 = 1) ";
+                    lcSql = lcSql + ")";
+                    lcSql = lcSql + " ORDER BY DEALER_CODE,SCRIP_CODE, YEARMONTH, YEAR,BILL_DATE,ACCOUNT_CODE,SUB_ACCOUNT_CODE,BILL_NUMBER, ACCESS_TIME, LAST_EDITED_ON, Groupfield,Buyer_seller,ACCOUNT_TYPE_CODE";
                 }
 
-                loVelmera.moDataadapter = new OracleDataAdapter(lcstr, loVelmera.gcConn);
+                loVelmera.moDataadapter = new OracleDataAdapter(lcSql, loVelmera.gcConn);
                 DataTable dtbl;
                 dtbl = new DataTable();
                 loVelmera.moDataadapter.Fill(dtbl);
@@ -284,7 +284,7 @@ namespace AldeRia
                 {
                     loVelmera.gcConn.Close();
                 }
-                lcstr = null;
+                lcSql = null;
                 return dtbl;
             }
             catch (Exception excep)
@@ -303,7 +303,7 @@ namespace AldeRia
                 {
                     loVelmera.gcConn.Close();
                 }
-                loVelmera.WriteToErrorLog("AldeRia", excep.StackTrace, loVelmera.gcErrormessage, loVelmera.gcFirmnumber, loVelmera.gcUserid + loVelmera.gcLoginipaddress, lcstr);
+                loVelmera.WriteToErrorLog("AldeRia", excep.StackTrace, loVelmera.gcErrormessage, loVelmera.gcFirmnumber, loVelmera.gcUserid + loVelmera.gcLoginipaddress, lcSql);
                 return null;
             }
             finally

@@ -28,7 +28,7 @@ namespace AldeRia
 						return null;
 					}
 				}
-				DataTable loMaxMinTbl = new DataTable();
+				DataTable loDatatable = new DataTable();
 				switch (tnAngleselection)
 				{
 					case 1:
@@ -212,8 +212,8 @@ namespace AldeRia
 				}
 
 				loVelmera.moDataadapter = new Oracle.ManagedDataAccess.Client.OracleDataAdapter(lcQuery, loVelmera.gcConn);
-				int lnrowsaffected = loVelmera.moDataadapter.Fill(loMaxMinTbl);
-				if (loMaxMinTbl.Rows.Count == 0 && tnAngleselection == 1)
+				int lnrowsaffected = loVelmera.moDataadapter.Fill(loDatatable);
+				if (loDatatable.Rows.Count == 0 && tnAngleselection == 1)
 				{
 					System.Collections.Generic.Dictionary<string, object> loDetaildr = new System.Collections.Generic.Dictionary<string, object>(StringComparer.OrdinalIgnoreCase);
 					loDetaildr["FEEREF"] = "-1";
@@ -340,14 +340,14 @@ namespace AldeRia
 					loDetaildr[""] = 0;
 					loDetaildr[""] = 0;
 					loDetaildr[""] = "-1";
-					DataRow loNewrow = loMaxMinTbl.NewRow();
-					foreach (DataColumn loColumn in loMaxMinTbl.Columns)
+					DataRow loNewrow = loDatatable.NewRow();
+					foreach (DataColumn loColumn in loDatatable.Columns)
 						if (loDetaildr.ContainsKey(loColumn.ColumnName))
 							loNewrow[loColumn] = loDetaildr[loColumn.ColumnName];
-					loMaxMinTbl.Rows.Add(loNewrow);
+					loDatatable.Rows.Add(loNewrow);
 				}
-				loVelmera.gcErrormessage = "RECORDS COUNT: " + loMaxMinTbl.Rows.Count.ToString();
-				return loMaxMinTbl;
+				loVelmera.gcErrormessage = "RECORDS COUNT: " + loDatatable.Rows.Count.ToString();
+				return loDatatable;
 			}
 			catch (Exception e)
 			{

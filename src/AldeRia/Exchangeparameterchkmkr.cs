@@ -18,7 +18,7 @@ namespace AldeRia
                                        string tcDbfalias, string tcExchangecode, string tcOperation, Velmera.ldclasslibrary loVelmera)
         {
             string lcSqlstring = string.Empty;
-            DataTable lodata;
+            DataTable loDatatable;
 
             try
             {
@@ -40,17 +40,16 @@ namespace AldeRia
                     return null;
                 }       
 
-                Func<object, string> loSqlvalue = toValue => Convert.ToString(toValue).Replace("'", "''");
-                string lcFirmnumber = loSqlvalue(loVelmera.gcFirmnumber);
-                string lcFinancialyear = loSqlvalue(loVelmera.gcFinancialyear);
-                string lcExchangecode = loSqlvalue(tcExchangecode);
-                string lcOperation = loSqlvalue(tcOperation);
+                string lcFirmnumber = EscapeSqlLiteral(loVelmera.gcFirmnumber);
+                string lcFinancialyear = EscapeSqlLiteral(loVelmera.gcFinancialyear);
+                string lcExchangecode = EscapeSqlLiteral(tcExchangecode);
+                string lcOperation = EscapeSqlLiteral(tcOperation);
 
-                lodata = new DataTable();
+                loDatatable = new DataTable();
                 switch (Math.Abs(tnAngleselection))
                 {
                     case 1:
-                        DataTable ldtcustomerdetails = new System.Data.DataTable();
+                        DataTable loParametercount = new System.Data.DataTable();
                         lcSqlstring = string.Empty;
                         lcSqlstring = " SELECT COUNT(DISTINCT XPARAMETERMASTER.XPARAMETER_CODE) AS FOUND FROM PARAMETERMASTER " +
                                       " INNER JOIN XPARAMETERMASTER ON XPARAMETERMASTER.PARAMETER_CODE = PARAMETERMASTER.PARAMETER_CODE " +
@@ -60,9 +59,9 @@ namespace AldeRia
 
 
                         loVelmera.moDataadapter = new Oracle.ManagedDataAccess.Client.OracleDataAdapter(lcSqlstring, loVelmera.gcConn);
-                        loVelmera.moDataadapter.Fill(ldtcustomerdetails);
+                        loVelmera.moDataadapter.Fill(loParametercount);
                        
-                        if (Convert.ToInt32(ldtcustomerdetails.Rows[0]["FOUND"]) != 0)
+                        if (Convert.ToInt32(loParametercount.Rows[0]["FOUND"]) != 0)
                         {
                             lcSqlstring = string.Empty;
                             foreach (int lnPart in new int[] {
@@ -132,11 +131,11 @@ namespace AldeRia
                         }
 
                         loVelmera.moDataadapter = new Oracle.ManagedDataAccess.Client.OracleDataAdapter(lcSqlstring, loVelmera.gcConn);
-                        loVelmera.moDataadapter.Fill(lodata);
+                        loVelmera.moDataadapter.Fill(loDatatable);
 
-                        if (lodata.Rows.Count == 0)
+                        if (loDatatable.Rows.Count == 0)
                         {
-                            DataRow ldrDefault = lodata.NewRow();
+                            DataRow ldrDefault = loDatatable.NewRow();
 
                             ldrDefault[StringTable.Get(238549)] = tcExchangecode;
                             ldrDefault[StringTable.Get(238566)] = tcOperation;
@@ -171,7 +170,7 @@ namespace AldeRia
                                 ldrDefault[StringTable.Get(lnColumn)] = 0;
                             }
 
-                            lodata.Rows.Add(ldrDefault);
+                            loDatatable.Rows.Add(ldrDefault);
                         }
                         break;
                        
@@ -198,7 +197,7 @@ namespace AldeRia
                         lcSqlstring = lcSqlstring + StringTable.Get(242199) + lcFinancialyear + "'";
 
                             loVelmera.moDataadapter = new Oracle.ManagedDataAccess.Client.OracleDataAdapter(lcSqlstring, loVelmera.gcConn);
-                            if (loVelmera.moDataadapter.Fill(lodata) == 0)
+                            if (loVelmera.moDataadapter.Fill(loDatatable) == 0)
                             {
                                 loVelmera.gcErrormessage = " Exchange code not found";
                                 if (loVelmera.gcConn.State == System.Data.ConnectionState.Open)
@@ -211,7 +210,7 @@ namespace AldeRia
                             break;
                     }
 
-                loVelmera.gcErrormessage = "Number of records returned by getExchangeparameterchkmkr function : " + lodata.Rows.Count;       
+                loVelmera.gcErrormessage = "Number of records returned by getExchangeparameterchkmkr function : " + loDatatable.Rows.Count;       
                     
                 /* if the program has reached here, connection is open for srue and it needs to be close now */
                 if (loVelmera.gcConn.State == System.Data.ConnectionState.Open)
@@ -219,7 +218,7 @@ namespace AldeRia
                     loVelmera.gcConn.Close();
                     
                 }
-                return lodata;
+                return loDatatable;
             }
 
             catch (Exception oExc)

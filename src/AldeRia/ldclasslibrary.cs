@@ -68,16 +68,16 @@ namespace AldeRia
             }
             catch (Exception ex)
             {
-                string lcstring = string.Empty;
+                string lcLinenumber = string.Empty;
 
                 if (Regex.IsMatch(ex.StackTrace, "line"))
                 {
                     if (Regex.Match(ex.StackTrace, "line").Index > 0)   //have to check for index and <> -1 both
                     {
-                        lcstring = Regex.Match(ex.StackTrace, @":line (\d+)").Groups[1].Value;
+                        lcLinenumber = Regex.Match(ex.StackTrace, @":line (\d+)").Groups[1].Value;
                     }
                 }
-                Velmera.gcErrormessage = "Error: " + ex.Message + System.Environment.NewLine + "Method Name:" + MethodBase.GetCurrentMethod().Name + " Line:" + lcstring;
+                Velmera.gcErrormessage = "Error: " + ex.Message + System.Environment.NewLine + "Method Name:" + MethodBase.GetCurrentMethod().Name + " Line:" + lcLinenumber;
 
                 if (Velmera.gcConn.State == ConnectionState.Open)
                     Velmera.gcConn.Close();
@@ -205,15 +205,15 @@ namespace AldeRia
             }
             catch (Exception ex)
             {
-                int lcstring = 0;
+                int lnLinenumber = 0;
                 if (Regex.IsMatch(ex.StackTrace, @"line"))
                 {
                     if (Regex.Match(ex.StackTrace, @"line").Index > 0)   //have to check for index and <> -1 both
                     {
-                        lcstring = Convert.ToInt32(Regex.Match(ex.StackTrace, @":line (\d+)").Groups[1].Value);
+                        lnLinenumber = Convert.ToInt32(Regex.Match(ex.StackTrace, @":line (\d+)").Groups[1].Value);
                     }
                 }
-                Velmera.gcErrormessage = "Error: " + ex.Message + System.Environment.NewLine + "Method Name:" + MethodBase.GetCurrentMethod().Name + " Line:" + lcstring.ToString();
+                Velmera.gcErrormessage = "Error: " + ex.Message + System.Environment.NewLine + "Method Name:" + MethodBase.GetCurrentMethod().Name + " Line:" + lnLinenumber.ToString();
                 if (Velmera.gcConn.State == ConnectionState.Open)
                     Velmera.gcConn.Close();
                 Velmera.WriteToErrorLog("4", ex.StackTrace, Velmera.gcErrormessage, Velmera.gcFirmnumber, Velmera.gcUserid + Velmera.gcLoginipaddress, lcSql);
@@ -347,16 +347,16 @@ namespace AldeRia
             }
             catch (Exception ex)
             {
-                int lcstring = 0;
+                int lnLinenumber = 0;
 
                 if (Regex.IsMatch(ex.StackTrace, @"line"))
                 {
                     if (Regex.Match(ex.StackTrace, @"line").Index > 0)   //have to check for index and <> -1 both
                     {
-                        lcstring = Convert.ToInt32(Regex.Match(ex.StackTrace, @":line (\d+)").Groups[1].Value);
+                        lnLinenumber = Convert.ToInt32(Regex.Match(ex.StackTrace, @":line (\d+)").Groups[1].Value);
                     }
                 }
-                loVelmera.gcErrormessage = "Error: " + ex.Message + System.Environment.NewLine + "Method Name:" + MethodBase.GetCurrentMethod().Name + " Line:" + lcstring.ToString();
+                loVelmera.gcErrormessage = "Error: " + ex.Message + System.Environment.NewLine + "Method Name:" + MethodBase.GetCurrentMethod().Name + " Line:" + lnLinenumber.ToString();
 
                 if (loVelmera.gcConn.State == ConnectionState.Open)
                     loVelmera.gcConn.Close();
@@ -447,16 +447,16 @@ namespace AldeRia
             }
             catch (Exception ex)
             {
-                string lcstring = string.Empty;
+                string lcLinenumber = string.Empty;
 
                 if (Regex.IsMatch(ex.StackTrace, "line"))
                 {
                     if (Regex.Match(ex.StackTrace, "line").Index > 0)   //have to check for index and <> -1 both
                     {
-                        lcstring = Regex.Match(ex.StackTrace, @":line (\d+)").Groups[1].Value;
+                        lcLinenumber = Regex.Match(ex.StackTrace, @":line (\d+)").Groups[1].Value;
                     }
                 }
-                loVelmera.gcErrormessage = "Error: " + ex.Message + System.Environment.NewLine + "Method Name:" + MethodBase.GetCurrentMethod().Name + " Line:" + lcstring;
+                loVelmera.gcErrormessage = "Error: " + ex.Message + System.Environment.NewLine + "Method Name:" + MethodBase.GetCurrentMethod().Name + " Line:" + lcLinenumber;
                 if (loVelmera.gcConn.State == ConnectionState.Open)
                     loVelmera.gcConn.Close();
 
