@@ -239,7 +239,7 @@ namespace AldeRia
 				int lnLinenumber=0;
 				if (System.Text.RegularExpressions.Regex.IsMatch(e.StackTrace, " line "))
 				{
-					if (Conversion.Val(System.Text.RegularExpressions.Regex.Match(e.StackTrace, " line ").Index) > 0)
+					if (System.Text.RegularExpressions.Regex.Match(e.StackTrace, " line ").Index > 0)
 					{
 						lnLinenumber = Convert.ToInt32(System.Text.RegularExpressions.Regex.Match(e.StackTrace, "(?<= line )\\d+").Value);
 					}

@@ -139,7 +139,7 @@ namespace AldeRia
                 {
                     if (Regex.Match(loEx.StackTrace, "at AldeRia").Index > 0)
                     {
-                        lcMethodName = Convert.ToString(loEx.StackTrace.Substring(loEx.StackTrace.IndexOf("at AldeRia", 0) + 6));
+                        lcMethodName = loEx.StackTrace.Substring(loEx.StackTrace.IndexOf("at AldeRia", 0) + 6);
                     }
                 }
                 loVelmera.gcErrormessage = "Error Message: " + loEx.Message + Environment.NewLine + "Method Name: " + MethodBase.GetCurrentMethod().Name + " " + lcMethodName;

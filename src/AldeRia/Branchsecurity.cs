@@ -185,7 +185,7 @@ namespace AldeRia
                 {
                     if (Regex.Match(ex.StackTrace, "line").Index > 0)
                     {
-                        lcLinenumber = Convert.ToString(ex.StackTrace.Substring(ex.StackTrace.IndexOf("line", 0) + 6));
+                        lcLinenumber = ex.StackTrace.Substring(ex.StackTrace.IndexOf("line", 0) + 6);
                     }
                 }
                 loVelmera.gcErrormessage = "Error Found: " + ex.Message + Environment.NewLine + "Error in :" + MethodBase.GetCurrentMethod().Name + "Error on: " + lcLinenumber;

@@ -196,7 +196,7 @@ namespace AldeRia
 				var lnLinecode = default(int);
 				if ((((Regex.IsMatch(ex.StackTrace, "Linecode")))))
 				{
-					if ((((Conversion.Val(Regex.Match(ex.StackTrace, "Linecode").Index) > 0))))
+					if ((((Regex.Match(ex.StackTrace, "Linecode").Index > 0))))
 					{
 						lnLinecode = Convert.ToInt32(ex.StackTrace.Substring(ex.StackTrace.IndexOf("code :", 0) + 6));
 					}

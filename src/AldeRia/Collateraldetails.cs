@@ -218,7 +218,7 @@ namespace AldeRia
                 int lnLinenumber=0;
                 if (System.Text.RegularExpressions.Regex.IsMatch(excep.StackTrace, " line"))
                 {
-                    if (Microsoft.VisualBasic.Conversion.Val(System.Text.RegularExpressions.Regex.Match(excep.StackTrace," line").Index)>0)
+                    if (System.Text.RegularExpressions.Regex.Match(excep.StackTrace," line").Index>0)
                     {
                         lnLinenumber = Convert.ToInt32(System.Text.RegularExpressions.Regex.Match(excep.StackTrace, "(?<= line )\\d+").Value);
                     }

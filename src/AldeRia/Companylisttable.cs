@@ -234,7 +234,7 @@ namespace AldeRia
                 Int32 lnLinenumber=0;
                 if (Regex.IsMatch(ex.StackTrace, "alderia*"))
                 {
-                    if (Conversion.Val(Regex.Match(ex.StackTrace, "alderia*").Index) > 0)
+                    if (Regex.Match(ex.StackTrace, "alderia*").Index > 0)
                     {
                         lnLinenumber = Convert.ToInt32(Regex.Match(ex.StackTrace, @":line (\d+)").Groups[1].Value);
                     }

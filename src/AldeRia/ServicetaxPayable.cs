@@ -211,7 +211,7 @@ namespace AldeRia
                 }
                 loCommand.CommandText = lcSQLStr;
                 loVelmera.moDataadapter = new OracleDataAdapter(loCommand);
-                int loRowCount = loVelmera.moDataadapter.Fill(loDatatable);
+                int lnRowcount = loVelmera.moDataadapter.Fill(loDatatable);
                 loVelmera.gcErrormessage = "Data found in DataTable :" + (loDatatable.Rows.Count).ToString();
 
                 if (loVelmera.gcConn.State == System.Data.ConnectionState.Open)
@@ -222,14 +222,14 @@ namespace AldeRia
             }
             catch (Exception ex)
             {
-                string lcRegex = string.Empty;
+                string lcLinenumber = string.Empty;
                 if (Regex.IsMatch(ex.StackTrace, @"line\s*\d*"))
                 {
-                    int m = Regex.Match(ex.StackTrace, @"line\s*\d*").Index;
-                    if (m > 0)
-                        lcRegex = Convert.ToString(Regex.Match(ex.StackTrace, @":line (\d+)").Groups[1].Value);
+                    int lnIndex = Regex.Match(ex.StackTrace, @"line\s*\d*").Index;
+                    if (lnIndex > 0)
+                        lcLinenumber = Regex.Match(ex.StackTrace, @":line (\d+)").Groups[1].Value;
                 }
-                loVelmera.gcErrormessage = "Error Trace :" + ex.Message + Environment.NewLine + "Method Name :" + MethodBase.GetCurrentMethod().Name + "Line Number : " + lcRegex;
+                loVelmera.gcErrormessage = "Error Trace :" + ex.Message + Environment.NewLine + "Method Name :" + MethodBase.GetCurrentMethod().Name + "Line Number : " + lcLinenumber;
                 loVelmera.WriteToErrorLog("getServicetaxPayable", ex.StackTrace, loVelmera.gcErrormessage, tcMultiFirm, "false", lcSQLStr);
 
                 if (loVelmera.gcConn.State == System.Data.ConnectionState.Open)
