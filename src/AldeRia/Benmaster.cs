@@ -184,8 +184,7 @@ namespace AldeRia
 
                 Velmera.moDataadapter = new OracleDataAdapter(lcQuery, Velmera.gcConn);
 
-                int lnRows = 0;
-                lnRows = Velmera.moDataadapter.Fill(dt);
+                Velmera.moDataadapter.Fill(dt);
 
                 Velmera.gcErrormessage = "getBenmaster line 97 : " + dt.Rows.Count.ToString();
 

@@ -165,7 +165,7 @@ namespace AldeRia
                 loVelmera.moDataadapter.SelectCommand.Parameters.Add("firmNumber", (object)tcfirmnumber ?? DBNull.Value);
                 loVelmera.moDataadapter.SelectCommand.Parameters.Add("userId", (object)tcUserId ?? DBNull.Value);
                 DataTable dt = new DataTable();
-                int rowsaffected = loVelmera.moDataadapter.Fill(dt);
+                loVelmera.moDataadapter.Fill(dt);
                 dt.TableName = "TbOtherCrmContactNameandEmails";
                 loVelmera.gcErrormessage = "Data Found: " + dt.Rows.Count.ToString();
                 if (loVelmera.gcConn.State == ConnectionState.Open)

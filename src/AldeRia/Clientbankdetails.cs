@@ -173,7 +173,7 @@ namespace AldeRia
 				}
 
 				loVelmera.moDataadapter = new OracleDataAdapter(lcSql, loVelmera.gcConn);
-				var lnRowcount = loVelmera.moDataadapter.Fill(loDatatable);
+				loVelmera.moDataadapter.Fill(loDatatable);
 				if ((((loDatatable.Rows.Count == 0 && tnAngleselection != 1))))
 				{
 					loVelmera.gcErrormessage = "Ana Cari Bilgileri Getirilemedi. (getClientbankdetails)!";

@@ -978,7 +978,7 @@ namespace AldeRia
                 }
 
                 loVelmera.moDataadapter = new OracleDataAdapter(lcSql, loVelmera.gcConn);
-                int lnRows = loVelmera.moDataadapter.Fill(dt);
+                loVelmera.moDataadapter.Fill(dt);
                 loVelmera.gcErrormessage = "No. of records Fetched : " + dt.Rows.Count;
                 return dt;
             }

@@ -204,7 +204,7 @@ namespace AldeRia
                     loVelmera.moDataadapter.SelectCommand.Parameters.Add(loBranchparam);
                 }
 
-                int lnRows = loVelmera.moDataadapter.Fill(loDatatable);
+                loVelmera.moDataadapter.Fill(loDatatable);
 
                 if (loVelmera.gcConn.State == System.Data.ConnectionState.Open)
                 {

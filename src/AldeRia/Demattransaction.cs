@@ -21,7 +21,7 @@ namespace AldeRia
             string lcSql = string.Empty;
             try
             {
-                string lcExchangefilter = ""; string lcBooktypefilter = ""; string lcSettlementfilter = ""; string lcDatefilter = ""; string lcExcludytypefilter = ""; string lcDataselectioncriteria = ""; string lcExcludeaccountfilter="";
+                string lcExchangefilter = ""; string lcBooktypefilter = ""; string lcSettlementfilter = ""; string lcDatefilter = ""; string lcExcludytypefilter = ""; string lcDataselectioncriteria = "";
                 lcExchangefilter = tnEntireexchange == 0 ? " AND EXCHANGE_CODE like '" + EscapeSqlLiteral(tcExchangecode) + "' " : "";
                 lcBooktypefilter = tnEntireexchange == 0 ? tnEntireBooktype == 0 ? " AND BOOK_TYPE_CODE like '" + EscapeSqlLiteral(tcBooktypecode) + "' " : "" : "";
                 lcSettlementfilter = "";
@@ -149,10 +149,6 @@ namespace AldeRia
                     }
                 }
 
-                int lnColumncount_startrow;
-                int lnCurrenttime_startrow;
-
-
                 if (tcDatacriteria == "NORMAL")
                 {
                     lcDataselectioncriteria = " (1 = 1)  ";
@@ -161,9 +157,6 @@ namespace AldeRia
                 {
                     lcDataselectioncriteria = " (  BILL_NUMBER=0  ) ";
                 }
-
-                lnColumncount_startrow = 7;
-                lnCurrenttime_startrow = 17;
 
                 if ((Math.Abs(tnAngleSelection) == 7) || (Math.Abs(tnAngleSelection) == 8))
                 {

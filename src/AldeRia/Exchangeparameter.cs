@@ -212,7 +212,7 @@ namespace AldeRia
 				}
 
 				loVelmera.moDataadapter = new Oracle.ManagedDataAccess.Client.OracleDataAdapter(lcQuery, loVelmera.gcConn);
-				int lnrowsaffected = loVelmera.moDataadapter.Fill(loDatatable);
+				loVelmera.moDataadapter.Fill(loDatatable);
 				if (loDatatable.Rows.Count == 0 && tnAngleselection == 1)
 				{
 					System.Collections.Generic.Dictionary<string, object> loDetaildr = new System.Collections.Generic.Dictionary<string, object>(StringComparer.OrdinalIgnoreCase);

@@ -211,7 +211,7 @@ namespace AldeRia
                 }
                 loCommand.CommandText = lcSQLStr;
                 loVelmera.moDataadapter = new OracleDataAdapter(loCommand);
-                int lnRowcount = loVelmera.moDataadapter.Fill(loDatatable);
+                loVelmera.moDataadapter.Fill(loDatatable);
                 loVelmera.gcErrormessage = "Data found in DataTable :" + (loDatatable.Rows.Count).ToString();
 
                 if (loVelmera.gcConn.State == System.Data.ConnectionState.Open)

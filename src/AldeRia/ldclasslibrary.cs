@@ -59,7 +59,7 @@ namespace AldeRia
 
                 Velmera.moDataadapter = new OracleDataAdapter(lcSql, Velmera.gcConn);
 
-                int nrowsaffected = Velmera.moDataadapter.Fill(loTable);
+                Velmera.moDataadapter.Fill(loTable);
 
                 loTable.PrimaryKey = new DataColumn[] { loTable.Columns["booktypecode"] };
 
@@ -199,7 +199,7 @@ namespace AldeRia
 
                 Velmera.moDataadapter = new OracleDataAdapter(lcSql, Velmera.gcConn);
                 DataTable loTable = new DataTable();
-                int nrowsaffected = Velmera.moDataadapter.Fill(loTable);
+                Velmera.moDataadapter.Fill(loTable);
                 Velmera.gcErrormessage = "No of records returned :" + loTable.Rows.Count.ToString();
                 return loTable;
             }
@@ -338,7 +338,7 @@ namespace AldeRia
 
 
                 loVelmera.moDataadapter = new OracleDataAdapter(lcSql, loVelmera.gcConn);
-                int nrowsaffected = loVelmera.moDataadapter.Fill(loTable);
+                loVelmera.moDataadapter.Fill(loTable);
                 loVelmera.gcErrormessage = "No of records returned :" + loTable.Rows.Count.ToString();
 
                 if (loVelmera.gcConn.State == ConnectionState.Open)
@@ -436,7 +436,7 @@ namespace AldeRia
                 }
                 loVelmera.moDataadapter = new OracleDataAdapter(lcSql, loVelmera.gcConn);
 
-                int nrowsaffected = loVelmera.moDataadapter.Fill(loDataTable);
+                loVelmera.moDataadapter.Fill(loDataTable);
 
                 loVelmera.gcErrormessage = "No of records returned :" + loDataTable.Rows.Count.ToString();
 
