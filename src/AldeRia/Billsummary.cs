@@ -521,7 +521,7 @@ namespace AldeRia
                 if (tnAngleselection == 1 || tnAngleselection == 3)
                 {
                     string exprremarks = string.Empty;
-                    string baseremarksstring = string.Empty;
+                    string lcCurrentclientid = string.Empty;
                     int i = 0;
                     for (i = 0; i <= TableResult.Rows.Count - 1; i++)
                     {
@@ -544,9 +544,9 @@ namespace AldeRia
                             else
                             {
 
-                                if (baseremarksstring != Convert.ToString(TableResult.Rows[i][StringTable.Get(219744)]))
+                                if (lcCurrentclientid != Convert.ToString(TableResult.Rows[i][StringTable.Get(219744)]))
                                 {
-                                    if (!string.IsNullOrEmpty(baseremarksstring))
+                                    if (!string.IsNullOrEmpty(lcCurrentclientid))
                                     {
 
                                         exprremarks += Convert.ToString(loBillremarks.Rows[0][StringTable.Get(220181)]).Replace(StringTable.Get(220216), Convert.ToString(loSender.Rows[0][StringTable.Get(220223)]).Trim());
@@ -575,7 +575,7 @@ namespace AldeRia
                                             .Replace(StringTable.Get(220157), StringTable.Get(220160))
                                             .Replace(StringTable.Get(220169), StringTable.Get(220172));
 
-                                    baseremarksstring = Convert.ToString(TableResult.Rows[i][StringTable.Get(219744)]);
+                                    lcCurrentclientid = Convert.ToString(TableResult.Rows[i][StringTable.Get(219744)]);
                                 }
 
                                 exprremarks += Convert.ToString(loBillremarks.Rows[0][StringTable.Get(219710)]);
@@ -628,7 +628,7 @@ namespace AldeRia
                         }
                     }
 
-                    if (TableResult.Rows.Count != 0 && !string.IsNullOrEmpty(baseremarksstring))
+                    if (TableResult.Rows.Count != 0 && !string.IsNullOrEmpty(lcCurrentclientid))
                     {
                         exprremarks += Convert.ToString(loBillremarks.Rows[0][StringTable.Get(220181)])
                                 .Replace(StringTable.Get(220216), Convert.ToString(loSender.Rows[0][StringTable.Get(220223)]).Trim())
