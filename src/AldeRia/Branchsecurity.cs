@@ -165,7 +165,7 @@ namespace AldeRia
                 loVelmera.moDataadapter.SelectCommand.Parameters.Add("firmNumber", (object)tcfirmnumber ?? DBNull.Value);
                 loVelmera.moDataadapter.SelectCommand.Parameters.Add("userId", (object)tcUserId ?? DBNull.Value);
                 DataTable dt = new DataTable();
-                int rowsaffected = loVelmera.moDataadapter.Fill(dt);
+                loVelmera.moDataadapter.Fill(dt);
                 dt.TableName = "TbOtherCrmContactNameandEmails";
                 loVelmera.gcErrormessage = "Data Found: " + dt.Rows.Count.ToString();
                 if (loVelmera.gcConn.State == ConnectionState.Open)
@@ -179,16 +179,16 @@ namespace AldeRia
             catch (Exception ex)
             {
 
-                string szline = string.Empty;
+                string lcLinenumber = string.Empty;
 
                 if (Regex.IsMatch(ex.StackTrace, "line"))
                 {
                     if (Regex.Match(ex.StackTrace, "line").Index > 0)
                     {
-                        szline = Convert.ToString(ex.StackTrace.Substring(ex.StackTrace.IndexOf("line", 0) + 6));
+                        lcLinenumber = ex.StackTrace.Substring(ex.StackTrace.IndexOf("line", 0) + 6);
                     }
                 }
-                loVelmera.gcErrormessage = "Error Found: " + ex.Message + Environment.NewLine + "Error in :" + MethodBase.GetCurrentMethod().Name + "Error on: " + szline;
+                loVelmera.gcErrormessage = "Error Found: " + ex.Message + Environment.NewLine + "Error in :" + MethodBase.GetCurrentMethod().Name + "Error on: " + lcLinenumber;
                 loVelmera.WriteToErrorLog(MethodBase.GetCurrentMethod().Name, ex.StackTrace, loVelmera.gcErrormessage, "", "Line", lcSqlStatement);
                 if (loVelmera.gcConn.State == ConnectionState.Open)
                 {
