@@ -4,7 +4,7 @@ using Xunit;
 
 namespace ldclasslibrary.Tests
 {
-    // AldeRia's BLL jobs (src/BLL/ldclasslibrary.cs): book types, account list, actual deliveries, firm rights
+    // AldeRia's BLL jobs (src/AldeRia/ldclasslibrary.cs): book types, account list, actual deliveries, firm rights
     public class BllJobTests
     {
         private const string Firm = "INSERT INTO ccsd_ssm.ld_firm VALUES ('LDF', 'ldbo', 'D', 'Y', 'N', 'N', 'Y', 'A')";

@@ -58,7 +58,7 @@ namespace ldclasslibrary.Tests
             Assert.Equal(0, loVelmera.checklockstatus("BANKLOCK", "NSE", "CASH", 5, "", new DateTime(2026, 7, 1), true));
             Assert.StartsWith("Error: ORA-00904", loVelmera.gcErrormessage);
             string lcLog = System.IO.File.ReadAllText(AppDomain.CurrentDomain.BaseDirectory + "/LOGFILES/ErrorLOG.txt");
-            Assert.EndsWith("Linenumber: " + System.Text.RegularExpressions.Regex.Matches(lcLog, @"prilanix\.cs:line (\d+)").Last().Groups[1].Value, loVelmera.gcErrormessage);
+            Assert.EndsWith("Linenumber: " + System.Text.RegularExpressions.Regex.Matches(lcLog, @"ChecklockstatusSetupparameters\.cs:line (\d+)").Last().Groups[1].Value, loVelmera.gcErrormessage);
         }
 
         [Fact]

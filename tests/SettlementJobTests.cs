@@ -5,7 +5,7 @@ using Xunit;
 
 namespace ldclasslibrary.Tests
 {
-    // getSettlementmaster (src/SELBERO/AldeRia/LdClass.cs) and getExchangeparameter (src/AldeRia/ldclasslibrary/ldclasslibrary.cs)
+    // getSettlementmaster (src/AldeRia/Settlementmaster.cs) and getExchangeparameter (src/AldeRia/Exchangeparameter.cs)
     public class SettlementJobTests
     {
         private static readonly DateTime mdDay = new DateTime(2026, 12, 11);

@@ -232,9 +232,9 @@ namespace AldeRia
             catch (Exception ex)
             {
                 Int32 lnLinenumber=0;
-                if (Regex.IsMatch(ex.StackTrace, "alderia*"))
+                if (Regex.IsMatch(ex.StackTrace, "Companylisttable*"))
                 {
-                    if (Regex.Match(ex.StackTrace, "alderia*").Index > 0)
+                    if (Regex.Match(ex.StackTrace, "Companylisttable*").Index > 0)
                     {
                         lnLinenumber = Convert.ToInt32(Regex.Match(ex.StackTrace, @":line (\d+)").Groups[1].Value);
                     }
