@@ -1,4 +1,6 @@
+using System.Reflection;
+
 // General Information about an assembly is controlled through the following 
 // set of attributes. Change these attribute values to modify the information
 // associated with an assembly.
-[assembly: System.Reflection.AssemblyVersionAttribute("1.0.1.4")]
+[assembly: AssemblyVersion("1.0.1.4")]
