@@ -75,7 +75,7 @@ namespace Velmera
                 moDataadapter.SelectCommand.Parameters.Add("firmnumber", (object)gcFirmnumber ?? DBNull.Value);
                 moDataadapter.SelectCommand.Parameters.Add("exchangecode", (object)tcExchange ?? DBNull.Value);
                 moDataadapter.SelectCommand.Parameters.Add("booktypecode", (object)tcBooktypecode ?? DBNull.Value);
-                int lnRetval = moDataadapter.Fill(loDatatable);
+                moDataadapter.Fill(loDatatable);
                 if (loDatatable.Rows.Count == 0)
                 {
                     if (loDatatable != null)
@@ -287,7 +287,7 @@ namespace Velmera
                 moDataadapter.SelectCommand.BindByName = true;
                 moDataadapter.SelectCommand.Parameters.Add("firmnumber", (object)gcFirmnumber ?? DBNull.Value);
                 moDataadapter.SelectCommand.Parameters.Add("financialyear", (object)gcFinancialyear ?? DBNull.Value);
-                int lnRetVal = moDataadapter.Fill(loDatatable);
+                moDataadapter.Fill(loDatatable);
                 if (loDatatable.Rows.Count == 0)
                 {
                     gcErrormessage = "Setup parameters missing";

@@ -63,7 +63,7 @@ namespace Velmera
                     }
                 }
 
-                int lnRowsAffected = toOraclecommand.ExecuteNonQuery();
+                toOraclecommand.ExecuteNonQuery();
 
                 if((tnCallingprocedure == 0))
                 {

@@ -315,7 +315,7 @@ exists
                 moDataadapter.SelectCommand.Parameters.Add("firmnumber", (object)gcFirmnumber ?? DBNull.Value);
                 moDataadapter.SelectCommand.Parameters.Add("userid", (object)gcUserid ?? DBNull.Value);
 
-                int lnFilled = moDataadapter.Fill(loDatatable);
+                moDataadapter.Fill(loDatatable);
                 loDatatable.PrimaryKey = new DataColumn[] { loDatatable.Columns["authfields"] };
 
                 int lnlistcount = loDatatable.Rows.Count;
