@@ -201,7 +201,7 @@ namespace ftpservertransfer
                 int lnLinenumber = 0;
                 if (System.Text.RegularExpressions.Regex.IsMatch(ex.StackTrace, @":line (\d+)$"))
                 {
-                    if (Microsoft.VisualBasic.Conversion.Val(System.Text.RegularExpressions.Regex.Match(ex.StackTrace, @":line (\d+)$").Index) > 0)
+                    if (System.Text.RegularExpressions.Regex.Match(ex.StackTrace, @":line (\d+)$").Index > 0)
                         lnLinenumber = Convert.ToInt32(System.Text.RegularExpressions.Regex.Match(ex.StackTrace, @":line (\d+)").Groups[1].Value);
                 }
                 loVelmera.gcErrormessage = "Catch Error :" + ex.Message + System.Environment.NewLine + "Error In :" + MethodBase.GetCurrentMethod().Name + "Line Number :" + lnLinenumber.ToString();
@@ -277,7 +277,7 @@ namespace ftpservertransfer
                 int lnLinenumber = 0;
                 if (System.Text.RegularExpressions.Regex.IsMatch(ex.StackTrace, @":line (\d+)$"))
                 {
-                    if (Microsoft.VisualBasic.Conversion.Val(System.Text.RegularExpressions.Regex.Match(ex.StackTrace, @":line (\d+)$").Index) > 0)
+                    if (System.Text.RegularExpressions.Regex.Match(ex.StackTrace, @":line (\d+)$").Index > 0)
                         lnLinenumber = Convert.ToInt32(System.Text.RegularExpressions.Regex.Match(ex.StackTrace, @":line (\d+)").Groups[1].Value);
                 }
                 loVelmera.gcErrormessage = "Catch Error :" + ex.Message + System.Environment.NewLine + "Error In :" + MethodBase.GetCurrentMethod().Name + "Line Number :" + lnLinenumber.ToString();
@@ -404,7 +404,7 @@ namespace ftpservertransfer
                 int lnLinenumber = 0;
                 if (System.Text.RegularExpressions.Regex.IsMatch(ex.StackTrace, @":line (\d+)$"))
                 {
-                    if (Microsoft.VisualBasic.Conversion.Val(System.Text.RegularExpressions.Regex.Match(ex.StackTrace, @":line (\d+)$").Index) > 0)
+                    if (System.Text.RegularExpressions.Regex.Match(ex.StackTrace, @":line (\d+)$").Index > 0)
                         lnLinenumber = Convert.ToInt32(System.Text.RegularExpressions.Regex.Match(ex.StackTrace, @":line (\d+)").Groups[1].Value);
                 }
                 loVelmera.gcErrormessage = "Catch Error :" + ex.Message + System.Environment.NewLine + "Error In :" + MethodBase.GetCurrentMethod().Name + "Line Number :" + lnLinenumber.ToString();
@@ -522,7 +522,7 @@ namespace ftpservertransfer
                 int lnLinenumber = 0;
                 if (System.Text.RegularExpressions.Regex.IsMatch(ex.StackTrace, @":line (\d+)$"))
                 {
-                    if (Microsoft.VisualBasic.Conversion.Val(System.Text.RegularExpressions.Regex.Match(ex.StackTrace, @":line (\d+)$").Index) > 0)
+                    if (System.Text.RegularExpressions.Regex.Match(ex.StackTrace, @":line (\d+)$").Index > 0)
                         lnLinenumber = Convert.ToInt32(System.Text.RegularExpressions.Regex.Match(ex.StackTrace, @":line (\d+)").Groups[1].Value);
                 }
                 loVelmera.gcErrormessage = "Catch Error :" + ex.Message + System.Environment.NewLine + "Error In :" + MethodBase.GetCurrentMethod().Name + "Line Number :" + lnLinenumber.ToString();
@@ -573,7 +573,7 @@ namespace ftpservertransfer
                 int lnLinenumber = 0;
                 if (System.Text.RegularExpressions.Regex.IsMatch(ex.StackTrace, @":line (\d+)$"))
                 {
-                    if (Microsoft.VisualBasic.Conversion.Val(System.Text.RegularExpressions.Regex.Match(ex.StackTrace, @":line (\d+)$").Index) > 0)
+                    if (System.Text.RegularExpressions.Regex.Match(ex.StackTrace, @":line (\d+)$").Index > 0)
                         lnLinenumber = Convert.ToInt32(System.Text.RegularExpressions.Regex.Match(ex.StackTrace, @":line (\d+)").Groups[1].Value);
                 }
                 loVelmera.gcErrormessage = "Catch Error :" + ex.Message + System.Environment.NewLine + "Error In :" + MethodBase.GetCurrentMethod().Name + "Line Number :" + lnLinenumber.ToString();
@@ -625,7 +625,7 @@ namespace ftpservertransfer
                 int lnLinenumber = 0;
                 if (System.Text.RegularExpressions.Regex.IsMatch(ex.StackTrace, @":line (\d+)$"))
                 {
-                    if (Microsoft.VisualBasic.Conversion.Val(System.Text.RegularExpressions.Regex.Match(ex.StackTrace, @":line (\d+)$").Index) > 0)
+                    if (System.Text.RegularExpressions.Regex.Match(ex.StackTrace, @":line (\d+)$").Index > 0)
                         lnLinenumber = Convert.ToInt32(System.Text.RegularExpressions.Regex.Match(ex.StackTrace, @":line (\d+)").Groups[1].Value);
                 }
                 loVelmera.gcErrormessage = "Catch Error :" + ex.Message + System.Environment.NewLine + "Error In :" + MethodBase.GetCurrentMethod().Name + "Line Number :" + lnLinenumber.ToString();
