@@ -139,7 +139,7 @@ namespace Velmera
                 {
                     if (System.Text.RegularExpressions.Regex.Match(loError.StackTrace, "SOURCE_LINE").Index > 0)
                     {
-                        lcSourceLine = Convert.ToString(loError.StackTrace.Substring(loError.StackTrace.IndexOf("SOURCE_LINE", 0) + 6));
+                        lcSourceLine = loError.StackTrace.Substring(loError.StackTrace.IndexOf("SOURCE_LINE", 0) + 6);
                     }
                 }
                 gcErrormessage = "Source_Line:" + loError.Message + System.Environment.NewLine +
@@ -176,7 +176,7 @@ namespace Velmera
                     {
                         if (System.Text.RegularExpressions.Regex.Match(loError.StackTrace, "SOURCE_LINE").Index > 0)
                         {
-                            lcSourceLine = Convert.ToString(loError.StackTrace.Substring(System.Text.RegularExpressions.Regex.Match(loError.StackTrace, "SOURCE_LINE").Index + 6));
+                            lcSourceLine = loError.StackTrace.Substring(System.Text.RegularExpressions.Regex.Match(loError.StackTrace, "SOURCE_LINE").Index + 6);
                         }
                     }
                     gcErrormessage = "Create Directory Failed  " + lcfilepath + " failed. Verify authority or fieldname ";
